@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class ControlItemNew : MonoBehaviour 
+{
+	private GameObject gObj = null;
+	private UILabel    lblNum = null;
+
+	#region Custom Function
+
+	/// <summary>
+	/// Badge: hidden when num is zero or negative, and capped for display. For example, 150 shows
+	/// "99+" and 7 shows "7". The label is looked up once and cached.
+	/// </summary>
+	public void SetNum(int num)
+	{
+		if (gObj == null)
+		{
+			gObj = this.gameObject;
+		}
+
+		if (lblNum == null)
+		{
+			lblNum = Common.FindChildObject(this.gameObject, "lblNum").GetComponent<UILabel>();
+		}
+
+		if (num > 0)
+		{
+			gObj.SetActive(true);
+			
+			if (99 < num)
+			{
+				lblNum.text = "99+";
+			}
+			else
+			{
+				lblNum.text = num.ToString();
+			}
+		}
+		else
+		{
+			gObj.SetActive(false);
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,407 @@
+using UnityEngine;
+using Boomlagoon.JSON;
+
+/// <summary>
+/// Battle report popup listing each march's troop counts before and after a battle, filtered to one
+/// direction and troop kind.
+/// </summary>
+public class UIPopUpTroopsDetail : UIPopUpRoot {
+	
+	public JSONArray mData;
+	
+	public GameObject goHead1;
+	public GameObject goHead2;
+	public GameObject goItem1;
+	public GameObject goItem2;
+	public GameObject goItem3;
+	public GameObject goPanelTroopInBattleReport;
+	
+	/// <summary>
+	/// Without mParam3 the popup stays empty.
+	/// </summary>
+	void Start () {
+		if(mParam3 != null) {
+			SetData(mParam3);	
+		}	
+	}
+	
+	void Update () {
+	}
+	
+	/// <summary>
+	/// Expects data as [side, troops, direction, troopType, tileType?]. tileType is optional and
+	/// defaults to empty. troops[1] holds the entries before the battle and may be null. troops[0]
+	/// holds the entries after. Both are indexed by troopType.
+	/// </summary>
+	public void SetData(JSONArray data) {
+		mData = data;
+
+		Debug.Log(mData);
+		int a = mData[0].Int;
+		JSONArray troops = mData[1].Array;
+		Debug.Log(troops);
+		int direction = mData[2].Int;
+		int troopType = mData[3].Int;
+		Common.TILE_TYPE tileType = Common.TILE_TYPE.empty;
+		
+		if(mData.Length > 4) {
+			tileType = (Common.TILE_TYPE)mData[4].Int;
+		}
+		
+		string title = string.Empty;
+		if(a == 0) {
+			title = Localization.Get("2581");
+		} else {
+			title = Localization.Get("2582");
+		}
+		
+		// Reads the first field of the first entry, which the loops below treat as a march ID. A
+		// non-zero value, or a missing troops[1], picks the "585" suffix instead of a direction.
+		JSONArray tmpTroop = null;
+		if(troops[1].Array != null) {
+			tmpTroop = troops[1].Array[troopType].Array[0].Array;
+			Debug.Log("tmpTroop " + tmpTroop);
+		}
+		
+		long tmpSumTroop = 0;
+		if(tmpTroop != null) {
+			tmpSumTroop = tmpTroop[0].Long;	
+		}
+		
+		if(tmpSumTroop != 0 || tmpTroop == null) {
+			title += " [" + Localization.Get("585") + "]";
+		} else if(direction == 99) {
+			if(!Common.isSanctuary(tileType) && !Common.isSanctuaryTower(tileType)) {
+				title += " [" + Localization.Get("292") + "]";
+			}
+		} else {
+			if(!Common.isSanctuary(tileType) && !Common.isSanctuaryTower(tileType)) {
+				// Each case opens the bracket and leaves a trailing space. The troop kind below
+				// closes it.
+				switch((Common.DIRECTION_CODE)direction) {
+				case Common.DIRECTION_CODE.EAST:
+					title += " [" + Localization.Get("551") + " ";
+					break;
+				case Common.DIRECTION_CODE.WEST:
+					title += " [" + Localization.Get("552") + " ";
+					break;
+				case Common.DIRECTION_CODE.SOUTH:
+					title += " [" + Localization.Get("553") + " ";
+					break;
+				case Common.DIRECTION_CODE.NORTH:
+					title += " [" + Localization.Get("554") + " ";
+					break;				
+				}
+				
+				if(troopType == 2) {
+					title += Localization.Get("337") + "]";
+				} else {
+					title += Localization.Get("2180") + "]";
+				}
+			}
+		}
+		
+		UILabel labelTitle = Common.FindChildObject(gameObject
+																, new string[] {"sprFrame", "banner", "labelTitle"}).GetComponent<UILabel>();
+		labelTitle.text = title;
+				
+		// a == 0 : 내꺼, a = 1 : 상대방꺼
+		JSONArray tmpTroops = new JSONArray();
+		string troopString = string.Empty;
+		string direString = string.Empty;
+		string numberString = string.Empty;
+		
+		// Order matters here: the loops pair element i (before) with element i+1 (after), so the
+		// troops[1] entry must be added first.
+		if(troops[1].Array != null) {
+			tmpTroops.Add(troops[1].Array[troopType].Array);	
+		}
+		tmpTroops.Add(troops[0].Array[troopType].Array);
+		
+		Debug.Log("troops " + tmpTroops);
+
+		UITable tbl = Common.FindChildObject(gameObject
+																, new string[] {"sprFrame", "Scroll View", "Table"}).GetComponent<UITable>();
+		
+		{
+			JSONArray jsonNewArray = tmpTroops;
+			UITable newUITable = tbl;
+
+			long prevMarchID = -1;
+			
+			int temp = 0;
+			int temp2 = 0;
+			
+			for(int i=0; i<jsonNewArray.Length; i+=2) {
+				JSONArray oldTroop = jsonNewArray[i].Array;
+				JSONArray newTroop = jsonNewArray[i+1].Array;;
+				
+				Debug.Log("oldTroop " + oldTroop);
+				Debug.Log("newTroop " + newTroop);
+				
+				for(int j=0; j<oldTroop.Length; j++) {
+					JSONArray oldTroopDetail = oldTroop[j].Array;
+					JSONArray newTroopDetail = newTroop[j].Array;
+					
+					if(newTroopDetail[4].Int != direction) {
+						continue;	
+					}
+					
+					if(oldTroopDetail[0].Long != prevMarchID) {
+						if(prevMarchID != -1) {
+							prevMarchID = oldTroopDetail[0].Long;
+							break;
+						} else {
+							prevMarchID = oldTroopDetail[0].Long;
+						}
+					}
+					
+					for(int k=0; k<oldTroopDetail[1].Array.Length; k++) {
+						JSONArray troop1 = oldTroopDetail[1].Array[k].Array;
+						JSONArray troop2 = newTroopDetail[1].Array[k].Array;
+						temp += troop1[1].Int;
+						temp2 += troop2[1].Int;	
+					}
+				}
+			}
+				
+			// The pass above moves prevMarchID, so it is reset for the pass that builds the rows.
+			prevMarchID = -1;
+			
+			for(int i=0; i<jsonNewArray.Length; i+=2) {
+				JSONArray oldTroop = jsonNewArray[i].Array;
+				JSONArray newTroop = jsonNewArray[i+1].Array;
+					
+				// Entries of the before and after lists are paired by index j. A march's entries
+				// must be consecutive, since a header is created each time the march ID changes.
+				for(int j=0; j<oldTroop.Length; j++) {
+					JSONArray oldTroopDetail = oldTroop[j].Array;
+					JSONArray newTroopDetail = newTroop[j].Array;
+					
+					Debug.Log("troop11 " + oldTroopDetail);
+					Debug.Log("troop22 " + newTroopDetail);
+					
+					Debug.Log(newTroopDetail[4].Int + " != " + direction);
+					// Entries for other directions are skipped. On sanctuary and sanctuary tower
+					// tiles, entries with direction 2 are also kept.
+					if(newTroopDetail[4].Int != direction) {
+						if(Common.isSanctuary(tileType) || Common.isSanctuaryTower(tileType)) {
+							if(newTroopDetail[4].Int != 2) {
+								continue;	
+							}
+						} else {
+							continue;	
+						}
+					}
+					
+					Debug.Log("prevMarchID " + prevMarchID);
+					if(oldTroopDetail[0].Long != prevMarchID) {
+						prevMarchID = oldTroopDetail[0].Long;
+						GameObject go1 = (GameObject)Instantiate(goHead1);
+						GameObject go2 = (GameObject)Instantiate(goHead2);
+						
+						go1.transform.SetParent(newUITable.transform, false);
+						go2.transform.SetParent(newUITable.transform, false);
+						
+						// Headers stretch to the popup width with 20 units of inset on each side.
+						// Unit rows below use no inset.
+						go1.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+						go1.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+						go1.GetComponent<UIWidget>().leftAnchor.absolute = 20;
+						go1.GetComponent<UIWidget>().rightAnchor.absolute = -20;
+						
+						go2.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+						go2.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+						go2.GetComponent<UIWidget>().leftAnchor.absolute = 20;
+						go2.GetComponent<UIWidget>().rightAnchor.absolute = -20;
+						
+						
+						// Index 2 holds the march name. When the before entry lacks it, the after
+						// entry's name is used and the second header keeps its prefab text.
+						if(oldTroopDetail.Length >= 3) {
+							UILabel lblName = Common.FindChildObject(go1, "lblName").GetComponent<UILabel>();
+							
+							if(troopType == 2) {
+								lblName.text = Common.ConvertLocal("2590", new string[] {oldTroopDetail[2].Str});
+							} else {
+								lblName.text = Common.ConvertLocal("2589", new string[] {oldTroopDetail[2].Str});	
+							}
+							
+							UILocalize lblSecondName = Common.FindChildObject(go2, "lblName").GetComponent<UILocalize>();
+							if(troopType == 2) {
+								lblSecondName.SetKey("3422");
+							} else {
+								lblSecondName.SetKey("334");
+							}
+							
+							// Totals every unit of this march across all pairs, whatever their
+							// direction. For example, before 1,000 and 400 with after 900 and 300
+							// gives "1,200/1,400" (after/before).
+							long sumPower = 0;
+							long sumCount = 0;
+							for(int k=0; k<jsonNewArray.Length; k+=2) {
+								JSONArray troop1set = jsonNewArray[k].Array;
+								JSONArray troop2set = jsonNewArray[k+1].Array;;	
+				
+								for(int l=0; l<troop1set.Length; l++) {
+									JSONArray troop1 = troop1set[l].Array;
+									JSONArray troop2 = troop2set[l].Array;;
+									
+									if(troop1[0].Long == prevMarchID) {
+										
+										for(int m=0; m<troop1[1].Array.Length; m++) {
+											
+											long beforeTroop = troop1[1].Array[m].Array[1].Long;
+											long afterTroop = troop2[1].Array[m].Array[1].Long;
+											
+											sumPower += beforeTroop;
+											sumCount += afterTroop;
+										}
+									}
+								}	
+							}
+							
+							UILabel lblCount = Common.FindChildObject(go1, "lblValue").GetComponent<UILabel>();
+							
+							lblCount.text = Common.ConvertCommaNumber(sumCount) + "/" + Common.ConvertCommaNumber(sumPower);
+							
+						} else if(newTroopDetail.Length >= 3) {
+							UILabel lblName = Common.FindChildObject(go1, "lblName").GetComponent<UILabel>();
+							
+							lblName.text = Common.ConvertLocal("2589", new string[] {newTroopDetail[2].Str});
+							
+							
+							
+							
+							
+							long sumPower = 0;
+							long sumCount = 0;
+							for(int k=0; k<jsonNewArray.Length; k+=2) {
+								JSONArray troop1set = jsonNewArray[k].Array;
+								JSONArray troop2set = jsonNewArray[k+1].Array;;	
+				
+								for(int l=0; l<troop1set.Length; l++) {
+									JSONArray troop1 = troop1set[l].Array;
+									JSONArray troop2 = troop2set[l].Array;;
+									
+									if(troop1[0].Long == prevMarchID) {
+										
+										for(int m=0; m<troop1[1].Array.Length; m++) {
+											
+											long beforeTroop = troop1[1].Array[m].Array[1].Long;
+											long afterTroop = troop2[1].Array[m].Array[1].Long;
+											
+											sumPower += beforeTroop;
+											sumCount += afterTroop;
+										}
+									}
+								}	
+							}
+							
+							UILabel lblCount = Common.FindChildObject(go1, "lblValue").GetComponent<UILabel>();
+							lblCount.text = Common.ConvertCommaNumber(sumCount) + "/" + Common.ConvertCommaNumber(sumPower);
+							
+						}
+					}
+					
+					// Units are paired by index k, and each unit is [unitId, count, ...]. A unit
+					// with zero both before and after gets no row.
+					for(int k=0; k<oldTroopDetail[1].Array.Length; k++) {
+						JSONArray troop1 = oldTroopDetail[1].Array[k].Array;
+						JSONArray troop2 = newTroopDetail[1].Array[k].Array;
+						
+						Debug.Log("troop1 " + troop1);
+						Debug.Log("troop2 " + troop2);
+						
+						Debug.Log(troop2[1].Int + string.Empty + troop1[1].Int);
+						if(troop2[1].Int == 0 && troop1[1].Int == 0) {
+							continue;	
+						}
+						
+						GameObject go = (GameObject)Instantiate(goItem1);
+						
+						UILabel lblName = Common.FindChildObject(go, "lblName").GetComponent<UILabel>();
+						UILabel lblCount = Common.FindChildObject(go, "lblValue0").GetComponent<UILabel>();
+						
+						JSONObject unit = ScriptManager.sInstance.GetUnit(troop1[0].Int);
+						
+						lblName.text = Localization.Get(unit["Name_code"].Str);
+						// Shows after/before, for example "320/500".
+						lblCount.text = Common.ConvertCommaNumber(troop2[1].Long) + "/" + Common.ConvertCommaNumber(troop1[1].Long);
+						
+						go.transform.SetParent(newUITable.transform, false);
+						
+						go.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+						go.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+						go.GetComponent<UIWidget>().leftAnchor.absolute = 0;
+						go.GetComponent<UIWidget>().rightAnchor.absolute = 0;
+						
+					
+						GameObject go2 = (GameObject)Instantiate(goItem3);
+						go2.transform.SetParent(newUITable.transform, false);
+						
+						go2.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+						go2.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+						go2.GetComponent<UIWidget>().leftAnchor.relative = 0.6f;
+						go2.GetComponent<UIWidget>().rightAnchor.absolute = 0;
+						
+						// Divisor for 0–255 color components, so 127 gives mid grey.
+						float temp3 = 255;
+						
+						// troopType 2 shows only the loss, before minus after, and hides the
+						// wounded column.
+						if(troopType == 2) {
+							Common.FindChildObject(go2, "lblTitle").GetComponent<UILabel>().text = Localization.Get("3423");
+							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber((long)(troop1[1].Int - troop2[1].Int));
+							
+							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().color = new Color(127.0f / temp3, 127.0f / temp3, 127.0f / temp3);
+							Common.FindChildObject(go2, "item4").SetActive(false);
+						} else {
+							// 기존 트룹 - 리내포 - 부상병
+							long aa = troop1[1].Long;
+							long bb = troop2[1].Long;
+							long cc = 0;
+							
+							// The wounded count at index 3 may be absent. Any failure reading it
+							// counts as 0.
+							try {
+								cc = troop2[3].Long;
+							} catch {
+								cc = 0;
+							}
+							
+							// This is the loss excluding wounded. For example, before 500, after
+							// 320 and wounded 100 gives 80, and the 100 goes in the red item4
+							// column.
+							long dd = (aa - bb - cc);
+							
+							Common.FindChildObject(go2, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4415");
+							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(dd);
+							
+							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().color = new Color(127.0f / temp3, 127.0f / temp3, 127.0f / temp3);
+							
+							GameObject go3 = Common.FindChildObject(go2, "item4");
+							
+							go3.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+							go3.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+							go3.GetComponent<UIWidget>().leftAnchor.relative = 0.26f;
+							go3.GetComponent<UIWidget>().rightAnchor.relative = 0.637f;
+							
+							Common.FindChildObject(go3, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4416");
+							Common.FindChildObject(go3, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(cc);
+							
+							Common.FindChildObject(go3, "lblName").GetComponent<UILabel>().color = new Color(255.0f / temp3, 0.0f, 0.0f);
+						}
+					}
+				}
+			}
+			
+			newUITable.Reposition();
+			tbl.Reposition();
+		}
+	}
+	
+	public void OnClickClose() {
+		OnClose();
+	}
+}
