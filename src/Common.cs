@@ -234,12 +234,16 @@ public class Common : MonoBehaviour
 		PANEL_HOSPITAL,				// 99,
 		POPUP_TRAP_ABILITY_INFO,		//100
 		POPUP_CUSTOM_POPUP,			//101
+		POPUP_CONFIRM = POPUP_CUSTOM_POPUP,	// 101, the prefab carrying UIPopUpConfirm
 		POPUP_ALLIANCE_POPUP1,			//102
+		POPUP_TUTORIAL_PANEL2 = POPUP_ALLIANCE_POPUP1,	// 102, UIPopUpAllianceTutorial (OK)
 		POPUP_ALLIANCE_POPUP2,			//103
+		POPUP_TUTORIAL_PANEL3 = POPUP_ALLIANCE_POPUP2,	// 103, UIPopUpAllianceTutorial (OK/cancel)
 		POPUP_ALLIANCE_TUTORIAL,			//104
 		PANEL_SERIALCODE_ITEM,			// 105
 		POPUP_EVENT_INFORMATION_COLLECT,	//106	
 		POPUP_WEEKLY_EVENT_QUEST_REWARDS,	// 107
+		POPUP_INFO,					// 108, the prefab carrying UIPopUpInfo
 
 		MAX
 	}
@@ -380,6 +384,7 @@ public class Common : MonoBehaviour
 	/// </summary>
 	public enum BUILDING_CODE
 	{
+		NULL						= 0,		// no building
 		INNER_GROUND				= 40100100,
 		//내성
 		CASTLE						= 40100101, //성	
@@ -413,6 +418,56 @@ public class Common : MonoBehaviour
 		LOCK_GROUND1				= 40100210,
 		LOCK_GROUND2				= 40100211,
 		LOCK_GROUND3				= 40100212,
+	}
+
+	/// <summary>
+	/// Index into GameData.kingdomData (the enterKingdom reply).
+	/// </summary>
+	public enum KINGDOM_IDX
+	{
+		KINGDOM_USER = 1,
+	}
+
+	/// <summary>
+	/// Index into the kingdom user row kingdomData[KINGDOM_USER].
+	/// </summary>
+	public enum KINGDOM_USER_IDX
+	{
+		RESOURCE = 2,
+		TOTAL_POWER = 3,
+		GOLD = 5,
+	}
+
+	/// <summary>
+	/// Index into KOSResources gameObjects.
+	/// </summary>
+	public enum PREFAB_IDX
+	{
+		CHAT_ITEM = GAME_OBJECT.ITEM_SMALL_CHAT_LOG,
+	}
+
+	/// <summary>
+	/// Unread chat slots in GameData.mNewChat (slot 2 counts private rooms "p#", slot 3 group rooms "c#").
+	/// </summary>
+	public enum CHAT_SLOT_TYPE
+	{
+		COUNT = 4,
+	}
+
+	/// <summary>
+	/// The top menu type under which the menu does not refresh its task bar (UIMgrTopMenu.GetType()).
+	/// </summary>
+	public static class EMPIRE_TYPE
+	{
+		public const UIMgrTopMenu.TOP_TYPE KINGDOM_TYPE = UIMgrTopMenu.TOP_TYPE.NO;
+	}
+
+	/// <summary>
+	/// Tutorial steps compared with UIMgrTutorial.mStep.
+	/// </summary>
+	public static class TUTORIAL
+	{
+		public const UIMgrTutorial.STEP INIT_EMPIRE = UIMgrTutorial.STEP.INIT_EMPIRE;
 	}
 
 	public enum BATTLE_RESULT

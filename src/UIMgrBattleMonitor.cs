@@ -393,7 +393,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 			bClose = false;
 		}
 
-		if (viewport.activeSelf)
+		if (viewport.activeSelf && UIMgrEmpire.Instance != null)
 		{
 			// Keeps the viewport on the march's map position. Local z is zeroed so it stays in the
 			// UI plane.
@@ -613,14 +613,14 @@ public class UIMgrBattleMonitor : UIMgrRoot
 			UIButton btn = btnAccel.GetComponent<UIButton>();
 			if (!bAccelActiveSpeedUp)
 			{
-				if (btn.enabled)
+				if (btn.isEnabled)
 				{
 					btn.isEnabled = false;
 				}
 			}
 			else
 			{
-				if (btn.enabled == false)
+				if (btn.isEnabled == false)
 				{
 					btn.isEnabled = true;
 				}

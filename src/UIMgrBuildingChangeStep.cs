@@ -11,7 +11,7 @@ public class UIMgrBuildingChangeStep : MonoBehaviour
 	{
 		if ((bool)inst)
 		{
-			Destroy(inst);
+			Destroy(inst.gameObject);
 		}
 		inst = this;
 		Source = Common.FindChildObject(base.gameObject, "Source");

@@ -65,7 +65,7 @@ public class UIMgrIndicator : MonoBehaviour
 	bool bnotChangeTop = false;
 	IJob seqJob = null;
 
-	public void IndicatorStart(GameObject obj, bool topBar, bool topMenu = false, bool notChangeTop = true, bool fadeOff = false)
+	public void IndicatorStart(GameObject obj = null, bool topBar = true, bool topMenu = false, bool notChangeTop = true, bool fadeOff = false)
 	{
 		Indicator = obj;
 

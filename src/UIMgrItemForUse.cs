@@ -135,6 +135,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 			panelTeleport.SetActive(false);
 			panelVIP.SetActive(false);
 			panelItemBooster.gameObject.SetActive(false);
+			panelMarch.SetActive(false);
 			
 			jobInfo = KingdomManager.sInstance.GetJob(mWorkerCode);
 			if (jobInfo != null)

@@ -276,7 +276,7 @@ public partial class UIMgrMenu : MonoBehaviour
             empire.SetActive(false);
         }
 
-        Refresh();
+        RefreshCommonMenu();
     }
 
     public void InitEmpire()
@@ -307,7 +307,7 @@ public partial class UIMgrMenu : MonoBehaviour
             empire.SetActive(true);
         }
 
-        Refresh();
+        RefreshCommonMenu();
     }
 
     private void LateUpdate()
@@ -651,11 +651,7 @@ public partial class UIMgrMenu : MonoBehaviour
     {
         JSONObject2 data = new JSONObject2();
         data.SetField("uid", GameData.sGameData.GetMyUID().ToString());
-        Network.sNetwork.mSocket.Emit("Ping", data, (JSONObject2 reply) =>
-        {
-            Debug.Log("Connection lost");
-            Network.sNetwork.mSocket.Connect();
-        });
+        Network.sNetwork.mSocket.Emit("Ping", data);
     }
     #endregion
 
@@ -1042,3 +1038,5 @@ public partial class UIMgrMenu : MonoBehaviour
     }
     #endregion
 }
+
+namespace KingdomOfSpace.Social { }

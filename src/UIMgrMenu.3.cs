@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Boomlagoon.JSON;
 
-using Common = GameDefine.Common;
-using ObjectInfo = GameDefine.ObjectInfo;
 using Random = UnityEngine.Random;
 
-using CHAT_TYPE = GameDefine.Common.CHAT_TYPE;
+using CHAT_TYPE = Common.CHAT_TYPE;
 
 public partial class UIMgrMenu : MonoBehaviour
 {
@@ -108,7 +106,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		}
 	}
 	
-	public void ShowPanelArmory(int positionCode, Common.BUILDING_CODE buildingCode, int buildingLevel)
+	public void ShowPanelArmory(int positionCode, Common.BUILDING_CODE buildingCode, int buildingLevel = 0)
 	{
 		OpenPanel(Common.UI_ID.ARMORY, positionCode);
 	}

@@ -399,7 +399,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
 		UIPopUpConfirm ui = popup.GetComponent<UIPopUpConfirm>();
 		// The cancel caption is empty and the OK caption comes from localization key "2731".
-		ui.Init(title, desc, cbOK, data, string.Empty, Localization.Get("2731"));
+		ui.Init(title, desc, cbOK, data, Localization.Get("2731"), string.Empty);
 	}
 
 	public void AddAlliancePopUp1(UIPopUpAllianceTutorial.OKCallback cbOK)
@@ -423,7 +423,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		ui.Init(cbOK, cbCancel);
 	}
 
-	public void AddConfirmPopUp(string title, string desc, UIPopUpConfirm.OKCallback cbOK, JSONArray data)
+	public void AddConfirmPopUp(string title, string desc, UIPopUpConfirm.OKCallback cbOK, JSONArray data = null)
 	{
 		GameObject popup = PopUpManager.CreateConfirmPopUp(title, desc, cbOK, data);
 		if (popup != null)
@@ -635,10 +635,10 @@ public partial class UIMgrMenu : MonoBehaviour
 	{
 		JSONArray kingdomInfo = GameData.sGameData.kingdomData[(int)Common.KINGDOM_IDX.KINGDOM_USER].Array;
 		long gold = kingdomInfo[(int)Common.KINGDOM_USER_IDX.GOLD].Long;
-		Debug.Log("text_GOLD:" + lblGold.text);
-		lblGold.text = Common.ConvertCommaNumber(gold);
+		Debug.Log("text_GOLD:" + labelGold.text);
+		labelGold.text = Common.ConvertCommaNumber(gold);
 		Debug.Log("Convert_GOLD:" + Common.ConvertCommaNumber(gold));
-		Debug.Log("text_GOLD:" + lblGold.text);
+		Debug.Log("text_GOLD:" + labelGold.text);
 	}
 
 	public void RefreshTasks()

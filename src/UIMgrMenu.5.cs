@@ -634,12 +634,12 @@ public partial class UIMgrMenu : MonoBehaviour
                 int         lang = j[8].Int;
 
                 Common.CHAT_LOG_DATA	data;
-                data = GameData.sGameData.AddChatLog(msg,
+                data = GameData.sGameData.AddChatLog(value1,
                                                  userID,
                                                  code,
-                                                 tag,
+                                                 msg,
                                                  type,
-                                                 value1,
+                                                 tag,
                                                  race,
                                                  kid,
                                                  aid,
@@ -877,12 +877,12 @@ public partial class UIMgrMenu : MonoBehaviour
         if (UIMgrTutorial.sInstance && UIMgrTutorial.sInstance.isON &&
             UIMgrTutorial.sInstance.mStep <= UIMgrTutorial.STEP.GET_MATERIAL_CONTINUE_START)
         {
-            UIMgrKingdom.Instance.mFireType = Common.FIRE_TYPE.BIG_FIRE;
+            fireType = Common.FIRE_TYPE.BIG_FIRE;
         }
-        else
-        {
+
+        // The world map has no kingdom to set on fire.
+        if (UIMgrKingdom.Instance != null)
             UIMgrKingdom.Instance.mFireType = fireType;
-        }
 
         GameData.sGameData.RefreshTotalConsume();
     }

@@ -579,7 +579,7 @@ public class UIMgrNewUser : UIMgrRoot
 			
 			// Without the longer reply the account counts as not new and the empire code falls
 			// back to 1.
-			if( json.Length >= 7 )
+			if( json.Length >= 10 )
 			{
 				isNew = json[7].Int;
 				campaignEmpireCode = (int)json[9].Number;

@@ -25,7 +25,7 @@ public class UIPopUpRoot : MonoBehaviour {
 	public virtual void OnClose()
 	{
 		// The tutorial is only advanced on close once it has moved past the HOME step.
-		if (UIMgrTutorial.sInstance && UIMgrTutorial.sInstance.isON && (int)UIMgrTutorial.Step.HOME < (int)UIMgrTutorial.sInstance.mStep) {
+		if (UIMgrTutorial.sInstance && UIMgrTutorial.sInstance.isON && (int)UIMgrTutorial.STEP.HOME < (int)UIMgrTutorial.sInstance.mStep) {
 			UIMgrTutorial.sInstance.Check (string.Empty, string.Empty);
 		}
 

@@ -103,7 +103,7 @@ public class UIQuestListItem
 	{
 		set
 		{
-			this.timeLabel.text = value.ConvertSecToTimeString(Common.CONVERT_SEC_TYPE.TYPE1);
+			this.timeLabel.text = Common.ConvertSecToTimeString(value, Common.CONVERT_SEC_TYPE.TYPE1);
 		}
 	}
 	

@@ -1,0 +1,8 @@
+/// <summary>
+/// A rally of another alliance that the menu's alert counts (UIMgrMenu.SetAllianceDefense).
+/// </summary>
+public class AllianceDefenseDataClass
+{
+	public long mMarchID;
+	public long mToKingdomID;
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using Boomlagoon.JSON;
+using SocketIO;
+
+/// <summary>
+/// The connection to the game server. Send emits a command with an ack over the socket, shows the
+/// indicator while it waits and hands the reply array to the callback.
+/// </summary>
+public class Network : MonoBehaviour
+{
+	public delegate void ActionCallback(JSONArray json);
+
+	public static Network sNetwork;
+
+	public Common.GS_ADDRESS host = Common.GS_ADDRESS.LOCAL;
+
+	public SocketIOComponent mSocket;
+
+	void Awake()
+	{
+		sNetwork = this;
+		mSocket = gameObject.AddComponent<SocketIOComponent>();
+	}
+
+	/// <summary>
+	/// indicatorObj is hidden while the request waits and shown again with the reply; topBar,
+	/// topMenu and notChangeTop go to UIMgrIndicator.IndicatorStart. A closed socket (after a
+	/// logout) is connected again first.
+	/// </summary>
+	public void Send(string cmd, JSONObject data, ActionCallback cb, GameObject indicatorObj = null, bool topBar = true, bool topMenu = true, bool notChangeTop = false)
+	{
+		if (!mSocket.IsConnected)
+			mSocket.Connect();
+
+		UIMgrIndicator.Instance.IndicatorStart(indicatorObj, topBar, topMenu, notChangeTop);
+
+		mSocket.Emit(cmd, new JSONObject2(data.ToString()), (JSONObject2 reply) => {
+			UIMgrIndicator.Instance.IndicatorEnd();
+			cb(JSONArray.Parse(reply.ToString()));
+		});
+	}
+}

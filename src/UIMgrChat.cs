@@ -1,0 +1,67 @@
+using UnityEngine;
+
+/// <summary>
+/// The chat panel (UI_ID.CHAT). Its tabs are the rooms by prefix: 0 empire "e", 1 alliance "a",
+/// 2 private "p", 3 group "c", as the unread counts in GameData.mNewChat. It opens on the tab given
+/// as the panel's position code.
+/// </summary>
+public class UIMgrChat : UIMgrRoot
+{
+	public static UIMgrChat sInstance;
+
+	private static readonly string[] ROOMS = { "e#", "a#", "p#", "c#" };
+
+	public GameObject[] tab;
+	public UIGrid gridChat;
+
+	private int mTab;
+
+	void Awake()
+	{
+		sInstance = this;
+	}
+
+	void Start()
+	{
+		OnClickTab(tab[GameData.sGameData.mCurrentPositionCode]);
+	}
+
+	/// <summary>
+	/// Shows a tab's room: the list starts empty and its unread count is cleared.
+	/// </summary>
+	public void OnClickTab(GameObject go)
+	{
+		mTab = System.Array.IndexOf(tab, go);
+		NGUITools.DestroyChildren(gridChat.transform);
+		if (GameData.sGameData.mNewChat != null)
+			GameData.sGameData.mNewChat[mTab] = 0;
+		UpdateBadgesState(true);
+	}
+
+	/// <summary>
+	/// Each tab's "badge" child shows while its room has unread lines (never on the open tab).
+	/// </summary>
+	public void UpdateBadgesState(bool show)
+	{
+		for (int i = 0; i < tab.Length; i++)
+		{
+			GameObject badge = Common.FindChildObject(tab[i], "badge");
+			if (badge != null)
+				badge.SetActive(show && i != mTab && GameData.sGameData.mNewChat != null && GameData.sGameData.mNewChat[i].Int > 0);
+		}
+	}
+
+	/// <summary>
+	/// A line for the open tab's room is added to the list.
+	/// </summary>
+	public void OnChat(Common.CHAT_LOG_DATA data)
+	{
+		if (!data.roomID.StartsWith(ROOMS[mTab]))
+			return;
+
+		GameObject item = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.PREFAB_IDX.CHAT_ITEM]) as GameObject;
+		item.transform.SetParent(gridChat.transform, false);
+		item.GetComponent<UILabel>().text = data.name + ": " + data.chat;
+		gridChat.Reposition();
+	}
+}

@@ -1,0 +1,88 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Boomlagoon.JSON;
+
+/// <summary>
+/// The world map scene ("empirefield"): the tile at the centre of the view, in map coordinates, and
+/// the field objects the server changed while it is open (tile rows [tileID, x, y, type, state,
+/// name, level, empire] by tile id).
+/// </summary>
+public class UIMgrEmpire : MonoBehaviour
+{
+	public static UIMgrEmpire Instance;
+
+	/// <summary>
+	/// Size of the tile map in tiles (scene data).
+	/// </summary>
+	public int mSizeX;
+	public int mSizeY;
+
+	private int mCenterX;
+	private int mCenterY;
+	private Dictionary<long, JSONArray> mFieldObjects = new Dictionary<long, JSONArray>();
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	/// <summary>
+	/// Centres the view on the tile asked for before the switch (GameData.mTargetCenter), else on
+	/// my kingdom, and puts the menu in map mode.
+	/// </summary>
+	void Start()
+	{
+		int[] target = GameData.sGameData.mTargetCenter;
+		if (target[0] > 0)
+			CenterTile(target[0], target[1]);
+		else
+			CenterMyTile();
+
+		if (UIMgrMenu.Instance != null)
+			UIMgrMenu.Instance.InitEmpire();
+	}
+
+	public void GetCurrentTile2(out int x, out int y)
+	{
+		x = mCenterX;
+		y = mCenterY;
+	}
+
+	public void CenterTile(int x, int y)
+	{
+		mCenterX = x;
+		mCenterY = y;
+	}
+
+	public void CenterMyTile()
+	{
+		CenterTile(GameData.sGameData.myFieldTile[1].Int, GameData.sGameData.myFieldTile[2].Int);
+	}
+
+	public void SetFieldObject(JSONArray tile)
+	{
+		mFieldObjects[tile[0].Long] = tile;
+	}
+
+	public void RemoveFieldObject(long tileID)
+	{
+		mFieldObjects.Remove(tileID);
+	}
+
+	/// <summary>
+	/// Where a march is on the map: its current tile, which the menu moves on every second.
+	/// </summary>
+	public Vector3 GetMarchPos(long marchID)
+	{
+		CommonData.MarchInfo march = UIMgrMenu.Instance.GetMarchInfo(marchID);
+		return march == null ? Vector3.zero : new Vector3(march.mMyMarchLocX, march.mMyMarchLocY, 0f);
+	}
+
+	/// <summary>
+	/// A march's troops on the map were touched: shows their details.
+	/// </summary>
+	public void openMarchTroopsMenu(long marchID, GameObject go)
+	{
+		UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_TROOPS_INFO, marchID.ToString());
+	}
+}

@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Boomlagoon.JSON;
+
+/// <summary>
+/// The kingdom scene: its building slots by position code, filled from the building rows
+/// [positionCode, buildingCode, level] of the enterKingdom reply (GameData.kingdomData[2]), and the
+/// castle's fire.
+/// </summary>
+public class UIMgrKingdom : MonoBehaviour
+{
+	public static UIMgrKingdom Instance;
+
+	public Dictionary<int, KingdomGround> dicGrounds = new Dictionary<int, KingdomGround>();
+	public Common.FIRE_TYPE mFireType;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	/// <summary>
+	/// Loaded with the kingdom data already in (back from the world map, or after the login
+	/// reply): shows the buildings and puts the menu in kingdom mode.
+	/// </summary>
+	void Start()
+	{
+		if (null == GameData.sGameData.kingdomData || 0 == GameData.sGameData.kingdomData.Length || UIMgrMenu.Instance == null)
+			return;
+
+		RefreshBuildings(GameData.sGameData.kingdomData[2].Array, true);
+		UIMgrMenu.Instance.InitKindgom();
+	}
+
+	/// <summary>
+	/// Clears the buildings before going back to the title.
+	/// </summary>
+	public void Initialize()
+	{
+		dicGrounds.Clear();
+		mFireType = Common.FIRE_TYPE.NONE;
+	}
+
+	public KingdomGround FindBuilding(Common.BUILDING_CODE buildingCode)
+	{
+		foreach (KingdomGround ground in dicGrounds.Values)
+		{
+			if (ground.BuildingCode == (int)buildingCode)
+				return ground;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Puts each row's building on its slot, creating the slot on first use. With init, the rows
+	/// are the whole kingdom and slots they do not name are emptied.
+	/// </summary>
+	public void RefreshBuildings(JSONArray buildings, bool init)
+	{
+		if (init)
+		{
+			foreach (KingdomGround ground in dicGrounds.Values)
+			{
+				ground.BuildingCode = 0;
+				ground.BuildingLevel = 0;
+			}
+		}
+
+		for (int i = 0; i < buildings.Length; i++)
+		{
+			JSONArray row = buildings[i].Array;
+			KingdomGround ground;
+			if (!dicGrounds.TryGetValue(row[0].Int, out ground))
+			{
+				ground = new GameObject("ground" + row[0].Int).AddComponent<KingdomGround>();
+				ground.transform.SetParent(transform, false);
+				ground.PositionCode = row[0].Int;
+				dicGrounds.Add(ground.PositionCode, ground);
+			}
+			ground.BuildingCode = row[1].Int;
+			ground.BuildingLevel = row[2].Int;
+		}
+	}
+
+	/// <summary>
+	/// The move of UIMgrBuildingChangeStep is confirmed: the server answers with the building rows.
+	/// </summary>
+	public void SendMoveBuilding(JSONArray data)
+	{
+		Network.sNetwork.Send("moveBuilding", new JSONObject(), CallbackMoveBuilding);
+	}
+
+	private void CallbackMoveBuilding(JSONArray json)
+	{
+		if (json[0].Int != 0)
+			return;
+
+		GameData.sGameData.kingdomData[2] = json[1].Array;
+		RefreshBuildings(json[1].Array, true);
+	}
+
+	/// <summary>
+	/// The move is dropped: the buildings go back to the stored rows.
+	/// </summary>
+	public void SendMoveBuildingCancel(JSONArray data)
+	{
+		RefreshBuildings(GameData.sGameData.kingdomData[2].Array, true);
+	}
+}
