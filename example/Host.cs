@@ -60,7 +60,7 @@ public static class Host
 	}
 
 	/// <summary>
-	/// "Type.field text": types the text into that UIInput and submits it.
+	/// "Type.field text": types the text into that UIInput (a field, or a child by name or path) and submits it.
 	/// </summary>
 	public static void Input(string target, string text)
 	{
@@ -70,7 +70,7 @@ public static class Host
 		FieldInfo f = null;
 		for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
 			f = t.GetField(parts[1], ANY | BindingFlags.DeclaredOnly);
-		object v = f == null ? null : f.GetValue(c);
+		object v = f != null ? f.GetValue(c) : Common.FindTransform(c.transform, parts[1].Split('/'));
 		UIInput input = v as UIInput ?? (v as GameObject ?? (v as Component)?.gameObject)?.GetComponent<UIInput>();
 		if (input == null) throw new ArgumentException(target + " is no input");
 		input.value = text;

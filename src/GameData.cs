@@ -68,6 +68,7 @@ public class GameData : MonoBehaviour
 	public JSONArray bookmarkList;
 	public int[] mTargetCenter;
 	public int mCurrentPositionCode;
+	public int mRallySelectedTime;			// the rally wait chosen in PANEL_RALLY (0..4)
 	public bool effectsoundvalue;			// effect sounds muted
 
 	long mDBTimestamp;						// server seconds at mDBTimeAt
@@ -177,7 +178,7 @@ public class GameData : MonoBehaviour
 	public int GetMyVIPLevel()				{ return kingdomInfo[9].Int; }
 	public long GetMyVIPExp()				{ return kingdomInfo[10].Long; }
 	public long GetVIPTime()				{ return Math.Max(0, kingdomInfo[11].Long - GetDBTimestamp()); }
-	public bool IsVIPActive()				{ return GetVIPTime() > 0; }
+	public bool IsVIPActive()				{ return kingdomInfo != null && GetVIPTime() > 0; }	// no VIP before the kingdom data
 
 	/// <summary>
 	/// Seconds before its end at which a job may be finished for free: the active VIP level's

@@ -1,5 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Boomlagoon.JSON;
+using SocketIO;
 
 /// <summary>
 /// The game's boot object. It creates the singletons every scene uses, under itself and kept
@@ -29,6 +31,34 @@ public class KOSStart : MonoBehaviour
 		Instantiate(Resources.Load("UIMgrIndicator"), transform);
 
 		SceneManager.LoadScene("title_new");
+	}
+
+	void Start()
+	{
+		Network.sNetwork.mSocket.On("disconnect", OnDisconnect);
+	}
+
+	/// <summary>
+	/// The connection dropped in the game: the reconnect popup shows while the login is sent again
+	/// with the stored account; the menu reloads the kingdom and tells the popup when the socket is open.
+	/// </summary>
+	void OnDisconnect(SocketIOEvent e)
+	{
+		if (UIMgrMenu.Instance == null || goLoadingPopUp != null)
+			return;
+
+		goLoadingPopUp = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_RECONNECT]);
+
+		JSONObject jsonParam = new JSONObject();
+		jsonParam.Add("siteCode", (double)GameData.sGameData.siteCode);
+		jsonParam.Add("siteUID", GameData.sGameData.siteUID);
+		jsonParam.Add("passwd", GameData.sGameData.passwd);
+		jsonParam.Add("nationCode", Localization.language);
+		jsonParam.Add("autoLogin", 1);
+		LoginWrapper.Login(jsonParam, (json) => {
+			if (goLoadingPopUp != null)
+				goLoadingPopUp.GetComponent<UIPopUpReconnect>().OnFinishLogin();
+		});
 	}
 
 	T Create<T>() where T : Component

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows the level-up popups (POPUP_LEVELUP, the text as its parameter) under the given parent;
-/// PopUpManager stacks them when several come at once.
+/// each one plays in as a UIPopupPanel one popup level up, so several at once stack in depth.
 /// </summary>
 public class LevelupPopupManager
 {
@@ -10,5 +10,6 @@ public class LevelupPopupManager
 	{
 		GameObject popup = UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_LEVELUP, text, string.Empty, null, cb);
 		popup.transform.SetParent(parent.transform, false);
+		UIPopupPanelManager.PlayPopup(popup.GetComponent<UIPopupPanel>());
 	}
 }

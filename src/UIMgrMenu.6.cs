@@ -155,8 +155,12 @@ public partial class UIMgrMenu : MonoBehaviour
 		});
 	}
 
+	/// <summary>
+	/// The HUD refresh and the ping stop at once: the menu goes only at the end of the frame, with the session's data already gone.
+	/// </summary>
 	public void Logout()
 	{
+		StopAllCoroutines();
 		Common.GotoTitleScene(null);
 	}
 

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The profile panel (UI_ID.PROFILE, Resources "Shogun/panelProfile"). The opener sets whose
+/// profile it shows: mUID (a player) or mKingdomID (a kingdom); both 0 = my own.
+/// </summary>
+public class UIMgrProfile : UIMgrRoot
+{
+	public static UIMgrProfile Instance;
+
+	public long mUID;
+	public long mKingdomID;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+}

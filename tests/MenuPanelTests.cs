@@ -1,0 +1,638 @@
+using System.Linq;
+using Boomlagoon.JSON;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The kingdom menu's panels and popups: HUD buttons, tile popups, bookmarks, scout, march popups, chat ticker,
+/// alliance join, weekly event, the popup helpers and the popup panels.
+/// </summary>
+public class MenuPanelTests : GameTest
+{
+	const string KINGDOM = "[0,[5,0,[1000,2000,3000,4000,5000,6000],12345,0,77,0,0,0,1,0,0],[[1,1001,5]],{},[],[],[1101,5,0,0,0,10,10,0],[],null,null,[],[],"
+		+ "[9001,100,200,0,0,\"Bob\",5,1],[],[],[],BUFFS,[],[],[],[],[],[],[0,0,0,0],0,0,[],INVITES]";
+
+	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
+
+	/// <summary>
+	/// Logs in by e-mail and enters the kingdom (buff rows go to enterKingdom [16], the alliance invites to [27]).
+	/// </summary>
+	static void Login(string buffs = "[]", int invites = 0)
+	{
+		Reply("login", "[0,3,\"a@b.c\",\"Bob\",7,\"pw\",1700000000,0,0,1]");
+		Reply("enterKingdom", KINGDOM.Replace("BUFFS", buffs).Replace("INVITES", invites.ToString()));
+		Click("UIMgrTitle.OnClickLogin");
+		Click("UIMgrTitle.OnClickSendLogin");
+		Wait(3);
+	}
+
+	/// <summary>
+	/// The live clone of that view (a popup or panel), or null.
+	/// </summary>
+	static GameObject Shown(string name)
+	{
+		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
+	}
+
+	static void OpenTile(string tile)
+	{
+		Menu.ShowPanelTileInfo(JSONArray.Parse(tile));
+		Wait(0.5f);
+	}
+
+	static string Param(string popup) { return Shown(popup).GetComponent<UIPopUpRoot>().mParam; }
+
+	// --- HUD buttons: panels open, stack and close (J9/J10) ---
+
+	[Fact]
+	public void EachHudButtonOpensItsPanelAndBackClosesIt()
+	{
+		Login();
+		Reply("getBookmarkList", "[0,[]]");
+		Reply("getEmpireList", "[0,[]]");
+		var buttons = new[] { ("OnClickMail", "panelMail"), ("OnClickAlliance", "panelAlliance"), ("OnClickQuest", "panelQuest"),
+			("OnClickFavorite", "panelFavorite"), ("OnClickMarch", "panelMarch"), ("OnClickAreaMap", "panelWorldMap"),
+			("OnClickInventory", "panelItem"), ("OnClickVIP", "panelVIP"), ("OnClicSetting", "panelSetting"),
+			("OnClickCollection", "panelCollection"), ("OnClickPower", "panelProfile"), ("OnClickShogun", "panelShogun"),
+			("OnClickMeal", "panelResourceShop"), ("OnClickGlobalChatPanel", "panelChat"), ("OnClickAllianceSupport", "panelAlliance") };
+		foreach (var (button, panel) in buttons)
+		{
+			Click("UIMgrMenu." + button);
+			Assert.True(Shown(panel) != null, button);
+			Assert.True(Menu.panelTopBar.activeSelf && !Menu.panelTopMenu.activeSelf, button);
+			Click("UIMgrMenu.OnClickBack");
+			Assert.True(Shown(panel) == null, button);
+			Assert.True(Menu.panelTopMenu.activeSelf, button);
+		}
+		Assert.Equal("5", Label("panelMenu(Clone)/panelTopMenu/labelLevel"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void PanelsStackAndBackReturnsToTheOneBelow()
+	{
+		Login();
+		Click("UIMgrMenu.OnClickQuest");
+		Click("UIMgrMenu.OnClickMail");
+		Assert.Null(Shown("panelQuest"));
+		Click("UIMgrMenu.OnClickBack");
+		Assert.NotNull(Shown("panelQuest"));
+		Assert.Null(Shown("panelMail"));
+		Click("UIMgrMenu.OnClickAlliance");
+		Click("UIMgrMenu.OnClickPanelAllClose");
+		Assert.Null(Shown("panelQuest"));
+		Assert.Null(Shown("panelAlliance"));
+		Assert.True(Menu.panelTopMenu.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void GoldButtonOpensTheGoldShopPopupAndBackIsBlockedWhileItShows()
+	{
+		Login();
+		Click("UIMgrMenu.OnClickGold");
+		Assert.NotNull(Shown("popupGoldShop"));
+		Click("UIMgrMenu.OnClickQuest");
+		Click("UIMgrMenu.OnClickGold");
+		Click("UIMgrMenu.OnClickBack");
+		Assert.NotNull(Shown("panelQuest"));
+		Click("UIPopUpRoot.OnClose");
+		Click("UIMgrMenu.OnClickBack");
+		Assert.Null(Shown("panelQuest"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void BattleMonitorButtonOnTheMapOpensTheMonitor()
+	{
+		Login();
+		Click("UIMgrMenu.OnClickEmpireMap");
+		Wait(1);
+		Assert.NotNull(UIMgrEmpire.Instance);
+		Click("UIMgrMenu.OnClickBattleMonitor");
+		Assert.NotNull(Shown("panelBattleMonitor"));
+		Assert.Equal("976", Label("panelMenu(Clone)/panelTopBar/labelTitle/Label"));
+		Assert.Equal("31", Label("panelBattleMonitor(Clone)/gridQuickSlot/0/Label"));
+		Click("UIMgrMenu.OnClickBack");
+		Assert.Null(Shown("panelBattleMonitor"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void FavoritePanelListsTheFixedBookmarksAndTheServerOnes()
+	{
+		Login();
+		Reply("getBookmarkList", "[0,[[1,300,301,\"Home2\",\"Home2\",0]]]");
+		Click("UIMgrMenu.OnClickFavorite");
+		Assert.Equal("574", Label("panelMenu(Clone)/panelTopBar/labelTitle/Label"));
+		Assert.Equal(5, Shown("panelFavorite").GetComponent<UIMgrFavorite>().scrList.transform.childCount);
+		Assert.StartsWith("4011", Shown("panelFavorite").GetComponent<UIMgrFavorite>().label_top.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void WorldMapPanelAsksForTheEmpiresAndListsThem()
+	{
+		Login();
+		Reply("getEmpireList", "[0,[[1,0,\"Asia\",0,\"jp\",0,3]]]");
+		Click("UIMgrMenu.OnClickAreaMap");
+		Assert.NotNull(Sent("getEmpireList"));
+		Assert.Equal("2099 : NA", Label("panelWorldMap(Clone)/goWorldMap/Scroll View/Grid/1/panel/panelAreaCode/Label"));
+		Assert.Equal("Asia", Label("panelWorldMap(Clone)/goAreaMap/Scroll View/1/Grid/1/panelName/Label"));
+		NoErrors();
+	}
+
+	// --- J14 bookmark the current tile ---
+
+	[Fact]
+	public void BookmarkTheCurrentTileSendsEditBookmarkAndClosesTheEditPopup()
+	{
+		Login();
+		OpenTile("[9000,120,130,0,0,\"Field\",1,1]");
+		Click("UIMgrMenu.OnClickAddFavorite");
+		Assert.Equal("315 E:1 X:120 Y:130", Label("panelMenu(Clone)/panelEditFavorite/sprFrame/banner/lblTitle"));
+		Assert.Equal("Field", Label("panelMenu(Clone)/panelEditFavorite/sprFrame/Name/Label"));
+		Click("UIMgrMenu.OnClickTargetCheckBox");
+		Reply("editBookmark", "[0]");
+		Click("UIMgrMenu.OnClickConfirmEditFavorite");
+		Assert.Equal("{\"empireCode\":1,\"x\":120,\"y\":130,\"name\":\"Field\",\"label\":0,\"type\":1}", Sent("editBookmark"));
+		Assert.False(Menu.panelEditFavorite.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void BookmarkOfAHiddenKingdomShowsQuestionMarks()
+	{
+		Login();
+		OpenTile("[9000,120,130,0,0,\"Field\",1,1]");
+		Click("UIMgrMenu.OnClickAddFavoriteHideName");
+		Assert.Equal("?????", Label("panelMenu(Clone)/panelEditFavorite/sprFrame/Name/Label"));
+		Click("UIMgrMenu.OnClickCloseEidtFavorite");
+		Assert.False(Menu.panelEditFavorite.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void BookmarkLimitReplyOffersTheBookmarkItemInTheItemPanel()
+	{
+		Login();
+		OpenTile("[9000,120,130,0,0,\"Field\",1,1]");
+		Click("UIMgrMenu.OnClickAddFavorite");
+		Reply("editBookmark", "[3]");
+		Click("UIMgrMenu.OnClickConfirmEditFavorite");
+		Assert.False(Menu.panelEditFavorite.activeSelf);
+		Assert.Equal("285", Live<UIPopUpConfirm>().lblTitle.text);
+		Assert.Equal("3195", Live<UIPopUpConfirm>().lblDesc.text);
+		Click("UIPopUpConfirm.OnClickOK");
+		Assert.NotNull(Shown("panelItem"));
+		Assert.Equal(10101156, Menu.GetItemIconCode());
+		NoErrors();
+	}
+
+	// --- J16 tile info popup per tile type ---
+
+	[Fact]
+	public void EmptyTileOpensTheEmptyTilePopupWithoutAsking()
+	{
+		Login();
+		OpenTile("[9000,120,130,0,0,\"\",0,1]");
+		Assert.NotNull(Shown("popupEmptyTile"));
+		Assert.Null(Sent("getEmpireKingdomInfo"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void OtherKingdomTileAsksTheServerAndOpensTheOtherKingdomPopup()
+	{
+		Login();
+		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"XY\",0,\"\",0,0,[]]]");
+		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+		Assert.Equal("{\"tileID\":9002}", Sent("getEmpireKingdomInfo"));
+		Assert.NotNull(Shown("popupOtherKingdom"));
+		Assert.Equal(555, Menu.mCurrentUID);
+		Assert.Equal("[ XY ]Eve", Menu.mCurrentName);
+		NoErrors();
+	}
+
+	[Fact]
+	public void OwnKingdomTileOpensMyKingdomPopup()
+	{
+		Login();
+		Reply("getEmpireKingdomInfo", "[0,[5,\"Bob\",0,100,0,0,0,0,0,7,\"\",0,\"\",0,0,[]]]");
+		OpenTile("[9001,100,200,101,0,\"Bob\",5,1]");
+		Assert.NotNull(Shown("popupMyKingdom"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ResourceTileOpensTheResourcePopup()
+	{
+		Login();
+		Reply("getEmpireResourceObj", "[0,[501,3,1,140,150,0,0]]");
+		OpenTile("[9003,140,150,501,0,\"\",3,1]");
+		Assert.Equal("{\"tileID\":9003}", Sent("getEmpireResourceObj"));
+		Assert.NotNull(Shown("popupResourceObj"));
+		Assert.Null(Shown("popupResourceObjInWork"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void BanditCampingSanctuaryAndTowerTilesOpenTheirPopups()
+	{
+		Login();
+		Reply("getEmpireBanditObj", "[0,[401,2]]");
+		OpenTile("[9004,10,11,401,0,\"\",2,1]");
+		Assert.NotNull(Shown("popupBanditObj"));
+		Reply("getEmpireCampingInfo", "[0,[1,\"Cam\",0,0,0,0,0,0,0,42,\"\",0,0,0,0]]");
+		OpenTile("[9005,12,13,701,0,\"\",1,1]");
+		Assert.NotNull(Shown("popupCampingObj"));
+		Reply("getEmpireSanctuaryInfo", "[0,[201,1,1,20,21,0,0,0,0,0,\"\",0,\"\"],[],0]");
+		OpenTile("[9006,20,21,201,0,\"\",1,1]");
+		Assert.NotNull(Shown("popupSanctuaryObj"));
+		Reply("getEmpireSanctuaryTowerInfo", "[0,[601,1]]");
+		OpenTile("[9007,22,23,601,0,\"\",1,1]");
+		Assert.NotNull(Shown("popupSanctuaryTowerObj"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TileInfoErrorResultShowsNotAvailable1931()
+	{
+		Login();
+		Reply("getEmpireKingdomInfo", "[4]");
+		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+		Assert.Null(Shown("popupOtherKingdom"));
+		Assert.Equal("1931", Param("popupNotAvailable"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void UnknownTileTypeOpensNothing()
+	{
+		Login();
+		OpenTile("[9008,30,31,301,0,\"\",0,1]");
+		Assert.False(PopUpManager.mPopUp);
+		Assert.Equal(0, PopUpManager.PopupListCount);
+		NoErrors();
+	}
+
+	// --- J17 tutorial tile popup ---
+
+	[Fact]
+	public void TutorialTileOpensTheOtherKingdomPopupWithoutAskingTheServer()
+	{
+		Login();
+		UIMgrTutorial.sInstance.isON = true;
+		Menu.TutorialPanelTileInfo(JSONArray.Parse("[1,50,60,101,0,\"Npc\",3,1]"));
+		Wait(0.5f);
+		Assert.NotNull(Shown("popupOtherKingdom"));
+		Assert.Null(Sent("getEmpireKingdomInfo"));
+		Assert.Equal("Npc", GameData.sGameData.currentTileDetailInfo[2].Str);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TutorialTilePopupIsIgnoredOutsideTheTutorial()
+	{
+		Login();
+		Menu.TutorialPanelTileInfo(JSONArray.Parse("[1,50,60,101,0,\"Npc\",3,1]"));
+		Wait(0.5f);
+		Assert.Null(Shown("popupOtherKingdom"));
+		NoErrors();
+	}
+
+	// --- J18 scout ---
+
+	static void ScoutWithResult(string result)
+	{
+		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"\",0,\"\",0,0,[]]]");
+		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+		Click("UIMgrMenu.OnClickScout");
+		Assert.Equal("596", Live<UIPopUpConfirm>().lblTitle.text);
+		Assert.Equal("601", Live<UIPopUpConfirm>().lblDesc.text);
+		Reply("scoutToTile", result);
+		Click("UIPopUpConfirm.OnClickOK");
+	}
+
+	[Fact]
+	public void ScoutAsksTheCostThenSendsScoutToTile()
+	{
+		Login();
+		ScoutWithResult("[0]");
+		Assert.Equal("{\"x1\":100,\"y1\":200,\"x2\":120,\"y2\":130,\"e2\":1,\"shogunID\":0,\"toUID\":\"555\"}", Sent("scoutToTile"));
+		Assert.Null(Live<UIPopUpInfo>());
+		Assert.Null(Live<UIPopUpConfirm>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void ScoutResult2Shows3425()
+	{
+		Login();
+		ScoutWithResult("[2]");
+		Assert.Equal("3425", Live<UIPopUpInfo>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ScoutResult99Shows3916()
+	{
+		Login();
+		ScoutWithResult("[99]");
+		Assert.Equal("3916", Live<UIPopUpInfo>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ScoutOtherResultShows2177()
+	{
+		Login();
+		ScoutWithResult("[7]");
+		Assert.Equal("2177", Live<UIPopUpInfo>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ScoutUnderMyShieldWarnsFirst()
+	{
+		Login("[[1," + (int)Common.ABILITY_CODE.KINGDOM_SHIELD + ",0,0,0,1900000000]]");
+		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"\",0,\"\",0,0,[]]]");
+		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+		Click("UIMgrMenu.OnClickScout");
+		Assert.Equal("2577", Live<UIPopUpConfirm>().lblDesc.text);
+		Click("UIPopUpConfirm.OnClickOK");
+		Assert.Equal("601", Live<UIPopUpConfirm>().lblDesc.text);
+		Assert.Null(Sent("scoutToTile"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ScoutUnderFogWarns4854()
+	{
+		Login("[[1," + (int)Common.ABILITY_CODE.KINGDOM_FOG + ",0,0,0,1900000000]]");
+		OpenTile("[9000,120,130,0,0,\"\",0,1]");
+		Click("UIMgrMenu.OnClickScout");
+		Assert.Equal("4854", Live<UIPopUpConfirm>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ScoutUnderScoutShieldWarns3925()
+	{
+		Login("[[1," + (int)Common.ABILITY_CODE.KINGDOM_SHIELD_SCOUT + ",0,0,0,1900000000]]");
+		OpenTile("[9000,120,130,0,0,\"\",0,1]");
+		Click("UIMgrMenu.OnClickScout");
+		Assert.Equal("3925", Live<UIPopUpConfirm>().lblDesc.text);
+		NoErrors();
+	}
+
+	// --- J19 march popups ---
+
+	[Fact]
+	public void MarchButtonsOpenTheMarchPopupsWithTheirModes()
+	{
+		Login();
+		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"XY\",0,\"\",0,0,[]]]");
+		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+		Click("UIMgrMenu.OnClickAttack");
+		Assert.Equal("0", Param("popupReadyToMarch"));
+		Click("UIPopUpRoot.OnClose");
+		Click("UIMgrMenu.OnClickTroopsSupport");
+		Assert.Equal("1", Param("popupReadyToMarch"));
+		Click("UIPopUpRoot.OnClose");
+		Click("UIMgrMenu.OnClickResourceSupport");
+		Assert.Equal("555", Param("popupResourceSupport"));
+		Click("UIMgrMenu.OnClickViewOtherAlliance");
+		Click("UIPopUpRally.OnClickCheck", "chk3");
+		Assert.Equal(2, Live<UIPopUpRally>().selected);
+		Click("UIPopUpRally.OnClickOK");
+		Assert.Equal(2, GameData.sGameData.mRallySelectedTime);
+		Assert.Null(Shown("popupRally"));
+		Assert.Equal("2", Param("popupReadyToMarch"));
+		NoErrors();
+	}
+
+	// --- J20 chat ticker ---
+
+	[Fact]
+	public void ChatPushShowsOnTheTickerAndInTheOpenChat()
+	{
+		Login();
+		Click("UIMgrMenu.OnClickGlobalChatPanel");
+		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"hello\",\"s\":3,\"r\":\"e#1\",\"ci\":0,\"i\":99}");
+		UILabel line = Menu.panelGlobalChatLog.GetComponentsInChildren<UILabel>(true).Last();
+		Assert.Contains("hello", line.text);
+		Assert.Equal("Eve: hello", UIMgrChat.sInstance.gridChat.GetComponentsInChildren<UILabel>().Last().text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void PrivateChatPushCountsUnreadAndShowsTheTabBadge()
+	{
+		Login();
+		Click("UIMgrMenu.OnClickGlobalChatPanel");
+		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"psst\",\"s\":3,\"r\":\"p#7\",\"ci\":0,\"i\":99}");
+		Assert.Equal(1, GameData.sGameData.mNewChat[2].Int);
+		Assert.True(UIMgrChat.sInstance.tab[2].transform.Find("badge").gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AllianceChatButtonWithoutAllianceOpensTheAlliancePanel()
+	{
+		Login();
+		Click("UIMgrMenu.OnClickAllianceChatPanel");
+		Assert.NotNull(Shown("panelAlliance"));
+		Assert.Null(Shown("panelChat"));
+		NoErrors();
+	}
+
+	// --- J27 alliance join and badges ---
+
+	[Fact]
+	public void AllianceJoinPushStoresTheAllianceAndJoinsItsChat()
+	{
+		Login();
+		Push("alliance.join", "{\"d\":[31,\"Wolves\",\"WLF\"]}");
+		Assert.Equal(31, GameData.sGameData.GetMyAllianceID());
+		Assert.Equal("{\"id\":31}", Sent("alliance.chat.join"));
+		Assert.Equal("1011", Param("popupNotAvailable"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AllianceInvitesShowTheAllianceBadge()
+	{
+		Login("[]", 3);
+		Assert.Equal("3", Label("panelMenu(Clone)/panelCommonMenu/panelNewAlliance/lblNewAlliance"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void RewardPushShowsTheRewardBadge()
+	{
+		Login();
+		Push("user.add.reward", "{}");
+		Wait(1.5f);
+		Assert.Equal("1", Label("panelMenu(Clone)/panelCommonMenu/panelNewReward/lblNewReward"));
+		NoErrors();
+	}
+
+	// --- J29 weekly event info ---
+
+	[Fact]
+	public void WeeklyCollectEventOpensTheEventInformationPopup()
+	{
+		Login();
+		Reply("getCurrentWeeklyEvent", "[0,[0,2,0,\"\",\"Collect!\",\"x\",\"y\",\"Gather wood\",\"a\",\"b\",\"c\",\"d\",\"e\",\"f\",\"g\",\"h\",\"i\",\"j\",\"k\",\"l\",\"m\"]]");
+		Click("UIMgrMenu.OnClickEventInfoWeekly");
+		Assert.NotNull(Sent("getCurrentWeeklyEvent"));
+		Assert.NotNull(Live<UIMgrEventInformationCollect>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void WeeklyEventOfAnotherTypeOpensNothing()
+	{
+		Login();
+		Reply("getCurrentWeeklyEvent", "[0,[0,1]]");
+		Click("UIMgrMenu.OnClickEventInfoWeekly");
+		Assert.Null(Live<UIMgrEventInformationCollect>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void WeeklyQuestRewardsButtonOpensItsPopup()
+	{
+		Login();
+		Click("UIMgrMenu.OnClickWeeklyEventQuest_RewardsPopup");
+		Assert.Equal("UIPopUpWeeklyEventQuestRewards", Live<UIPopUpWeeklyEventQuestRewards>().lblTitle.text);
+		NoErrors();
+	}
+
+	// --- J31 popup helpers, notes-7 job 37 UIPopUpRoot ---
+
+	[Fact]
+	public void AddPopUpHandsItsParametersToThePopupAndOnCloseRemovesIt()
+	{
+		Login();
+		Menu.ShowPanelNotAvailable("1234");
+		Wait(0.3f);
+		Assert.Equal("1234", Param("popupNotAvailable"));
+		Assert.True(Menu.IsPopUp());
+		Click("UIPopUpRoot.OnClose");
+		Assert.Null(Shown("popupNotAvailable"));
+		Assert.False(PopUpManager.mPopUp);
+		NoErrors();
+	}
+
+	[Fact]
+	public void PopupsStackAndRemovePopUpClosesThemAll()
+	{
+		Login();
+		Menu.ShowPanelAlreadyWork();
+		Menu.ShowPanelUpgradeError();
+		Menu.AddInfoPopUp("hi", "Title");
+		Wait(0.3f);
+		Assert.Equal(3, PopUpManager.PopupListCount);
+		Assert.Equal("Title", Live<UIPopUpInfo>().lblTitle.text);
+		Menu.RemovePopUp();
+		Wait(0.3f);
+		Assert.Null(Shown("popupAlreadyWork"));
+		Assert.Null(Shown("popupUpgradeError"));
+		Assert.Equal(0, PopUpManager.PopupListCount);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ConfirmPopupCancelRunsNoCallback()
+	{
+		Login();
+		bool ok = false;
+		Menu.AddConfirmPopUp("T", "D", data => ok = true);
+		Wait(0.3f);
+		Click("UIPopUpConfirm.OnClickCancel");
+		Assert.False(ok);
+		Assert.Null(Live<UIPopUpConfirm>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void CustomAndAllianceTutorialPopupsRunTheirCallbacks()
+	{
+		Login();
+		string got = "";
+		Menu.AddCustomPopUp("T", "D", data => got += "custom", null);
+		Wait(0.3f);
+		Click("UIPopUpConfirm.OnClickOK");
+		Menu.AddAlliancePopUp1(() => got += "+one");
+		Wait(0.3f);
+		Click("UIPopUpAllianceTutorial.OnClickOK");
+		Menu.AddAlliancePopUp2(() => got += "+ok", () => got += "+cancel");
+		Wait(0.3f);
+		Click("UIPopUpAllianceTutorial.OnClickCancel");
+		Assert.Equal("custom+one+cancel", got);
+		Assert.Equal(0, PopUpManager.PopupListCount);
+		NoErrors();
+	}
+
+	[Fact]
+	public void BoosterListButtonOpensTheBoosterListPopup()
+	{
+		Login();
+		Reply("getCastleInfo", "[0]");
+		Click("UIMgrMenu.OnClickBuffList");
+		Assert.NotNull(Live<UIMgrBoosterList>());
+		NoErrors();
+	}
+
+	// --- notes-7 job 30 UIPopUpOK ---
+
+	[Fact]
+	public void OkPopupShowsItsTextsAndHandsItsDataToTheCallback()
+	{
+		Login();
+		GameObject popup = (GameObject)Object.Instantiate(Resources.Load("MenuPopups/popupOK"));
+		popup.transform.SetParent(Menu.transform, false);
+		PopUpManager.AddCustomPopUp(popup, true);
+		JSONArray got = null;
+		popup.GetComponent<UIPopUpOK>().Init("Title", "Desc", "Note", data => got = data, JSONArray.Parse("[5]"), "OK");
+		Assert.Equal("Note", popup.GetComponent<UIPopUpOK>().lblComment.text);
+		Click("UIPopUpOK.OnClickOK");
+		Assert.Equal(5, got[0].Int);
+		Assert.Null(Shown("popupOK"));
+		NoErrors();
+	}
+
+	// --- notes-7 jobs 35/36 UIPopupPanel and UIPopupPanelManager (the level-up popup) ---
+
+	[Fact]
+	public void ShogunLevelUpPushPlaysTheLevelUpPopupOneLevelUp()
+	{
+		Login();
+		Push("shogun.update.level", "{\"data\":[6,0,0,0]}");
+		GameObject popup = Shown("popupLevelup");
+		Assert.NotNull(popup);
+		Assert.Equal("3188", popup.GetComponent<UIPopUpRoot>().mParam);
+		Assert.True(popup.GetComponent<UIPopupPanel>().IsIn);
+		Assert.Equal(1, UIPopupPanelManager.CurrentLevel);
+		Assert.Equal(100, popup.GetComponent<UIPanel>().depth);
+		Click("UIPopUpRoot.OnClose");
+		Wait(0.3f);
+		Assert.Equal(0, UIPopupPanelManager.CurrentLevel);
+		Assert.True(UIPopupPanelManager.IsProcessed);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TwoLevelUpsAtOnceStackOneAboveTheOther()
+	{
+		Login();
+		Push("shogun.update.level", "{\"data\":[6,0,0,0]}");
+		Push("shogun.update.level", "{\"data\":[7,0,0,0]}");
+		int[] depths = Player.AllObjects().Where(g => g.name.StartsWith("popupLevelup")).Select(g => g.GetComponent<UIPanel>().depth).ToArray();
+		Assert.Equal(new[] { 100, 200 }, depths);
+		Assert.Equal(2, UIPopupPanelManager.CurrentLevel);
+		NoErrors();
+	}
+}
