@@ -8,32 +8,12 @@ using Xunit;
 /// </summary>
 public class MenuTests : GameTest
 {
-	// The enterKingdom reply: level 5, power 123,456, gold 2,500, VIP 3 until a day after login, shogun 1 (level 5,
-	// exp 1200), a research job (10 min left) and a castle upgrade (5 min left, within the VIP free time 7 min), my
-	// kingdom 9001 on tile (300, 400) of empire 1.
-	const string EK = "[0,[5,10,[120000,80000,60000,40000,20000,1500],123456,20,2500,0,0,9001,3,1200,1700086400,0,\"Kingdom77\"],"
-		+ "[[1,40100101,5],[2,40100102,3]],{},[[40100102,30101001,0,2,1700000600,600],[1000,40100101,0,1,1700000300,300]],"
-		+ "[],[1,5,1200,0,3,10,10,0],[],null,0,[],[],[555,300,400,1,0,\"Kingdom77\",5,1],[],[],[],[],[],[],[],[],[],[],"
-		+ "[0,0,0,0],0,0,[],0]";
-
 	// A march row: [marchID, kingdomID, toKingdomID, allianceID, workerCode, type, state, empireCode, x1, y1, x2, y2,
 	// startTime, finishTime, numTroops, isHideScout, toTileOwnerName]
 	const string MY_ATTACK = "[7,9001,8000,0,1,1,1,1,300,400,320,400,1699999950,1700000050,50,false,\"x\"]";
 	const string ENEMY_ATTACK = "[8,8000,9001,0,1,1,1,1,200,400,300,400,1700000000,1700000100,50,false,\"Kingdom77\"]";
 
 	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
-
-	/// <summary>
-	/// Logs in through the title (login, then the Loading scene) with that enterKingdom reply and waits a second.
-	/// </summary>
-	static void Enter(string enterKingdom = EK)
-	{
-		Reply("enterKingdom", enterKingdom);
-		Reply("login", "[0,1,\"a@b.c\",\"nick\",77,\"pw\",1700000000,0,0,1]");
-		Click("UIMgrTitle.OnClickLogin");
-		Click("UIMgrLogin.OnClickSendLogin");
-		Wait(1f);
-	}
 
 	static bool Shown(GameObject go) { return go != null && go.activeInHierarchy; }
 

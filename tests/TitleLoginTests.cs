@@ -327,16 +327,17 @@ public class TitleLoginTests : ScreenTest
 	}
 
 	[Fact]
-	public void ReconnectPopupFillsOnlyWhenConnectedAndLoggedIn()
+	public void ReconnectPopupShowsOnADisconnectAndGoesOnceConnectedAndLoggedInAgain()
 	{
-		// Made as the boot object makes it when the socket is reloaded (no src flow makes it).
-		GameObject popup = (GameObject)Object.Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_RECONNECT]);
-		KOSStart.sInstance.goLoadingPopUp = popup;
-		UIPopUpReconnect reconnect = popup.GetComponent<UIPopUpReconnect>();
+		Enter();
+		Push("disconnect", "null");
+		UIPopUpReconnect reconnect = Live<UIPopUpReconnect>();
+		Assert.NotNull(reconnect);
+		Assert.Same(reconnect.gameObject, KOSStart.sInstance.goLoadingPopUp);
+		Assert.Contains("\"autoLogin\":1", Sent("login"));
 		Wait(5);
-		Assert.Equal(0.8f, reconnect.barLoading.value, 3);
-		reconnect.OnFinishNetworkConnect();
-		reconnect.OnFinishLogin();
+		Assert.Equal(0.9f, reconnect.barLoading.value, 3);
+		Push("open", "null");
 		Wait(1);
 		Assert.Null(Live<UIPopUpReconnect>());
 		Assert.Null(KOSStart.sInstance.goLoadingPopUp);
