@@ -14,21 +14,18 @@ public static class Host
 {
 	const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-	public static void Start()
+	/// <summary>
+	/// The replies file, if given, is an object of command names and their reply arrays.
+	/// </summary>
+	public static void Start(string repliesFile = null)
 	{
 		Player.Reset();
 		GameServer.Reset();
+		if (repliesFile != null)
+			foreach (var pair in JSONObject.Parse(File.ReadAllText(repliesFile)))
+				GameServer.SetReply(pair.Key, pair.Value.ToString());
 		new GameObject("KOSStart").AddComponent<KOSStart>();
 		Player.Run(0.3f);
-	}
-
-	/// <summary>
-	/// The replies of a file: an object of command names and their reply arrays.
-	/// </summary>
-	public static void LoadReplies(string file)
-	{
-		foreach (var pair in JSONObject.Parse(File.ReadAllText(file)))
-			GameServer.SetReply(pair.Key, pair.Value.ToString());
 	}
 
 	/// <summary>

@@ -9,9 +9,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		if (args.Length > 0)
-			Host.LoadReplies(args[0]);
-		Host.Start();
+		Host.Start(args.Length > 0 ? args[0] : null);
 		Console.Write(Host.Show());
 		string line;
 		while ((line = Console.ReadLine()) != null)

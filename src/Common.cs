@@ -33,6 +33,7 @@ public class Common : MonoBehaviour
 		material = 3,
 		orb = 4,
 		NUM_INVEN_CODE = 5,
+		material_event = 6,	// the forge's event-material tab (reads the material inventory)
 	}
 
 	public enum CHAT_TYPE
@@ -923,7 +924,43 @@ public class Common : MonoBehaviour
 	{
 		WAIT = 1,
 		LIVE = 2,
+		PROGRESS = LIVE,
 		FINISHED = 99,
+	}
+
+	/// <summary>
+	/// The kind of an event row's [1] (the event codes of EVENT_CODE).
+	/// </summary>
+	public enum EVENT_TYPE
+	{
+		SANCTUARY = 30,
+	}
+
+	/// <summary>
+	/// READY_TO_MARCH modes (its mParam) beside the literal ones (0 attack, 1 troops support, 2 rally,
+	/// 4 collect, 6/17 sanctuary rally, 15 attack a march).
+	/// </summary>
+	public enum MARCH_MODE
+	{
+		MARCH_MODE_JOIN_ATTACK = 5,
+		MARCH_MODE_OCCUPY = 7,
+		MARCH_MODE_RESERVE = 8,
+	}
+
+	/// <summary>
+	/// READY_TO_MARCH mode for attacking the march in GameData.mTargetMarchID (as the literal 15).
+	/// </summary>
+	public enum SQUAD_TYPE
+	{
+		OCCUPY = 15,
+	}
+
+	/// <summary>
+	/// What ITEM_FOR_USE speeds up (its mParam, an ability code).
+	/// </summary>
+	public enum ITEM_TARGET
+	{
+		ITEM_TARGET_MARCH = ABILITY_CODE.MARCH_TIME_REDUCE,
 	}
 
 	public enum MARCH_TYPE
@@ -1059,8 +1096,44 @@ public class Common : MonoBehaviour
 		ARMOR, 
 		LEG,
 		ACCESSORY,
+		WEATHERED = 97,
 		EVENT = 98,
 		NONE = 99,
+	}
+
+	// Forge: codes the forge passes (ability code of the speed-up items; the slot-expansion item).
+	public enum CONSUMABLE
+	{
+		ACCELERATER_JOB_10 = ABILITY_CODE.SPEED_UP_BUILDING,
+		EXPAND_SEAL = ITEM_CODE.EXPAND_MATERIAL_INVENTORY_SLOT,
+	}
+
+	// Kind of an event craft row (its [1]).
+	public enum CRAFT_COL_KEY
+	{
+		COMPOSE_ITEM = 1,
+	}
+
+	// Columns of the per-language names in an event craft row, in LANGUAGE order.
+	public enum LANGUAGE_NUMBER
+	{
+		Weekly_Event_CraftName_KOR = 12,
+		Weekly_Event_CraftName_JPN,
+		Weekly_Event_CraftName_ENG,
+		Weekly_Event_CraftName_SCH,
+		Weekly_Event_CraftName_TCH,
+	}
+
+	// Equipment grades are 1-based; four of one grade compose into one of the next.
+	public enum EQUIP_GRADE
+	{
+		NORMAL = 1,
+		RARE = 4,
+	}
+
+	public enum VIP_LEVEL
+	{
+		LV5 = 5,
 	}
 
 	public enum ROYALBOOK_STATE

@@ -39,13 +39,19 @@ public class CommonData
 		public long					mAllianceID;
 		public int					mEmpireCode;
 		public int					mX1, mY1, mX2, mY2;
-		public int					mMyMarchLocX, mMyMarchLocY;
+		public int					mMyMarchLocE, mMyMarchLocX, mMyMarchLocY;	// E: its empire
 		public long					mMyMarchStartTime;
 		public long					mMyMarchFinishTime;
 		public long					mMyMarchNumTroops;
 		public bool					isHideScout;
 		public string				toTileOwnerName;
 		public JSONObject2			mBattleResult;		// battle.finish3 data while the battle monitor watches
+		public Common.TILE_TYPE		mTileType;			// the kind of tile it goes to
+		public int					mShogunCode;		// its commander
+		public string				mName;				// its kingdom's name
+		public float				mSpeed;				// resources gathered per hour
+		public JSONObject2			mTroops;			// [[unit code, count], ...]
+		public string				mALName;			// its alliance's tag
 	}
 
 	/// <summary>
@@ -61,5 +67,6 @@ public class CommonData
 		public long		value;
 		public long		finishTimeStamp;
 		public long		totalTime;
+		public long		supportID;	// the alliance help asked for it (0: none)
 	}
 }

@@ -233,7 +233,8 @@ public class ControlItemMessage : MonoBehaviour {
 		if (error == 0) 
 		{
 			UIMgrMenu.Instance.AddInfoPopUp (Localization.Get ("2050"), string.Empty, null);
-			UIMgrAlliance.sInstance.RequestBoardArticleList ();
+			if (UIMgrAlliance.sInstance != null)
+				UIMgrAlliance.sInstance.RequestBoardArticleList ();
 		}
 
 	}

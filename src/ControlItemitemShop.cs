@@ -16,12 +16,27 @@ public class ControlItemitemShop : MonoBehaviour
 	public UILabel lblName;
 	public UILabel lblCount;
 
+	// The captions of the use button (owned list) and of the buy button (shop).
+	public UILocalize myItemBtnLabel;
+	public UILocalize btnLabel;
+
+	JSONObject mItemData;
+
+	/// <summary>
+	/// The item's table row (the instance ScriptManager holds), or null before Setitem.
+	/// </summary>
+	public JSONObject GetItemData()
+	{
+		return mItemData;
+	}
+
 	/// <summary>
 	/// mode: 1 use on the job of workerCode, 2 owned list, 3 shop, 4 use. count is the number owned.
 	/// </summary>
 	public void Setitem(int code, int mode, int count, int workerCode, JSONArray param = null)
 	{
 		JSONObject item = ScriptManager.sInstance.GetItem(code);
+		mItemData = item;
 
 		icon.spriteName = item["Asset"].Str;
 		lblName.text = Localization.Get(item["Name_Code"].Str);

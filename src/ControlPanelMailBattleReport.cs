@@ -51,7 +51,7 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 		JSONArray sendArray = sendInfo [1].Array;
 		mCurrentTroops = sendInfo;
 
-		double timezone = (DateTime.Now.ToLocalTime () - DateTime.Now.ToUniversalTime ()).TotalSeconds;
+		double timezone = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
 		DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		dateTime = dateTime.AddSeconds(dbMail[3].Long + timezone);
 		lblTime.text = dateTime.ToString("yyyy/MM/dd HH:mm:ss");

@@ -47,7 +47,7 @@ public class ControlPanelMailCollectReport : MonoBehaviour
 		
 		// Local offset from UTC in seconds. Adding it to the epoch seconds prints local wall-clock
 		// time, e.g. timestamp 0 at UTC+8 shows 1970/01/01 08:00:00.
-		double tz = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).TotalSeconds;
+		double tz = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
 		DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		dt = dt.AddSeconds(dbMail[3].Long + tz);
 		lblTime.text = dt.ToString("yyyy/MM/dd HH:mm:ss");

@@ -46,7 +46,7 @@ public class ControlPanelMailResourceSupportReport : MonoBehaviour
 		GameObject go = this.gameObject;
 		
 		// Local UTC offset in seconds, added so the Unix time prints as local wall-clock time.
-		double tz = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).TotalSeconds;
+		double tz = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
 		DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		dt = dt.AddSeconds(dbMail[3].Long + tz);
 		lblTime.text = dt.ToString("yyyy/MM/dd HH:mm:ss");

@@ -65,7 +65,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 		
 		lblLocation.text = Common.ConvertLocation(fromArray[0].Int, fromArray[1].Int, fromArray[2].Int);
 		// 時間
-		double tz = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).TotalSeconds;
+		double tz = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
 		// Adds the local UTC offset so the Unix time prints as local wall-clock time.
 		DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		dt = dt.AddSeconds(dbMail[3].Long + tz);

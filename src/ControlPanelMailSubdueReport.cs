@@ -55,7 +55,7 @@ public class ControlPanelMailSubdueReport : MonoBehaviour
 		JSONArray infoData = mArray;
 		
 		// Local UTC offset in seconds, added so the time prints as local wall-clock time.
-		double tz = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).TotalSeconds;
+		double tz = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
 		DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		dt = dt.AddSeconds(dbMail[3].Long + tz);
 		lblTime.text = dt.ToString("yyyy/MM/dd HH:mm:ss");

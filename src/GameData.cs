@@ -6,14 +6,14 @@ using Boomlagoon.JSON;
 /// <summary>
 /// The client's state: the saved account, the login reply and what the server sent since.
 /// Rows the getters read:
-/// - mLoginResult (login reply): [4] uid, [6] server time in seconds.
+/// - mLoginResult (login reply): [4] uid, [6] server time in seconds, [8] days logged in in a row.
 /// - kingdomData (enterKingdom reply); kingdomInfo = its [1]: [0] level, [1] num,
 ///   [2] resources [food, water, wood, stone, iron, silver], [3] power, [4] maxNum, [5] gold,
 ///   [6] change, [7] research, [8] kingdom id, [9] VIP level, [10] VIP exp, [11] VIP end time,
 ///   [13] kingdom name.
 /// - shogunInfo = its [6]: [0] code, [1] level, [2] exp, [3] status, [4] hero point,
 ///   [5] stamina, [6] stamina max, [7] stamina recovery time.
-/// - mMyAllianceInfo = its [8] (null without alliance): [0] id, [1] name, [2] tag.
+/// - mMyAllianceInfo = its [8] (null without alliance): [0] id, [1] name, [2] tag, [3] leader uid.
 /// - boosters = its [3]: ability code -> value (a percent for speed-ups).
 /// - mBuffList = its [16]: rows [id, ability code, fire type, -, -, end time].
 /// - troops = its [13]: rows [troop code, number, number being cured].
@@ -49,6 +49,7 @@ public class GameData : MonoBehaviour
 	public JSONArray mAFTroops;
 	public JSONArray mSystemGift;
 	public JSONArray mMyAllianceInfo;
+	public int trans = 1;					// the board's text setting: 1 shows the posts' own text (the default), else their ja/ko text
 	public JSONObject boosters;
 	public JSONArray[] mMyInventory;		// by Common.INVEN_CODE; rows [id, code, amount, ...]
 	public JSONArray myFieldTile;
@@ -69,6 +70,8 @@ public class GameData : MonoBehaviour
 	public int[] mTargetCenter;
 	public int mCurrentPositionCode;
 	public int mRallySelectedTime;			// the rally wait chosen in PANEL_RALLY (0..4)
+	public long mTargetMarchID;				// the march READY_TO_MARCH mode 15 attacks
+	public int mMaxScoutAbilityCode;		// the highest scout ability the watch tower gives (467 and up: exact counts)
 	public bool effectsoundvalue;			// effect sounds muted
 
 	long mDBTimestamp;						// server seconds at mDBTimeAt
@@ -164,6 +167,7 @@ public class GameData : MonoBehaviour
 	public long GetMyUID()					{ return mLoginResult[4].Long; }
 	public long GetMyKingdomID()			{ return kingdomInfo[8].Long; }
 	public string GetMyKindomName()			{ return kingdomInfo[13].Str; }
+	public string GetMyName()				{ return kingdomInfo[13].Str; }	// the player goes by the kingdom's name
 	public int GetMyEmpireCode()			{ return mMyEmpireCode; }
 	public int GetKingdomEmpireCode()		{ return mKingdomEmpireCode; }
 	public long GetMyAllianceID()			{ return mMyAllianceInfo == null ? 0 : mMyAllianceInfo[0].Long; }
@@ -179,6 +183,15 @@ public class GameData : MonoBehaviour
 	public long GetMyVIPExp()				{ return kingdomInfo[10].Long; }
 	public long GetVIPTime()				{ return Math.Max(0, kingdomInfo[11].Long - GetDBTimestamp()); }
 	public bool IsVIPActive()				{ return kingdomInfo != null && GetVIPTime() > 0; }	// no VIP before the kingdom data
+	public int GetNumContinuousLogin()		{ return mLoginResult[8].Int; }	// days logged in in a row
+	public long GetMyAllianceLeaderUID()	{ return mMyAllianceInfo == null ? 0 : mMyAllianceInfo[3].Long; }
+
+	/// <summary>
+	/// The checkMonthlyPaid reply: [result, paid type (Common.PAID_TYPE), gold still chargeable this month].
+	/// </summary>
+	public JSONArray MonthlyPaidData { get; set; }
+	public bool IsPaidTypeAdult				{ get { return MonthlyPaidData != null && MonthlyPaidData[1].Int == (int)Common.PAID_TYPE.OVER_20; } }
+	public long PossibleChargeValue			{ get { return MonthlyPaidData == null ? 0 : MonthlyPaidData[2].Long; } }
 
 	/// <summary>
 	/// Seconds before its end at which a job may be finished for free: the active VIP level's
@@ -191,6 +204,40 @@ public class GameData : MonoBehaviour
 		return ScriptManager.sInstance.GetVIP(GetMyVIPLevel())[((int)Common.ABILITY_CODE.FREE_TIME).ToString()].Int;
 	}
 
+	public long GetMyGold()					{ return kingdomInfo[5].Long; }
+
+	/// <summary>
+	/// The level learnt of that research (rows [code, level] of getResearchInfo), 0 when none.
+	/// </summary>
+	public int GetResearchLevel(int code)
+	{
+		if (research != null)
+			foreach (JSONValue row in research)
+				if (row.Array[0].Int == code)
+					return row.Array[1].Int;
+		return 0;
+	}
+
+	/// <summary>
+	/// Its prerequisites are learnt: each Pre_N of its level-1 row at level Pre_N_level or more.
+	/// </summary>
+	public bool CanResearchLearn(int code)
+	{
+		JSONObject row = ScriptManager.sInstance.GetResearch(code, 1);
+		for (int i = 1; i <= 6; i++)
+		{
+			JSONValue pre = row["Pre_" + i];
+			if (pre != null && pre.Int != 0 && GetResearchLevel(pre.Int) < row["Pre_" + i + "_level"].Int)
+				return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The shogun's level of a skill: no reply the client keeps carries skill levels, so 0.
+	/// </summary>
+	public int GetSkillLevel(int code)		{ return 0; }
+
 	public int GetBuildingLevel(Common.BUILDING_CODE code)
 	{
 		KingdomGround ground = UIMgrKingdom.Instance.FindBuilding(code);
@@ -202,6 +249,7 @@ public class GameData : MonoBehaviour
 	#region shogun
 
 	public void SetMyShogunClass(Common.CLASS_CODE classCode)	{ mMyShogunClass = classCode; }
+	public Common.CLASS_CODE GetMyShogunClass()	{ return mMyShogunClass; }
 	public int GetMyShogunCode()			{ return shogunInfo[0].Int; }
 	public int GetMyShogunLevel()			{ return shogunInfo[1].Int; }
 	public long GetMyShogunExp()			{ return shogunInfo[2].Long; }
@@ -242,6 +290,20 @@ public class GameData : MonoBehaviour
 	/// <summary>
 	/// The food eaten counts again from now.
 	/// </summary>
+	/// <summary>
+	/// Per hour, of all buildings of that code: the "Reward_value_2" of each one's level.
+	/// </summary>
+	public long GetTotalProduction(Common.BUILDING_CODE code)
+	{
+		long total = 0;
+		foreach (KingdomGround ground in UIMgrKingdom.Instance.dicGrounds.Values)
+			if (ground.BuildingCode == (int)code)
+				total += ScriptManager.sInstance.GetBuilding(ground.BuildingCode, ground.BuildingLevel)["Reward_value_2"].Long;
+		return total;
+	}
+
+	public long GetTotalConsume()			{ return (long)mTotalConsume; }
+
 	public void InitAccumulateConsume()
 	{
 		mConsumeFrom = GetDBTimestamp();
@@ -298,6 +360,30 @@ public class GameData : MonoBehaviour
 	}
 
 	public void UpdateTraps(JSONArray traps)				{ mTraps = traps; }
+
+	/// <summary>
+	/// The traps owned: rows [trap code, count] (empty before the kingdom's data came).
+	/// </summary>
+	public JSONArray GetTraps()							{ return mTraps ?? new JSONArray(); }
+
+	/// <summary>
+	/// Troops ready by kind: [0] infantry, [1] archers, [2] cavalry, [3] assassins (the code's
+	/// hundreds digit: 501001xx infantry ... 501004xx assassins).
+	/// </summary>
+	public int[] mNumTroops
+	{
+		get
+		{
+			int[] num = new int[4];
+			foreach (KeyValuePair<int, long> troop in mTroops)
+			{
+				int kind = troop.Key / 100 % 10 - 1;
+				if (kind >= 0 && kind < 4)
+					num[kind] += (int)troop.Value;
+			}
+			return num;
+		}
+	}
 	public void setSanctuaryInfo(JSONArray sanctuary)		{ mSanctuaryInfo = sanctuary; }
 	public void SetSupportList(JSONArray support)			{ mSupportList = support; }
 
@@ -315,6 +401,23 @@ public class GameData : MonoBehaviour
 		return num;
 	}
 
+	/// <summary>
+	/// Amount of a material (an equipment) of that grade: rows [id, code, amount, type, grade].
+	/// </summary>
+	public int GetNumMaterials(int code, int grade)		{ return GetNumItems(Common.INVEN_CODE.material, code, grade); }
+	public int GetNumEquipments(int code, int grade)	{ return GetNumItems(Common.INVEN_CODE.equipment, code, grade); }
+
+	int GetNumItems(Common.INVEN_CODE inven, int code, int grade)
+	{
+		int num = 0;
+		JSONArray items = mMyInventory[(int)inven];
+		if (items != null)
+			foreach (JSONValue item in items)
+				if (item.Array[1].Int == code && item.Array[4].Int == grade)
+					num += item.Array[2].Int;
+		return num;
+	}
+
 	#endregion
 
 	#region boosters and buffs
@@ -323,6 +426,30 @@ public class GameData : MonoBehaviour
 	{
 		JSONValue value = boosters[((int)code).ToString()];
 		return value == null ? 0 : value.Int;
+	}
+
+	/// <summary>
+	/// The booster as a factor: +15 (%) gives 1.15, none 1.
+	/// </summary>
+	public double GetBoosterRate(Common.ABILITY_CODE code)
+	{
+		return 1d + GetBooster(code) / 100d;
+	}
+
+	/// <summary>
+	/// The booster as a share: +15 (%) gives 0.15.
+	/// </summary>
+	public double GetBoosterRate2(Common.ABILITY_CODE code)
+	{
+		return GetBooster(code) / 100d;
+	}
+
+	/// <summary>
+	/// The booster as an absolute value (a carry cap, a tax percent).
+	/// </summary>
+	public double GetBoosterRate3(Common.ABILITY_CODE code)
+	{
+		return GetBooster(code);
 	}
 
 	/// <summary>

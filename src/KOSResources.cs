@@ -32,6 +32,16 @@ public class KOSResources : MonoBehaviour
 		AT_COMPACT_SANCTUARY,
 	}
 
+	/// <summary>
+	/// The alliance screens' rows, as indices of gameObjects (the same prefabs as their Common.GAME_OBJECT names).
+	/// </summary>
+	public enum GameObjectType
+	{
+		ITEM_PROFILE = Common.GAME_OBJECT.ITEM_PROFILE,
+		ITEM_ALLIANCE_MEMBER = Common.GAME_OBJECT.ITEM_ALLIANCE_MEMBER,
+		ITEM_MESSAGE = Common.GAME_OBJECT.ALL_ITEM_MESSAGE,
+	}
+
 	public static KOSResources sKOSResources;
 
 	public GameObject[] uiObjects;
@@ -65,6 +75,14 @@ public class KOSResources : MonoBehaviour
 			mAtlases[name] = atlas;
 		}
 		return atlas;
+	}
+
+	/// <summary>
+	/// The atlas of an item's icon: materials (db_material) have their own, other items are in AT_ITEMS.
+	/// </summary>
+	public UIAtlas GetItemAtlas(int itemCode)
+	{
+		return GetAtlas(ScriptManager.sInstance.GetMaterial(itemCode) != null ? UI_ATLAS.AT_MATERIAL : UI_ATLAS.AT_ITEMS);
 	}
 
 	public UIAtlas GetTroopAtlas(int troopCode)

@@ -58,6 +58,17 @@ public class KingdomManager : MonoBehaviour
 		return mJobList.Find(j => j.workerCode == workerCode);
 	}
 
+	/// <summary>
+	/// Alliance help was asked for the job of that worker (addAllianceSupport reply: [1] the
+	/// worker code, [2] the help request's id).
+	/// </summary>
+	public void UpdateJobSupportID(int workerCode, long supportID)
+	{
+		CommonData.JobInfo job = GetJob(workerCode);
+		if (job != null)
+			job.supportID = supportID;
+	}
+
 	static CommonData.JobInfo ToJob(JSONValue row)
 	{
 		JSONArray a = row.Array;

@@ -18,4 +18,12 @@ public class LoadAssetManager : MonoSingleton<LoadAssetManager>
 		texture.name = assetName;
 		yield return Sprite.Create(texture, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
 	}
+
+	/// <summary>
+	/// Where the downloadable pictures (event icons) are served from; a path from the tables follows it.
+	/// </summary>
+	public string getCDNAddress()
+	{
+		return "http://cdn.local/";
+	}
 }

@@ -20,6 +20,9 @@ public class SoundManager : MonoBehaviour
 	{
 		SYSTEM_MESSAGE,
 		SHOGUN_LEVELUP,
+		SUCCESS,
+		FAIL,
+		RESEARCH_START,
 	}
 
 	public static SoundManager sInstance;
@@ -45,7 +48,7 @@ public class SoundManager : MonoBehaviour
 		mState = state;
 	}
 
-	public void Play(SFX sfx, float delay)
+	public void Play(SFX sfx, float delay = 0f)
 	{
 	}
 }

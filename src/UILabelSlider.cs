@@ -12,6 +12,20 @@ public class UILabelSlider : MonoBehaviour
 	/// </summary>
 	public int type;
 	public int maxValue;
+	public int valuePerOne;		// the step the value moves by
+	public int currentValue;	// the value shown: the slider's share of maxValue
+	public int param;			// the caller's tag (a preset row: its troop code)
+	public UIInput input;		// the input that shows the value typed (a preset row)
+
+	/// <summary>
+	/// Values of type beside the plain numbers.
+	/// </summary>
+	public enum TYPE
+	{
+		Resource_Support = 4,	// a resource amount of the resource support popup, capped in total
+	}
+
+	public System.Action<UILabelSlider> OnChangeValueListner;	// told each time OnChangeValue runs
 	public bool forceUpdateEveryFrame;
 	public long finishTime;
 	public long totalTime;
@@ -36,5 +50,24 @@ public class UILabelSlider : MonoBehaviour
 	public void ChangeValue(UIProgressBar bar)
 	{
 		GetComponent<UILabel>().text = Mathf.RoundToInt(bar.value * maxValue) + "/" + maxValue;
+	}
+
+	/// <summary>
+	/// The slider (this label's parent) moved: takes its share of maxValue, in steps of valuePerOne,
+	/// as currentValue and shows it; a resource support amount then goes by the popup's cap; the
+	/// listener hears of it.
+	/// </summary>
+	public void OnChangeValue()
+	{
+		int step = Mathf.Max(1, valuePerOne);
+		currentValue = Mathf.RoundToInt(transform.parent.GetComponent<UISlider>().value * maxValue / step) * step;
+		GetComponent<UILabel>().text = currentValue.ToString();
+
+		float over;
+		if (type == (int)TYPE.Resource_Support && UIPopUpResourceSupport.sInstance != null)
+			UIPopUpResourceSupport.sInstance.UpdateResource(this, out over);
+
+		if (OnChangeValueListner != null)
+			OnChangeValueListner(this);
 	}
 }

@@ -11,6 +11,12 @@ public class UIMgrAlliance : UIMgrRoot
 
 	private JSONArray mAllianceInfo;
 
+	// getAllianceShop reply: [result, alliance funds, ...]
+	public JSONArray mAllianceShop;
+
+	// the board's posts (getAllianceBoardArticleList rows)
+	private JSONArray mBoardArticles;
+
 	void Awake()
 	{
 		sInstance = this;
@@ -27,6 +33,37 @@ public class UIMgrAlliance : UIMgrRoot
 		JSONObject data = new JSONObject();
 		data.Add("allianceID", (double)GameData.sGameData.GetMyAllianceID());
 		Network.sNetwork.Send("getAllianceProfile", data, CallbackAllianceInfo, gameObject);
+	}
+
+	/// <summary>
+	/// Asks for my alliance's shop (its funds at [1]); with the indicator when asked.
+	/// </summary>
+	public void RequestAllianceShop(bool indicator)
+	{
+		Network.sNetwork.Send("getAllianceShop", new JSONObject(), CallbackAllianceShop, indicator ? gameObject : null);
+	}
+
+	private void CallbackAllianceShop(JSONArray json)
+	{
+		if (json[0].Int == 0)
+			mAllianceShop = json;
+	}
+
+	/// <summary>
+	/// Asks again for my alliance's board posts in my language.
+	/// </summary>
+	public void RequestBoardArticleList()
+	{
+		JSONObject data = new JSONObject();
+		data.Add("allianceID", (double)GameData.sGameData.GetMyAllianceID());
+		data.Add("nationCode", Localization.language);
+		Network.sNetwork.Send("getAllianceBoardArticleList", data, CallbackBoardArticleList, gameObject);
+	}
+
+	private void CallbackBoardArticleList(JSONArray json)
+	{
+		if (json[0].Int == 0)
+			mBoardArticles = json[1].Array;
 	}
 
 	private void CallbackAllianceInfo(JSONArray json)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Boomlagoon.JSON;
 
 /// <summary>
 /// The chat panel (UI_ID.CHAT). Its tabs are the rooms by prefix: 0 empire "e", 1 alliance "a",
@@ -15,6 +16,7 @@ public class UIMgrChat : UIMgrRoot
 	public UIGrid gridChat;
 
 	private int mTab;
+	private JSONArray mBoardArticles;	// the alliance board's posts shown beside the alliance room
 
 	void Awake()
 	{
@@ -24,6 +26,21 @@ public class UIMgrChat : UIMgrRoot
 	void Start()
 	{
 		OnClickTab(tab[GameData.sGameData.mCurrentPositionCode]);
+	}
+
+	/// <summary>
+	/// Asks again for my alliance's board posts in my language.
+	/// </summary>
+	public void RequestBoardArticleList()
+	{
+		JSONObject data = new JSONObject();
+		data.Add("allianceID", (double)GameData.sGameData.GetMyAllianceID());
+		data.Add("nationCode", Localization.language);
+		Network.sNetwork.Send("getAllianceBoardArticleList", data, delegate (JSONArray json)
+		{
+			if (json[0].Int == 0)
+				mBoardArticles = json[1].Array;
+		}, gameObject);
 	}
 
 	/// <summary>

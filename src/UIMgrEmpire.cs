@@ -38,8 +38,37 @@ public class UIMgrEmpire : MonoBehaviour
 		else
 			CenterMyTile();
 
+		buildMap();
+
 		if (UIMgrMenu.Instance != null)
 			UIMgrMenu.Instance.InitEmpire();
+	}
+
+	/// <summary>
+	/// Whether the map's tiles are built. A low-memory device clears them while a big screen (the gold shop) is
+	/// open and builds them again when it closes. Nothing is drawn here, so the tiles are only marked.
+	/// </summary>
+	public bool IsCreatedMap { get; private set; }
+
+	public void clearMap(bool unloadTiles)
+	{
+		IsCreatedMap = false;
+	}
+
+	/// <summary>
+	/// Brings the cleared field back (centred where it was), then calls done.
+	/// </summary>
+	public void resumeEmpireField(System.Action done, bool moveToMyTile)
+	{
+		if (moveToMyTile)
+			CenterMyTile();
+		if (done != null)
+			done();
+	}
+
+	public void buildMap()
+	{
+		IsCreatedMap = true;
 	}
 
 	public void GetCurrentTile2(out int x, out int y)
@@ -67,6 +96,29 @@ public class UIMgrEmpire : MonoBehaviour
 	public void RemoveFieldObject(long tileID)
 	{
 		mFieldObjects.Remove(tileID);
+	}
+
+	/// <summary>
+	/// A tap on the map's tile "x,y": the field object there (the server's row, my kingdom's own
+	/// tile, or an empty tile of this empire) goes to the tile info popup.
+	/// </summary>
+	public void OnClickTile(string xy)
+	{
+		string[] parts = xy.Split(',');
+		int x = int.Parse(parts[0]);
+		int y = int.Parse(parts[1]);
+
+		JSONArray tile = null;
+		foreach (JSONArray row in mFieldObjects.Values)
+			if (row[1].Int == x && row[2].Int == y)
+				tile = row;
+		JSONArray mine = GameData.sGameData.myFieldTile;
+		if (tile == null && mine[1].Int == x && mine[2].Int == y)
+			tile = mine;
+		if (tile == null)
+			tile = JSONArray.Parse("[0," + x + "," + y + ",0,0,\"\",0," + GameData.sGameData.GetMyEmpireCode() + "]");
+
+		UIMgrMenu.Instance.ShowPanelTileInfo(tile);
 	}
 
 	/// <summary>

@@ -277,8 +277,8 @@ public class UIMgrEvent : UIMgrRoot
 				lblDesc.GetComponent<UILabel>().color = new Color32(255, 240, 0, 255);
 			}
 			
-			UILabel lblPoint = Common.FindChildObject(gPoint, "lbpoint").GetComponent<UILabel>();
-			lblPoint.text = Common.ConvertCommaNumber(point) + " pt";
+			UILabel lblTotalPoint = Common.FindChildObject(gPoint, "lbpoint").GetComponent<UILabel>();
+			lblTotalPoint.text = Common.ConvertCommaNumber(point) + " pt";
 
 			int totalreward = 0;
 			UIProgressBar progress = Common.FindChildObject(gPoint, new string[] { "timebar", "progress" }).GetComponent<UIProgressBar>();
@@ -1196,7 +1196,7 @@ public class UIMgrEvent : UIMgrRoot
             NGUITools.DestroyChildren(grid.transform);
 
             JSONArray jarr = json[1].Array;
-            if (jarr.Length < 0)
+            if (jarr.Length == 0)
             {
                 GameObject noEvent = Common.FindChildObject(content, new string[] { "Scroll View", "lblNoEvent" });
                 noEvent.SetActive(true);

@@ -51,6 +51,48 @@ public class UIMgrKingdom : MonoBehaviour
 		return null;
 	}
 
+	public int GetNumBuilding(Common.BUILDING_CODE buildingCode)
+	{
+		int num = 0;
+		foreach (KingdomGround ground in dicGrounds.Values)
+			if (ground.BuildingCode == (int)buildingCode)
+				num++;
+		return num;
+	}
+
+	/// <summary>
+	/// A building row [positionCode, buildingCode, level] changed: on its slot and in the kept rows.
+	/// </summary>
+	public void RefreshBuilding(JSONArray building, bool init, bool effect)
+	{
+		JSONArray rows = new JSONArray();
+		foreach (JSONValue row in GameData.sGameData.kingdomData[2].Array)
+			if (row.Array[0].Int != building[0].Int)
+				rows.Add(row);
+		rows.Add(building);
+		GameData.sGameData.kingdomData[2] = rows;
+		RefreshBuildings(rows, true);
+	}
+
+	/// <summary>
+	/// The building on that slot (position code) is gone: the slot is empty.
+	/// </summary>
+	public void DestroyBuilding(int positionCode)
+	{
+		RefreshBuilding(JSONArray.Parse("[" + positionCode + ",0,0]"), false, false);
+	}
+
+	/// <summary>
+	/// The lock of region 1..3 (slots 213-215, 216-218, 219-221, building LOCK_GROUND1..3) is
+	/// lifted: its slots that still hold it are empty.
+	/// </summary>
+	public void HideLockGround(int region)
+	{
+		foreach (KingdomGround ground in new List<KingdomGround>(dicGrounds.Values))
+			if (ground.BuildingCode == (int)Common.BUILDING_CODE.LOCK_GROUND1 + region - 1)
+				DestroyBuilding(ground.PositionCode);
+	}
+
 	/// <summary>
 	/// Puts each row's building on its slot, creating the slot on first use. With init, the rows
 	/// are the whole kingdom and slots they do not name are emptied.

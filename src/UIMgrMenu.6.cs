@@ -8,7 +8,8 @@ public partial class UIMgrMenu : MonoBehaviour
 
 	/// <summary>
 	/// A march row: [marchID, kingdomID, toKingdomID, allianceID, workerCode, type, state,
-	/// empireCode, x1, y1, x2, y2, startTime, finishTime, numTroops, isHideScout, toTileOwnerName].
+	/// empireCode, x1, y1, x2, y2, startTime, finishTime, numTroops, isHideScout, toTileOwnerName,
+	/// then, where the server sends them, tileType, shogunCode, name, speed, troops [[code, count], ...]].
 	/// </summary>
 	private static CommonData.MarchInfo ReadMarch(JSONArray a)
 	{
@@ -20,7 +21,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		m.mWorkerCode = a[4].Int;
 		m.mMarchType = (Common.MARCH_TYPE)a[5].Int;
 		m.mMarchState = (Common.MARCH_STATE)a[6].Int;
-		m.mEmpireCode = a[7].Int;
+		m.mEmpireCode = m.mMyMarchLocE = a[7].Int;
 		m.mX1 = m.mMyMarchLocX = a[8].Int;
 		m.mY1 = m.mMyMarchLocY = a[9].Int;
 		m.mX2 = a[10].Int;
@@ -30,6 +31,16 @@ public partial class UIMgrMenu : MonoBehaviour
 		m.mMyMarchNumTroops = a[14].Long;
 		m.isHideScout = a[15].Boolean;
 		m.toTileOwnerName = a[16].Str;
+		if (a.Length > 21)
+		{
+			m.mTileType = (Common.TILE_TYPE)a[17].Int;
+			m.mShogunCode = a[18].Int;
+			m.mName = a[19].Str;
+			m.mSpeed = (float)a[20].Number;
+			m.mTroops = new JSONObject2(a[21].ToString());
+		}
+		if (a.Length > 22)
+			m.mALName = a[22].Str;
 		return m;
 	}
 

@@ -11,6 +11,11 @@ public class UIMgrProfile : UIMgrRoot
 	public long mUID;
 	public long mKingdomID;
 
+	// the shown player's alliance (0 = none); the panel loads no profile data yet, so it stays 0
+	private long mAllianceID;
+
+	public long GetAllianceID { get { return mAllianceID; } }
+
 	void Awake()
 	{
 		Instance = this;

@@ -32,6 +32,9 @@ public class UIMgrQuest : UIMgrRoot
 	// [0] the rows of the normal set, [1] those of the VIP set; null while a set has no rows.
 	public IEnumerable<UIQuestListItem>[] normalAndVipQuestListItems = new IEnumerable<UIQuestListItem>[2];
 
+	// the scroll view the kingdom quest cells (ControlItemQuest) stretch across
+	public Transform kingdomQuestsScrollParent;
+
 	void Awake()
 	{
 		sInstance = this;
@@ -120,5 +123,14 @@ public class UIMgrQuest : UIMgrRoot
 		{
 			item.OnClick();
 		}
+	}
+
+	/// <summary>
+	/// A quest cell was touched: its quest row goes to the quest info popup.
+	/// </summary>
+	public void OnClickQuestDetail(ControlItemQuest cell)
+	{
+		GameObject popup = UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_QUEST_INFO, string.Empty, string.Empty);
+		popup.GetComponent<UIPopUpQuestInfo>().mQuest = cell.mData;
 	}
 }

@@ -12,16 +12,16 @@ public class UIMgrRoot : MonoBehaviour
 	List<GameObject> mHistory = new List<GameObject>();
 
 	/// <summary>
-	/// Shows panel and makes it current. The previous panel is kept for OnBack, and hidden when
-	/// isHide is true.
+	/// Shows panel instead of the current one and makes it current. The replaced panel is kept for
+	/// OnBack when pushHistory is true (false: a tab switch, not a step Back returns from).
 	/// </summary>
-	public void ChangePanel(GameObject panel, bool isHide = true)
+	public void ChangePanel(GameObject panel, bool pushHistory = true)
 	{
 		if (currentPanel != null && currentPanel != panel)
 		{
-			if (isHide)
-				currentPanel.SetActive(false);
-			mHistory.Add(currentPanel);
+			currentPanel.SetActive(false);
+			if (pushHistory)
+				mHistory.Add(currentPanel);
 		}
 
 		currentPanel = panel;

@@ -9,6 +9,11 @@ public class UIMgrTutorialStep : MonoBehaviour
 	public static UIMgrTutorialStep inst;
 
 	/// <summary>
+	/// The tutorial step this layer serves.
+	/// </summary>
+	public UIMgrTutorial.STEP step;
+
+	/// <summary>
 	/// The object lifted onto this layer, or null.
 	/// </summary>
 	[HideInInspector]
@@ -19,6 +24,10 @@ public class UIMgrTutorialStep : MonoBehaviour
 	void Awake()
 	{
 		inst = this;
+	}
+
+	protected virtual void Start()
+	{
 	}
 
 	public virtual void SetParent(GameObject go)

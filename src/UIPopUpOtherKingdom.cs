@@ -134,7 +134,7 @@ public class UIPopUpOtherKingdom : UIPopUpRoot
 			}
 		}
 
-		int myShogun = GameData.sGameData.GetMyShogunClass();
+		int myShogun = (int)GameData.sGameData.GetMyShogunClass();
 		int chkOtherShogunAbility = GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_23);
 
 

@@ -55,7 +55,7 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 
 			mListLabelSliders[i].valuePerOne = 1;
 
-            mListLabelSliders[i].type = UILabelSlider.TYPE.Resource_Support;
+            mListLabelSliders[i].type = (int)UILabelSlider.TYPE.Resource_Support;
 
             UILabel lblSliderValue = mListLabelSliders[i].GetComponent<UILabel>();
 

@@ -1512,4 +1512,6 @@ namespace UnityEngine.iOS
 
 namespace UnityEngine.UI
 {
+	// A namespace is only visible to another assembly when it holds a type; the game imports it but uses none.
+	internal static class NamespaceMarker { }
 }

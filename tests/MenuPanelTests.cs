@@ -96,7 +96,7 @@ public class MenuPanelTests : GameTest
 		Click("UIMgrMenu.OnClickGold");
 		Click("UIMgrMenu.OnClickBack");
 		Assert.NotNull(Shown("panelQuest"));
-		Click("UIPopUpRoot.OnClose");
+		Click("UIMgrGoldShop.OnClose");
 		Click("UIMgrMenu.OnClickBack");
 		Assert.Null(Shown("panelQuest"));
 		NoErrors();

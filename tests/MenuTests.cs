@@ -209,7 +209,7 @@ public class MenuTests : GameTest
 	{
 		Enter();
 		Click("UIMgrMenu.OnClickGold");
-		Assert.Equal("popupGoldShop(Clone)", Live<UIPopUpRoot>().name);
+		Assert.Equal("popupGoldShop(Clone)", Live<UIMgrGoldShop>().name);
 		Assert.True(PopUpManager.mPopUp);
 		NoErrors();
 	}

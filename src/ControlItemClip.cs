@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the list rows (ranking rows).
+/// </summary>
+public class ControlItemClip : MonoBehaviour
+{
+}

@@ -1,0 +1,4 @@
+// The game's protocol namespace. UIMgrVIP.cs imports it; no type of the first commit is declared in it.
+namespace Protocol
+{
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The remove part of the trap ability popup; the popup's opener gets the result through func.
+/// </summary>
+public class WidgetTrapRemove : MonoBehaviour
+{
+	UnitData mUnit;
+	TrapData mTrap;
+	PopUpManager.Callback mFunc;
+
+	public void Init(UnitData unit, TrapData trap, PopUpManager.Callback func)
+	{
+		mUnit = unit;
+		mTrap = trap;
+		mFunc = func;
+	}
+}

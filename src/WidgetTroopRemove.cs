@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// The remove part of the troop ability popup; the popup's opener gets the result through func.
+/// </summary>
+public class WidgetTroopRemove : MonoBehaviour
+{
+	UnitData mUnit;
+	PopUpManager.Callback mFunc;
+
+	public void Init(UnitData unit, PopUpManager.Callback func)
+	{
+		mUnit = unit;
+		mFunc = func;
+	}
+}

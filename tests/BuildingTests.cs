@@ -1,0 +1,385 @@
+using System.Linq;
+using Boomlagoon.JSON;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The building screens (notes 4): academy research, storage, watchtower, resource buildings, empty and locked plots,
+/// presets, and the build requests of the building screens.
+/// </summary>
+public class BuildingTests : GameTest
+{
+	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
+
+	static GameObject Shown(string name)
+	{
+		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
+	}
+
+	static string Text(string view, string path) { return Label(view + "(Clone)/" + path); }
+
+	/// <summary>
+	/// Enters with these building rows [slot, code, level] (the enterKingdom reply's research job runs on the academy).
+	/// </summary>
+	static void EnterWith(string buildings)
+	{
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[2] = JSONArray.Parse(buildings);
+		Enter(ek.ToString());
+	}
+
+	/// <summary>
+	/// The academy on slot 2, opened by the menu by its building code, with the research levels of getResearchInfo.
+	/// </summary>
+	static void OpenAcademy(string research = "[[30101001,1]]")
+	{
+		EnterWith("[[1,40100101,5],[2,40100102,3]]");
+		Reply("getResearchInfo", "[0," + research + "]");
+		Menu.OpenPanel(Common.BUILDING_CODE.ACADEMY);
+		Wait(0.5f);
+	}
+
+	// --- academy (A1-A13) ---
+
+	[Fact]
+	public void AcademyListsTheResearchGroupsWithTheirProgressAndTheRunningResearch()
+	{
+		OpenAcademy();
+		Assert.Equal("{}", Sent("getResearchInfo"));
+		GameObject academy = Shown("panelAcademy");
+		Assert.NotNull(academy);
+		Transform grid = academy.transform.Find("panel1/gridResearchGroup");
+		Assert.Equal(2, grid.childCount);
+		Assert.Equal("978", Text("panelAcademy", "panel1/gridResearchGroup/1/Label"));
+		Assert.Equal(0.5f, grid.Find("1/frameProgress").GetComponent<UIProgressBar>().value);
+		Assert.Equal(0f, grid.Find("2/frameProgress").GetComponent<UIProgressBar>().value);
+		Assert.Equal("research_troop_hp_1 Lv.2", Text("panelAcademy", "panel1/panelMid1_2/lblProgressResearchName_1"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ResearchGroupShowsItsTreeAndAnIconOpensItsUpgradePage()
+	{
+		OpenAcademy();
+		Click("UIMgrAcademy.OnClickResearchGroup", "gridResearchGroup/1");
+		Transform tree = Shown("panelAcademy").transform.Find("panel4_1/panelDetail/scrContents");
+		Assert.Equal("1/3", tree.Find("panelResearchIcon(Clone)/lblLevel").GetComponent<UILabel>().text);
+		Assert.Equal(2, tree.GetComponentsInChildren<ControlResearchIcon>(true).Length);
+		Click("UIMgrAcademy.OnClickSkillIcon", "scrContents/panelResearchIcon(Clone)");
+		Assert.Equal("research_troop_hp_1", Text("panelAcademy", "panelBuildingTop(Clone)/lblName"));
+		Assert.Equal("Lv.1", Text("panelAcademy", "panelBuildingTop(Clone)/lblLevel"));
+		Assert.True(Shown("panelAcademy").transform.Find("panelBuildingTop(Clone)/panelResearch").gameObject.activeSelf);
+		Assert.Equal("research_troop_hp_1", Live<UIMgrNeedUpgrade>().lblName.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void StartResearchSendsLearnResearchAndTheInfoButtonShowsTheLevelTable()
+	{
+		OpenAcademy();
+		Live<UIMgrAcademy>().OpenResearch(30101001);
+		Click("UIMgrAcademy.OnClickResearchInformation", "btnInformation");
+		Assert.Equal("research_troop_hp_1_desc", Text("panelAcademy", "panelBuildingInformation(Clone)/lblDesc"));
+		Click("UIMgrAcademy.OnClickCloseSkillInfo");
+		Reply("learnResearch", "[0,[]]");
+		Click("UIMgrAcademy.OnClickDoResearch");
+		Assert.Equal("{\"researchCode\":30101001,\"instance\":false}", Sent("learnResearch"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void InstantResearchAsksToPayGoldThenSendsIt()
+	{
+		OpenAcademy();
+		Live<UIMgrAcademy>().OpenResearch(30101001);
+		Click("UIMgrAcademy.OnClickDoResearchNow");
+		Assert.Equal("285", Live<UIPopUpConfirm>().lblTitle.text);
+		Reply("learnResearch", "[0,[]]");
+		Click("UIPopUpConfirm.OnClickOK");
+		Assert.Equal("{\"researchCode\":30101001,\"instance\":true}", Sent("learnResearch"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void InstantResearchWithoutEnoughGoldOffersTheGoldShop()
+	{
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[2] = JSONArray.Parse("[[1,40100101,5],[2,40100102,3]]");
+		ek[1].Array[5] = 0;
+		Enter(ek.ToString());
+		Reply("getResearchInfo", "[0,[]]");
+		Menu.OpenPanel(Common.BUILDING_CODE.ACADEMY, JSONArray.Parse("[30101001,0]"));
+		Wait(0.5f);
+		Click("UIMgrAcademy.OnClickDoResearchNow");
+		Assert.Equal("1699", Live<UIPopUpConfirm>().lblDesc.text);
+		Assert.Null(Sent("learnResearch"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ResearchAtItsMaxLevelOrRefusedTellsSo()
+	{
+		OpenAcademy("[[30101001,3]]");
+		Live<UIMgrAcademy>().OpenResearch(30101001);
+		Click("UIMgrAcademy.OnClickDoResearch");
+		Assert.Equal("2113", Live<UIPopUpInfo>().lblDesc.text);
+		Click("UIPopUpInfo.OnClickOK");
+		Live<UIMgrAcademy>().OpenResearch(30101002);
+		Reply("learnResearch", "[7]");
+		Click("UIMgrAcademy.OnClickDoResearch");
+		Assert.Equal("2484", Live<UIPopUpInfo>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ResearchWhosePrerequisiteIsNotLearntShowsTheUpgradeError()
+	{
+		OpenAcademy("[]");
+		Live<UIMgrAcademy>().OpenResearch(30101002);
+		Click("UIMgrAcademy.OnClickDoResearch");
+		Assert.Null(Sent("learnResearch"));
+		Assert.NotNull(Shown("popupUpgradeError"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void DeepLinkByAbilityOpensThatResearch()
+	{
+		EnterWith("[[1,40100101,5],[2,40100102,3]]");
+		Reply("getResearchInfo", "[0,[]]");
+		Menu.OpenPanel(Common.BUILDING_CODE.ACADEMY, JSONArray.Parse("[43]"));
+		Wait(0.5f);
+		Assert.Equal("research_troop_attack_1", Text("panelAcademy", "panelBuildingTop(Clone)/lblName"));
+		Assert.Null(GameData.sGameData.mCurrentParam);
+		NoErrors();
+	}
+
+	[Fact]
+	public void RunningResearchCanBeCancelledSpedUpOrFinishedFree()
+	{
+		OpenAcademy();
+		Click("UIMgrAcademy.OnClickAccelResearch");
+		Assert.Equal("10", Live<UIMgrItemForUse>().mParam);
+		Click("UIMgrItemForUse.OnClose");
+		Click("UIMgrAcademy.OnClickFreeResearch");
+		Assert.Equal("{\"workerCode\":40100102}", Sent("freeFinishTask"));
+		Click("UIMgrAcademy.OnClickCancelResearch");
+		Reply("cancelJob", "[0]");
+		Click("UIPopUpConfirm.OnClickOK");
+		Assert.Equal("{\"workerCode\":40100102}", Sent("cancelJob"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ResearchUpdatePushRedrawsTheGroupProgress()
+	{
+		OpenAcademy();
+		Push("research.update", "{\"data\":[30101002,1]}");
+		Transform grid = Shown("panelAcademy").transform.Find("panel1/gridResearchGroup");
+		Assert.Equal(1f, grid.Find("1/frameProgress").GetComponent<UIProgressBar>().value);
+		NoErrors();
+	}
+
+	// --- storage (G1) ---
+
+	[Fact]
+	public void StorageShowsTheStockAndTheCapOfItsLevel()
+	{
+		EnterWith("[[1,40100101,5],[4,40100104,2]]");
+		Menu.OpenPanel(Common.BUILDING_CODE.STORAGE);
+		Wait(0.3f);
+		Assert.Equal("80,000", Text("panelStorage", "panel1/panelDetail/Table/content1/Table/1/itemLabel"));
+		Assert.Equal("100,000", Text("panelStorage", "panel1/panelDetail/Table/content2/Table/5/itemLabel"));
+		Assert.Equal("building_storage", Text("panelStorage", "panelBuildingTop(Clone)/lblName"));
+		NoErrors();
+	}
+
+	// --- watchtower (H1-H4, I1) ---
+
+	const string MARCH = "[77,5555,9001,0,0,1,1,1,100,200,300,400,1700000000,1700000900,500,false,\"Kingdom77\",0,0,\"Enemy\",0,[[50100101,300],[50100102,200]],\"ABC\"]";
+
+	static void OpenWatchTower(string boosters)
+	{
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[2] = JSONArray.Parse("[[1,40100101,5],[13,40100113,1]]");
+		ek[3] = JSONObject.Parse(boosters);
+		Enter(ek.ToString());
+		Push("march.new", "{\"data\":" + MARCH + "}");
+		Reply("getWatchTowerInfo", "[0]");
+		Click("UIMgrMenu.ShowPanelWatchTower");
+	}
+
+	[Fact]
+	public void WatchTowerListsTheMarchComingAtMeWithWhatItsLevelReveals()
+	{
+		OpenWatchTower("{\"386\":1,\"391\":1,\"392\":1,\"393\":1}");
+		Assert.Equal("{}", Sent("getWatchTowerInfo"));
+		Assert.Equal("595", Text("panelWatchTower", "panel1/content2/scroll/Table/77/Table/0/lblValue"));
+		Assert.Equal("ABC", Text("panelWatchTower", "panel1/content2/scroll/Table/77/Table/1/lblValue"));
+		Assert.False(Shown("panelWatchTower").transform.Find("panel1/content1").gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void WatchTowerWithoutItsFirstLevelMasksTheMarchType()
+	{
+		OpenWatchTower("{}");
+		Assert.Equal("?????", Text("panelWatchTower", "panel1/content2/scroll/Table/77/Table/0/lblValue"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void WatchTowerTroopButtonShowsTheTroopsByKind()
+	{
+		OpenWatchTower("{\"386\":1,\"456\":1}");
+		Click("UIMgrWatchTower.OnClickTroopInfo", "Table/77");
+		GameObject popup = Shown("popupWTTroopsDetail");
+		Assert.NotNull(popup);
+		Assert.Equal("Enemy", popup.GetComponentInChildren<UIMgrWTHead>()._lblUserName.text);
+		Assert.Equal("298", popup.GetComponentInChildren<UIMgrWTItem>()._lblTroopName.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void WatchTowerLocationOpensTheMapOnTheMarch()
+	{
+		OpenWatchTower("{\"454\":1}");
+		Assert.Equal("E:1 X:100 Y:200", Text("panelWatchTower", "panel1/content2/scroll/Table/77/Table/3/lblValue"));
+		Click("UIMgrWatchTower.OnClickLocation", "Table/77");
+		Assert.Null(Shown("panelWatchTower"));
+		Assert.Equal(100, GameData.sGameData.mTargetCenter[0]);
+		Assert.Equal(200, GameData.sGameData.mTargetCenter[1]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void WatchTowerWithNoMarchShowsTheEmptyPage()
+	{
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[2] = JSONArray.Parse("[[1,40100101,5],[13,40100113,1]]");
+		Enter(ek.ToString());
+		Reply("getWatchTowerInfo", "[0]");
+		Click("UIMgrMenu.ShowPanelWatchTower");
+		Assert.True(Shown("panelWatchTower").transform.Find("panel1/content1").gameObject.activeSelf);
+		NoErrors();
+	}
+
+	// --- resource building (C1, C2) ---
+
+	[Fact]
+	public void FarmShowsItsProductionAndGainOpensTheResourceShop()
+	{
+		EnterWith("[[1,40100101,5],[201,40100202,2],[202,40100202,1]]");
+		Menu.OpenPanel(Common.UI_ID.FARM, 201);
+		Wait(0.3f);
+		Assert.Equal("480", Text("panelFarm", "panel1/panelInfo/banner/labelTitle"));
+		Assert.Equal("2,400", Text("panelFarm", "panel1/panelInfo/scrContents/Grid/barFarmInfo(Clone)/FarmAmount"));
+		Assert.True(Shown("panelFarm").transform.Find("panel1/panelBtn/btnDestory").GetComponent<UIButton>().isEnabled);
+		Click("UIMgrFarm.OnClickGain");
+		Assert.NotNull(Shown("panelResourceShop"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void DestroyOnAResourceBuildingSendsItsSlot()
+	{
+		EnterWith("[[1,40100101,5],[201,40100202,2],[202,40100202,1]]");
+		Menu.OpenPanel(Common.UI_ID.FARM, 202);
+		Wait(0.3f);
+		Reply("destroyBuilding", "[0]");
+		Click("UIMgrFarm.OnClickDestroy", "btnDestory");
+		Assert.Equal("{\"positionCode\":202}", Sent("destroyBuilding"));
+		Assert.Equal(1, UIMgrKingdom.Instance.GetNumBuilding(Common.BUILDING_CODE.FARM));
+		NoErrors();
+	}
+
+	// --- empty and locked plots (D1, F1) and the build request ---
+
+	[Fact]
+	public void EmptyPlotBuildsTheChosenResourceBuilding()
+	{
+		EnterWith("[[1,40100101,5],[203,0,0]]");
+		Menu.OpenPanel(Common.UI_ID.GROUND, 203);
+		Wait(0.3f);
+		Click("UIMgrGround.OnClickWater");
+		Assert.Equal("building_well", Text("panelGround", "panelBuildingTop(Clone)/lblName"));
+		Assert.Equal("100_panelIconB200", Shown("panelGround").transform.Find("panel1/water/frame").GetComponent<UISprite>().spriteName);
+		Click("UIMgrGround.OnClickUpgrade");
+		Reply("buildBuilding", "[0,[[203,40100203,1]]]");
+		Click("UIMgrGround.OnClickBuild");
+		Assert.Equal("{\"positionCode\":203,\"buildingCode\":40100203,\"instance\":false}", Sent("buildBuilding"));
+		Assert.Equal(1, UIMgrKingdom.Instance.GetNumBuilding(Common.BUILDING_CODE.WELL));
+		Assert.Null(Shown("panelGround"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void BuildWithoutTheResourcesShowsTheUpgradeErrorAndNoGoldOffersTheShop()
+	{
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[2] = JSONArray.Parse("[[1,40100101,5],[213,40100210,0]]");
+		ek[1].Array[2].Array[0] = 100;
+		Enter(ek.ToString());
+		Menu.OpenPanel(Common.UI_ID.PANEL_LOCK_GROND, 213);
+		Wait(0.3f);
+		Click("UIMgrLockGround.OnClickBuild");
+		Assert.Null(Sent("buildBuilding"));
+		Assert.NotNull(Shown("popupUpgradeError"));
+		Reply("buildBuilding", "[2]");
+		Click("UIMgrLockGround.OnClickBuildNow");
+		Assert.Equal("1699", Live<UIPopUpConfirm>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void UnlockingALockedPlotFreesItsRegion()
+	{
+		EnterWith("[[1,40100101,5],[213,40100210,0],[214,40100210,0],[215,40100210,0]]");
+		Menu.OpenPanel(Common.UI_ID.PANEL_LOCK_GROND, 213);
+		Wait(0.3f);
+		Reply("buildBuilding", "[0,[213],true]");
+		Click("UIMgrLockGround.OnClickBuildNow");
+		Assert.Equal("{\"positionCode\":213,\"buildingCode\":40100210,\"instance\":true}", Sent("buildBuilding"));
+		Assert.Equal(0, UIMgrKingdom.Instance.GetNumBuilding(Common.BUILDING_CODE.LOCK_GROUND1));
+		Assert.Null(Shown("panelLockGround"));
+		NoErrors();
+	}
+
+	// --- presets (K1, K2, K5) ---
+
+	static void OpenPreset()
+	{
+		EnterWith("[[1,40100101,5],[209,40100209,1]]");
+		Reply("getPresetInfo", "[0,[[1,\"[[50100101,2500]]\"]],[[50100101,300,0],[50100201,0,0]]]");
+		Menu.OpenPanel(Common.UI_ID.PRESET, 209);
+		Wait(0.3f);
+	}
+
+	[Fact]
+	public void PresetsShowTheirSharesAndAPresetOpensWithItsValues()
+	{
+		OpenPreset();
+		Assert.Equal("{}", Sent("getPresetInfo"));
+		Assert.Equal("971", Text("panelPreset", "panel1/1/panel/lblAvailable"));
+		Assert.Equal("972", Text("panelPreset", "panel1/2/panel/lblAvailable"));
+		Assert.Equal(1, Shown("panelPreset").transform.Find("panel2/troops").childCount);
+		Click("UIMgrPreset.OnClickSetting", "panel1/1");
+		Assert.Equal(0.25f, Shown("panelPreset").transform.Find("panel2/troops/panelPresetToMarch(Clone)/sliderSoldiers").GetComponent<UISlider>().value);
+		Assert.Equal("icon_preset_1", Shown("panelPreset").transform.Find("panel2/iconPreset").GetComponent<UISprite>().spriteName);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TypedShareMovesTheSliderAndOkSavesThePreset()
+	{
+		OpenPreset();
+		Click("UIMgrPreset.OnClickSetting", "panel1/2");
+		Shown("panelPreset").GetComponentInChildren<UIInput>().value = "37.456";
+		Assert.Equal(0.3745f, Shown("panelPreset").GetComponentInChildren<UISlider>().value, 4);
+		Reply("setPreset", "[0,[[1,\"[[50100101,2500]]\"],[2,\"[[50100101,3745]]\"]]]");
+		Click("UIMgrPreset.OnClickOK");
+		Assert.StartsWith("{\"presetID\":2,\"troopsInfo\":[[50100101,", Sent("setPreset"));
+		Assert.Equal("2067", Live<UIPopUpInfo>().lblDesc.text);
+		NoErrors();
+	}
+}
