@@ -12,7 +12,7 @@ public class UILabelSlider : MonoBehaviour
 	/// </summary>
 	public int type;
 	public int maxValue;
-	public int valuePerOne;		// the step the value moves by
+	public int valuePerOne;		// the units one of maxValue holds (a preset share: 100, hundredths of a percent)
 	public int currentValue;	// the value shown: the slider's share of maxValue
 	public int param;			// the caller's tag (a preset row: its troop code)
 	public UIInput input;		// the input that shows the value typed (a preset row)
@@ -53,19 +53,30 @@ public class UILabelSlider : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The slider (this label's parent) moved: takes its share of maxValue, in steps of valuePerOne,
-	/// as currentValue and shows it; a resource support amount then goes by the popup's cap; the
-	/// listener hears of it.
+	/// The slider moved (the one whose onChange runs, else this label's parent): takes its share of
+	/// maxValue, in units of valuePerOne, as currentValue and shows it; a resource support amount
+	/// then goes by the popup's cap; a preset row's share goes by the preset's total of 100% and is
+	/// written in its input in units of maxValue (a percent); the listener hears of it.
 	/// </summary>
 	public void OnChangeValue()
 	{
-		int step = Mathf.Max(1, valuePerOne);
-		currentValue = Mathf.RoundToInt(transform.parent.GetComponent<UISlider>().value * maxValue / step) * step;
+		UIProgressBar bar = UIProgressBar.current != null ? UIProgressBar.current : transform.parent.GetComponent<UIProgressBar>();
+		currentValue = Mathf.RoundToInt(bar.value * maxValue * Mathf.Max(1, valuePerOne));
 		GetComponent<UILabel>().text = currentValue.ToString();
 
 		float over;
 		if (type == (int)TYPE.Resource_Support && UIPopUpResourceSupport.sInstance != null)
 			UIPopUpResourceSupport.sInstance.UpdateResource(this, out over);
+		else if (input != null && UIMgrPreset.sInstance != null)
+		{
+			if (!UIMgrPreset.sInstance.UpdateTroops(this, out over))
+			{
+				bar.value = over;
+				return;
+			}
+			input.value = ((decimal)currentValue / Mathf.Max(1, valuePerOne)).ToString();
+			UIMgrPreset.sInstance.UpdateCurrentPresetUI();
+		}
 
 		if (OnChangeValueListner != null)
 			OnChangeValueListner(this);

@@ -125,6 +125,34 @@ public class UIMgrKingdom : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A tap on a slot (a "ground<positionCode>" object): a building opens its panel; a resource
+	/// building, the preset, a locked or an empty plot (inner slots below 200, outer above) opens its
+	/// screen for that slot. An inner building without a panel of its own opens nothing.
+	/// </summary>
+	public void OnClickGround(GameObject go)
+	{
+		KingdomGround ground = go.GetComponent<KingdomGround>();
+		Common.BUILDING_CODE code = (Common.BUILDING_CODE)ground.BuildingCode;
+		if (UIMgrMenu.Instance.OpenPanel(code) != null)
+			return;
+
+		Common.UI_ID id;
+		if (Common.isLockGround(code))
+			id = Common.UI_ID.PANEL_LOCK_GROND;
+		else if (Common.isOuterGround(code))
+			id = Common.UI_ID.FARM;
+		else if (code == Common.BUILDING_CODE.PRESET)
+			id = Common.UI_ID.PRESET;
+		else if (Common.isInnerGround(code))
+			return;
+		else if (ground.PositionCode < (int)Common.POSITION_CODE.OUTER_GROUND)
+			id = Common.UI_ID.PANEL_INNER_GROUND;
+		else
+			id = Common.UI_ID.GROUND;
+		UIMgrMenu.Instance.OpenPanel(id, ground.PositionCode);
+	}
+
+	/// <summary>
 	/// The move of UIMgrBuildingChangeStep is confirmed: the server answers with the building rows.
 	/// </summary>
 	public void SendMoveBuilding(JSONArray data)

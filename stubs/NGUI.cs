@@ -272,10 +272,27 @@ public class UIToggle : MonoBehaviour
 	public bool value;
 }
 
+// A bar or slider: a new value runs onChange, with current the bar while it runs.
 public class UIProgressBar : MonoBehaviour
 {
+	public static UIProgressBar current;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
 	float mValue = 1f;
-	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+
+	public float value
+	{
+		get { return mValue; }
+		set
+		{
+			value = Mathf.Clamp01(value);
+			if (mValue == value) return;
+			mValue = value;
+			UIProgressBar last = current;
+			current = this;
+			try { EventDelegate.Execute(onChange); }
+			finally { current = last; }
+		}
+	}
 }
 
 public class UISlider : UIProgressBar { }

@@ -27,7 +27,6 @@ namespace SocketIO
 	// Connect() raises "open". Close() drops what has not arrived yet.
 	public class SocketIOComponent : MonoBehaviour
 	{
-		public string url = "ws://127.0.0.1:4567/socket.io/?EIO=4&transport=websocket";
 		public bool autoConnect = true;
 
 		public bool IsConnected { get; private set; }

@@ -345,6 +345,27 @@ public class BuildingTests : GameTest
 		NoErrors();
 	}
 
+	[Fact]
+	public void InnerPlotListsWhatIsNotBuiltAndBuildsTheChosenOne()
+	{
+		EnterWith("[[1,40100101,5],[2,40100102,3],[105,0,0]]");
+		Menu.OpenPanel(Common.UI_ID.PANEL_INNER_GROUND, 105);
+		Wait(0.3f);
+		Transform grid = Shown("panelInnerGround").transform.Find("panel1/buildGrid");
+		Assert.False(grid.Find("40100102").gameObject.activeSelf);
+		Assert.True(grid.Find("40100108").gameObject.activeSelf);
+		Click("UIMgrInnerGround.OnClickBuilding", "buildGrid/40100108");
+		Assert.Equal("building_barrack_infantry", Text("panelInnerGround", "panelBuildingTop(Clone)/lblName"));
+		Assert.Equal("100_panelIconB200", grid.Find("40100108/frame").GetComponent<UISprite>().spriteName);
+		Click("UIMgrInnerGround.OnClickUpgrade");
+		Reply("buildBuilding", "[0,[[105,40100108,1]]]");
+		Click("UIMgrInnerGround.OnClickBuild");
+		Assert.Equal("{\"positionCode\":105,\"buildingCode\":40100108,\"instance\":false}", Sent("buildBuilding"));
+		Assert.Equal(1, UIMgrKingdom.Instance.GetNumBuilding(Common.BUILDING_CODE.BARRACK_INFANTRY));
+		Assert.Null(Shown("panelInnerGround"));
+		NoErrors();
+	}
+
 	// --- presets (K1, K2, K5) ---
 
 	static void OpenPreset()
@@ -376,10 +397,30 @@ public class BuildingTests : GameTest
 		Click("UIMgrPreset.OnClickSetting", "panel1/2");
 		Shown("panelPreset").GetComponentInChildren<UIInput>().value = "37.456";
 		Assert.Equal(0.3745f, Shown("panelPreset").GetComponentInChildren<UISlider>().value, 4);
+		Assert.Equal("37.45", Shown("panelPreset").GetComponentInChildren<UIInput>().value);
+		Assert.Equal("37.45% / 100.00%", Text("panelPreset", "panel2/itemPreset/panel/lblTroops"));
 		Reply("setPreset", "[0,[[1,\"[[50100101,2500]]\"],[2,\"[[50100101,3745]]\"]]]");
 		Click("UIMgrPreset.OnClickOK");
-		Assert.StartsWith("{\"presetID\":2,\"troopsInfo\":[[50100101,", Sent("setPreset"));
+		Assert.Equal("{\"presetID\":2,\"troopsInfo\":[[50100101,3745]]}", Sent("setPreset"));
 		Assert.Equal("2067", Live<UIPopUpInfo>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ShareThatTakesTheTotalOverAHundredPercentIsPulledBack()
+	{
+		EnterWith("[[1,40100101,5],[209,40100209,1]]");
+		Reply("getPresetInfo", "[0,[],[[50100101,300,0],[50100201,100,0]]]");
+		Menu.OpenPanel(Common.UI_ID.PRESET, 209);
+		Wait(0.3f);
+		Click("UIMgrPreset.OnClickSetting", "panel1/3");
+		UIInput[] inputs = Shown("panelPreset").GetComponentsInChildren<UILabelSlider>(true).Select(l => l.input).ToArray();
+		inputs[0].value = "80";
+		inputs[1].value = "30";
+		Assert.Equal("20", inputs[1].value);
+		Assert.Equal("100.00% / 100.00%", Text("panelPreset", "panel2/itemPreset/panel/lblTroops"));
+		Click("UIMgrPreset.OnClickOK");
+		Assert.Equal("{\"presetID\":3,\"troopsInfo\":[[50100101,8000],[50100201,2000]]}", Sent("setPreset"));
 		NoErrors();
 	}
 }

@@ -365,4 +365,100 @@ public class ItemShopTests : GameTest
 		Assert.Equal("2", item.lblCount.text);
 		NoErrors();
 	}
+	// --- the item panel (PANEL_ITEM) ---
+
+	static UIMgrItem OpenItems(string inventory = INVENTORY)
+	{
+		Reply("getCastleInfo", "[0,0,[1,1,300,400]]");
+		Reply("getInventory", inventory);
+		Click("UIMgrMenu.OnClickInventory");
+		Wait(0.5f);
+		return Live<UIMgrItem>();
+	}
+
+	static int Rows(GameObject content) { return content.transform.Find("panelItems/UITable").childCount; }
+
+	[Fact]
+	public void TheItemPanelListsMyItemsByCategory()
+	{
+		Enter();
+		UIMgrItem items = OpenItems();
+		Assert.NotNull(Sent("getCastleInfo"));
+		Assert.Equal("{\"invenCode\":2}", Sent("getInventory"));
+		Assert.Equal("92", Label("panelMenu(Clone)/panelTopBar/labelTitle/Label"));
+		Assert.Equal("1140", items.itemShopLabel.GetComponent<UILabel>().text);
+		Assert.True(items.btnShop.activeSelf);
+		Assert.False(items.btnMy.activeSelf);
+		Assert.True(items.Content1.activeSelf);
+		Assert.Equal(0, Rows(items.Content1));
+		Assert.True(items.Content1.transform.Find("lblNoItem").gameObject.activeSelf);
+		Assert.Equal(2, Rows(items.Content2));
+		Assert.Equal("3", items.Content2.transform.Find("panelItems/UITable").GetChild(0).GetComponent<ControlItemitemShop>().lblCount.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ATabShowsItsCategory()
+	{
+		Enter();
+		UIMgrItem items = OpenItems();
+		Click("UIMgrItem.OnClickTab", "panelMenu(Clone)/panelItem(Clone)/tabs/1");
+		Assert.True(items.Content2.activeSelf);
+		Assert.False(items.Content1.activeSelf);
+		Assert.Equal("034_btnTap1", items.goTab[1].GetComponent<UISprite>().spriteName);
+		Assert.Equal("033_btnTap2", items.goTab[0].GetComponent<UISprite>().spriteName);
+		Assert.Equal("item_speedup_1m", Label("panelItem(Clone)/panelMid/Content2/panelItems/UITable/itemShop(Clone)/lblName"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheShopListsEveryBuyableItemAndTheAlliancePoints()
+	{
+		Enter();
+		UIMgrItem items = OpenItems();
+		Reply("getAlliancePoint", "[0,12345]");
+		Click("UIMgrItem.OnClickRequestShopItem");
+		Wait(0.5f);
+		Assert.Equal(4, Rows(items.Content2));
+		Assert.Equal(1, Rows(items.Content3));
+		Assert.Equal("10103001", items.Content3.transform.Find("panelItems/UITable").GetChild(0).name);
+		Assert.Equal("1141", items.itemShopLabel.GetComponent<UILabel>().text);
+		Assert.True(items.btnMy.activeSelf);
+		Assert.NotNull(Sent("getAlliancePoint"));
+		Assert.Equal("12,345", Label("panelItem(Clone)/alliancePointObj/alliancePointLabel"));
+		Click("UIMgrItem.OnClickRequestMyItem");
+		Assert.Equal(2, Rows(items.Content2));
+		Assert.False(items.alliancePointObj.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AFailedAlliancePointReplyKeepsThePointsHidden()
+	{
+		Enter();
+		UIMgrItem items = OpenItems();
+		Reply("getAlliancePoint", "[1]");
+		Click("UIMgrItem.OnClickRequestShopItem");
+		Wait(0.5f);
+		Assert.NotNull(Sent("getAlliancePoint"));
+		Assert.False(items.alliancePointObj.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheBookmarkShopJumpOpensTheShopOnTheLastTab()
+	{
+		Enter();
+		Reply("getCastleInfo", "[0,0,[1,1,300,400]]");
+		Reply("getInventory", INVENTORY);
+		Click("UIMgrMenu.CallbackConfirmGoShop");
+		Wait(1f);
+		UIMgrItem items = Live<UIMgrItem>();
+		Assert.True(items.Content5.activeSelf);
+		Assert.Equal("10101156", items.Content5.transform.Find("panelItems/UITable").GetChild(0).name);
+		Assert.True(items.btnMy.activeSelf);
+		Assert.False(Menu.itemPanelJump);
+		Assert.Equal(0, Menu.GetItemIconCode());
+		NoErrors();
+	}
 }

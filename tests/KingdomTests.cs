@@ -1,0 +1,30 @@
+using Boomlagoon.JSON;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The kingdom scene (UIMgrKingdom): a tap on a slot opens its building's panel or the plot's screen.
+/// </summary>
+public class KingdomTests : GameTest
+{
+	static GameObject Panel(string name) { return UIMgrMenu.Instance.transform.Find(name + "(Clone)")?.gameObject; }
+
+	[Fact]
+	public void TapOnABuildingOrAPlotOpensItsScreen()
+	{
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[2] = JSONArray.Parse("[[1,40100101,5],[4,40100104,2],[5,0,0],[203,0,0]]");
+		Enter(ek.ToString());
+		Click("UIMgrKingdom.OnClickGround", "ground4");
+		Assert.Equal("building_storage", Label("panelStorage(Clone)/panelBuildingTop(Clone)/lblName"));
+		Click("UIMgrMenu.OnClickBack");
+		Click("UIMgrKingdom.OnClickGround", "ground203");
+		Assert.True(Panel("panelGround").activeSelf);
+		Assert.Equal(203, GameData.sGameData.mCurrentPositionCode);
+		Click("UIMgrMenu.OnClickBack");
+		Click("UIMgrKingdom.OnClickGround", "ground5");
+		Assert.True(Panel("panelInnerGround").activeSelf);
+		Assert.Equal(5, GameData.sGameData.mCurrentPositionCode);
+		NoErrors();
+	}
+}
