@@ -9,13 +9,6 @@ using Xunit;
 /// </summary>
 public class BuildingTests : GameTest
 {
-	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
-
-	static GameObject Shown(string name)
-	{
-		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
-	}
-
 	static string Text(string view, string path) { return Label(view + "(Clone)/" + path); }
 
 	/// <summary>

@@ -35,6 +35,16 @@ public abstract class GameTest
 		Wait(1f);
 	}
 
+	protected static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
+
+	/// <summary>
+	/// The live, active clone of that view, the last made first.
+	/// </summary>
+	protected static GameObject Shown(string name)
+	{
+		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
+	}
+
 	protected static void Reply(string command, string json) { GameServer.SetReply(command, json); }
 
 	protected static void Push(string ev, string json) { GameServer.Push(ev, json); Player.Run(0.3f); }

@@ -12,13 +12,6 @@ public class ItemShopTests : GameTest
 	// The inventory reply (invenCode 2): rows [id, itemCode, count].
 	const string INVENTORY = "[0,[[1,10101001,3],[2,10101002,1]]]";
 
-	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
-
-	static GameObject Shown(string name)
-	{
-		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
-	}
-
 	// EK with VIP 3 at 2,100 points (level 3 starts at 1,500, level 4 at 3,000).
 	static readonly string VIP_EK = EK.Replace("9001,3,1200,", "9001,3,2100,");
 

@@ -21,11 +21,6 @@ public class MailBattleTests : GameTest
 	// window 1699999000..RELEASE, burn window 1700000000..1700007200.
 	const string BOOK = "[500,1,0,\"Carl\",0,2,1699999000,1700000000,0,0,0,77,0,4242,\"TAG\",RELEASE,1700007200]";
 
-	static GameObject Shown(string name)
-	{
-		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
-	}
-
 	static string Text(string popup, string path) { return Shown(popup).transform.Find(path).GetComponent<UILabel>().text; }
 
 	static void OpenMail(int index)

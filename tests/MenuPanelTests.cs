@@ -12,8 +12,6 @@ public class MenuPanelTests : GameTest
 	const string KINGDOM = "[0,[5,0,[1000,2000,3000,4000,5000,6000],12345,0,77,0,0,0,1,0,0],[[1,1001,5]],{},[],[],[1101,5,0,0,0,10,10,0],[],null,null,[],[],"
 		+ "[9001,100,200,0,0,\"Bob\",5,1],[],[],[],BUFFS,[],[],[],[],[],[],[0,0,0,0],0,0,[],INVITES]";
 
-	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
-
 	/// <summary>
 	/// Logs in by e-mail and enters the kingdom (buff rows go to enterKingdom [16], the alliance invites to [27]).
 	/// </summary>
@@ -29,11 +27,6 @@ public class MenuPanelTests : GameTest
 	/// <summary>
 	/// The live clone of that view (a popup or panel), or null.
 	/// </summary>
-	static GameObject Shown(string name)
-	{
-		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
-	}
-
 	static void OpenTile(string tile)
 	{
 		Menu.ShowPanelTileInfo(JSONArray.Parse(tile));

@@ -13,8 +13,6 @@ public class MenuTests : GameTest
 	const string MY_ATTACK = "[7,9001,8000,0,1,1,1,1,300,400,320,400,1699999950,1700000050,50,false,\"x\"]";
 	const string ENEMY_ATTACK = "[8,8000,9001,0,1,1,1,1,200,400,300,400,1700000000,1700000100,50,false,\"Kingdom77\"]";
 
-	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
-
 	static bool Shown(GameObject go) { return go != null && go.activeInHierarchy; }
 
 	static int Count(string command) { return GameServer.Received.Count(r => r.name == command); }

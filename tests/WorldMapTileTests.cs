@@ -13,13 +13,6 @@ public class WorldMapTileTests : GameTest
 	// royal book entry; PRIVACY is [11].
 	const string EVE = "[0,[3,\"Eve\",0,12345,1,1,120,130,\"jp\",555,\"XY\",PRIVACY,\"Wolves\",7,31,[[\"Ann\",\"AB\",12,1,44]]]]";
 
-	static UIMgrMenu Menu { get { return UIMgrMenu.Instance; } }
-
-	static GameObject Shown(string name)
-	{
-		return Player.AllObjects().LastOrDefault(g => g.activeInHierarchy && g.name == name + "(Clone)");
-	}
-
 	/// <summary>
 	/// Logs in, goes to the world map, and the server puts these field objects on it.
 	/// </summary>
