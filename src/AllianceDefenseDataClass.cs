@@ -3,6 +3,4 @@
 /// </summary>
 public class AllianceDefenseDataClass
 {
-	public long mMarchID;
-	public long mToKingdomID;
 }

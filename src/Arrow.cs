@@ -6,23 +6,18 @@ using UnityEngine;
 /// </summary>
 public class Arrow : MonoBehaviour
 {
-	Vector3[] mPath;
-	LTDescr mLt;
-
 	/// <summary>
-	/// Keeps the flight curve and puts the arrow at its start.
+	/// Puts the arrow at the start of its flight curve.
 	/// </summary>
 	public void SetPos(Vector3 start, Vector3 control1, Vector3 control2, Vector3 end)
 	{
-		mPath = new Vector3[] { start, control1, control2, end };
 		transform.position = start;
 	}
 
 	/// <summary>
-	/// Keeps the tween that moves this arrow; it destroys the arrow when the flight ends.
+	/// The tween that moves this arrow; it destroys the arrow when the flight ends.
 	/// </summary>
 	public void SetLt(LTDescr lt)
 	{
-		mLt = lt;
 	}
 }

@@ -6,7 +6,6 @@ using UnityEngine;
 public class ControlItemGoldPackage : MonoBehaviour
 {
 	public GoldPackageData mData;
-	public int mIndex;
 
 	public UISprite icon;
 	public UILabel lblPrice;
@@ -14,7 +13,6 @@ public class ControlItemGoldPackage : MonoBehaviour
 	public void SetData(GoldPackageData data, int index)
 	{
 		mData = data;
-		mIndex = index;
 		icon.spriteName = data.Asset;
 		lblPrice.text = UIMgrGoldShop.sInstance.GetConvertPriceText(data);
 	}

@@ -78,8 +78,6 @@ public class GameData : MonoBehaviour
 	float mDBTimeAt;
 	string mUniqID;
 	JSONArray mTraps;
-	JSONArray mSanctuaryInfo;
-	JSONArray mSupportList;
 	Dictionary<int, long> mTroops;
 	Dictionary<int, long> mCureTroops;
 	HashSet<string> mBlockUsers;
@@ -129,7 +127,7 @@ public class GameData : MonoBehaviour
 		mDBTimestamp = 0;
 		mDBTimeAt = Time.realtimeSinceStartup;
 		mUniqID = Guid.NewGuid().ToString();
-		mTraps = mSanctuaryInfo = mSupportList = null;
+		mTraps = null;
 		mTroops = new Dictionary<int, long>();
 		mCureTroops = new Dictionary<int, long>();
 		mBlockUsers = new HashSet<string>();
@@ -384,8 +382,8 @@ public class GameData : MonoBehaviour
 			return num;
 		}
 	}
-	public void setSanctuaryInfo(JSONArray sanctuary)		{ mSanctuaryInfo = sanctuary; }
-	public void SetSupportList(JSONArray support)			{ mSupportList = support; }
+	public void setSanctuaryInfo(JSONArray sanctuary)		{ }
+	public void SetSupportList(JSONArray support)			{ }
 
 	/// <summary>
 	/// The amount of the consumable item owned.

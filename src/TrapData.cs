@@ -3,10 +3,7 @@
 /// </summary>
 public class TrapData
 {
-	public int mCode;
-
 	public TrapData(int code)
 	{
-		mCode = code;
 	}
 }

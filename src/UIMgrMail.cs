@@ -9,8 +9,6 @@ using Boomlagoon.JSON;
 /// </summary>
 public class UIMgrMail : UIMgrRoot
 {
-	public static UIMgrMail sInstance;
-
 	public GameObject panelList;
 	public UIGrid gridMail;
 	public GameObject goMailItem;		// a list row: UIButton, labels lblTitle and lblTime
@@ -37,7 +35,6 @@ public class UIMgrMail : UIMgrRoot
 
 	void Awake()
 	{
-		sInstance = this;
 		ChangePanel(panelList);
 	}
 

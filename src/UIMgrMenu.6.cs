@@ -111,10 +111,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		if (myAlliance == 0 || march.mAllianceID == myAlliance || march.mMarchState == Common.MARCH_STATE.FINISH)
 			return;
 
-		AllianceDefenseDataClass data = new AllianceDefenseDataClass();
-		data.mMarchID = march.mMarchID;
-		data.mToKingdomID = march.mToKingdomID;
-		allianceDefenseData.Add(data);
+		allianceDefenseData.Add(new AllianceDefenseDataClass());
 	}
 
 	public bool IsAllianceDefense()

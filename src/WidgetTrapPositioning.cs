@@ -5,12 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WidgetTrapPositioning : MonoBehaviour
 {
-	UnitData mUnit;
-	TrapData mTrap;
-
 	public void Init(UnitData unit, TrapData trap)
 	{
-		mUnit = unit;
-		mTrap = trap;
 	}
 }

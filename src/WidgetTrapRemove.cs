@@ -5,14 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WidgetTrapRemove : MonoBehaviour
 {
-	UnitData mUnit;
-	TrapData mTrap;
-	PopUpManager.Callback mFunc;
-
 	public void Init(UnitData unit, TrapData trap, PopUpManager.Callback func)
 	{
-		mUnit = unit;
-		mTrap = trap;
-		mFunc = func;
 	}
 }

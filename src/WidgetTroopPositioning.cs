@@ -7,12 +7,7 @@ using Boomlagoon.JSON;
 /// </summary>
 public class WidgetTroopPositioning : MonoBehaviour
 {
-	UnitData mUnit;
-	JSONObject mParam;
-
 	public void Init(UnitData unit, JSONObject param)
 	{
-		mUnit = unit;
-		mParam = param;
 	}
 }

@@ -5,12 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WidgetTroopRemove : MonoBehaviour
 {
-	UnitData mUnit;
-	PopUpManager.Callback mFunc;
-
 	public void Init(UnitData unit, PopUpManager.Callback func)
 	{
-		mUnit = unit;
-		mFunc = func;
 	}
 }

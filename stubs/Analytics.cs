@@ -1,5 +1,4 @@
-// Stand-in for the analytics and ad SDKs (Google Analytics for Android, AppsFlyer, Tapjoy offer wall): every call does nothing.
-using UnityEngine;
+// Stand-in for the analytics SDKs (Google Analytics for Android, AppsFlyer): every call does nothing.
 
 public class AndroidGoogleAnalytics
 {
@@ -12,8 +11,3 @@ public static class AppsFlyer
 	public static void setCustomerUserID(string id) { }
 }
 
-// Reached through the game's MonoSingleton<TapJoyManager>.Instance.
-public class TapJoyManager : MonoBehaviour
-{
-	public void showOfferwall() { }
-}

@@ -286,7 +286,6 @@ namespace Boomlagoon.JSON
 		}
 
 		public void Add(string key, JSONValue value) { values[key] = value; }
-		public void Remove(string key) { values.Remove(key); }
 
 		public static JSONObject Parse(string text)
 		{

@@ -131,7 +131,7 @@ public static class NGUITools
 // Rectangles and widgets: anchors, size, colour and depth are held.
 public abstract class UIRect : MonoBehaviour
 {
-	public enum AnchorUpdate { OnEnable, OnUpdate, OnStart }
+	public enum AnchorUpdate { OnEnable, OnUpdate }
 
 	[System.Serializable]
 	public class AnchorPoint
@@ -139,7 +139,6 @@ public abstract class UIRect : MonoBehaviour
 		public Transform target;
 		public float relative;
 		public int absolute;
-		public AnchorPoint() { }
 		public AnchorPoint(float relative) { this.relative = relative; }
 		public void Set(float relative, float absolute) { this.relative = relative; this.absolute = Mathf.FloorToInt(absolute + 0.5f); }
 	}
@@ -220,7 +219,7 @@ public class UIViewport : MonoBehaviour
 // Buttons: a person's click is the "OnClick" message; an enabled button then runs its onClick delegates.
 public class UIButtonColor : MonoBehaviour
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Disabled = 3 }
 	protected State mState = State.Normal;
 	public virtual void SetState(State state, bool instant) { mState = state; }
 }
@@ -366,7 +365,7 @@ public class UILocalize : MonoBehaviour
 // Layout: Reposition puts the children in order (by name when sorting is set; otherwise the sibling order is the order).
 public class UIGrid : MonoBehaviour
 {
-	public enum Sorting { None, Alphabetic }
+	public enum Sorting { None }
 	public Sorting sorting = Sorting.None;
 	bool mReposition;
 
@@ -436,7 +435,7 @@ public class UITable : MonoBehaviour
 // Scrolling: nothing is dragged and content is not measured; the game's reset switches are held.
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+	public enum Movement { Horizontal, Vertical }
 	public delegate void OnDragNotification();
 
 	public Movement movement = Movement.Horizontal;
@@ -562,7 +561,7 @@ public class TweenPosition : MonoBehaviour
 
 namespace AnimationOrTween
 {
-	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+	public enum Direction { Reverse = -1, Forward = 1 }
 }
 
 // Plays a clip of an Animation; it ends on the next frame, then calls eventReceiver's callWhenFinished.

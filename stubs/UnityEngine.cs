@@ -25,14 +25,8 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null, null); }
 		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Clone(original, parent, worldPositionStays, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, false, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, parent, false, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Clone(original, parent, worldPositionStays, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, false, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false, position, rotation); }
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj) Engine.QueueDestroy(obj, t); }
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
@@ -44,7 +38,6 @@ namespace UnityEngine
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return Engine.FindAll(type).FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindAll(typeof(T)).Cast<T>().ToArray(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -60,8 +53,6 @@ namespace UnityEngine
 		public Transform transform { get { return mGameObject?.transform; } }
 		public override string name { get { return mGameObject != null ? mGameObject.name : base.name; } set { if (mGameObject != null) mGameObject.name = value; else base.name = value; } }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-		public Component GetComponent(Type t) { return mGameObject.GetComponent(t); }
-		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
@@ -69,10 +60,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { mGameObject.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { mGameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -93,16 +80,12 @@ namespace UnityEngine
 			if (c != null) c.mMethod = methodName;
 			return c;
 		}
-		public void StopCoroutine(IEnumerator routine) { Engine.StopRoutines(this, c => c.mRoot == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopRoutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopRoutines(this, c => c.mMethod == methodName); }
 		public void StopAllCoroutines() { Engine.StopRoutines(this, c => true); }
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.sInvokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { Engine.sInvokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.sInvokes.Exists(i => i.owner == this); }
-		public bool IsInvoking(string methodName) { return Engine.sInvokes.Exists(i => i.owner == this && i.method == methodName); }
 	}
 
 	public class GameObject : Object
@@ -112,7 +95,6 @@ namespace UnityEngine
 		Transform mTransform;
 		public string tag = "Untagged";
 		public int layer;
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool inScene)
 		{
@@ -161,25 +143,11 @@ namespace UnityEngine
 				if (t.mGameObject.activeInHierarchy) { T c = t.mGameObject.GetComponent<T>(); if (c != null) return c; }
 			return default(T);
 		}
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for (Transform t = mTransform; t != null; t = t.mParent) any |= Engine.Send(t.mGameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (GameObject g in Tree(false).ToArray()) any |= Engine.Send(g, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 		public static GameObject Find(string name) { return Engine.Find(name); }
 	}
@@ -219,8 +187,6 @@ namespace UnityEngine
 			get { return mParent == null ? localPosition : mParent.TransformPoint(localPosition); }
 			set { localPosition = mParent == null ? value : mParent.InverseTransformPoint(value); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
@@ -265,7 +231,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour mOwner;
-		internal IEnumerator mRoot;
 		internal string mMethod;
 		internal Stack<IEnumerator> mStack = new Stack<IEnumerator>();
 		internal bool mDone, mEndOfFrame;
@@ -282,7 +247,6 @@ namespace UnityEngine
 		bool mDone;
 		public bool allowSceneActivation = true;
 		public bool isDone { get { return mDone; } }
-		public float progress { get { return mDone ? 1f : (Time.frameCount >= mReadyFrame ? 0.9f : 0f); } }
 		internal bool TryComplete()
 		{
 			if (mDone || Time.frameCount < mReadyFrame || !allowSceneActivation) return mDone;
@@ -300,11 +264,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] mBytes;
-		public TextAsset() { mBytes = new byte[0]; }
-		public TextAsset(string text) { mBytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { mBytes = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(mBytes).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return mBytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -321,20 +282,11 @@ namespace UnityEngine
 		public Texture2D texture;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture ? texture.name : "" }; }
 	}
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-	public class Material : Object
-	{
-		public Shader shader;
-		public Texture mainTexture;
-		public Material(Shader shader) { this.shader = shader; }
-	}
+	public class Material : Object { }
 	public class AudioClip : Object { }
 	public class Camera : Behaviour { }
 	public class Collider : Component { public bool enabled = true; }
-	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
+	public class BoxCollider : Collider { public Vector3 size = Vector3.one; }
 	public class Renderer : Component
 	{
 		public bool enabled = true;
@@ -344,13 +296,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component { }
 	public class AudioSource : Behaviour
 	{
-		bool mPlaying;
-		public AudioClip clip;
-		public bool mute, loop;
-		public float volume = 1f;
-		public bool isPlaying { get { return mPlaying; } }
-		public void Play() { mPlaying = clip; }
-		public void Stop() { mPlaying = false; }
+		public bool mute;
 	}
 	// Clips are not played: Play only records the clip name.
 	public class Animation : Behaviour
@@ -367,7 +313,6 @@ namespace UnityEngine
 	{
 		public string url;
 		public WWW(string url) { this.url = url; }
-		public bool isDone { get { return true; } }
 		public Texture2D texture { get { return new Texture2D(2, 2) { name = url }; } }
 	}
 
@@ -375,24 +320,8 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public static Vector2 one { get { return new Vector2(1, 1); } }
-		public static Vector2 up { get { return new Vector2(0, 1); } }
-		public static Vector2 down { get { return new Vector2(0, -1); } }
-		public static Vector2 left { get { return new Vector2(-1, 0); } }
-		public static Vector2 right { get { return new Vector2(1, 0); } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return a * d; }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
@@ -414,12 +343,9 @@ namespace UnityEngine
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -431,7 +357,6 @@ namespace UnityEngine
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -446,10 +371,6 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Vector4 zero { get { return new Vector4(0, 0, 0, 0); } }
-		public static Vector4 one { get { return new Vector4(1, 1, 1, 1); } }
-		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0); }
-		public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
@@ -480,22 +401,6 @@ namespace UnityEngine
 			return new Quaternion(a.x * s, a.y * s, a.z * s, (float)Math.Cos(h));
 		}
 		public static Quaternion Euler(float x, float y, float z) { return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward); }
-		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				Quaternion q = this;
-				if (q.x == 0 && q.y == 0 && q.z == 0 && q.w == 0) q = identity;
-				double sx = 2 * (q.w * q.x - q.y * q.z);
-				double ex = Math.Abs(sx) >= 1 ? Math.PI / 2 * Math.Sign(sx) : Math.Asin(sx);
-				double ey = Math.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y));
-				double ez = Math.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z));
-				return new Vector3(Norm(ex), Norm(ey), Norm(ez));
-			}
-			set { this = Euler(value); }
-		}
-		static float Norm(double r) { float d = (float)(r * Mathf.Rad2Deg) % 360f; return d < 0 ? d + 360f : d; }
 		public static bool operator ==(Quaternion a, Quaternion b) { return a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w; }
 		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Quaternion q && q == this; }
@@ -509,19 +414,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white { get { return new Color(1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0); } }
-		public static Color red { get { return new Color(1, 0, 0); } }
-		public static Color green { get { return new Color(0, 1, 0); } }
-		public static Color blue { get { return new Color(0, 0, 1); } }
-		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f); } }
-		public static Color cyan { get { return new Color(0, 1, 1); } }
-		public static Color magenta { get { return new Color(1, 0, 1); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color grey { get { return gray; } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
-		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-		public static Color operator *(Color a, float f) { return new Color(a.r * f, a.g * f, a.b * f, a.a * f); }
 		public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
@@ -543,40 +435,14 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-		public Vector2 size { get { return new Vector2(width, height); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
 		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
-	public struct Bounds
-	{
-		public Vector3 center, extents;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-		public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
-		public void Encapsulate(Vector3 p)
-		{
-			Vector3 a = min, b = max;
-			a = new Vector3(Math.Min(a.x, p.x), Math.Min(a.y, p.y), Math.Min(a.z, p.z));
-			b = new Vector3(Math.Max(b.x, p.x), Math.Max(b.y, p.y), Math.Max(b.z, p.z));
-			center = (a + b) * 0.5f; extents = (b - a) * 0.5f;
-		}
-		public void Encapsulate(Bounds o) { Encapsulate(o.min); Encapsulate(o.max); }
-	}
+	public struct Bounds { }
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon;
-		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
+		public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
@@ -585,26 +451,16 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float MoveTowards(float cur, float target, float maxDelta) { return Math.Abs(target - cur) <= maxDelta ? target : cur + Math.Sign(target - cur) * maxDelta; }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f); }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
@@ -615,18 +471,14 @@ namespace UnityEngine
 		internal static double sTime, sUnscaled;
 		public static float timeScale = 1f;
 		public static int frameCount { get; internal set; }
-		public static float time { get { return (float)sTime; } }
 		// Unscaled game time: the player loop's clock, not the wall clock, so runs are repeatable.
 		public static float realtimeSinceStartup { get { return (float)sUnscaled; } }
 		public static float deltaTime { get { return Player.frameTime * timeScale; } }
-		public static float unscaledDeltaTime { get { return Player.frameTime; } }
 	}
 
 	public static class Random
 	{
 		static System.Random sRng = new System.Random();
-		public static void InitState(int seed) { sRng = new System.Random(seed); }
-		public static float value { get { return (float)sRng.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : sRng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)sRng.NextDouble() * (max - min); }
 		public static Vector2 insideUnitCircle { get { double a = sRng.NextDouble() * Math.PI * 2, r = Math.Sqrt(sRng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); } }
@@ -642,8 +494,8 @@ namespace UnityEngine
 		public static int systemMemorySize { get { return 4096; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41 }
 
 	public static class Application
 	{
@@ -698,7 +550,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Prefs[key] = "s" + value; }
 		public static void SetInt(string key, int value) { Prefs[key] = "i" + value; }
 		static string Raw(string key, char kind) { string v; return Prefs.TryGetValue(key, out v) && v.Length > 0 && v[0] == kind ? v.Substring(1) : null; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Raw(key, 's') ?? defaultValue; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v = Raw(key, 'i'); return v != null ? int.Parse(v) : defaultValue; }
@@ -733,7 +584,7 @@ namespace UnityEngine
 			{
 				string n = path.Substring(path.LastIndexOf('/') + 1);
 				if (type == typeof(Sprite)) o = new Sprite { texture = new Texture2D(2, 2) { name = n } };
-				else if (type == typeof(Material)) o = new Material((Shader)null);
+				else if (type == typeof(Material)) o = new Material();
 				else if (typeof(Texture).IsAssignableFrom(type)) o = new Texture2D(2, 2);
 				else o = new AudioClip();
 				o.name = n;
@@ -741,8 +592,6 @@ namespace UnityEngine
 			if (o != null) sCache[key] = o;
 			return o;
 		}
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			ResourceRequest r = new ResourceRequest { mAsset = Load(path, type) };
@@ -1272,7 +1121,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { mOwner = mb, mRoot = routine };
+			Coroutine co = new Coroutine { mOwner = mb };
 			co.mStack.Push(routine);
 			sRoutines.Add(co);
 			Advance(co);
@@ -1446,22 +1295,9 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-	public struct Scene
-	{
-		internal string mName;
-		public string name { get { return mName ?? ""; } }
-		public string path { get { return "Scenes/" + name; } }
-		public bool isLoaded { get { return mName != null; } }
-		public int buildIndex { get { return -1; } }
-		public bool IsValid() { return mName != null; }
-	}
-
 	public static class SceneManager
 	{
-		static Scene sActive;
 		static List<KeyValuePair<string, LoadSceneMode>> sPending = new List<KeyValuePair<string, LoadSceneMode>>();
-		public static Scene GetActiveScene() { return sActive; }
-		public static int sceneCount { get { return sActive.isLoaded ? 1 : 0; } }
 		// The scene loads at the end of the current frame, as in Unity.
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { sPending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode)); }
@@ -1481,18 +1317,15 @@ namespace UnityEngine.SceneManagement
 				Load(p.Key, p.Value);
 			}
 		}
-		internal static void Clear() { sPending.Clear(); sActive = default(Scene); }
+		internal static void Clear() { sPending.Clear(); }
 
 		static void Load(string sceneName, LoadSceneMode mode)
 		{
 			GameObject prefab = Prefabs.Load("Scenes/" + sceneName);
 			if (prefab == null) { Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: no Resources/Scenes/" + sceneName + ".prefab"); return; }
 			if (mode == LoadSceneMode.Single)
-			{
 				foreach (GameObject g in Engine.sObjects.ToArray())
 					if (!g.mDestroyed && g.transform.mParent == null && !g.mKeep) Engine.DestroyNow(g);
-				sActive = new Scene { mName = Path.GetFileNameWithoutExtension(Resources.FindFile("Scenes/" + sceneName, ".prefab")) };
-			}
 			GameObject go = (GameObject)Engine.Clone(prefab, null, false, null, null);
 			go.name = prefab.name;
 		}
@@ -1503,10 +1336,9 @@ namespace UnityEngine.iOS
 {
 	public enum DeviceGeneration
 	{
-		Unknown = 0, iPhone = 1, iPhone3G = 2, iPhone3GS = 3, iPodTouch1Gen = 4, iPodTouch2Gen = 5, iPodTouch3Gen = 6, iPad1Gen = 7, iPhone4 = 8,
+		iPhone = 1, iPhone3G = 2, iPhone3GS = 3, iPodTouch1Gen = 4, iPodTouch2Gen = 5, iPodTouch3Gen = 6, iPad1Gen = 7, iPhone4 = 8,
 		iPodTouch4Gen = 9, iPad2Gen = 10, iPhone4S = 11, iPad3Gen = 12, iPhone5 = 13, iPodTouch5Gen = 14, iPadMini1Gen = 15, iPad4Gen = 16,
-		iPhone5C = 17, iPhone5S = 18, iPadAir1 = 19, iPadMini2Gen = 20, iPhone6 = 21, iPhone6Plus = 22, iPadMini3Gen = 23, iPadAir2 = 24,
-		iPhoneUnknown = 10001, iPadUnknown = 10002, iPodTouchUnknown = 10003
+		iPhone5C = 17, iPhone5S = 18, iPadAir1 = 19, iPadMini2Gen = 20, iPadMini3Gen = 23
 	}
 }
 

@@ -191,13 +191,14 @@ public class BuildingTests : GameTest
 
 	const string MARCH = "[77,5555,9001,0,0,1,1,1,100,200,300,400,1700000000,1700000900,500,false,\"Kingdom77\",0,0,\"Enemy\",0,[[50100101,300],[50100102,200]],\"ABC\"]";
 
-	static void OpenWatchTower(string boosters)
+	static void OpenWatchTower(string boosters, string march = MARCH)
 	{
 		JSONArray ek = JSONArray.Parse(EK);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[13,40100113,1]]");
 		ek[3] = JSONObject.Parse(boosters);
 		Enter(ek.ToString());
-		Push("march.new", "{\"data\":" + MARCH + "}");
+		if (march != null)
+			Push("march.new", "{\"data\":" + march + "}");
 		Reply("getWatchTowerInfo", "[0]");
 		Click("UIMgrMenu.ShowPanelWatchTower");
 	}
@@ -248,11 +249,7 @@ public class BuildingTests : GameTest
 	[Fact]
 	public void WatchTowerWithNoMarchShowsTheEmptyPage()
 	{
-		JSONArray ek = JSONArray.Parse(EK);
-		ek[2] = JSONArray.Parse("[[1,40100101,5],[13,40100113,1]]");
-		Enter(ek.ToString());
-		Reply("getWatchTowerInfo", "[0]");
-		Click("UIMgrMenu.ShowPanelWatchTower");
+		OpenWatchTower("{}", null);
 		Assert.True(Shown("panelWatchTower").transform.Find("panel1/content1").gameObject.activeSelf);
 		NoErrors();
 	}
@@ -361,10 +358,10 @@ public class BuildingTests : GameTest
 
 	// --- presets (K1, K2, K5) ---
 
-	static void OpenPreset()
+	static void OpenPreset(string info = "[0,[[1,\"[[50100101,2500]]\"]],[[50100101,300,0],[50100201,0,0]]]")
 	{
 		EnterWith("[[1,40100101,5],[209,40100209,1]]");
-		Reply("getPresetInfo", "[0,[[1,\"[[50100101,2500]]\"]],[[50100101,300,0],[50100201,0,0]]]");
+		Reply("getPresetInfo", info);
 		Menu.OpenPanel(Common.UI_ID.PRESET, 209);
 		Wait(0.3f);
 	}
@@ -402,10 +399,7 @@ public class BuildingTests : GameTest
 	[Fact]
 	public void ShareThatTakesTheTotalOverAHundredPercentIsPulledBack()
 	{
-		EnterWith("[[1,40100101,5],[209,40100209,1]]");
-		Reply("getPresetInfo", "[0,[],[[50100101,300,0],[50100201,100,0]]]");
-		Menu.OpenPanel(Common.UI_ID.PRESET, 209);
-		Wait(0.3f);
+		OpenPreset("[0,[],[[50100101,300,0],[50100201,100,0]]]");
 		Click("UIMgrPreset.OnClickSetting", "panel1/3");
 		UIInput[] inputs = Shown("panelPreset").GetComponentsInChildren<UILabelSlider>(true).Select(l => l.input).ToArray();
 		inputs[0].value = "80";

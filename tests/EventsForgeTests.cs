@@ -174,13 +174,17 @@ public class EventsForgeTests : GameTest
 	}
 
 	[Fact]
-	public void EventMaterialIsStoredAndTradedWhenEnoughAreStored()
+	public void EventMaterialIsStoredAndTradedWhenEnoughAreStoredAndAnErrorClosesTheDialog()
 	{
 		OpenForge();
 		Reply("getCurrentWeeklyEvent", "[0,[1,2,7]]");
 		Click("UIMgrForge.OnClickMenu1", "btn5");
 		Assert.True(Forge.panelEventItem.activeInHierarchy);
 		Assert.Equal(503, Forge.mItems[0].Array[0].Int);
+		Reply("getWeeklyEventItem", "[3]");
+		Forge.OnClickItemInInven(Forge.panelEventItem.transform.Find("grid").GetComponentsInChildren<PanelEquipment>()[0].gameObject);
+		Wait(0.3f);
+		Assert.False(Forge.panelEventDialog.activeSelf);
 
 		// event item row [-, -, code, owned, stored, need, period]
 		Reply("getWeeklyEventItem", "[0,[7,0,60200501,3,0,5,\"12/31\"]]");
@@ -198,19 +202,6 @@ public class EventsForgeTests : GameTest
 		Assert.Equal("{\"eventKey\":7}", Sent("tradeWeeklyEventItem"));
 		Assert.True(Forge.panelTradeResult.activeInHierarchy);
 		Assert.Equal("0/5", Text(Forge.panelEventDialog, "lblStored"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void EventItemErrorClosesTheDialog()
-	{
-		OpenForge();
-		Reply("getCurrentWeeklyEvent", "[0,[1,2,7]]");
-		Click("UIMgrForge.OnClickMenu1", "btn5");
-		Reply("getWeeklyEventItem", "[3]");
-		Forge.OnClickItemInInven(Forge.panelEventItem.transform.Find("grid").GetComponentsInChildren<PanelEquipment>()[0].gameObject);
-		Wait(0.3f);
-		Assert.False(Forge.panelEventDialog.activeSelf);
 		NoErrors();
 	}
 
@@ -246,14 +237,23 @@ public class EventsForgeTests : GameTest
 	// a personal event (kind 1) running: [id, code, state, start, end, empire, regist time, icon, banner]
 	const string PERSONAL = "[11,1,2,1699990000,1700090000,1,1699980000,\"\",\"\"]";
 
-	static UIMgrEvent OpenEvents(string weekly = "[]")
+	static UIMgrEvent OpenEvents(string weekly = "[]", string events = PERSONAL)
 	{
 		Enter();
-		Reply("getEventList", "[0,[" + PERSONAL + "]]");
+		Reply("getEventList", "[0,[" + events + "]]");
 		Reply("getCurrentWeeklyEvent", "[0," + weekly + "]");
 		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.PANEL_EVENT);
 		Wait(0.5f);
 		return UIMgrEvent.FindObjectOfType<UIMgrEvent>();
+	}
+
+	static UIMgrEvent OpenPersonalEvent()
+	{
+		UIMgrEvent ev = OpenEvents();
+		Reply("getEventInfo", "[0,[" + PERSONAL + ",[250,2]],[],[]]");
+		EventItem(ev, 0).OnClick();
+		Wait(0.3f);
+		return ev;
 	}
 
 	static ControlItemEvent EventItem(UIMgrEvent ev, int i)
@@ -281,11 +281,7 @@ public class EventsForgeTests : GameTest
 	[Fact]
 	public void AnEmptyEventListSaysThereIsNoEvent()
 	{
-		Enter();
-		Reply("getEventList", "[0,[]]");
-		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.PANEL_EVENT);
-		Wait(0.5f);
-		UIMgrEvent ev = UIMgrEvent.FindObjectOfType<UIMgrEvent>();
+		UIMgrEvent ev = OpenEvents("[]", "");
 		Assert.True(ev.content.transform.Find("Scroll View/lblNoEvent").gameObject.activeSelf);
 		Assert.Equal(0, ev.content.transform.Find("Scroll View/UIGrid").childCount);
 		Assert.Null(Sent("getCurrentWeeklyEvent"));
@@ -314,10 +310,7 @@ public class EventsForgeTests : GameTest
 	[Fact]
 	public void AnEventOpensWithItsPointsTiersAndRules()
 	{
-		UIMgrEvent ev = OpenEvents();
-		Reply("getEventInfo", "[0,[" + PERSONAL + ",[250,2]],[],[]]");
-		EventItem(ev, 0).OnClick();
-		Wait(0.3f);
+		UIMgrEvent ev = OpenPersonalEvent();
 		Assert.Equal("{\"eventID\":11}", Sent("getEventInfo"));
 		Assert.True(ev.contentInfo.activeSelf && !ev.content.activeSelf);
 		Transform point = ev.contentInfo.transform.Find("panelPoint");
@@ -334,10 +327,7 @@ public class EventsForgeTests : GameTest
 	[Fact]
 	public void ThePrizeListShowsTheTiersReachedAndTheRankRewards()
 	{
-		UIMgrEvent ev = OpenEvents();
-		Reply("getEventInfo", "[0,[" + PERSONAL + ",[250,2]],[],[]]");
-		EventItem(ev, 0).OnClick();
-		Wait(0.3f);
+		UIMgrEvent ev = OpenPersonalEvent();
 		Click("UIMgrEvent.OnClickPrizeList");
 		Assert.True(ev.contentPrizelist.activeSelf);
 		Transform tiers = ev.tblPointReward.transform;
@@ -354,10 +344,7 @@ public class EventsForgeTests : GameTest
 	[Fact]
 	public void RankingListsTheRowsUnderTheirHeadAndHasNoPreviousWithoutOne()
 	{
-		UIMgrEvent ev = OpenEvents();
-		Reply("getEventInfo", "[0,[" + PERSONAL + ",[250,2]],[],[]]");
-		EventItem(ev, 0).OnClick();
-		Wait(0.3f);
+		UIMgrEvent ev = OpenPersonalEvent();
 		Reply("getEventRankingInfo", "[0,[[\"Bob\",900,1,\"TAG\",3],[\"Ann\",500,4,\"\",0]],null]");
 		Click("UIMgrEvent.OnClickRankingInfo");
 		Assert.Equal("{\"eventID\":11}", Sent("getEventRankingInfo"));

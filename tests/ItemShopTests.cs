@@ -15,20 +15,23 @@ public class ItemShopTests : GameTest
 	// EK with VIP 3 at 2,100 points (level 3 starts at 1,500, level 4 at 3,000).
 	static readonly string VIP_EK = EK.Replace("9001,3,1200,", "9001,3,2100,");
 
-	static GameObject TaskRow(int workerCode)
+	/// <summary>
+	/// Enters and opens the speed-up popup of the academy's research job from the task bar.
+	/// </summary>
+	static GameObject OpenSpeedUp(string inventory = INVENTORY)
 	{
-		return Menu.detailInfo.GetComponentsInChildren<ShougunCard>(true).First(c => c.shogunCode == workerCode).gameObject;
+		Enter();
+		Reply("getInventory", inventory);
+		Click("UIMgrMenu.OnClickTask");
+		Menu.OnClickAccelTask(Menu.detailInfo.GetComponentsInChildren<ShougunCard>(true).First(c => c.shogunCode == 40100102).gameObject);
+		Wait(0.5f);
+		return Shown("popupItemForUse");
 	}
 
 	[Fact]
 	public void TheTaskBarSpeedUpOpensTheItemsForTheJob()
 	{
-		Enter();
-		Reply("getInventory", INVENTORY);
-		Click("UIMgrMenu.OnClickTask");
-		Menu.OnClickAccelTask(TaskRow(40100102));
-		Wait(0.5f);
-		GameObject popup = Shown("popupItemForUse");
+		GameObject popup = OpenSpeedUp();
 		Assert.NotNull(popup);
 		Assert.Contains("\"invenCode\":2", Sent("getInventory"));
 		UIMgrItemForUse ui = popup.GetComponent<UIMgrItemForUse>();
@@ -45,12 +48,7 @@ public class ItemShopTests : GameTest
 	[Fact]
 	public void TheSpeedUpPopupClosesWhenItsJobFinishes()
 	{
-		Enter();
-		Reply("getInventory", INVENTORY);
-		Click("UIMgrMenu.OnClickTask");
-		Menu.OnClickAccelTask(TaskRow(40100102));
-		Wait(0.5f);
-		Assert.NotNull(Shown("popupItemForUse"));
+		Assert.NotNull(OpenSpeedUp());
 		Push("kingdom.finish.job", "{\"data\": [40100102,30101001,0,2,1700000600,600]}");
 		Wait(300f);
 		Assert.NotNull(Shown("popupItemForUse"));
@@ -62,13 +60,9 @@ public class ItemShopTests : GameTest
 	[Fact]
 	public void AFailedInventoryReplyLeavesTheSpeedUpListEmpty()
 	{
-		Enter();
-		Reply("getInventory", "[1]");
-		Click("UIMgrMenu.OnClickTask");
-		Menu.OnClickAccelTask(TaskRow(40100102));
-		Wait(0.5f);
+		GameObject popup = OpenSpeedUp("[1]");
 		Assert.NotNull(Sent("getInventory"));
-		Assert.Empty(Shown("popupItemForUse").GetComponentsInChildren<ControlItemitemShop>());
+		Assert.Empty(popup.GetComponentsInChildren<ControlItemitemShop>());
 		NoErrors();
 	}
 
@@ -181,16 +175,6 @@ public class ItemShopTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void TheBillingStandInAnswersUnpaid()
-	{
-		Enter();
-		Reply("checkMonthlyPaid", "[0,3,0]");
-		Click("UIMgrMenu.OnClickGold");
-		Assert.Equal(string.Empty, Live<UIMgrGoldShop>().GetConvertPriceText(new GoldPackageData("gold_package_1")));
-		NoErrors();
-	}
-
 	// getAllianceProfile: [id, name, profile, power, -, leader's tag, nation, mark, members, leader]
 	const string WOLVES = "[0,[77,\"Wolves\",\"We hunt\",250000,0,\"WF\",\"ja\",12,8,\"Eve\"]]";
 	// board rows: [id, author, text, date, -, name, shogun, likes, boos, tag, language, ja, ko]
@@ -199,9 +183,9 @@ public class ItemShopTests : GameTest
 	/// <summary>
 	/// Opens the alliance profile of alliance 77 as its openers do (OpenPanel, then the alliance id).
 	/// </summary>
-	static UIMgrAllianceProfile OpenWolves()
+	static UIMgrAllianceProfile OpenWolves(string profile = WOLVES)
 	{
-		Reply("getAllianceProfile", WOLVES);
+		Reply("getAllianceProfile", profile);
 		Menu.OpenPanel(Common.UI_ID.PANEL_ALLIANCE_PROFILE, 0, null, true).GetComponent<UIMgrAllianceProfile>().mAllianceID = 77;
 		Wait(0.5f);
 		return Live<UIMgrAllianceProfile>();
@@ -229,9 +213,7 @@ public class ItemShopTests : GameTest
 	public void AFailedProfileReplyLeavesTheProfileEmpty()
 	{
 		Enter();
-		Reply("getAllianceProfile", "[1]");
-		Menu.OpenPanel(Common.UI_ID.PANEL_ALLIANCE_PROFILE, 0, null, true).GetComponent<UIMgrAllianceProfile>().mAllianceID = 77;
-		Wait(0.5f);
+		OpenWolves("[1]");
 		Assert.Equal(string.Empty, Label("panelAllianceProfile(Clone)/panelProfile/top/lblName"));
 		NoErrors();
 	}

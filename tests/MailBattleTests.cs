@@ -23,10 +23,10 @@ public class MailBattleTests : GameTest
 
 	static string Text(string popup, string path) { return Shown(popup).transform.Find(path).GetComponent<UILabel>().text; }
 
-	static void OpenMail(int index)
+	static void OpenMail(int index, string mails = MAILS)
 	{
 		Enter();
-		Reply("getMailList", MAILS);
+		Reply("getMailList", mails);
 		Click("UIMgrMenu.OnClickMail");
 		Wait(0.5f);
 		Click("UIMgrMail.OnClickMail", "gridMail/" + index);
@@ -88,11 +88,7 @@ public class MailBattleTests : GameTest
 	[Fact]
 	public void BigLossReportShowsOnlyTheLeaders()
 	{
-		Enter();
-		Reply("getMailList", MAILS.Replace("]],1,0,[1,300,400]", "]],7,0,[1,300,400]"));
-		Click("UIMgrMenu.OnClickMail");
-		Wait(0.5f);
-		Click("UIMgrMail.OnClickMail", "gridMail/0");
+		OpenMail(0, MAILS.Replace("]],1,0,[1,300,400]", "]],7,0,[1,300,400]"));
 		Assert.Equal("Enemy", Text("panelMail", "panelBattleReport/lblShogunName1"));
 		Assert.Equal("", Text("panelMail", "panelBattleReport/lblResult"));
 		Assert.Equal("", Text("panelMail", "panelBattleReport/lblTotalTroops0"));
@@ -213,7 +209,7 @@ public class MailBattleTests : GameTest
 	}
 
 	[Fact]
-	public void TroopsOfAMarchShowAndRecallSendsReturnMarch()
+	public void TroopsOfAMarchShowAndRecallSendsReturnMarchAndARefusalKeepsThePopup()
 	{
 		OpenTroopsInfo();
 		Assert.Equal("595", Text("popupTroopsInfo", "lbl2"));
@@ -222,23 +218,16 @@ public class MailBattleTests : GameTest
 		Assert.Equal(6, Shown("popupTroopsInfo").transform.Find("tblTroops").childCount);
 		Assert.Equal("50", Shown("popupTroopsInfo").transform.Find("tblTroops").GetChild(1).Find("lblValue").GetComponent<UILabel>().text);
 		Click("UIPopUpTroopsInfo.OnClickReturn");
+		Reply("returnMarch", "[5]");
+		Click("UIPopUpConfirm.OnClickOK");
+		Wait(0.5f);
+		Assert.NotNull(Shown("popupTroopsInfo"));
+		Click("UIPopUpTroopsInfo.OnClickReturn");
 		Reply("returnMarch", "[0]");
 		Click("UIPopUpConfirm.OnClickOK");
 		Wait(0.5f);
 		Assert.Equal("{\"marchID\":7}", Sent("returnMarch"));
 		Assert.Null(Shown("popupTroopsInfo"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void RecallRefusedKeepsTheMarchPopupOpen()
-	{
-		OpenTroopsInfo();
-		Click("UIPopUpTroopsInfo.OnClickReturn");
-		Reply("returnMarch", "[5]");
-		Click("UIPopUpConfirm.OnClickOK");
-		Wait(0.5f);
-		Assert.NotNull(Shown("popupTroopsInfo"));
 		NoErrors();
 	}
 
@@ -312,7 +301,7 @@ public class MailBattleTests : GameTest
 	// --- treasure house royal books (jobs 21-24) ---
 
 	[Fact]
-	public void StolenBookShowsItsReleaseCountdownAndReleaseSendsIt()
+	public void StolenBookShowsItsReleaseCountdownAndReleaseSendsItOrIsRefused()
 	{
 		OpenTreasureHouse(1700003600);
 		GameObject book = Shown("panelTreasureHouse").transform.Find("gridBook").GetChild(0).gameObject;
@@ -321,24 +310,16 @@ public class MailBattleTests : GameTest
 		Assert.False(book.GetComponent<ControlItemStealRoyalBook>().btnBurn.isEnabled);
 		Assert.InRange(book.GetComponent<ControlItemStealRoyalBook>().bar.value, 0.2f, 0.25f);
 		Click("ControlItemStealRoyalBook.OnClickRelease");
+		Reply("releaseRoyalBook", "[4]");
+		Click("UIPopUpConfirm.OnClickOK");
+		Wait(0.5f);
+		Assert.Equal(1, GameServer.Received.Count(r => r.name == "getStealRoyalBookList"));
+		Click("ControlItemStealRoyalBook.OnClickRelease");
 		Reply("releaseRoyalBook", "[0]");
 		Click("UIPopUpConfirm.OnClickOK");
 		Wait(0.5f);
 		Assert.Equal("{\"stealID\":77,\"royalBookID\":500}", Sent("releaseRoyalBook"));
 		Assert.Equal(2, GameServer.Received.Count(r => r.name == "getStealRoyalBookList"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void RefusedReleaseLeavesTheListAsItIs()
-	{
-		OpenTreasureHouse(1700003600);
-		Click("ControlItemStealRoyalBook.OnClickRelease");
-		Reply("releaseRoyalBook", "[4]");
-		Click("UIPopUpConfirm.OnClickOK");
-		Wait(0.5f);
-		Assert.NotNull(Sent("releaseRoyalBook"));
-		Assert.Equal(1, GameServer.Received.Count(r => r.name == "getStealRoyalBookList"));
 		NoErrors();
 	}
 

@@ -9,24 +9,6 @@ using Xunit;
 /// </summary>
 public class MenuPanelTests : GameTest
 {
-	const string KINGDOM = "[0,[5,0,[1000,2000,3000,4000,5000,6000],12345,0,77,0,0,0,1,0,0],[[1,1001,5]],{},[],[],[1101,5,0,0,0,10,10,0],[],null,null,[],[],"
-		+ "[9001,100,200,0,0,\"Bob\",5,1],[],[],[],BUFFS,[],[],[],[],[],[],[0,0,0,0],0,0,[],INVITES]";
-
-	/// <summary>
-	/// Logs in by e-mail and enters the kingdom (buff rows go to enterKingdom [16], the alliance invites to [27]).
-	/// </summary>
-	static void Login(string buffs = "[]", int invites = 0)
-	{
-		Reply("login", "[0,3,\"a@b.c\",\"Bob\",7,\"pw\",1700000000,0,0,1]");
-		Reply("enterKingdom", KINGDOM.Replace("BUFFS", buffs).Replace("INVITES", invites.ToString()));
-		Click("UIMgrTitle.OnClickLogin");
-		Click("UIMgrTitle.OnClickSendLogin");
-		Wait(3);
-	}
-
-	/// <summary>
-	/// The live clone of that view (a popup or panel), or null.
-	/// </summary>
 	static void OpenTile(string tile)
 	{
 		Menu.ShowPanelTileInfo(JSONArray.Parse(tile));
@@ -38,53 +20,12 @@ public class MenuPanelTests : GameTest
 	// --- HUD buttons: panels open, stack and close (J9/J10) ---
 
 	[Fact]
-	public void EachHudButtonOpensItsPanelAndBackClosesIt()
-	{
-		Login();
-		Reply("getBookmarkList", "[0,[]]");
-		Reply("getEmpireList", "[0,[]]");
-		var buttons = new[] { ("OnClickMail", "panelMail"), ("OnClickAlliance", "panelAlliance"), ("OnClickQuest", "panelQuest"),
-			("OnClickFavorite", "panelFavorite"), ("OnClickMarch", "panelMarch"), ("OnClickAreaMap", "panelWorldMap"),
-			("OnClickInventory", "panelItem"), ("OnClickVIP", "panelVIP"), ("OnClicSetting", "panelSetting"),
-			("OnClickCollection", "panelCollection"), ("OnClickPower", "panelProfile"), ("OnClickShogun", "panelShogun"),
-			("OnClickMeal", "panelResourceShop"), ("OnClickGlobalChatPanel", "panelChat"), ("OnClickAllianceSupport", "panelAlliance") };
-		foreach (var (button, panel) in buttons)
-		{
-			Click("UIMgrMenu." + button);
-			Assert.True(Shown(panel) != null, button);
-			Assert.True(Menu.panelTopBar.activeSelf && !Menu.panelTopMenu.activeSelf, button);
-			Click("UIMgrMenu.OnClickBack");
-			Assert.True(Shown(panel) == null, button);
-			Assert.True(Menu.panelTopMenu.activeSelf, button);
-		}
-		Assert.Equal("5", Label("panelMenu(Clone)/panelTopMenu/labelLevel"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void PanelsStackAndBackReturnsToTheOneBelow()
-	{
-		Login();
-		Click("UIMgrMenu.OnClickQuest");
-		Click("UIMgrMenu.OnClickMail");
-		Assert.Null(Shown("panelQuest"));
-		Click("UIMgrMenu.OnClickBack");
-		Assert.NotNull(Shown("panelQuest"));
-		Assert.Null(Shown("panelMail"));
-		Click("UIMgrMenu.OnClickAlliance");
-		Click("UIMgrMenu.OnClickPanelAllClose");
-		Assert.Null(Shown("panelQuest"));
-		Assert.Null(Shown("panelAlliance"));
-		Assert.True(Menu.panelTopMenu.activeSelf);
-		NoErrors();
-	}
-
-	[Fact]
 	public void GoldButtonOpensTheGoldShopPopupAndBackIsBlockedWhileItShows()
 	{
-		Login();
+		Enter();
 		Click("UIMgrMenu.OnClickGold");
 		Assert.NotNull(Shown("popupGoldShop"));
+		Assert.True(PopUpManager.mPopUp);
 		Click("UIMgrMenu.OnClickQuest");
 		Click("UIMgrMenu.OnClickGold");
 		Click("UIMgrMenu.OnClickBack");
@@ -98,7 +39,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void BattleMonitorButtonOnTheMapOpensTheMonitor()
 	{
-		Login();
+		Enter();
 		Click("UIMgrMenu.OnClickEmpireMap");
 		Wait(1);
 		Assert.NotNull(UIMgrEmpire.Instance);
@@ -114,7 +55,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void FavoritePanelListsTheFixedBookmarksAndTheServerOnes()
 	{
-		Login();
+		Enter();
 		Reply("getBookmarkList", "[0,[[1,300,301,\"Home2\",\"Home2\",0]]]");
 		Click("UIMgrMenu.OnClickFavorite");
 		Assert.Equal("574", Label("panelMenu(Clone)/panelTopBar/labelTitle/Label"));
@@ -126,7 +67,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void WorldMapPanelAsksForTheEmpiresAndListsThem()
 	{
-		Login();
+		Enter();
 		Reply("getEmpireList", "[0,[[1,0,\"Asia\",0,\"jp\",0,3]]]");
 		Click("UIMgrMenu.OnClickAreaMap");
 		Assert.NotNull(Sent("getEmpireList"));
@@ -140,7 +81,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void BookmarkTheCurrentTileSendsEditBookmarkAndClosesTheEditPopup()
 	{
-		Login();
+		Enter();
 		OpenTile("[9000,120,130,0,0,\"Field\",1,1]");
 		Click("UIMgrMenu.OnClickAddFavorite");
 		Assert.Equal("315 E:1 X:120 Y:130", Label("panelMenu(Clone)/panelEditFavorite/sprFrame/banner/lblTitle"));
@@ -154,21 +95,9 @@ public class MenuPanelTests : GameTest
 	}
 
 	[Fact]
-	public void BookmarkOfAHiddenKingdomShowsQuestionMarks()
-	{
-		Login();
-		OpenTile("[9000,120,130,0,0,\"Field\",1,1]");
-		Click("UIMgrMenu.OnClickAddFavoriteHideName");
-		Assert.Equal("?????", Label("panelMenu(Clone)/panelEditFavorite/sprFrame/Name/Label"));
-		Click("UIMgrMenu.OnClickCloseEidtFavorite");
-		Assert.False(Menu.panelEditFavorite.activeSelf);
-		NoErrors();
-	}
-
-	[Fact]
 	public void BookmarkLimitReplyOffersTheBookmarkItemInTheItemPanel()
 	{
-		Login();
+		Enter();
 		OpenTile("[9000,120,130,0,0,\"Field\",1,1]");
 		Click("UIMgrMenu.OnClickAddFavorite");
 		Reply("editBookmark", "[3]");
@@ -185,54 +114,9 @@ public class MenuPanelTests : GameTest
 	// --- J16 tile info popup per tile type ---
 
 	[Fact]
-	public void EmptyTileOpensTheEmptyTilePopupWithoutAsking()
-	{
-		Login();
-		OpenTile("[9000,120,130,0,0,\"\",0,1]");
-		Assert.NotNull(Shown("popupEmptyTile"));
-		Assert.Null(Sent("getEmpireKingdomInfo"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void OtherKingdomTileAsksTheServerAndOpensTheOtherKingdomPopup()
-	{
-		Login();
-		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"XY\",0,\"\",0,0,[]]]");
-		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
-		Assert.Equal("{\"tileID\":9002}", Sent("getEmpireKingdomInfo"));
-		Assert.NotNull(Shown("popupOtherKingdom"));
-		Assert.Equal(555, Menu.mCurrentUID);
-		Assert.Equal("[ XY ]Eve", Menu.mCurrentName);
-		NoErrors();
-	}
-
-	[Fact]
-	public void OwnKingdomTileOpensMyKingdomPopup()
-	{
-		Login();
-		Reply("getEmpireKingdomInfo", "[0,[5,\"Bob\",0,100,0,0,0,0,0,7,\"\",0,\"\",0,0,[]]]");
-		OpenTile("[9001,100,200,101,0,\"Bob\",5,1]");
-		Assert.NotNull(Shown("popupMyKingdom"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void ResourceTileOpensTheResourcePopup()
-	{
-		Login();
-		Reply("getEmpireResourceObj", "[0,[501,3,1,140,150,0,0]]");
-		OpenTile("[9003,140,150,501,0,\"\",3,1]");
-		Assert.Equal("{\"tileID\":9003}", Sent("getEmpireResourceObj"));
-		Assert.NotNull(Shown("popupResourceObj"));
-		Assert.Null(Shown("popupResourceObjInWork"));
-		NoErrors();
-	}
-
-	[Fact]
 	public void BanditCampingSanctuaryAndTowerTilesOpenTheirPopups()
 	{
-		Login();
+		Enter();
 		Reply("getEmpireBanditObj", "[0,[401,2]]");
 		OpenTile("[9004,10,11,401,0,\"\",2,1]");
 		Assert.NotNull(Shown("popupBanditObj"));
@@ -251,7 +135,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void TileInfoErrorResultShowsNotAvailable1931()
 	{
-		Login();
+		Enter();
 		Reply("getEmpireKingdomInfo", "[4]");
 		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
 		Assert.Null(Shown("popupOtherKingdom"));
@@ -262,7 +146,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void UnknownTileTypeOpensNothing()
 	{
-		Login();
+		Enter();
 		OpenTile("[9008,30,31,301,0,\"\",0,1]");
 		Assert.False(PopUpManager.mPopUp);
 		Assert.Equal(0, PopUpManager.PopupListCount);
@@ -272,25 +156,18 @@ public class MenuPanelTests : GameTest
 	// --- J17 tutorial tile popup ---
 
 	[Fact]
-	public void TutorialTileOpensTheOtherKingdomPopupWithoutAskingTheServer()
+	public void TutorialTileOpensTheOtherKingdomPopupWithoutAskingTheServerOnlyInTheTutorial()
 	{
-		Login();
+		Enter();
+		Menu.TutorialPanelTileInfo(JSONArray.Parse("[1,50,60,101,0,\"Npc\",3,1]"));
+		Wait(0.5f);
+		Assert.Null(Shown("popupOtherKingdom"));
 		UIMgrTutorial.sInstance.isON = true;
 		Menu.TutorialPanelTileInfo(JSONArray.Parse("[1,50,60,101,0,\"Npc\",3,1]"));
 		Wait(0.5f);
 		Assert.NotNull(Shown("popupOtherKingdom"));
 		Assert.Null(Sent("getEmpireKingdomInfo"));
 		Assert.Equal("Npc", GameData.sGameData.currentTileDetailInfo[2].Str);
-		NoErrors();
-	}
-
-	[Fact]
-	public void TutorialTilePopupIsIgnoredOutsideTheTutorial()
-	{
-		Login();
-		Menu.TutorialPanelTileInfo(JSONArray.Parse("[1,50,60,101,0,\"Npc\",3,1]"));
-		Wait(0.5f);
-		Assert.Null(Shown("popupOtherKingdom"));
 		NoErrors();
 	}
 
@@ -308,47 +185,27 @@ public class MenuPanelTests : GameTest
 	}
 
 	[Fact]
-	public void ScoutAsksTheCostThenSendsScoutToTile()
+	public void ScoutAsksTheCostThenSendsScoutToTileAndShowsEachErrorResult()
 	{
-		Login();
+		Enter();
 		ScoutWithResult("[0]");
-		Assert.Equal("{\"x1\":100,\"y1\":200,\"x2\":120,\"y2\":130,\"e2\":1,\"shogunID\":0,\"toUID\":\"555\"}", Sent("scoutToTile"));
+		Assert.Equal("{\"x1\":300,\"y1\":400,\"x2\":120,\"y2\":130,\"e2\":1,\"shogunID\":0,\"toUID\":\"555\"}", Sent("scoutToTile"));
 		Assert.Null(Live<UIPopUpInfo>());
 		Assert.Null(Live<UIPopUpConfirm>());
+		foreach (var (result, key) in new[] { ("[2]", "3425"), ("[99]", "3916"), ("[7]", "2177") })
+		{
+			ScoutWithResult(result);
+			Assert.Equal(key, Live<UIPopUpInfo>().lblDesc.text);
+			Click("UIPopUpInfo.OnClickOK");
+		}
 		NoErrors();
 	}
 
 	[Fact]
-	public void ScoutResult2Shows3425()
+	public void ScoutUnderMyShieldFogOrScoutShieldWarnsFirst()
 	{
-		Login();
-		ScoutWithResult("[2]");
-		Assert.Equal("3425", Live<UIPopUpInfo>().lblDesc.text);
-		NoErrors();
-	}
-
-	[Fact]
-	public void ScoutResult99Shows3916()
-	{
-		Login();
-		ScoutWithResult("[99]");
-		Assert.Equal("3916", Live<UIPopUpInfo>().lblDesc.text);
-		NoErrors();
-	}
-
-	[Fact]
-	public void ScoutOtherResultShows2177()
-	{
-		Login();
-		ScoutWithResult("[7]");
-		Assert.Equal("2177", Live<UIPopUpInfo>().lblDesc.text);
-		NoErrors();
-	}
-
-	[Fact]
-	public void ScoutUnderMyShieldWarnsFirst()
-	{
-		Login("[[1," + (int)Common.ABILITY_CODE.KINGDOM_SHIELD + ",0,0,0,1900000000]]");
+		Enter();
+		Push("kingdom.update.buff", "{\"data\":[[1," + (int)Common.ABILITY_CODE.KINGDOM_SHIELD + ",0,0,0,1900000000]]}");
 		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"\",0,\"\",0,0,[]]]");
 		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
 		Click("UIMgrMenu.OnClickScout");
@@ -356,26 +213,15 @@ public class MenuPanelTests : GameTest
 		Click("UIPopUpConfirm.OnClickOK");
 		Assert.Equal("601", Live<UIPopUpConfirm>().lblDesc.text);
 		Assert.Null(Sent("scoutToTile"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void ScoutUnderFogWarns4854()
-	{
-		Login("[[1," + (int)Common.ABILITY_CODE.KINGDOM_FOG + ",0,0,0,1900000000]]");
-		OpenTile("[9000,120,130,0,0,\"\",0,1]");
-		Click("UIMgrMenu.OnClickScout");
-		Assert.Equal("4854", Live<UIPopUpConfirm>().lblDesc.text);
-		NoErrors();
-	}
-
-	[Fact]
-	public void ScoutUnderScoutShieldWarns3925()
-	{
-		Login("[[1," + (int)Common.ABILITY_CODE.KINGDOM_SHIELD_SCOUT + ",0,0,0,1900000000]]");
-		OpenTile("[9000,120,130,0,0,\"\",0,1]");
-		Click("UIMgrMenu.OnClickScout");
-		Assert.Equal("3925", Live<UIPopUpConfirm>().lblDesc.text);
+		Click("UIPopUpConfirm.OnClickCancel");
+		foreach (var (ability, key) in new[] { (Common.ABILITY_CODE.KINGDOM_FOG, "4854"), (Common.ABILITY_CODE.KINGDOM_SHIELD_SCOUT, "3925") })
+		{
+			Push("kingdom.update.buff", "{\"data\":[[1," + (int)ability + ",0,0,0,1900000000]]}");
+			OpenTile("[9000,120,130,0,0,\"\",0,1]");
+			Click("UIMgrMenu.OnClickScout");
+			Assert.Equal(key, Live<UIPopUpConfirm>().lblDesc.text);
+			Click("UIPopUpConfirm.OnClickCancel");
+		}
 		NoErrors();
 	}
 
@@ -384,7 +230,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void MarchButtonsOpenTheMarchPopupsWithTheirModes()
 	{
-		Login();
+		Enter();
 		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"XY\",0,\"\",0,0,[]]]");
 		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
 		Click("UIMgrMenu.OnClickAttack");
@@ -408,22 +254,14 @@ public class MenuPanelTests : GameTest
 	// --- J20 chat ticker ---
 
 	[Fact]
-	public void ChatPushShowsOnTheTickerAndInTheOpenChat()
+	public void ChatPushShowsOnTheTickerAndInTheOpenChatAndAPrivateOneCountsUnread()
 	{
-		Login();
+		Enter();
 		Click("UIMgrMenu.OnClickGlobalChatPanel");
 		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"hello\",\"s\":3,\"r\":\"e#1\",\"ci\":0,\"i\":99}");
 		UILabel line = Menu.panelGlobalChatLog.GetComponentsInChildren<UILabel>(true).Last();
 		Assert.Contains("hello", line.text);
 		Assert.Equal("Eve: hello", UIMgrChat.sInstance.gridChat.GetComponentsInChildren<UILabel>().Last().text);
-		NoErrors();
-	}
-
-	[Fact]
-	public void PrivateChatPushCountsUnreadAndShowsTheTabBadge()
-	{
-		Login();
-		Click("UIMgrMenu.OnClickGlobalChatPanel");
 		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"psst\",\"s\":3,\"r\":\"p#7\",\"ci\":0,\"i\":99}");
 		Assert.Equal(1, GameData.sGameData.mNewChat[2].Int);
 		Assert.True(UIMgrChat.sInstance.tab[2].transform.Find("badge").gameObject.activeSelf);
@@ -433,19 +271,19 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void AllianceChatButtonWithoutAllianceOpensTheAlliancePanel()
 	{
-		Login();
+		Enter();
 		Click("UIMgrMenu.OnClickAllianceChatPanel");
 		Assert.NotNull(Shown("panelAlliance"));
 		Assert.Null(Shown("panelChat"));
 		NoErrors();
 	}
 
-	// --- J27 alliance join and badges ---
+	// --- J5, J27 alliance join and badges ---
 
 	[Fact]
 	public void AllianceJoinPushStoresTheAllianceAndJoinsItsChat()
 	{
-		Login();
+		Enter();
 		Push("alliance.join", "{\"d\":[31,\"Wolves\",\"WLF\"]}");
 		Assert.Equal(31, GameData.sGameData.GetMyAllianceID());
 		Assert.Equal("{\"id\":31}", Sent("alliance.chat.join"));
@@ -454,17 +292,19 @@ public class MenuPanelTests : GameTest
 	}
 
 	[Fact]
-	public void AllianceInvitesShowTheAllianceBadge()
+	public void AllianceInvitesOnEntryAndByPushShowTheAllianceBadge()
 	{
-		Login("[]", 3);
+		Enter(EK.Replace(",[],0]", ",[],3]"));
 		Assert.Equal("3", Label("panelMenu(Clone)/panelCommonMenu/panelNewAlliance/lblNewAlliance"));
+		Push("alliance.invite.request", "{}");
+		Assert.Equal("4", Label("panelMenu(Clone)/panelCommonMenu/panelNewAlliance/lblNewAlliance"));
 		NoErrors();
 	}
 
 	[Fact]
 	public void RewardPushShowsTheRewardBadge()
 	{
-		Login();
+		Enter();
 		Push("user.add.reward", "{}");
 		Wait(1.5f);
 		Assert.Equal("1", Label("panelMenu(Clone)/panelCommonMenu/panelNewReward/lblNewReward"));
@@ -474,9 +314,12 @@ public class MenuPanelTests : GameTest
 	// --- J29 weekly event info ---
 
 	[Fact]
-	public void WeeklyCollectEventOpensTheEventInformationPopup()
+	public void WeeklyCollectEventOpensTheEventInformationPopupAndAnotherTypeNothing()
 	{
-		Login();
+		Enter();
+		Reply("getCurrentWeeklyEvent", "[0,[0,1]]");
+		Click("UIMgrMenu.OnClickEventInfoWeekly");
+		Assert.Null(Live<UIMgrEventInformationCollect>());
 		Reply("getCurrentWeeklyEvent", "[0,[0,2,0,\"\",\"Collect!\",\"x\",\"y\",\"Gather wood\",\"a\",\"b\",\"c\",\"d\",\"e\",\"f\",\"g\",\"h\",\"i\",\"j\",\"k\",\"l\",\"m\"]]");
 		Click("UIMgrMenu.OnClickEventInfoWeekly");
 		Assert.NotNull(Sent("getCurrentWeeklyEvent"));
@@ -485,19 +328,9 @@ public class MenuPanelTests : GameTest
 	}
 
 	[Fact]
-	public void WeeklyEventOfAnotherTypeOpensNothing()
-	{
-		Login();
-		Reply("getCurrentWeeklyEvent", "[0,[0,1]]");
-		Click("UIMgrMenu.OnClickEventInfoWeekly");
-		Assert.Null(Live<UIMgrEventInformationCollect>());
-		NoErrors();
-	}
-
-	[Fact]
 	public void WeeklyQuestRewardsButtonOpensItsPopup()
 	{
-		Login();
+		Enter();
 		Click("UIMgrMenu.OnClickWeeklyEventQuest_RewardsPopup");
 		Assert.Equal("UIPopUpWeeklyEventQuestRewards", Live<UIPopUpWeeklyEventQuestRewards>().lblTitle.text);
 		NoErrors();
@@ -508,7 +341,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void AddPopUpHandsItsParametersToThePopupAndOnCloseRemovesIt()
 	{
-		Login();
+		Enter();
 		Menu.ShowPanelNotAvailable("1234");
 		Wait(0.3f);
 		Assert.Equal("1234", Param("popupNotAvailable"));
@@ -522,7 +355,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void PopupsStackAndRemovePopUpClosesThemAll()
 	{
-		Login();
+		Enter();
 		Menu.ShowPanelAlreadyWork();
 		Menu.ShowPanelUpgradeError();
 		Menu.AddInfoPopUp("hi", "Title");
@@ -540,7 +373,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void ConfirmPopupCancelRunsNoCallback()
 	{
-		Login();
+		Enter();
 		bool ok = false;
 		Menu.AddConfirmPopUp("T", "D", data => ok = true);
 		Wait(0.3f);
@@ -553,7 +386,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void CustomAndAllianceTutorialPopupsRunTheirCallbacks()
 	{
-		Login();
+		Enter();
 		string got = "";
 		Menu.AddCustomPopUp("T", "D", data => got += "custom", null);
 		Wait(0.3f);
@@ -569,22 +402,12 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void BoosterListButtonOpensTheBoosterListPopup()
-	{
-		Login();
-		Reply("getCastleInfo", "[0]");
-		Click("UIMgrMenu.OnClickBuffList");
-		Assert.NotNull(Live<UIMgrBoosterList>());
-		NoErrors();
-	}
-
 	// --- notes-7 job 30 UIPopUpOK ---
 
 	[Fact]
 	public void OkPopupShowsItsTextsAndHandsItsDataToTheCallback()
 	{
-		Login();
+		Enter();
 		GameObject popup = (GameObject)Object.Instantiate(Resources.Load("MenuPopups/popupOK"));
 		popup.transform.SetParent(Menu.transform, false);
 		PopUpManager.AddCustomPopUp(popup, true);
@@ -602,7 +425,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void ShogunLevelUpPushPlaysTheLevelUpPopupOneLevelUp()
 	{
-		Login();
+		Enter();
 		Push("shogun.update.level", "{\"data\":[6,0,0,0]}");
 		GameObject popup = Shown("popupLevelup");
 		Assert.NotNull(popup);
@@ -620,7 +443,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void TwoLevelUpsAtOnceStackOneAboveTheOther()
 	{
-		Login();
+		Enter();
 		Push("shogun.update.level", "{\"data\":[6,0,0,0]}");
 		Push("shogun.update.level", "{\"data\":[7,0,0,0]}");
 		int[] depths = Player.AllObjects().Where(g => g.name.StartsWith("popupLevelup")).Select(g => g.GetComponent<UIPanel>().depth).ToArray();

@@ -94,16 +94,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J5
-	[Fact]
-	public void AnAllianceInviteShowsOnTheAllianceBadge()
-	{
-		Enter();
-		Push("alliance.invite.request", "{}");
-		Assert.Equal("1", Label("panelCommonMenu/panelNewAlliance/lblNewAlliance"));
-		NoErrors();
-	}
-
 	// J6
 	[Fact]
 	public void ThePingGoesOutEveryTenSeconds()
@@ -187,7 +177,8 @@ public class MenuTests : GameTest
 			"OnClickMeal:panelResourceShop", "OnClickSilver:panelResourceShop", "OnClickVIP:panelVIP", "OnClickMail:panelMail",
 			"OnClicSetting:panelSetting", "OnClickCollection:panelCollection", "OnClickAlliance:panelAlliance",
 			"OnClickQuest:panelQuest", "OnClickFavorite:panelFavorite", "OnClickMarch:panelMarch",
-			"OnClickAllianceSupport:panelAlliance", "OnClickAreaMap:panelWorldMap", "OnClickInventory:panelItem" };
+			"OnClickAllianceSupport:panelAlliance", "OnClickAreaMap:panelWorldMap", "OnClickInventory:panelItem",
+			"OnClickGlobalChatPanel:panelChat" };
 		foreach (string b in buttons)
 		{
 			string[] p = b.Split(':');
@@ -198,17 +189,6 @@ public class MenuTests : GameTest
 		}
 		Click("UIMgrMenu.OnClickSilver");
 		Assert.Equal(6, GameData.sGameData.mCurrentPositionCode);
-		NoErrors();
-	}
-
-	// J11
-	[Fact]
-	public void TheGoldButtonOpensTheGoldShop()
-	{
-		Enter();
-		Click("UIMgrMenu.OnClickGold");
-		Assert.Equal("popupGoldShop(Clone)", Live<UIMgrGoldShop>().name);
-		Assert.True(PopUpManager.mPopUp);
 		NoErrors();
 	}
 
@@ -243,29 +223,13 @@ public class MenuTests : GameTest
 
 	// J15
 	[Fact]
-	public void TheCoordinateSearchCentresTheMap()
+	public void TheCoordinateSearchCentresTheMapAndRefusesOneOutsideIt()
 	{
 		Enter();
 		SwitchMap();
 		Click("UIMgrMenu.OnClickSearch");
 		Assert.Equal("1", Label("panelEmpireSearch/sprFrame/lblE"));
 		Assert.Equal("300", Label("panelEmpireSearch/sprFrame/lblX/Label"));
-		Input("UIMgrMenu.panelEmpireSearch/sprFrame/lblX", "120");
-		Input("UIMgrMenu.panelEmpireSearch/sprFrame/lblY", "80");
-		Click("UIMgrMenu.OnClickGoInEmpireSearch");
-		Assert.False(Shown(Menu.panelEmpireSearch));
-		Wait(1f);
-		Assert.Equal("120", Label("panelCommonMenu/panelEmpire/panelLocation/lblX"));
-		Assert.Equal("80", Label("panelCommonMenu/panelEmpire/panelLocation/lblY"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void ACoordinateOutsideTheMapIsRefused()
-	{
-		Enter();
-		SwitchMap();
-		Click("UIMgrMenu.OnClickSearch");
 		Input("UIMgrMenu.panelEmpireSearch/sprFrame/lblX", "601");
 		Click("UIMgrMenu.OnClickGoInEmpireSearch");
 		Assert.True(Shown(Menu.panelEmpireSearch));
@@ -273,6 +237,14 @@ public class MenuTests : GameTest
 		int x, y;
 		Live<UIMgrEmpire>().GetCurrentTile2(out x, out y);
 		Assert.Equal(300, x);
+		Click("UIPopUpRoot.OnClose");
+		Input("UIMgrMenu.panelEmpireSearch/sprFrame/lblX", "120");
+		Input("UIMgrMenu.panelEmpireSearch/sprFrame/lblY", "80");
+		Click("UIMgrMenu.OnClickGoInEmpireSearch");
+		Assert.False(Shown(Menu.panelEmpireSearch));
+		Wait(1f);
+		Assert.Equal("120", Label("panelCommonMenu/panelEmpire/panelLocation/lblX"));
+		Assert.Equal("80", Label("panelCommonMenu/panelEmpire/panelLocation/lblY"));
 		NoErrors();
 	}
 
@@ -286,17 +258,10 @@ public class MenuTests : GameTest
 		Push("mail.new.type", "{\"data\": [[0, 2], [99, 3], [0, 1]]}");
 		Assert.Equal(3, GameData.sGameData.mNumMail[0].Int);
 		Assert.Equal(3, GameData.sGameData.mNumMail[2].Int);
-		Push("mail.new", "{\"data\": 0}");
-		Assert.False(Shown(Menu.panelNewMail));
-		NoErrors();
-	}
-
-	[Fact]
-	public void ABadgeAbove99Shows99Plus()
-	{
-		Enter();
 		Push("mail.new", "{\"data\": 150}");
 		Assert.Equal("99+", Label("panelCommonMenu/panelNewMail/lblNewMail"));
+		Push("mail.new", "{\"data\": 0}");
+		Assert.False(Shown(Menu.panelNewMail));
 		NoErrors();
 	}
 

@@ -47,6 +47,8 @@ public class NewUserTests : ScreenTest
 		Click("UIMgrNewUser.OnClickArrow", "iconArrowR");
 		Click("UIMgrNewUser.OnClickSkin", "btnSkin3");
 		Click("UIMgrNewUser.OnClickSetShougun");
+		Assert.Equal("3966", Label(UI + "popupConfirm(Clone)/lblDesc"));
+		Assert.Equal("287", Label(UI + "popupConfirm(Clone)/lblOK"));
 		Reply("login", "[0,0,\"uid9\",\"nick\",7,\"pw\",1700000000,1,0,2]");
 		Reply("registerPlatformToken", registerReply);
 		Click("UIPopUpConfirm.OnClickOK");
@@ -119,61 +121,37 @@ public class NewUserTests : ScreenTest
 	}
 
 	[Fact]
-	public void TakenNameIsShownRedAndDisablesNext()
+	public void TakenOrUnusableNameOrNoAnswerIn15SecondsIsShownRedAndDisablesNext()
 	{
 		CheckName("MyKingdom", "[1]");
 		Assert.Equal("3480", Label(CHECK));
 		Assert.Equal((Color)new Color32(255, 0, 0, 255), Go(CHECK).GetComponent<UILabel>().color);
 		Assert.False(NextEnabled("panelKingdomName"));
-	}
-
-	[Fact]
-	public void ServerAnswer3IsATakenName()
-	{
-		CheckName("MyKingdom", "[3]");
-		Assert.Equal("3480", Label(CHECK));
-	}
-
-	[Fact]
-	public void OtherServerAnswerIsAnUnusableName()
-	{
-		CheckName("MyKingdom", "[2]");
-		Assert.Equal("3482", Label(CHECK));
-		Assert.False(NextEnabled("panelKingdomName"));
-	}
-
-	[Fact]
-	public void NoAnswerIn15SecondsIsAnUnusableName()
-	{
-		CheckName("MyKingdom", null);
+		foreach (var (reply, key) in new[] { ("[2]", "3482"), ("[3]", "3480") })
+		{
+			Reply("checkKingdomName", reply);
+			Input("UIMgrNewUser.mSelectInputName", "MyKingdom");
+			Assert.Equal(key, Label(CHECK));
+			Assert.False(NextEnabled("panelKingdomName"));
+		}
+		Reply("checkKingdomName", null);
+		Input("UIMgrNewUser.mSelectInputName", "MyKingdom");
 		Wait(16);
 		Assert.Equal("3482", Label(CHECK));
 		Assert.True(Go(UI + "panelKingdomName/btnBack").GetComponent<UIButton>().isEnabled);
 	}
 
 	[Fact]
-	public void TooLongNameIsRejectedWithoutAsking()
+	public void TooLongTooShortOrFullWidthNameIsRejectedWithoutAsking()
 	{
 		CheckName("ABCDEFGHIJKLMN", "[0]");
-		Assert.Equal("3482", Label(CHECK));
-		Assert.Null(Sent("checkKingdomName"));
-		Assert.False(NextEnabled("panelKingdomName"));
-	}
-
-	[Fact]
-	public void TooShortNameIsRejectedWithoutAsking()
-	{
-		CheckName("AB", "[0]");
-		Assert.Equal("3482", Label(CHECK));
-		Assert.Null(Sent("checkKingdomName"));
-	}
-
-	[Fact]
-	public void FullWidthNameIsRejectedWithoutAsking()
-	{
-		CheckName("ＡＢＣＤ", "[0]");
-		Assert.Equal("3482", Label(CHECK));
-		Assert.Null(Sent("checkKingdomName"));
+		foreach (string name in new[] { "ABCDEFGHIJKLMN", "AB", "ＡＢＣＤ" })
+		{
+			Input("UIMgrNewUser.mSelectInputName", name);
+			Assert.Equal("3482", Label(CHECK));
+			Assert.Null(Sent("checkKingdomName"));
+			Assert.False(NextEnabled("panelKingdomName"));
+		}
 	}
 
 	[Fact]
@@ -279,15 +257,6 @@ public class NewUserTests : ScreenTest
 		Assert.True(UIMgrTutorial.sInstance.isON);
 		Assert.Equal(UIMgrTutorial.STEP.CREATING_KINGDOM, UIMgrTutorial.sInstance.mStep);
 		NoErrors();
-	}
-
-	[Fact]
-	public void ConfirmShowsTheCreateQuestion()
-	{
-		ToCommanders();
-		Click("UIMgrNewUser.OnClickSetShougun");
-		Assert.Equal("3966", Label(UI + "popupConfirm(Clone)/lblDesc"));
-		Assert.Equal("287", Label(UI + "popupConfirm(Clone)/lblOK"));
 	}
 
 	[Fact]

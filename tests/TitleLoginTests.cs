@@ -175,7 +175,7 @@ public class TitleLoginTests : ScreenTest
 	}
 
 	[Fact]
-	public void LoginResult1ShowsTheErrorPopupAndForgetsTheAccount()
+	public void LoginResults1And4ShowTheErrorPopupAndForgetTheAccount()
 	{
 		PlayerPrefs.SetInt("kos_cbt_site_code_1", 2);
 		SendLogin("[1]");
@@ -185,14 +185,10 @@ public class TitleLoginTests : ScreenTest
 		Click("UIPopUpInfo.OnClickOK");
 		Wait(0.1f);
 		Assert.Null(Live<UIPopUpInfo>());
-		NoErrors();
-	}
-
-	[Fact]
-	public void LoginResult4ShowsTheErrorPopup()
-	{
-		SendLogin("[4]");
+		Reply("login", "[4]");
+		Click("UIMgrLogin.OnClickSendLogin");
 		Assert.Equal("4805", Label("title_new/popupInfo(Clone)/lblDesc"));
+		NoErrors();
 	}
 
 	[Fact]
@@ -217,28 +213,16 @@ public class TitleLoginTests : ScreenTest
 	}
 
 	[Fact]
-	public void ValidEmailAndPasswordEnableTheButtons()
+	public void ValidEmailAndPasswordEnableTheButtonsAndABadEmailOrAShortPasswordNot()
 	{
-		OpenLogin("a@b.cd", "");
-		Assert.True(ReissueEnabled());
-		Assert.False(Enabled("_btnLogin"));
-		Input("UIMgrLogin.inputPassword", "12345");
-		Assert.True(Enabled("_btnLogin"));
-		Assert.Equal("12345", Label("title_new/panelLogin(Clone)/panelLogin2/panelLoginMain/inputPassword/Label"));
-	}
-
-	[Fact]
-	public void BadEmailKeepsBothButtonsOff()
-	{
-		OpenLogin("a@b", "secret");
+		OpenLogin("a@b", "12345");
 		Assert.False(ReissueEnabled());
 		Assert.False(Enabled("_btnLogin"));
-	}
-
-	[Fact]
-	public void ShortPasswordKeepsLoginOff()
-	{
-		OpenLogin("a@b.cd", "1234");
+		Input("UIMgrLogin.inputEmail", "a@b.cd");
+		Assert.True(ReissueEnabled());
+		Assert.True(Enabled("_btnLogin"));
+		Assert.Equal("12345", Label("title_new/panelLogin(Clone)/panelLogin2/panelLoginMain/inputPassword/Label"));
+		Input("UIMgrLogin.inputPassword", "1234");
 		Assert.True(ReissueEnabled());
 		Assert.False(Enabled("_btnLogin"));
 	}
@@ -260,7 +244,7 @@ public class TitleLoginTests : ScreenTest
 	}
 
 	[Fact]
-	public void ReissueRequestShowsItsAnswer()
+	public void ReissueRequestShowsItsAnswerOrItsError()
 	{
 		OpenLogin();
 		Click("UIMgrTitle.OnClickPasswdReIssue");
@@ -268,12 +252,7 @@ public class TitleLoginTests : ScreenTest
 		Click("UIMgrLogin.OnReissuePassword");
 		Assert.Equal("{\"email\":\"a@b.cd\"}", Sent("resetPassword"));
 		Assert.Equal("4685", Label("title_new/panelLogin(Clone)/panelLogin2/panelLoginMain/popupInfo(Clone)/lblDesc"));
-	}
-
-	[Fact]
-	public void ReissueErrorShowsItsMessage()
-	{
-		OpenLogin();
+		Click("UIPopUpInfo.OnClickOK");
 		Reply("resetPassword", "[1]");
 		Click("UIMgrLogin.OnReissuePassword");
 		Assert.Equal("4686", Label("title_new/panelLogin(Clone)/panelLogin2/panelLoginMain/popupInfo(Clone)/lblDesc"));

@@ -54,6 +54,11 @@ public class WorldMapTileTests : GameTest
 		Assert.Equal("Lv.12", Label("popupOtherKingdom(Clone)/panelRoyalBook/panelRoyalBookTbl/itemRoyalBook(Clone)/lblLevel"));
 		Assert.Equal("299", Label("popupOtherKingdom(Clone)/panelRoyalBook/panelRoyalBookTbl/itemRoyalBook(Clone)/lblClass"));
 		Assert.Equal("Eve", GameData.sGameData.currentFieldTile[5].Str);
+		// without an alliance the invite is hidden, without a hall of war the alliance attack is off
+		UIPopUpOtherKingdom popup = Live<UIPopUpOtherKingdom>();
+		Assert.False(popup.btnAllianceInvite.activeSelf);
+		Assert.False(popup.transform.Find("contentFrame/btnAlliance").GetComponent<UIButton>().isEnabled);
+		Assert.False(popup.btnAllianceAttack.GetComponent<UIButton>().isEnabled);
 		NoErrors();
 	}
 
@@ -89,18 +94,9 @@ public class WorldMapTileTests : GameTest
 		Assert.False(Shown("popupOtherKingdom").transform.Find("topFrame/iconFlag").gameObject.activeSelf);
 		Click("UIPopUpOtherKingdom.OnClickAddBookmark");
 		Assert.Null(Shown("popupOtherKingdom"));
-		Assert.True(Menu.panelEditFavorite.activeSelf);
-		NoErrors();
-	}
-
-	[Fact]
-	public void WithoutAllianceTheInviteIsHiddenAndWithoutHallOfWarTheAllianceAttackIsOff()
-	{
-		TapEve();
-		GameObject popup = Shown("popupOtherKingdom");
-		Assert.False(popup.GetComponent<UIPopUpOtherKingdom>().btnAllianceInvite.activeSelf);
-		Assert.False(popup.transform.Find("contentFrame/btnAlliance").GetComponent<UIButton>().isEnabled);
-		Assert.False(popup.GetComponent<UIPopUpOtherKingdom>().btnAllianceAttack.GetComponent<UIButton>().isEnabled);
+		Assert.Equal("?????", Label("panelMenu(Clone)/panelEditFavorite/sprFrame/Name/Label"));
+		Click("UIMgrMenu.OnClickCloseEidtFavorite");
+		Assert.False(Menu.panelEditFavorite.activeSelf);
 		NoErrors();
 	}
 
@@ -128,26 +124,17 @@ public class WorldMapTileTests : GameTest
 	}
 
 	[Fact]
-	public void AttackOnAKingdomWithPrivacy1Shows2519AndStaysOpen()
+	public void AttackOrRallyOnAKingdomWithPrivacy1Shows2519AndStaysOpen()
 	{
 		TapEve(1);
 		Click("UIPopUpOtherKingdom.OnClickAttack");
 		Assert.Equal("2519", Live<UIPopUpInfo>().lblDesc.text);
 		Assert.NotNull(Shown("popupOtherKingdom"));
 		Assert.Null(Shown("popupReadyToMarch"));
-		NoErrors();
-	}
-
-	[Fact]
-	public void ScoutFromTheKingdomPopupAsksTheCostThenSendsScoutToTile()
-	{
-		TapEve();
-		Click("UIPopUpOtherKingdom.OnClickScout");
-		Assert.Null(Shown("popupOtherKingdom"));
-		Assert.Equal("596", Live<UIPopUpConfirm>().lblTitle.text);
-		Reply("scoutToTile", "[0]");
-		Click("UIPopUpConfirm.OnClickOK");
-		Assert.Equal("{\"x1\":300,\"y1\":400,\"x2\":120,\"y2\":130,\"e2\":1,\"shogunID\":0,\"toUID\":\"555\"}", Sent("scoutToTile"));
+		Click("UIPopUpInfo.OnClickOK");
+		Click("UIPopUpOtherKingdom.OnClickRallyAttack");
+		Assert.Equal("2519", Live<UIPopUpInfo>().lblDesc.text);
+		Assert.Null(Shown("popupRally"));
 		NoErrors();
 	}
 
@@ -183,16 +170,6 @@ public class WorldMapTileTests : GameTest
 	}
 
 	[Fact]
-	public void RallyOnAKingdomWithPrivacy1Shows2519()
-	{
-		TapEve(1);
-		Click("UIPopUpOtherKingdom.OnClickRallyAttack");
-		Assert.Equal("2519", Live<UIPopUpInfo>().lblDesc.text);
-		Assert.Null(Shown("popupRally"));
-		NoErrors();
-	}
-
-	[Fact]
 	public void ProfileOpensTheProfileOfThatPlayer()
 	{
 		TapEve();
@@ -202,12 +179,20 @@ public class WorldMapTileTests : GameTest
 	}
 
 	[Fact]
-	public void InviteSendsTheUidAndOnSuccessHidesTheButtonAndShows1036()
+	public void InviteSendsTheUidAndOnSuccessHidesTheButtonAndShows1036OnResult1Shows4431()
 	{
 		OnTheMap("[9002,120,130,101,0,\"Eve\",7,1]");
 		Push("alliance.join", "{\"d\":[31,\"Wolves\",\"WLF\"]}");
 		Reply("getEmpireKingdomInfo", EVE.Replace("PRIVACY", "0").Replace("\"XY\"", "\"\""));
 		Click("UIMgrEmpire.OnClickTile", "120,130");
+		Assert.True(Live<UIPopUpOtherKingdom>().btnAllianceInvite.activeSelf);
+		Reply("inviteUserToAlliance", "[1]");
+		Click("UIPopUpOtherKingdom.OnClickInvite", "btnAllianceInvite");
+		Assert.Equal("4431", Live<UIPopUpInfo>().lblDesc.text);
+		Click("UIPopUpInfo.OnClickOK");
+		Reply("inviteUserToAlliance", "[5]");
+		Click("UIPopUpOtherKingdom.OnClickInvite", "btnAllianceInvite");
+		Assert.Null(Live<UIPopUpInfo>());
 		Assert.True(Live<UIPopUpOtherKingdom>().btnAllianceInvite.activeSelf);
 		Reply("inviteUserToAlliance", "[0]");
 		Click("UIPopUpOtherKingdom.OnClickInvite", "btnAllianceInvite");
@@ -217,29 +202,16 @@ public class WorldMapTileTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void InviteResult1Shows4431AndOtherResultsNothing()
-	{
-		TapEve();
-		Reply("inviteUserToAlliance", "[1]");
-		Click("UIPopUpOtherKingdom.OnClickInvite", "btnAllianceInvite");
-		Assert.Equal("4431", Live<UIPopUpInfo>().lblDesc.text);
-		Click("UIPopUpInfo.OnClickOK");
-		Reply("inviteUserToAlliance", "[5]");
-		Click("UIPopUpOtherKingdom.OnClickInvite", "btnAllianceInvite");
-		Assert.Null(Live<UIPopUpInfo>());
-		NoErrors();
-	}
-
 	// --- resource tiles (J13..J15) ---
 
-	static void TapResource(string reply)
+	static void TapResource(string reply, string weeklyEvent = null)
 	{
 		OnTheMap("[9003,140,150,501,0,\"\",3,1]");
 		Reply("getEmpireResourceObj", reply);
 		Reply("getEventList", "[0,[]]");
+		Reply("getCurrentWeeklyEvent", weeklyEvent);
 		Click("UIMgrEmpire.OnClickTile", "140,150");
-		Wait(0.3f);
+		Wait(0.5f);
 	}
 
 	[Fact]
@@ -270,12 +242,7 @@ public class WorldMapTileTests : GameTest
 	[Fact]
 	public void WeeklyCollectEventShowsItsStripWithTheRewardIcons()
 	{
-		OnTheMap("[9003,140,150,501,0,\"\",3,1]");
-		Reply("getEmpireResourceObj", "[0,[501,3,1,140,150,0,0]]");
-		Reply("getEventList", "[0,[]]");
-		Reply("getCurrentWeeklyEvent", "[0,[1,2,7]]");
-		Click("UIMgrEmpire.OnClickTile", "140,150");
-		Wait(0.5f);
+		TapResource("[0,[501,3,1,140,150,0,0]]", "[0,[1,2,7]]");
 		GameObject popup = Shown("popupResourceObj");
 		Assert.True(popup.transform.Find("eventLinkIconButton").gameObject.activeSelf);
 		Assert.Equal("http://cdn.local/Event/Icon/event_7.png", popup.transform.Find("eventLinkIconTexture").GetComponent<UITexture>().mainTexture.name);
@@ -288,12 +255,7 @@ public class WorldMapTileTests : GameTest
 	[Fact]
 	public void NoWeeklyCollectEventHidesTheStrip()
 	{
-		OnTheMap("[9003,140,150,501,0,\"\",3,1]");
-		Reply("getEmpireResourceObj", "[0,[501,3,1,140,150,0,0]]");
-		Reply("getEventList", "[0,[]]");
-		Reply("getCurrentWeeklyEvent", "[0,[1,3,7]]");
-		Click("UIMgrEmpire.OnClickTile", "140,150");
-		Wait(0.5f);
+		TapResource("[0,[501,3,1,140,150,0,0]]", "[0,[1,3,7]]");
 		Assert.False(Shown("popupResourceObj").transform.Find("eventFrame").gameObject.activeSelf);
 		Assert.False(Shown("popupResourceObj").transform.Find("eventLinkIconButton").gameObject.activeSelf);
 		NoErrors();
