@@ -286,9 +286,6 @@ public class GameData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The food eaten counts again from now.
-	/// </summary>
-	/// <summary>
 	/// Per hour, of all buildings of that code: the "Reward_value_2" of each one's level.
 	/// </summary>
 	public long GetTotalProduction(Common.BUILDING_CODE code)
@@ -302,6 +299,9 @@ public class GameData : MonoBehaviour
 
 	public long GetTotalConsume()			{ return (long)mTotalConsume; }
 
+	/// <summary>
+	/// The food eaten counts again from now.
+	/// </summary>
 	public void InitAccumulateConsume()
 	{
 		mConsumeFrom = GetDBTimestamp();
@@ -468,14 +468,16 @@ public class GameData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Seconds left on the live buff of that ability, 0 when there is none.
+	/// Seconds left on the live buff of that ability (the latest end time among its buffs), 0 when
+	/// there is none or no buff list.
 	/// </summary>
 	public int GetBuff(Common.ABILITY_CODE code)
 	{
 		long left = 0;
-		foreach (JSONValue buff in mBuffList)
-			if (buff.Array[1].Int == (int)code)
-				left = Math.Max(left, buff.Array[5].Long - GetDBTimestamp());
+		if (mBuffList != null)
+			foreach (JSONValue buff in mBuffList)
+				if (buff.Array[1].Int == (int)code)
+					left = Math.Max(left, buff.Array[5].Long - GetDBTimestamp());
 		return (int)left;
 	}
 
@@ -530,8 +532,7 @@ public class GameData : MonoBehaviour
 	/// </summary>
 	public void UpdateBlockUserList()
 	{
-		Network.sNetwork.mSocket.Emit("getBlockUserList", new JSONObject2("{}"), (JSONObject2 reply) => {
-			JSONArray json = JSONArray.Parse(reply.ToString());
+		Network.sNetwork.SendQuiet("getBlockUserList", new JSONObject(), (JSONArray json) => {
 			if (json[0].Int != 0)
 				return;
 			mBlockUsers.Clear();

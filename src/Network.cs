@@ -34,9 +34,18 @@ public class Network : MonoBehaviour
 
 		UIMgrIndicator.Instance.IndicatorStart(indicatorObj, topBar, topMenu, notChangeTop);
 
-		mSocket.Emit(cmd, new JSONObject2(data.ToString()), (JSONObject2 reply) => {
+		SendQuiet(cmd, data, (JSONArray json) => {
 			UIMgrIndicator.Instance.IndicatorEnd();
-			cb(JSONArray.Parse(reply.ToString()));
+			cb(json);
 		});
+	}
+
+	/// <summary>
+	/// Emits the command as it is, without the indicator (a request the player did not ask for),
+	/// and hands the reply array to the callback.
+	/// </summary>
+	public void SendQuiet(string cmd, JSONObject data, ActionCallback cb)
+	{
+		mSocket.Emit(cmd, new JSONObject2(data.ToString()), (JSONObject2 reply) => cb(JSONArray.Parse(reply.ToString())));
 	}
 }

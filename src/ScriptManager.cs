@@ -166,11 +166,7 @@ public class ScriptManager : MonoBehaviour
 	/// </summary>
 	public int GetAllianceLevel(long power, long members)
 	{
-		int level = 1;
-		foreach (KeyValuePair<string, JSONValue> row in Table("db_alliance_level"))
-			if (power >= row.Value.Obj["Power"].Long && members >= row.Value.Obj["Member"].Long)
-				level = System.Math.Max(level, int.Parse(row.Key));
-		return level;
+		return HighestLevel("db_alliance_level", row => power >= row["Power"].Long && members >= row["Member"].Long);
 	}
 
 	/// <summary>
@@ -178,9 +174,17 @@ public class ScriptManager : MonoBehaviour
 	/// </summary>
 	public int GetAllianceGiftLevel(long exp)
 	{
+		return HighestLevel("db_alliance_gift", row => exp >= row["Exp"].Long);
+	}
+
+	/// <summary>
+	/// The highest level (row key) of a table keyed by level whose row is reached, 1 at least.
+	/// </summary>
+	int HighestLevel(string table, System.Func<JSONObject, bool> reached)
+	{
 		int level = 1;
-		foreach (KeyValuePair<string, JSONValue> row in Table("db_alliance_gift"))
-			if (exp >= row.Value.Obj["Exp"].Long)
+		foreach (KeyValuePair<string, JSONValue> row in Table(table))
+			if (reached(row.Value.Obj))
 				level = System.Math.Max(level, int.Parse(row.Key));
 		return level;
 	}
@@ -207,12 +211,12 @@ public class ScriptManager : MonoBehaviour
 	/// </summary>
 	public int GetShogunExp(int level)							{ return Row("db_shogun", level)["Exp"].Int; }
 
+	const int JOB_SPEED_UP = 10;	// the ability of the items ITEM_FOR_USE lists for a job
+
 	/// <summary>
 	/// The items that speed up a job (Ability_1 = job speed-up), the longest first: each covers
 	/// Value_1 seconds for Cost gold.
 	/// </summary>
-	const int JOB_SPEED_UP = 10;	// the ability of the items ITEM_FOR_USE lists for a job
-
 	public List<KeyValuePair<string, JSONValue>> GetJitanItemDescList()
 	{
 		List<KeyValuePair<string, JSONValue>> list = new List<KeyValuePair<string, JSONValue>>();

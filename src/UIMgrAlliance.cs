@@ -54,10 +54,19 @@ public class UIMgrAlliance : UIMgrRoot
 	/// </summary>
 	public void RequestBoardArticleList()
 	{
+		SendBoardArticleList(gameObject, CallbackBoardArticleList);
+	}
+
+	/// <summary>
+	/// getAllianceBoardArticleList {allianceID, nationCode} for my alliance in my language (this
+	/// panel's and the chat's request); indicatorObj hides while it waits.
+	/// </summary>
+	public static void SendBoardArticleList(GameObject indicatorObj, Network.ActionCallback cb)
+	{
 		JSONObject data = new JSONObject();
 		data.Add("allianceID", (double)GameData.sGameData.GetMyAllianceID());
 		data.Add("nationCode", Localization.language);
-		Network.sNetwork.Send("getAllianceBoardArticleList", data, CallbackBoardArticleList, gameObject);
+		Network.sNetwork.Send("getAllianceBoardArticleList", data, cb, indicatorObj);
 	}
 
 	private void CallbackBoardArticleList(JSONArray json)

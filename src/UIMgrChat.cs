@@ -33,14 +33,11 @@ public class UIMgrChat : UIMgrRoot
 	/// </summary>
 	public void RequestBoardArticleList()
 	{
-		JSONObject data = new JSONObject();
-		data.Add("allianceID", (double)GameData.sGameData.GetMyAllianceID());
-		data.Add("nationCode", Localization.language);
-		Network.sNetwork.Send("getAllianceBoardArticleList", data, delegate (JSONArray json)
+		UIMgrAlliance.SendBoardArticleList(gameObject, delegate (JSONArray json)
 		{
 			if (json[0].Int == 0)
 				mBoardArticles = json[1].Array;
-		}, gameObject);
+		});
 	}
 
 	/// <summary>

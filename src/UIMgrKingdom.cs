@@ -65,11 +65,7 @@ public class UIMgrKingdom : MonoBehaviour
 	/// </summary>
 	public void RefreshBuilding(JSONArray building, bool init, bool effect)
 	{
-		JSONArray rows = new JSONArray();
-		foreach (JSONValue row in GameData.sGameData.kingdomData[2].Array)
-			if (row.Array[0].Int != building[0].Int)
-				rows.Add(row);
-		rows.Add(building);
+		JSONArray rows = UIMgrMenu.ReplaceRow(GameData.sGameData.kingdomData[2].Array, building[0].Long, building);
 		GameData.sGameData.kingdomData[2] = rows;
 		RefreshBuildings(rows, true);
 	}

@@ -113,8 +113,7 @@ public class UIMgrMail : UIMgrRoot
 
 		ControlMailMod[] mods = { modTroopsInfo2, modTroopsInfo3, modWarSituation };
 		Common.MAIL_MOD[] modTypes = { Common.MAIL_MOD.TROOPS_INFO2, Common.MAIL_MOD.TROOPS_INFO3, Common.MAIL_MOD.BATTLE_SITUATION_REPORT };
-		for (int i = 0; i < mods.Length; i++)
-			mods[i].gameObject.SetActive(false);
+		HideMods();
 		if (row.Length > 13 && row[13].Array != null)
 		{
 			foreach (JSONValue mod in row[13].Array)
@@ -145,10 +144,13 @@ public class UIMgrMail : UIMgrRoot
 	public override void OnChangePanel()
 	{
 		if (currentPanel == panelList)
-		{
-			modTroopsInfo2.gameObject.SetActive(false);
-			modTroopsInfo3.gameObject.SetActive(false);
-			modWarSituation.gameObject.SetActive(false);
-		}
+			HideMods();
+	}
+
+	void HideMods()
+	{
+		modTroopsInfo2.gameObject.SetActive(false);
+		modTroopsInfo3.gameObject.SetActive(false);
+		modWarSituation.gameObject.SetActive(false);
 	}
 }

@@ -156,8 +156,7 @@ public partial class UIMgrMenu : MonoBehaviour
 	public void CheckNotices()
 	{
 		mCheckedNoticeOnce = true;
-		Network.sNetwork.mSocket.Emit("getNotice", new JSONObject2("{}"), (JSONObject2 reply) => {
-			JSONArray json = JSONArray.Parse(reply.ToString());
+		Network.sNetwork.SendQuiet("getNotice", new JSONObject(), (JSONArray json) => {
 			if (json[0].Int == 0 && json[1].Array.Length > 0)
 				AddPopUp(Common.UI_ID.POPUP_NOTICE, string.Empty, string.Empty, json[1].Array);
 		});
@@ -229,7 +228,7 @@ public partial class UIMgrMenu : MonoBehaviour
 	/// <summary>
 	/// rows without the row of that id ([0]), with row added (when not null).
 	/// </summary>
-	private static JSONArray ReplaceRow(JSONArray rows, long id, JSONArray row)
+	public static JSONArray ReplaceRow(JSONArray rows, long id, JSONArray row)
 	{
 		JSONArray list = new JSONArray();
 		if (rows != null)

@@ -33,7 +33,7 @@ public class UIMgrTreasureHouse : UIMgrRoot
 		if (isIndicator)
 			Network.sNetwork.Send("getStealRoyalBookList", new JSONObject(), CallbackRoyalBookInfo);
 		else
-			Network.sNetwork.mSocket.Emit("getStealRoyalBookList", new JSONObject2("{}"), (JSONObject2 reply) => CallbackRoyalBookInfo(JSONArray.Parse(reply.ToString())));
+			Network.sNetwork.SendQuiet("getStealRoyalBookList", new JSONObject(), CallbackRoyalBookInfo);
 	}
 
 	void CallbackRoyalBookInfo(JSONArray json)
