@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -38,22 +39,88 @@ public static class Host
 	}
 
 	/// <summary>
-	/// "Type.Method [arg]": sends the message a button would send to the live component of that type; a GameObject
-	/// argument is given by its name or path.
+	/// "Type.Method [arg]": presses the shown button whose onClick (an input's onChange/onSubmit, a bar's onChange) sends
+	/// that method of that type, or taps the shown object of that type that takes "OnClick"; arg names the button (its
+	/// name or path) where several send it. A disabled button sends nothing. A tap on the scene itself
+	/// (UIMgrKingdom.OnClickGround ground&lt;position&gt;, UIMgrEmpire.OnClickTile x,y) reaches it when no panel or popup
+	/// covers it.
 	/// </summary>
 	public static void Click(string target, string arg = null)
 	{
 		string[] parts = target.Split('.');
-		Component c = Find(parts[0]);
-		if (c == null) throw new ArgumentException("no live " + parts[0]);
-		MethodInfo m = null;
-		for (Type t = c.GetType(); m == null && t != null; t = t.BaseType)
-			m = t.GetMethods(ANY | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length <= 1);
-		if (m == null) throw new ArgumentException(parts[0] + " has no " + parts[1]);
-		object[] args = m.GetParameters().Select(p => p.ParameterType == typeof(GameObject) ? (object)GameObject.Find(arg)
-			: p.HasDefaultValue && arg == null ? p.DefaultValue : Convert.ChangeType(arg, p.ParameterType)).ToArray();
-		m.Invoke(c, args);
+		if (target == "UIMgrKingdom.OnClickGround" || target == "UIMgrEmpire.OnClickTile")
+			TapScene(parts[0], parts[1], arg);
+		else
+			Press(parts[0], parts[1], arg);
 		Player.Run(0.3f);
+	}
+
+	static void Press(string type, string method, string arg)
+	{
+		Component[] buttons = Player.AllObjects().Reverse().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
+			.Where(c => Sends(c, type, method)).ToArray();
+		// arg names the button, or else the row (an object above it) that holds it.
+		Component button = arg == null ? buttons.FirstOrDefault() : buttons.FirstOrDefault(c => Named(c.transform, arg))
+			?? buttons.FirstOrDefault(c => Above(c.transform).Any(t => Named(t, arg)));
+		if (button == null) throw new ArgumentException("no button sends " + type + "." + method);
+		UIInput input = button as UIInput;
+		UIProgressBar bar = button as UIProgressBar;
+		if (input != null)
+		{
+			UIInput.current = input;
+			EventDelegate.Execute(input.onSubmit.Concat(input.onChange).Where(d => Is(d, type, method)).ToList());
+			UIInput.current = null;
+		}
+		else if (bar != null)
+		{
+			UIProgressBar.current = bar;
+			EventDelegate.Execute(bar.onChange);
+			UIProgressBar.current = null;
+		}
+		else
+			button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	static IEnumerable<Transform> Above(Transform t)
+	{
+		for (t = t.parent; t != null; t = t.parent)
+			yield return t;
+	}
+
+	static bool Named(Transform t, string arg)
+	{
+		return t.name == arg || PathOf(t).EndsWith("/" + arg) || PathOf(t) == arg;
+	}
+
+	static bool Sends(Component c, string type, string method)
+	{
+		if (c is UIButton b) return b.onClick.Any(d => Is(d, type, method));
+		if (c is UIInput i) return i.onChange.Concat(i.onSubmit).Any(d => Is(d, type, method));
+		if (c is UIProgressBar p) return p.onChange.Any(d => Is(d, type, method));
+		return method == "OnClick" && IsType(c.GetType(), type) && c.GetType().GetMethod("OnClick", ANY, Type.EmptyTypes) != null;
+	}
+
+	static bool Is(EventDelegate d, string type, string method)
+	{
+		MonoBehaviour t = d.Target;
+		return d.methodName == method && t != null && IsType(t.GetType(), type);
+	}
+
+	static bool IsType(Type t, string name)
+	{
+		for (; t != null; t = t.BaseType)
+			if (t.Name == name) return true;
+		return false;
+	}
+
+	static void TapScene(string type, string method, string arg)
+	{
+		if (PopUpManager.mPopUp || UIMgrMenu.Instance != null && (bool)typeof(UIMgrMenu).GetField("mPanel", ANY).GetValue(UIMgrMenu.Instance))
+			throw new ArgumentException("a panel or popup covers the scene");
+		Component c = Find(type);
+		if (c == null) throw new ArgumentException("no live " + type);
+		MethodInfo m = c.GetType().GetMethod(method);
+		m.Invoke(c, new object[] { m.GetParameters()[0].ParameterType == typeof(GameObject) ? GameObject.Find(arg) : arg });
 	}
 
 	/// <summary>

@@ -19,6 +19,9 @@ public class EventDelegate
 
 	public MonoBehaviour target;
 	public string methodName;
+	// Stand-in only: a view's delegate may name, in place of a target, the type of a live component outside the view
+	// (the menu, the title scene's manager); it is looked up when the delegate runs.
+	public string targetType;
 	Parameter[] mParameters;
 	Callback mCallback;
 
@@ -28,12 +31,23 @@ public class EventDelegate
 	{
 		this.target = target;
 		this.methodName = methodName;
-		MethodInfo m = Method();
+		MethodInfo m = Method(target);
 		mParameters = new Parameter[m != null ? m.GetParameters().Length : 0];
 		for (int i = 0; i < mParameters.Length; i++) mParameters[i] = new Parameter();
 	}
 
-	public Parameter[] parameters { get { return mParameters; } }
+	public Parameter[] parameters { get { return mParameters; } set { mParameters = value; } }
+
+	// The component the delegate calls: its target, or the live component of its targetType.
+	public MonoBehaviour Target
+	{
+		get
+		{
+			if ((object)target != null || targetType == null) return target;
+			System.Type t = Prefabs.FindType(targetType);
+			return t == null ? null : Object.FindObjectOfType(t) as MonoBehaviour;
+		}
+	}
 
 	// The game's addition: binds a method by name, public or not; the GameObject goes to a method that takes one.
 	public void SetEx(MonoBehaviour target, string methodName, GameObject param)
@@ -44,27 +58,51 @@ public class EventDelegate
 		mParameters = new Parameter[] { new Parameter { obj = param } };
 	}
 
-	MethodInfo Method()
+	// The method of that name; of several (overloads), the first that takes the parameters given.
+	MethodInfo Method(MonoBehaviour target)
 	{
 		if ((object)target == null || string.IsNullOrEmpty(methodName)) return null;
+		MethodInfo first = null;
 		for (System.Type t = target.GetType(); t != null; t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (m.Name == methodName) return m;
-		return null;
+				if (m.Name == methodName)
+				{
+					if (Takes(m.GetParameters())) return m;
+					first = first ?? m;
+				}
+		return first;
+	}
+
+	bool Takes(ParameterInfo[] ps)
+	{
+		int n = mParameters != null ? mParameters.Length : 0;
+		if (ps.Length < n) return false;
+		for (int i = 0; i < n; i++)
+		{
+			object v = mParameters[i].value;
+			System.Type pt = ps[i].ParameterType;
+			if (v != null && !pt.IsInstanceOfType(v) && !(pt.IsEnum ? !(v is string s) || System.Enum.IsDefined(pt, s) : pt.IsPrimitive && !(v is string))) return false;
+		}
+		return true;
 	}
 
 	public bool Execute()
 	{
 		if (mCallback != null) { mCallback(); return true; }
+		MonoBehaviour target = Target;
 		if (target == null) return false;
-		MethodInfo m = Method();
+		MethodInfo m = Method(target);
 		if (m == null) { Debug.LogError("Could not find method '" + methodName + "' on " + target.GetType()); return false; }
 		ParameterInfo[] ps = m.GetParameters();
 		object[] args = new object[ps.Length];
 		for (int i = 0; i < ps.Length; i++)
 		{
-			args[i] = mParameters != null && i < mParameters.Length ? mParameters[i].value : null;
-			if (args[i] == null && ps[i].ParameterType.IsValueType) args[i] = System.Activator.CreateInstance(ps[i].ParameterType);
+			object a = mParameters != null && i < mParameters.Length ? mParameters[i].value : ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
+			System.Type pt = ps[i].ParameterType;
+			// A value a view gives (a number or a name) is taken as the parameter's type, an enum by its name.
+			if (a != null && !pt.IsInstanceOfType(a))
+				a = pt.IsEnum ? (a is string s ? System.Enum.Parse(pt, s) : System.Enum.ToObject(pt, a)) : System.Convert.ChangeType(a, pt, System.Globalization.CultureInfo.InvariantCulture);
+			args[i] = a == null && pt.IsValueType ? System.Activator.CreateInstance(pt) : a;
 		}
 		m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 		return true;
@@ -91,7 +129,7 @@ public class EventDelegate
 		EventDelegate d = obj as EventDelegate;
 		if (d == null) return false;
 		if (mCallback != null || d.mCallback != null) return mCallback == d.mCallback;
-		return ReferenceEquals(target, d.target) && methodName == d.methodName;
+		return ReferenceEquals(target, d.target) && targetType == d.targetType && methodName == d.methodName;
 	}
 	public override int GetHashCode() { return methodName != null ? methodName.GetHashCode() : 0; }
 }

@@ -169,7 +169,8 @@ namespace UnityEngine
 		{
 			if (p == this || p == mParent && p != null) return;
 			Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
-			if (mParent != null) mParent.mChildren.Remove(this);
+			// A destroyed parent still holds the child until it is detached.
+			if ((object)mParent != null) mParent.mChildren.Remove(this);
 			mParent = p;
 			if (p != null) p.mChildren.Add(this);
 			if (worldPositionStays) { position = wp; rotation = wr; Vector3 ps = p != null ? p.lossyScale : Vector3.one; localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z)); }
@@ -743,7 +744,10 @@ namespace UnityEngine
 				double d = v.ValueKind == JsonValueKind.String ? double.Parse(v.GetString(), System.Globalization.CultureInfo.InvariantCulture) : v.GetDouble();
 				return Convert.ChangeType(d, t, System.Globalization.CultureInfo.InvariantCulture);
 			}
-			if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String) return Ref(v.GetString(), t, root, file);
+			// A plain value (an EventDelegate parameter's) keeps its JSON kind.
+			if (t == typeof(object)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ValueKind == JsonValueKind.Number ? v.GetInt64() : (object)(v.ValueKind == JsonValueKind.True);
+			// An untyped object reference in a view is an object of the view.
+			if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String) return Ref(v.GetString(), t == typeof(Object) ? typeof(GameObject) : t, root, file);
 			Type elem = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 			if (elem != null && (v.ValueKind == JsonValueKind.Array || v.ValueKind == JsonValueKind.Number && IsRef(elem)))
 			{
@@ -763,8 +767,10 @@ namespace UnityEngine
 				foreach (JsonProperty p in v.EnumerateObject())
 				{
 					FieldInfo f = t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					if (f == null) Fail(file + ": " + t.Name + " has no field '" + p.Name + "'");
-					else f.SetValue(o, Value(p.Value, f.FieldType, owner, field, root, file));
+					PropertyInfo pi = f == null ? t.GetProperty(p.Name) : null;
+					if (f != null) f.SetValue(o, Value(p.Value, f.FieldType, owner, field, root, file));
+					else if (pi != null && pi.CanWrite) pi.SetValue(o, Value(p.Value, pi.PropertyType, owner, field, root, file));
+					else Fail(file + ": " + t.Name + " has no field '" + p.Name + "'");
 				}
 				return o;
 			}

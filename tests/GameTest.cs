@@ -31,6 +31,8 @@ public abstract class GameTest
 		Reply("enterKingdom", enterKingdom);
 		Reply("login", "[0,1,\"a@b.c\",\"nick\",77,\"pw\",1700000000,0,0,1]");
 		Click("UIMgrTitle.OnClickLogin");
+		Input("UIMgrLogin.inputEmail", "a@b.c");
+		Input("UIMgrLogin.inputPassword", "secret");
 		Click("UIMgrLogin.OnClickSendLogin");
 		Wait(1f);
 	}

@@ -172,7 +172,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void EachHudButtonOpensItsPanel()
 	{
-		Enter(EK.Replace("[2,40100102,3]]", "[2,40100102,3],[3,40100116,1]]"));
+		Enter(EK.Replace("[2,40100102,3]]", "[2,40100102,3],[3,40100116,1]]").Replace("5,1],[],[],[],[],[]", "5,1],[],[],[],[],[[1]]"));
 		string[] buttons = { "OnClickPower:Shogun/panelProfile", "OnClickShogun:Shogun/panelShogun", "OnClickArmory:panelArmory",
 			"OnClickMeal:panelResourceShop", "OnClickSilver:panelResourceShop", "OnClickVIP:panelVIP", "OnClickMail:panelMail",
 			"OnClicSetting:panelSetting", "OnClickCollection:panelCollection", "OnClickAlliance:panelAlliance",
@@ -186,6 +186,7 @@ public class MenuTests : GameTest
 			Assert.NotNull(Panel(p[1].Substring(p[1].IndexOf('/') + 1)));
 			Assert.True(Menu.panelTopBar.activeSelf, p[0]);
 			Click("UIMgrMenu.OnClickPanelAllClose");
+			Wait(1f);
 		}
 		Click("UIMgrMenu.OnClickSilver");
 		Assert.Equal(6, GameData.sGameData.mCurrentPositionCode);
@@ -214,6 +215,7 @@ public class MenuTests : GameTest
 	public void LogoutGoesBackToTheTitleAndForgetsTheAccount()
 	{
 		Enter();
+		Click("UIMgrMenu.OnClicSetting");
 		Click("UIMgrMenu.OnClickLogout");
 		Assert.NotNull(Live<UIMgrTitle>());
 		Assert.Null(UIMgrMenu.Instance);

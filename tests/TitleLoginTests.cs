@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -298,11 +299,21 @@ public class TitleLoginTests : ScreenTest
 	}
 
 	[Fact]
-	public void GameCenterSignInSendsTheLoginWithItsPlatform()
+	public void TheLoginButtonDisabledByABadEmailSendsNothing()
+	{
+		OpenLogin("not-an-email");
+		Click("UIMgrLogin.OnClickSendLogin");
+		Assert.Null(Sent("login"));
+	}
+
+	// The Game Center button is hidden (UIMgrLogin.Awake), so nothing on the screen sends its login.
+	[Fact]
+	public void AHandlerThatNoShownButtonSendsIsRefused()
 	{
 		OpenLogin();
-		Click("UIMgrLogin.OnClickGameCenterLogin");
-		Assert.Contains("\"platformCode\":" + (int)PlatformCode.GameCenter, Sent("login"));
+		ArgumentException e = Assert.Throws<ArgumentException>(() => Click("UIMgrLogin.OnClickGameCenterLogin"));
+		Assert.Equal("no button sends UIMgrLogin.OnClickGameCenterLogin", e.Message);
+		Assert.Null(Sent("login"));
 	}
 
 	[Fact]
