@@ -509,6 +509,18 @@ public class GameData : MonoBehaviour
 		return data;
 	}
 
+	/// <summary>
+	/// The kept messages of the rooms whose id starts with that prefix ("e#", "a#", ...).
+	/// </summary>
+	public List<Common.CHAT_LOG_DATA> GetChatLogs(string prefix)
+	{
+		List<Common.CHAT_LOG_DATA> lines = new List<Common.CHAT_LOG_DATA>();
+		foreach (KeyValuePair<string, List<Common.CHAT_LOG_DATA>> room in mChatLogs)
+			if (room.Key.StartsWith(prefix))
+				lines.AddRange(room.Value);
+		return lines;
+	}
+
 	public void ClearChatLog()
 	{
 		mChatLogs.Clear();

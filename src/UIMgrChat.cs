@@ -41,12 +41,14 @@ public class UIMgrChat : UIMgrRoot
 	}
 
 	/// <summary>
-	/// Shows a tab's room: the list starts empty and its unread count is cleared.
+	/// Shows a tab's room: its kept lines from the game's chat log, and its unread count is cleared.
 	/// </summary>
 	public void OnClickTab(GameObject go)
 	{
 		mTab = System.Array.IndexOf(tab, go);
 		NGUITools.DestroyChildren(gridChat.transform);
+		foreach (Common.CHAT_LOG_DATA data in GameData.sGameData.GetChatLogs(ROOMS[mTab]))
+			OnChat(data);
 		if (GameData.sGameData.mNewChat != null)
 			GameData.sGameData.mNewChat[mTab] = 0;
 		UpdateBadgesState(true);

@@ -406,4 +406,20 @@ public class MenuTests : GameTest
 		Assert.Equal(2, Menu.gridTask.transform.childCount);
 		NoErrors();
 	}
+
+	// J20: the chat panel shows its tab's room from the chat log, then each pushed line
+	[Fact]
+	public void TheChatPanelListsTheKeptLinesOfItsTab()
+	{
+		Enter();
+		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"hello\",\"s\":3,\"r\":\"e#1\",\"ci\":0,\"i\":99}");
+		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"psst\",\"s\":3,\"r\":\"p#7\",\"ci\":0,\"i\":99}");
+		Wait(1f);
+		Click("UIMgrMenu.OnClickGlobalChatPanel");
+		Assert.Equal(new[] { "Eve: hello" }, UIMgrChat.sInstance.gridChat.GetComponentsInChildren<UILabel>().Select(l => l.text));
+		Click("UIMgrChat.OnClickTab", "tab2");
+		Assert.Equal(new[] { "Eve: psst" }, UIMgrChat.sInstance.gridChat.GetComponentsInChildren<UILabel>().Select(l => l.text));
+		Assert.Equal(0, GameData.sGameData.mNewChat[2].Int);
+		NoErrors();
+	}
 }
