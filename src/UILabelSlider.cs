@@ -54,15 +54,17 @@ public class UILabelSlider : MonoBehaviour
 
 	/// <summary>
 	/// The slider moved (the one whose onChange runs, else this label's parent): takes its share of
-	/// maxValue, in units of valuePerOne, as currentValue and shows it; a resource support amount
-	/// then goes by the popup's cap; a preset row's share goes by the preset's total of 100% and is
-	/// written in its input in units of maxValue (a percent); the listener hears of it.
+	/// maxValue, in units of valuePerOne, as currentValue and shows it (unless an input shows this
+	/// label); a resource support amount then goes by the popup's cap; a preset row's share goes by
+	/// the preset's total of 100% and is written in its input in units of maxValue (a percent); the
+	/// listener hears of it.
 	/// </summary>
 	public void OnChangeValue()
 	{
 		UIProgressBar bar = UIProgressBar.current != null ? UIProgressBar.current : transform.parent.GetComponent<UIProgressBar>();
 		currentValue = Mathf.RoundToInt(bar.value * maxValue * Mathf.Max(1, valuePerOne));
-		GetComponent<UILabel>().text = currentValue.ToString();
+		if (input == null)
+			GetComponent<UILabel>().text = currentValue.ToString();
 
 		float over;
 		if (type == (int)TYPE.Resource_Support && UIPopUpResourceSupport.sInstance != null)

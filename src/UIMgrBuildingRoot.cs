@@ -6,13 +6,15 @@ using Boomlagoon.JSON;
 /// Base of the building screens (academy, farm, forge, storage, watchtower, ...): a UIMgrRoot
 /// opened for the building on the slot GameData.mCurrentPositionCode. It adds the top bar (uiTop:
 /// the building's name and level and its build buttons) and the page of what the next level needs
-/// (uiNeedUpgrade), and sends the build, destroy and cancel requests of the building.
+/// (uiNeedUpgrade) and of its level table (uiInformation), and sends the build, destroy and cancel
+/// requests of the building.
 /// </summary>
 public class UIMgrBuildingRoot : UIMgrRoot
 {
 	protected KingdomGround mKingdomGround;
 	protected UIMgrBuildingTop uiTop;
 	protected UIMgrNeedUpgrade uiNeedUpgrade;
+	protected UIMgrBuildingInformation uiInformation;
 	protected UIButton btnDestroy;
 
 	/// <summary>
@@ -27,6 +29,7 @@ public class UIMgrBuildingRoot : UIMgrRoot
 		uiTop.transform.SetParent(transform, false);
 		uiTop.SetData(mKingdomGround);
 		Wire(uiTop.panelHome, "btnUpgrade", "OnClickUpgrade");
+		Wire(uiTop.panelHome, "btnInformation", "OnClickInformation");
 		Wire(uiTop.panelUpgrade, "btnUpgrade", "OnClickBuild");
 		Wire(uiTop.panelUpgrade, "btnUpgradeNow", "OnClickBuildNow");
 
@@ -114,6 +117,21 @@ public class UIMgrBuildingRoot : UIMgrRoot
 	public void OnClickUpgrade()
 	{
 		ChangePanel(uiNeedUpgrade.gameObject, true);
+	}
+
+	/// <summary>
+	/// The level table of the building on this slot (prefab gameObjects[106], added at the first
+	/// press), as the academy's research page has it.
+	/// </summary>
+	public void OnClickInformation()
+	{
+		if (uiInformation == null)
+		{
+			uiInformation = ((GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_DETAIL])).GetComponent<UIMgrBuildingInformation>();
+			uiInformation.transform.SetParent(transform, false);
+		}
+		uiInformation.SetBuildingData(mKingdomGround.BuildingCode, mKingdomGround.BuildingLevel);
+		ChangePanel(uiInformation.gameObject, true);
 	}
 
 	public void OnClickBuild()

@@ -5,7 +5,7 @@ using Boomlagoon.JSON;
 /// <summary>
 /// The kingdom scene: its building slots by position code, filled from the building rows
 /// [positionCode, buildingCode, level] of the enterKingdom reply (GameData.kingdomData[2]), and the
-/// castle's fire.
+/// castle's fire: shown while mFireType (buff 435, set by UIMgrMenu.RefreshBuff) is not NONE.
 /// </summary>
 public class UIMgrKingdom : MonoBehaviour
 {
@@ -13,10 +13,23 @@ public class UIMgrKingdom : MonoBehaviour
 
 	public Dictionary<int, KingdomGround> dicGrounds = new Dictionary<int, KingdomGround>();
 	public Common.FIRE_TYPE mFireType;
+	public UIMgrFire fire;
+
+	Common.FIRE_TYPE mShownFireType;
 
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	void Update()
+	{
+		if (mFireType == mShownFireType)
+			return;
+		mShownFireType = mFireType;
+		fire.gameObject.SetActive(mFireType != Common.FIRE_TYPE.NONE);
+		if (mFireType != Common.FIRE_TYPE.NONE)
+			fire.init((int)mFireType);
 	}
 
 	/// <summary>

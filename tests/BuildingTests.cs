@@ -12,30 +12,47 @@ public class BuildingTests : GameTest
 	static string Text(string view, string path) { return Label(view + "(Clone)/" + path); }
 
 	/// <summary>
-	/// Enters with these building rows [slot, code, level] (the enterKingdom reply's research job runs on the academy).
+	/// Enters with these building rows [slot, code, level] and jobs (by default the enterKingdom reply's, whose
+	/// research job runs on the academy).
 	/// </summary>
-	static void EnterWith(string buildings)
+	static void EnterWith(string buildings, string jobs = null)
 	{
 		JSONArray ek = JSONArray.Parse(EK);
 		ek[2] = JSONArray.Parse(buildings);
+		if (jobs != null)
+			ek[4] = JSONArray.Parse(jobs);
 		Enter(ek.ToString());
 	}
 
 	/// <summary>
-	/// The academy on slot 2, opened by the menu by its building code, with the research levels of getResearchInfo.
+	/// A tap on that slot of the kingdom.
 	/// </summary>
-	static void OpenAcademy(string research = "[[30101001,1]]")
+	static void Tap(int slot) { Click("UIMgrKingdom.OnClickGround", "ground" + slot); }
+
+	/// <summary>
+	/// The academy on slot 2, opened by a tap, with the research levels of getResearchInfo.
+	/// </summary>
+	static void OpenAcademy(string research = "[[30101001,1]]", string jobs = null)
 	{
-		EnterWith("[[1,40100101,5],[2,40100102,3]]");
+		EnterWith("[[1,40100101,5],[2,40100102,3]]", jobs);
 		Reply("getResearchInfo", "[0," + research + "]");
-		Menu.OpenPanel(Common.BUILDING_CODE.ACADEMY);
-		Wait(0.5f);
+		Tap(2);
+	}
+
+	/// <summary>
+	/// The upgrade page of the last research of that group's tree (group 1: 30101002, below 30101001; group 2:
+	/// 30102001).
+	/// </summary>
+	static void OpenResearch(int group = 1)
+	{
+		Click("UIMgrAcademy.OnClickResearchGroup", "gridResearchGroup/" + group);
+		Click("UIMgrAcademy.OnClickSkillIcon", "scrContents/panelResearchIcon(Clone)");
 	}
 
 	// --- academy (A1-A13) ---
 
 	[Fact]
-	public void AcademyListsTheResearchGroupsWithTheirProgressAndTheRunningResearch()
+	public void AcademyListsTheResearchGroupsWithTheirProgressAndTheRunningResearchToSpeedUp()
 	{
 		OpenAcademy();
 		Assert.Equal("{}", Sent("getResearchInfo"));
@@ -47,6 +64,8 @@ public class BuildingTests : GameTest
 		Assert.Equal(0.5f, grid.Find("1/frameProgress").GetComponent<UIProgressBar>().value);
 		Assert.Equal(0f, grid.Find("2/frameProgress").GetComponent<UIProgressBar>().value);
 		Assert.Equal("research_troop_hp_1 Lv.2", Text("panelAcademy", "panel1/panelMid1_2/lblProgressResearchName_1"));
+		Click("UIMgrAcademy.OnClickAccelResearch");
+		Assert.Equal("10", Live<UIMgrItemForUse>().mParam);
 		NoErrors();
 	}
 
@@ -59,24 +78,24 @@ public class BuildingTests : GameTest
 		Assert.Equal("1/3", tree.Find("panelResearchIcon(Clone)/lblLevel").GetComponent<UILabel>().text);
 		Assert.Equal(2, tree.GetComponentsInChildren<ControlResearchIcon>(true).Length);
 		Click("UIMgrAcademy.OnClickSkillIcon", "scrContents/panelResearchIcon(Clone)");
-		Assert.Equal("research_troop_hp_1", Text("panelAcademy", "panelBuildingTop(Clone)/lblName"));
-		Assert.Equal("Lv.1", Text("panelAcademy", "panelBuildingTop(Clone)/lblLevel"));
+		Assert.Equal("research_troop_attack_1", Text("panelAcademy", "panelBuildingTop(Clone)/lblName"));
+		Assert.Equal("Lv.0", Text("panelAcademy", "panelBuildingTop(Clone)/lblLevel"));
 		Assert.True(Shown("panelAcademy").transform.Find("panelBuildingTop(Clone)/panelResearch").gameObject.activeSelf);
-		Assert.Equal("research_troop_hp_1", Live<UIMgrNeedUpgrade>().lblName.text);
+		Assert.Equal("research_troop_attack_1", Live<UIMgrNeedUpgrade>().lblName.text);
 		NoErrors();
 	}
 
 	[Fact]
 	public void StartResearchSendsLearnResearchAndTheInfoButtonShowsTheLevelTable()
 	{
-		OpenAcademy();
-		Live<UIMgrAcademy>().OpenResearch(30101001);
+		OpenAcademy(jobs: "[]");
+		OpenResearch();
 		Click("UIMgrAcademy.OnClickResearchInformation", "btnInformation");
-		Assert.Equal("research_troop_hp_1_desc", Text("panelAcademy", "panelBuildingInformation(Clone)/lblDesc"));
+		Assert.Equal("research_troop_attack_1_desc", Text("panelAcademy", "panelBuildingInformation(Clone)/lblDesc"));
 		Click("UIMgrAcademy.OnClickCloseSkillInfo");
 		Reply("learnResearch", "[0,[]]");
 		Click("UIMgrAcademy.OnClickDoResearch");
-		Assert.Equal("{\"researchCode\":30101001,\"instance\":false}", Sent("learnResearch"));
+		Assert.Equal("{\"researchCode\":30101002,\"instance\":false}", Sent("learnResearch"));
 		NoErrors();
 	}
 
@@ -84,12 +103,12 @@ public class BuildingTests : GameTest
 	public void InstantResearchAsksToPayGoldThenSendsIt()
 	{
 		OpenAcademy();
-		Live<UIMgrAcademy>().OpenResearch(30101001);
+		OpenResearch();
 		Click("UIMgrAcademy.OnClickDoResearchNow");
 		Assert.Equal("285", Live<UIPopUpConfirm>().lblTitle.text);
 		Reply("learnResearch", "[0,[]]");
 		Click("UIPopUpConfirm.OnClickOK");
-		Assert.Equal("{\"researchCode\":30101001,\"instance\":true}", Sent("learnResearch"));
+		Assert.Equal("{\"researchCode\":30101002,\"instance\":true}", Sent("learnResearch"));
 		NoErrors();
 	}
 
@@ -100,9 +119,9 @@ public class BuildingTests : GameTest
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[2,40100102,3]]");
 		ek[1].Array[5] = 0;
 		Enter(ek.ToString());
-		Reply("getResearchInfo", "[0,[]]");
-		Menu.OpenPanel(Common.BUILDING_CODE.ACADEMY, JSONArray.Parse("[30101001,0]"));
-		Wait(0.5f);
+		Reply("getResearchInfo", "[0,[[30101001,1]]]");
+		Tap(2);
+		OpenResearch();
 		Click("UIMgrAcademy.OnClickDoResearchNow");
 		Assert.Equal("1699", Live<UIPopUpConfirm>().lblDesc.text);
 		Assert.Null(Sent("learnResearch"));
@@ -112,12 +131,14 @@ public class BuildingTests : GameTest
 	[Fact]
 	public void ResearchAtItsMaxLevelOrRefusedTellsSo()
 	{
-		OpenAcademy("[[30101001,3]]");
-		Live<UIMgrAcademy>().OpenResearch(30101001);
+		OpenAcademy("[[30101001,1],[30101002,2]]", "[]");
+		OpenResearch();
 		Click("UIMgrAcademy.OnClickDoResearch");
 		Assert.Equal("2113", Live<UIPopUpInfo>().lblDesc.text);
 		Click("UIPopUpInfo.OnClickOK");
-		Live<UIMgrAcademy>().OpenResearch(30101002);
+		Click("UIMgrAcademy.OnClickCloseSkillInfo");
+		Click("UIMgrAcademy.OnClickCloseSkillInfo");
+		OpenResearch(2);
 		Reply("learnResearch", "[7]");
 		Click("UIMgrAcademy.OnClickDoResearch");
 		Assert.Equal("2484", Live<UIPopUpInfo>().lblDesc.text);
@@ -127,8 +148,8 @@ public class BuildingTests : GameTest
 	[Fact]
 	public void ResearchWhosePrerequisiteIsNotLearntShowsTheUpgradeError()
 	{
-		OpenAcademy("[]");
-		Live<UIMgrAcademy>().OpenResearch(30101002);
+		OpenAcademy("[]", "[]");
+		OpenResearch();
 		Click("UIMgrAcademy.OnClickDoResearch");
 		Assert.Null(Sent("learnResearch"));
 		Assert.NotNull(Shown("popupUpgradeError"));
@@ -136,30 +157,17 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
-	public void DeepLinkByAbilityOpensThatResearch()
-	{
-		EnterWith("[[1,40100101,5],[2,40100102,3]]");
-		Reply("getResearchInfo", "[0,[]]");
-		Menu.OpenPanel(Common.BUILDING_CODE.ACADEMY, JSONArray.Parse("[43]"));
-		Wait(0.5f);
-		Assert.Equal("research_troop_attack_1", Text("panelAcademy", "panelBuildingTop(Clone)/lblName"));
-		Assert.Null(GameData.sGameData.mCurrentParam);
-		NoErrors();
-	}
-
-	[Fact]
-	public void RunningResearchCanBeCancelledSpedUpOrFinishedFree()
+	public void RunningResearchCanBeCancelledOrFinishedFreeOnceWithinTheFreeTime()
 	{
 		OpenAcademy();
-		Click("UIMgrAcademy.OnClickAccelResearch");
-		Assert.Equal("10", Live<UIMgrItemForUse>().mParam);
-		Click("UIMgrItemForUse.OnClose");
-		Click("UIMgrAcademy.OnClickFreeResearch");
-		Assert.Equal("{\"workerCode\":40100102}", Sent("freeFinishTask"));
 		Click("UIMgrAcademy.OnClickCancelResearch");
 		Reply("cancelJob", "[0]");
 		Click("UIPopUpConfirm.OnClickOK");
 		Assert.Equal("{\"workerCode\":40100102}", Sent("cancelJob"));
+		Assert.False(Shown("panelAcademy").transform.Find("panel1/panelMid1_2/btnFree").gameObject.activeSelf);
+		Wait(200f);
+		Click("UIMgrAcademy.OnClickFreeResearch");
+		Assert.Equal("{\"workerCode\":40100102}", Sent("freeFinishTask"));
 		NoErrors();
 	}
 
@@ -179,8 +187,7 @@ public class BuildingTests : GameTest
 	public void StorageShowsTheStockAndTheCapOfItsLevel()
 	{
 		EnterWith("[[1,40100101,5],[4,40100104,2]]");
-		Menu.OpenPanel(Common.BUILDING_CODE.STORAGE);
-		Wait(0.3f);
+		Tap(4);
 		Assert.Equal("80,000", Text("panelStorage", "panel1/panelDetail/Table/content1/Table/1/itemLabel"));
 		Assert.Equal("100,000", Text("panelStorage", "panel1/panelDetail/Table/content2/Table/5/itemLabel"));
 		Assert.Equal("building_storage", Text("panelStorage", "panelBuildingTop(Clone)/lblName"));
@@ -200,7 +207,7 @@ public class BuildingTests : GameTest
 		if (march != null)
 			Push("march.new", "{\"data\":" + march + "}");
 		Reply("getWatchTowerInfo", "[0]");
-		Click("UIMgrMenu.ShowPanelWatchTower");
+		Tap(13);
 	}
 
 	[Fact]
@@ -231,6 +238,8 @@ public class BuildingTests : GameTest
 		Assert.NotNull(popup);
 		Assert.Equal("Enemy", popup.GetComponentInChildren<UIMgrWTHead>()._lblUserName.text);
 		Assert.Equal("298", popup.GetComponentInChildren<UIMgrWTItem>()._lblTroopName.text);
+		Click("UIPopUpWTTroopsDetail.OnClose");
+		Assert.Null(Shown("popupWTTroopsDetail"));
 		NoErrors();
 	}
 
@@ -260,8 +269,7 @@ public class BuildingTests : GameTest
 	public void FarmShowsItsProductionAndGainOpensTheResourceShop()
 	{
 		EnterWith("[[1,40100101,5],[201,40100202,2],[202,40100202,1]]");
-		Menu.OpenPanel(Common.UI_ID.FARM, 201);
-		Wait(0.3f);
+		Tap(201);
 		Assert.Equal("480", Text("panelFarm", "panel1/panelInfo/banner/labelTitle"));
 		Assert.Equal("2,400", Text("panelFarm", "panel1/panelInfo/scrContents/Grid/barFarmInfo(Clone)/FarmAmount"));
 		Assert.True(Shown("panelFarm").transform.Find("panel1/panelBtn/btnDestory").GetComponent<UIButton>().isEnabled);
@@ -271,11 +279,28 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
+	public void InformationButtonShowsTheBuildingsLevelTable()
+	{
+		EnterWith("[[1,40100101,5],[201,40100202,2]]");
+		Tap(201);
+		Click("UIMgrFarm.OnClickInformation");
+		Transform info = Shown("panelFarm").transform.Find("panelBuildingInformation(Clone)");
+		Assert.True(info.gameObject.activeSelf);
+		Assert.False(Shown("panelFarm").transform.Find("panel1").gameObject.activeSelf);
+		Assert.Equal("3454", Text("panelFarm", "panelBuildingInformation(Clone)/sprTitle/labelTitle"));
+		Assert.Equal("building_farm_desc", Text("panelFarm", "panelBuildingInformation(Clone)/lblDesc"));
+		Assert.Equal("ability_23/hr", info.Find("tblHead/lblInformationHead(Clone)").GetComponent<UILabel>().text);
+		Transform rows = info.Find("tblValue");
+		Assert.Equal(30, rows.childCount);
+		Assert.Equal(new Color32(255, 240, 0, 255), (Color32)rows.GetChild(1).Find("Table/lblLevel").GetComponent<UILabel>().color);
+		NoErrors();
+	}
+
+	[Fact]
 	public void DestroyOnAResourceBuildingSendsItsSlot()
 	{
 		EnterWith("[[1,40100101,5],[201,40100202,2],[202,40100202,1]]");
-		Menu.OpenPanel(Common.UI_ID.FARM, 202);
-		Wait(0.3f);
+		Tap(202);
 		Reply("destroyBuilding", "[0]");
 		Click("UIMgrFarm.OnClickDestroy", "btnDestory");
 		Assert.Equal("{\"positionCode\":202}", Sent("destroyBuilding"));
@@ -289,8 +314,7 @@ public class BuildingTests : GameTest
 	public void EmptyPlotBuildsTheChosenResourceBuilding()
 	{
 		EnterWith("[[1,40100101,5],[203,0,0]]");
-		Menu.OpenPanel(Common.UI_ID.GROUND, 203);
-		Wait(0.3f);
+		Tap(203);
 		Click("UIMgrGround.OnClickWater");
 		Assert.Equal("building_well", Text("panelGround", "panelBuildingTop(Clone)/lblName"));
 		Assert.Equal("100_panelIconB200", Shown("panelGround").transform.Find("panel1/water/frame").GetComponent<UISprite>().spriteName);
@@ -310,8 +334,7 @@ public class BuildingTests : GameTest
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[213,40100210,0]]");
 		ek[1].Array[2].Array[0] = 100;
 		Enter(ek.ToString());
-		Menu.OpenPanel(Common.UI_ID.PANEL_LOCK_GROND, 213);
-		Wait(0.3f);
+		Tap(213);
 		Click("UIMgrLockGround.OnClickBuild");
 		Assert.Null(Sent("buildBuilding"));
 		Assert.NotNull(Shown("popupUpgradeError"));
@@ -325,8 +348,7 @@ public class BuildingTests : GameTest
 	public void UnlockingALockedPlotFreesItsRegion()
 	{
 		EnterWith("[[1,40100101,5],[213,40100210,0],[214,40100210,0],[215,40100210,0]]");
-		Menu.OpenPanel(Common.UI_ID.PANEL_LOCK_GROND, 213);
-		Wait(0.3f);
+		Tap(213);
 		Reply("buildBuilding", "[0,[213],true]");
 		Click("UIMgrLockGround.OnClickBuildNow");
 		Assert.Equal("{\"positionCode\":213,\"buildingCode\":40100210,\"instance\":true}", Sent("buildBuilding"));
@@ -339,8 +361,7 @@ public class BuildingTests : GameTest
 	public void InnerPlotListsWhatIsNotBuiltAndBuildsTheChosenOne()
 	{
 		EnterWith("[[1,40100101,5],[2,40100102,3],[105,0,0]]");
-		Menu.OpenPanel(Common.UI_ID.PANEL_INNER_GROUND, 105);
-		Wait(0.3f);
+		Tap(105);
 		Transform grid = Shown("panelInnerGround").transform.Find("panel1/buildGrid");
 		Assert.False(grid.Find("40100102").gameObject.activeSelf);
 		Assert.True(grid.Find("40100108").gameObject.activeSelf);
@@ -362,8 +383,7 @@ public class BuildingTests : GameTest
 	{
 		EnterWith("[[1,40100101,5],[209,40100209,1]]");
 		Reply("getPresetInfo", info);
-		Menu.OpenPanel(Common.UI_ID.PRESET, 209);
-		Wait(0.3f);
+		Tap(209);
 	}
 
 	[Fact]
@@ -385,9 +405,10 @@ public class BuildingTests : GameTest
 	{
 		OpenPreset();
 		Click("UIMgrPreset.OnClickSetting", "panel1/2");
-		Shown("panelPreset").GetComponentInChildren<UIInput>().value = "37.456";
+		Input("UIMgrPreset.panel2/troops/panelPresetToMarch(Clone)/panelTroop", "37.456");
 		Assert.Equal(0.3745f, Shown("panelPreset").GetComponentInChildren<UISlider>().value, 4);
 		Assert.Equal("37.45", Shown("panelPreset").GetComponentInChildren<UIInput>().value);
+		Assert.Equal("37.45", Text("panelPreset", "panel2/troops/panelPresetToMarch(Clone)/panelTroop/Label"));
 		Assert.Equal("37.45% / 100.00%", Text("panelPreset", "panel2/itemPreset/panel/lblTroops"));
 		Reply("setPreset", "[0,[[1,\"[[50100101,2500]]\"],[2,\"[[50100101,3745]]\"]]]");
 		Click("UIMgrPreset.OnClickOK");

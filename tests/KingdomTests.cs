@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The kingdom scene (UIMgrKingdom): a tap on a slot opens its building's panel or the plot's screen.
+/// The kingdom scene (UIMgrKingdom): a tap on a slot opens its building's panel or the plot's screen; the castle burns
+/// while the fire buff lasts.
 /// </summary>
 public class KingdomTests : GameTest
 {
@@ -25,6 +26,19 @@ public class KingdomTests : GameTest
 		Click("UIMgrKingdom.OnClickGround", "ground5");
 		Assert.True(Panel("panelInnerGround").activeSelf);
 		Assert.Equal(5, GameData.sGameData.mCurrentPositionCode);
+		NoErrors();
+	}
+
+	[Fact]
+	public void CastleBurnsWhileTheFireBuffLasts()
+	{
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[16] = JSONArray.Parse("[[1,435,2,0,0,1700090000]]");
+		Enter(ek.ToString());
+		GameObject fire = UIMgrKingdom.Instance.transform.Find("fire").gameObject;
+		Assert.True(fire.activeInHierarchy);
+		Push("kingdom.update.buff", "{\"data\":[]}");
+		Assert.False(fire.activeInHierarchy);
 		NoErrors();
 	}
 }
