@@ -49,7 +49,6 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 		GameObject bodyPanel = gameObject;
 		int winnerSide = sendInfo[0].Int;//몇번째 배열이 승자인가
 		JSONArray sendArray = sendInfo [1].Array;
-		mCurrentTroops = sendInfo;
 
 		double timezone = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
 		DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
@@ -68,6 +67,7 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 		if (sendArray.Length >= 12) {
 			trapsDir = sendArray [11].Int;
 		}
+		mCurrentTroops = new JSONArray { 0, new JSONArray { sendArray [3], sendArray [4] }, belongedSide == 0 ? 99 : trapsDir, belongedSide };
 		if (!isBigLose) {
 			lblNameTraps.text = Localization.Get ("1044");
 			// Direction codes not listed here, including 0, keep the plain trap label.
@@ -228,7 +228,7 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 	}
 
 	public void OnClickTroopsDetail() {
-		// The popup receives the whole sendInfo, winner index included.
+		// The popup takes [own side, [remaining, sent], direction (99: marches), troop side].
 		UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_TROOPS_DETAIL, string.Empty, string.Empty, mCurrentTroops, null);
 	}
 }

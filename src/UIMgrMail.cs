@@ -26,6 +26,7 @@ public class UIMgrMail : UIMgrRoot
 	public ControlPanelMailSubdueReport panelSubdueReport;
 	public ControlPanelMailCollectReport panelCollectReport;
 	public ControlPanelMailResourceSupportReport panelResourceSupportReport;
+	public ControlPanelEventReport panelEventReport;
 
 	public ControlMailModTroopsInfo2 modTroopsInfo2;
 	public ControlMailModTroopsInfo3 modTroopsInfo3;
@@ -38,14 +39,20 @@ public class UIMgrMail : UIMgrRoot
 		ChangePanel(panelList);
 	}
 
-	void OnEnable()
+	/// <summary>
+	/// Asks for the list once, when the panel opens (not when the menu shows it again on closing).
+	/// </summary>
+	void Start()
 	{
 		Network.sNetwork.Send("getMailList", new JSONObject(), CallbackMailList);
 	}
 
+	/// <summary>
+	/// A reply that comes after the panel closed does nothing.
+	/// </summary>
 	void CallbackMailList(JSONArray json)
 	{
-		if (json[0].Int != 0)
+		if (this == null || json[0].Int != 0)
 			return;
 
 		mMails = json[1].Array;
@@ -106,6 +113,10 @@ public class UIMgrMail : UIMgrRoot
 		case Common.MAIL_SUB_TYPE.RESOURCE_SUPPORT_REPORT:
 			panelResourceSupportReport.SetData(row);
 			page = panelResourceSupportReport.gameObject;
+			break;
+		case Common.MAIL_SUB_TYPE.EVENT_REPORT:
+			panelEventReport.SetData(row);
+			page = panelEventReport.gameObject;
 			break;
 		default:
 			return;

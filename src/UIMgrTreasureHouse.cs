@@ -19,7 +19,10 @@ public class UIMgrTreasureHouse : UIMgrRoot
 		Instance = this;
 	}
 
-	void OnEnable()
+	/// <summary>
+	/// Asks for the list once, when the panel opens (not when the menu shows it again on closing).
+	/// </summary>
+	void Start()
 	{
 		RequestRoyalBookInfo(true);
 	}

@@ -9,10 +9,10 @@ using Xunit;
 /// </summary>
 public class MailBattleTests : GameTest
 {
-	// getMailList reply: a battle report with a troop-info module (its battle state: after/before rows per side and
-	// traps), a normal mail from Alice (uid 77) with one location, then scout, subdue, gathering and resource-support
-	// reports.
-	const string MAILS = "[0,[[11,\"$$2571$$\",\"\",1700000000,1,[0,[0,0,\"Enemy\",[[[1,[[50100101,60]]]],[[2,[[50100201,0]]]],[[3,[[50200101,4]]]]],[[[1,[[50100101,100]]]],[[2,[[50100201,50]]]],[[3,[[50200101,10]]]]],2,[100,200,300,400,500,600],[0,0],1,\"nick\"]],1,0,[1,300,400],[1,300,400],0,\"\",0,[[23,101,[[[[1,[[50100101,60,0,10]],\"nick\",9001,99]],[[2,[[50100201,0]],\"Enemy\",8000,0]],[[0,[[50200101,4]],\"Enemy\",8000,0]]],[[[1,[[50100101,100]],\"nick\",9001,99]],[[2,[[50100201,50]],\"Enemy\",8000,0]],[[0,[[50200101,10]],\"Enemy\",8000,0]]]]]]],[12,\"Hello\",\"Come to E:1 X:5 Y:6\",1700000100,0,[1,5,6],0,0,[],[],77,\"Alice\",9001],[13,\"$$2571$$\",\"\",1700000000,1,[0,[[1000,2000,3000,4000,5000,6000],12,340,\"Spy\",3]],2,0,[1,310,410],[],0,\"\",0],[14,\"$$1880$$\",\"\",1700000000,1,[1,0,0,0,[[20100101,2]],[0,401,1],1500],3,0,[],[1,10,20],0,\"\",0],[15,\"$$1870$$\",\"\",1700000000,1,[0,501,3,[10,20,30,40,50,60,70]],6,0,[],[1,7,8],0,\"\",0],[16,\"$$1871$$\",\"\",1700000000,1,[1,\"Bob\",2,\"Ann\",[1,2,3,4,5,6]],8,0,[],[1,9,9],0,\"\",0]]]";
+	// getMailList reply: a battle report (remaining/sent rows per side and traps) with a troop-info module (the same
+	// battle state), a normal mail from Alice (uid 77) with one location, then scout, subdue, gathering and
+	// resource-support reports, and an event report (a personal event, 1,500 points, 5 of item 10100001).
+	const string MAILS = "[0,[[11,\"$$2571$$\",\"\",1700000000,1,[0,[0,0,\"Enemy\",[[[1,[[50100101,60,0,10]],\"nick\",9001,99]],[[2,[[50100201,0]],\"Enemy\",8000,0]],[[0,[[50200101,4]],\"Enemy\",8000,0]]],[[[1,[[50100101,100]],\"nick\",9001,99]],[[2,[[50100201,50]],\"Enemy\",8000,0]],[[0,[[50200101,10]],\"Enemy\",8000,0]]],2,[100,200,300,400,500,600],[0,0],1,\"nick\"]],1,0,[1,300,400],[1,300,400],0,\"\",0,[[23,101,[[[[1,[[50100101,60,0,10]],\"nick\",9001,99]],[[2,[[50100201,0]],\"Enemy\",8000,0]],[[0,[[50200101,4]],\"Enemy\",8000,0]]],[[[1,[[50100101,100]],\"nick\",9001,99]],[[2,[[50100201,50]],\"Enemy\",8000,0]],[[0,[[50200101,10]],\"Enemy\",8000,0]]]]]]],[12,\"Hello\",\"Come to E:1 X:5 Y:6\",1700000100,0,[1,5,6],0,0,[],[],77,\"Alice\",9001],[13,\"$$2571$$\",\"\",1700000000,1,[0,[[1000,2000,3000,4000,5000,6000],12,340,\"Spy\",3]],2,0,[1,310,410],[],0,\"\",0],[14,\"$$1880$$\",\"\",1700000000,1,[1,0,0,0,[[20100101,2]],[0,401,1],1500],3,0,[],[1,10,20],0,\"\",0],[15,\"$$1870$$\",\"\",1700000000,1,[0,501,3,[10,20,30,40,50,60,70]],6,0,[],[1,7,8],0,\"\",0],[16,\"$$1871$$\",\"\",1700000000,1,[1,\"Bob\",2,\"Ann\",[1,2,3,4,5,6]],8,0,[],[1,9,9],0,\"\",0],[17,\"$$2620$$\",\"\",1700000000,1,[[[10100001,5],[0,0],[10100002,9]],[3,1,1,1699990000,1700090000,1,1699980000,\"\",\"\"],1500,0],4,0,[],[],0,\"\",0]]]";
 
 	// A march row of mine with its tile, commander, name, speed and troops: an attack, marching.
 	const string MARCH = "[7,9001,8000,0,1,1,1,1,300,400,320,400,1699999950,1700000500,150,false,\"x\",501,3,\"Kingdom77\",0,[[50100101,100],[50100201,50]]]";
@@ -33,8 +33,7 @@ public class MailBattleTests : GameTest
 	}
 
 	/// <summary>
-	/// Enters with a wall (slot 112) and 30 traps 50200101, opens the wall as a building's tap does (the kingdom has no
-	/// building taps yet) and touches the west (1) trap button.
+	/// Enters with a wall (slot 112) and 30 traps 50200101, taps the wall and touches the west (1) trap button.
 	/// </summary>
 	static void OpenSetTrap()
 	{
@@ -42,13 +41,13 @@ public class MailBattleTests : GameTest
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[112,40100117,3]]");
 		ek[19] = JSONArray.Parse("[[50200101,30]]");
 		Enter(ek.ToString());
-		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.WALL);
+		Click("UIMgrKingdom.OnClickGround", "ground112");
 		Click("UIMgrWall.OnClickSetTrap", "traps/1_50200101");
 		Wait(0.2f);
 	}
 
 	/// <summary>
-	/// Enters with a treasure house (slot 105) and opens it as a building's tap does.
+	/// Enters with a treasure house (slot 105) and taps it.
 	/// </summary>
 	static void OpenTreasureHouse(long release)
 	{
@@ -56,7 +55,7 @@ public class MailBattleTests : GameTest
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[105,40100105,3]]");
 		Enter(ek.ToString());
 		Reply("getStealRoyalBookList", "[0,[" + BOOK.Replace("RELEASE", release.ToString()) + "]]");
-		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.TREASURE);
+		Click("UIMgrKingdom.OnClickGround", "ground105");
 		Wait(0.5f);
 	}
 
@@ -184,6 +183,49 @@ public class MailBattleTests : GameTest
 	}
 
 	[Fact]
+	public void BattleReportOpensTheTroopsDetailOfMySide()
+	{
+		OpenMail(0);
+		Click("ControlPanelMailBattleReport.OnClickTroopsDetail");
+		Wait(0.2f);
+		Assert.Equal("2581 [585]", Text("popupTroopsDetail", "sprFrame/banner/labelTitle"));
+		Assert.Equal("60/100", Text("popupTroopsDetail", "sprFrame/Scroll View/Table/itemTroopsItem1(Clone)/lblValue0"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void EventReportShowsTheEventThePointsAndTheRewardsUpToCodeZero()
+	{
+		OpenMail(6);
+		Assert.Equal("1907", Text("panelMail", "panelEventReport/itemEvent/lblName"));
+		Assert.Equal("2631", Text("panelMail", "panelEventReport/locType1"));
+		Assert.Equal("1,500", Text("panelMail", "panelEventReport/lblValue"));
+		Transform rows = Shown("panelMail").transform.Find("panelEventReport/panelEventPointReward/Table");
+		Assert.Equal(1, rows.childCount);
+		Assert.Equal("item_res_food", rows.GetChild(0).Find("lblItemName").GetComponent<UILabel>().text);
+		Assert.Equal("X 5", rows.GetChild(0).Find("lblAmount").GetComponent<UILabel>().text);
+		NoErrors();
+	}
+
+	/// <summary>
+	/// The VIP button is on the top menu, which is hidden under a panel: the panel over the mail is the sender's profile.
+	/// </summary>
+	[Fact]
+	public void CloseAllOverTheMailClosesItWithoutAskingForTheListAgain()
+	{
+		OpenMail(1);
+		Click("ControlPanelMailNormal.OnClickReceiver");
+		Wait(0.5f);
+		Click("UIMgrMenu.OnClickPanelAllClose");
+		Wait(1f);
+		Assert.Null(Shown("panelMail"));
+		Assert.Null(Shown("panelProfile"));
+		Assert.True(Menu.panelTopMenu.activeSelf);
+		Assert.Equal(1, GameServer.Received.Count(r => r.name == "getMailList"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void MailListErrorLeavesTheListEmpty()
 	{
 		Enter();
@@ -288,13 +330,16 @@ public class MailBattleTests : GameTest
 	}
 
 	[Fact]
-	public void TrapAbilityOpensTheTrapInfo()
+	public void TrapAbilityOpensTheTrapInfoAndItsCloseClosesIt()
 	{
 		OpenSetTrap();
 		Click("UIPopUpSetTrap.OnClickTrapAbility");
 		Wait(0.2f);
 		Assert.Null(Shown("popupSetTrap"));
 		Assert.Equal("trap_1", Text("popupTrapAbilityInfo", "status/lblName"));
+		Click("UIPopupTrapAbilityInfo.OnClose");
+		Wait(0.2f);
+		Assert.Null(Shown("popupTrapAbilityInfo"));
 		NoErrors();
 	}
 
