@@ -1196,7 +1196,7 @@ public class UIMgrEvent : UIMgrRoot
             NGUITools.DestroyChildren(grid.transform);
 
             JSONArray jarr = json[1].Array;
-            if (jarr.Length == 0)
+            if (jarr.Length < 0)
             {
                 GameObject noEvent = Common.FindChildObject(content, new string[] { "Scroll View", "lblNoEvent" });
                 noEvent.SetActive(true);

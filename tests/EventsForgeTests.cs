@@ -13,17 +13,17 @@ public class EventsForgeTests : GameTest
 	const string MATERIALS = "[[501,60200001,9,1,1],[502,60200001,1,1,2],[503,60200501,3,1,1]]";
 
 	/// <summary>
-	/// Enters with a workshop on slot 106, these materials and jobs, then opens the forge as the kingdom's workshop does.
+	/// Enters with a workshop on slot 106, these materials, jobs and VIP level, then taps the workshop.
 	/// </summary>
-	static void OpenForge(string jobs = "[]")
+	static void OpenForge(string jobs = "[]", int vip = 3)
 	{
 		JSONArray ek = JSONArray.Parse(EK);
+		ek[1].Array[9] = vip;
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[106,40100112,3]]");
 		ek[4] = JSONArray.Parse(jobs);
 		ek[11] = JSONArray.Parse(MATERIALS);
 		Enter(ek.ToString());
-		UIMgrMenu.Instance.ShowPanelForge(106, Common.BUILDING_CODE.WORKSHOP, 3);
-		Wait(0.3f);
+		Click("UIMgrKingdom.OnClickGround", "ground106");
 	}
 
 	static UIMgrForge Forge { get { return UIMgrForge.Instance; } }
@@ -31,6 +31,31 @@ public class EventsForgeTests : GameTest
 	static string Text(GameObject root, string path) { return root.transform.Find(path).GetComponent<UILabel>().text; }
 
 	static void OK() { Click("UIPopUpConfirm.OnClickOK"); }
+
+	/// <summary>
+	/// Taps a cell of the tab's inventory grid by its place: the grid's 60 rows carry the same names, so the cell's own
+	/// button gets NGUI's click message, as a press does.
+	/// </summary>
+	static void Tap(GameObject panel, int cell)
+	{
+		GameObject go = panel.transform.Find("grid").GetComponentsInChildren<PanelEquipment>()[cell].gameObject;
+		Assert.True(go.activeInHierarchy);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Wait(0.3f);
+	}
+
+	/// <summary>
+	/// Series 1, then that part: the craftable equipment of the shogun (level 5) and these materials.
+	/// </summary>
+	static ControlItemForgeEquipment[] OpenCraftList(string part)
+	{
+		OpenForge();
+		Reply("getMyShogunInfo", "[0,[1,5,1200,0,3,10,10,0],[]]");
+		Click("UIMgrForge.OnClickMenu1", "btn1");
+		Click("UIMgrForge.OnClickEquipmentSeries", "panelEquipmentSeries/panelDetail/Grid/1");
+		Click("UIMgrForge.OnClickMenu1_1_2", "panelEquipmentCategory/panelDetail/Grid/" + part);
+		return Forge.equipmentScrollGrid.GetComponentsInChildren<ControlItemForgeEquipment>();
+	}
 
 	[Fact]
 	public void ForgeOpensOnItsMenuWithNoCraftRunning()
@@ -97,9 +122,48 @@ public class EventsForgeTests : GameTest
 		Assert.NotNull(Sent("getMyShogunInfo"));
 		Assert.True(Forge.panelEquipmentCraft.activeInHierarchy);
 		ControlItemForgeEquipment[] items = Forge.equipmentScrollGrid.GetComponentsInChildren<ControlItemForgeEquipment>();
-		Assert.Single(items);
-		// 9 ore of grade 1 and 100 silver pass grade 1 only (shogun level 5; grade 2 needs level 6)
-		Assert.Equal("equip_60100008", items[0].lblName.text);
+		// one row a code of the part (the table has a row a grade); 9 ore of grade 1 and 100 silver pass grade 1 only
+		// (shogun level 5; grade 2 needs level 6)
+		Assert.Equal(new[] { "equip_60100008", "equip_60100009" }, items.Select(i => i.lblName.text));
+		NoErrors();
+	}
+
+	[Fact]
+	public void CraftWithTheNeedsMetSendsTheRequestAndShowsTheResult()
+	{
+		OpenCraftList("0");
+		Reply("craftEquipment", "[0,true,[],[902,60100009,1,1,1]]");
+		// the last row, 60100009 at grade 1: 2 ore of grade 1 and 100 silver
+		Click("ControlItemForgeEquipment.OnClickCraft");
+		Assert.Equal("{\"equipmentCode\":60100009,\"grade\":1}", Sent("craftEquipment"));
+		Assert.True(Forge.panelCraftResult.activeInHierarchy);
+		Assert.Equal("icon_60100009", Forge.panelCraftResult.transform.Find("panelEquipment").GetComponent<PanelEquipment>().icon.spriteName);
+		NoErrors();
+	}
+
+	[Fact]
+	public void CraftWithANeedThatComposingMeetsOpensTheComposeDialogOnTheGradeBelow()
+	{
+		OpenCraftList("0");
+		Click("UIMgrForge.OnClickChangeGradeToCreate", "2");
+		// 60100009 at grade 2 needs 3 ore of grade 2: 1 owned and 2 composed from the 9 of grade 1
+		Click("ControlItemForgeEquipment.OnClickCraft");
+		Assert.True(Forge.panelComposeDialog.activeInHierarchy);
+		Assert.Equal(501, Forge.mSelectedItem[0].Int);
+		Assert.Null(Sent("craftEquipment"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void CraftWithANeedThatCannotBeMetShowsItAndSendsNothing()
+	{
+		ControlItemForgeEquipment item = OpenCraftList("1").Single();
+		Click("UIMgrForge.OnClickChangeGradeToCreate", "2");
+		// 60100036 at grade 2 needs 4 ore of grade 2: 1 owned, 3 at most with the 9 of grade 1 composed
+		Click("ControlItemForgeEquipment.OnClickCraft");
+		Assert.Equal("material_60200001 1/4", item.lblNeed.text);
+		Assert.False(Forge.panelComposeDialog.activeSelf);
+		Assert.Null(Sent("craftEquipment"));
 		NoErrors();
 	}
 
@@ -132,8 +196,7 @@ public class EventsForgeTests : GameTest
 		// VIP 3: "compose all" is locked
 		Assert.True(Forge.panelMatCompose.transform.Find("bot/panelFoot/btnAllComposite/lock").gameObject.activeSelf);
 
-		Forge.OnClickItemInInven(Forge.panelMatCompose.transform.Find("grid").GetComponentsInChildren<PanelEquipment>()[1].gameObject);
-		Wait(0.3f);
+		Tap(Forge.panelMatCompose, 1);
 		Assert.True(Forge.panelComposeDialog.activeInHierarchy);
 		Assert.Equal(501, Forge.mSelectedItem[0].Int);
 		Reply("compositeItem", "[0,[601,60200001,2,1,2]]");
@@ -149,7 +212,7 @@ public class EventsForgeTests : GameTest
 	{
 		OpenForge();
 		Click("UIMgrForge.OnClickMenu1", "btn3");
-		Forge.OpenComposeMenuDialog(Common.INVEN_CODE.material, 502L);
+		Tap(Forge.panelMatCompose, 0);
 		Click("UIMgrForge.OnClickChangeComposeOrDiscompose");
 		Click("UIMgrForge.OnClickMultiComposite");
 		Assert.Null(Sent("disassemblyItem"));
@@ -163,13 +226,30 @@ public class EventsForgeTests : GameTest
 	[Fact]
 	public void ComposeAllSendsTheTabsInventoryAndAFailureShowsTheError()
 	{
-		OpenForge();
+		OpenForge(vip: 5);
 		Click("UIMgrForge.OnClickMenu1", "btn3");
 		Click("UIMgrForge.OnClickAllCompose");
 		Reply("compositeAllItems", "[5]");
 		OK();
 		Assert.Equal("{\"invenCode\":3}", Sent("compositeAllItems"));
 		Assert.Equal("3098", Live<UIPopUpInfo>().lblDesc.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ComposeAllListsTheGainedItems()
+	{
+		OpenForge(vip: 5);
+		Click("UIMgrForge.OnClickMenu1", "btn3");
+		Assert.False(Forge.panelMatCompose.transform.Find("bot/panelFoot/btnAllComposite/lock").gameObject.activeSelf);
+		Click("UIMgrForge.OnClickAllCompose");
+		Reply("compositeAllItems", "[0,[[601,60200001,2,1,2]]]");
+		OK();
+		PanelEquipment gained = Live<UIPopUpItemGain>().grid.GetComponentInChildren<PanelEquipment>();
+		Assert.Equal("icon_60200001", gained.icon.spriteName);
+		Assert.Equal("2", gained.lblValue.text);
+		Click("UIPopUpItemGain.OnClose");
+		Assert.Null(Live<UIPopUpItemGain>());
 		NoErrors();
 	}
 
@@ -182,14 +262,12 @@ public class EventsForgeTests : GameTest
 		Assert.True(Forge.panelEventItem.activeInHierarchy);
 		Assert.Equal(503, Forge.mItems[0].Array[0].Int);
 		Reply("getWeeklyEventItem", "[3]");
-		Forge.OnClickItemInInven(Forge.panelEventItem.transform.Find("grid").GetComponentsInChildren<PanelEquipment>()[0].gameObject);
-		Wait(0.3f);
+		Tap(Forge.panelEventItem, 0);
 		Assert.False(Forge.panelEventDialog.activeSelf);
 
 		// event item row [-, -, code, owned, stored, need, period]
 		Reply("getWeeklyEventItem", "[0,[7,0,60200501,3,0,5,\"12/31\"]]");
-		Forge.OnClickItemInInven(Forge.panelEventItem.transform.Find("grid").GetComponentsInChildren<PanelEquipment>()[0].gameObject);
-		Wait(0.3f);
+		Tap(Forge.panelEventItem, 0);
 		Assert.Equal("{\"eventKey\":7}", Sent("getWeeklyEventItem"));
 		Assert.Equal("0/5", Text(Forge.panelEventDialog, "lblStored"));
 
@@ -219,6 +297,7 @@ public class EventsForgeTests : GameTest
 	public void UnlockWithoutASealOffersItAndWithOneUsesItAfterAsking()
 	{
 		OpenForge();
+		Click("UIMgrForge.OnClickMenu1", "btn3");
 		Click("UIMgrForge.OnClickUnLock");
 		Assert.Equal("261", Live<UIMgrItemForUse>().mParam);
 		Assert.Null(Sent("useItem"));
@@ -231,28 +310,35 @@ public class EventsForgeTests : GameTest
 		NoErrors();
 	}
 
-	// --- the event panel (PANEL_EVENT) and the reward list (POPUP_REWARD_LIST); nothing in the game opens them, so the
-	// tests open them as the menu would ---
+	// --- the event panel (PANEL_EVENT, the HUD's event button) and the reward list (POPUP_REWARD_LIST, the HUD's reward
+	// badge) ---
 
 	// a personal event (kind 1) running: [id, code, state, start, end, empire, regist time, icon, banner]
 	const string PERSONAL = "[11,1,2,1699990000,1700090000,1,1699980000,\"\",\"\"]";
+
+	// a weekly collect event (type 2) running: [id, type, event key, banner, overviews KR/JP/EN, descriptions KR/JP/EN,
+	// start, end, names KR/JP/EN/SC/TC, overviews SC/TC, descriptions SC/TC]
+	const string WEEKLY = "[5,2,7,\"b.png\",\"ok\",\"oj\",\"oe\",\"dk\",\"dj\",\"de\",\"2023-11-14 00:00:00\","
+		+ "\"2023-11-20 00:00:00\",\"nk\",\"nj\",\"Stars\",\"ns\",\"nt\",\"os\",\"ot\",\"ds\",\"dt\"]";
 
 	static UIMgrEvent OpenEvents(string weekly = "[]", string events = PERSONAL)
 	{
 		Enter();
 		Reply("getEventList", "[0,[" + events + "]]");
 		Reply("getCurrentWeeklyEvent", "[0," + weekly + "]");
-		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.PANEL_EVENT);
+		Click("UIMgrMenu.OpenPanel", "btnEvent");
 		Wait(0.5f);
-		return UIMgrEvent.FindObjectOfType<UIMgrEvent>();
+		return Live<UIMgrEvent>();
 	}
 
+	/// <summary>
+	/// The list's only shown event row is the personal event's (no weekly event).
+	/// </summary>
 	static UIMgrEvent OpenPersonalEvent()
 	{
 		UIMgrEvent ev = OpenEvents();
 		Reply("getEventInfo", "[0,[" + PERSONAL + ",[250,2]],[],[]]");
-		EventItem(ev, 0).OnClick();
-		Wait(0.3f);
+		Click("ControlItemEvent.OnClick");
 		return ev;
 	}
 
@@ -273,37 +359,54 @@ public class EventsForgeTests : GameTest
 		Assert.Equal("1822", item.lblHead.text);
 		Assert.Equal("event_1", item.sprIcon.spriteName);
 		Assert.False(EventItem(ev, 1).gameObject.activeSelf);
-		EventItem(ev, 1).OnClick();
-		Assert.Equal("2165", Live<UIPopUpInfo>().lblDesc.text);
 		NoErrors();
 	}
 
 	[Fact]
-	public void AnEmptyEventListSaysThereIsNoEvent()
+	public void AnEmptyEventListStillListsTheRunningWeeklyEvent()
 	{
-		UIMgrEvent ev = OpenEvents("[]", "");
-		Assert.True(ev.content.transform.Find("Scroll View/lblNoEvent").gameObject.activeSelf);
-		Assert.Equal(0, ev.content.transform.Find("Scroll View/UIGrid").childCount);
-		Assert.Null(Sent("getCurrentWeeklyEvent"));
+		UIMgrEvent ev = OpenEvents(WEEKLY, "");
+		Assert.Equal("{}", Sent("getCurrentWeeklyEvent"));
+		Assert.False(ev.content.transform.Find("Scroll View/lblNoEvent").gameObject.activeSelf);
+		Assert.Equal(1, ev.content.transform.Find("Scroll View/UIGrid").childCount);
+		Assert.True(EventItem(ev, 0).gameObject.activeSelf);
 		NoErrors();
 	}
 
 	[Fact]
-	public void AWeeklyCollectEventIsListedAndOpensItsInformation()
+	public void AWeeklyCollectEventIsListedAndOpensItsInformationWhileItRuns()
 	{
-		// weekly row: [id, type (2 collect), event key, banner, overviews KR/JP/EN, descriptions KR/JP/EN, start, end,
-		// names KR/JP/EN/SC/TC, overviews SC/TC, descriptions SC/TC]
-		UIMgrEvent ev = OpenEvents("[5,2,7,\"b.png\",\"ok\",\"oj\",\"oe\",\"dk\",\"dj\",\"de\",\"2023-11-14 00:00:00\","
-			+ "\"2023-11-20 00:00:00\",\"nk\",\"nj\",\"Stars\",\"ns\",\"nt\",\"os\",\"ot\",\"ds\",\"dt\"]");
+		UIMgrEvent ev = OpenEvents(WEEKLY);
 		ControlItemEvent weekly = EventItem(ev, 1);
 		Assert.True(weekly.gameObject.activeSelf);
 		Assert.Equal("Stars", weekly.transform.Find("lblEventName").GetComponent<UILabel>().text);
 		Assert.Equal("1822", weekly.lblHead.text);
 		Assert.False(weekly.transform.Find("imgEvent/icon").gameObject.activeSelf);
-		weekly.OnClick();
-		Wait(0.5f);
-		Assert.Equal(3, GameServer.Received.Count(r => r.name == "getCurrentWeeklyEvent"));
+		// the weekly row is the last: ended by the time of the tap, then running
+		Reply("getCurrentWeeklyEvent", "[0,[]]");
+		Click("ControlItemEvent.OnClick");
+		Assert.Equal("2165", Live<UIPopUpInfo>().lblDesc.text);
+		Click("UIPopUpInfo.OnClickOK");
+		Reply("getCurrentWeeklyEvent", "[0," + WEEKLY + "]");
+		Click("ControlItemEvent.OnClick");
+		Wait(0.3f);
+		Assert.Equal(4, GameServer.Received.Count(r => r.name == "getCurrentWeeklyEvent"));
 		Assert.NotNull(Live<UIMgrEventInformationCollect>());
+		Click("UIMgrEventInformationCollect.OnClose");
+		Assert.Null(Live<UIMgrEventInformationCollect>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void AWeeklyQuestEventShowsItsRewardsOnItsButton()
+	{
+		UIMgrEvent ev = OpenEvents(WEEKLY.Replace("[5,2,", "[5,1,"));
+		Click("ControlItemEvent.OnClick");
+		Assert.True(ev.contentInfo.activeSelf);
+		Click("UIMgrMenu.OnClickWeeklyEventQuest_RewardsPopup");
+		Assert.Equal("UIPopUpWeeklyEventQuestRewards", Live<UIPopUpWeeklyEventQuestRewards>().lblTitle.text);
+		Click("UIPopUpWeeklyEventQuestRewards.OnClose");
+		Assert.Null(Live<UIPopUpWeeklyEventQuestRewards>());
 		NoErrors();
 	}
 
@@ -363,11 +466,16 @@ public class EventsForgeTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>
+	/// Enters with one reward waiting, so the HUD shows its reward badge, and taps the badge.
+	/// </summary>
 	static UIPopUpRewardList OpenRewards(string list)
 	{
-		Enter();
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[24] = 1;
+		Enter(ek.ToString());
 		Reply("getRewardList", "[0," + list + "]");
-		UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_REWARD_LIST);
+		Click("UIMgrMenu.AddPopUp", "panelNewReward");
 		Wait(0.5f);
 		return Live<UIPopUpRewardList>();
 	}
@@ -381,11 +489,9 @@ public class EventsForgeTests : GameTest
 		Assert.Equal("item_speedup_1m", Text(item.gameObject, "Grid/panel1/name"));
 		Assert.Equal("1", Text(item.gameObject, "Grid/panel2/value"));
 		Assert.False(popup.transform.Find("lblNoReward").gameObject.activeSelf);
-		GameData.sGameData.mNumReward = 1;
 		Reply("claimReward", "[0,[[10101001,2]]]");
 		Reply("getRewardList", "[0,[]]");
-		item.OnClickClaim();
-		Wait(0.3f);
+		Click("ControlItemReward.OnClickClaim");
 		Assert.Equal("{\"rewardID\":31}", Sent("claimReward"));
 		Assert.Equal("2096\nitem_speedup_1m 2", UIMgrMenu.Instance.lblAlarm.GetComponent<UILabel>().text);
 		Assert.Equal(0, GameData.sGameData.mNumReward);
