@@ -4,8 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The forge (UIMgrForge), opened for the kingdom's workshop: the craft in progress, the series and equipment lists, the
-/// material tab with compose, compose-all and the weekly event material exchange.
+/// The forge (UIMgrForge), opened by a tap on the kingdom's workshop: the craft in progress, the series and equipment
+/// lists and a row's craft, the material tab with compose, compose-all and the weekly event material exchange; the event
+/// panel and the reward list, opened from the HUD.
 /// </summary>
 public class EventsForgeTests : GameTest
 {
