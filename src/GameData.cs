@@ -349,6 +349,11 @@ public class GameData : MonoBehaviour
 			mTroops[code] = num;
 	}
 
+	/// <summary>
+	/// The troops ready, by troop code.
+	/// </summary>
+	public Dictionary<int, long> GetTroops()				{ return mTroops; }
+
 	public long GetCureTroopsValue()
 	{
 		long total = 0;

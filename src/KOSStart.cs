@@ -19,6 +19,7 @@ public class KOSStart : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 
 		Common.isLocalData = true;
+		Common.isBtlMonitor = true;
 
 		Create<Common>();
 		Create<GameData>();

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using Boomlagoon.JSON;
 
 /// <summary>
-/// The world map scene ("empirefield"): the tile at the centre of the view, in map coordinates, and
+/// The world map scene ("empirefield"): the tile at the centre of the view, in map coordinates,
 /// the field objects the server changed while it is open (tile rows [tileID, x, y, type, state,
-/// name, level, empire] by tile id).
+/// name, level, empire] by tile id), and the marches' units.
 /// </summary>
 public class UIMgrEmpire : MonoBehaviour
 {
@@ -17,9 +17,16 @@ public class UIMgrEmpire : MonoBehaviour
 	public int mSizeX;
 	public int mSizeY;
 
+	/// <summary>
+	/// The unit of a march on the map (MgrTroops; a tap opens its menu) and the march's menu.
+	/// </summary>
+	public GameObject goTroops;
+	public ControlMarchAction marchAction;
+
 	private int mCenterX;
 	private int mCenterY;
 	private Dictionary<long, JSONArray> mFieldObjects = new Dictionary<long, JSONArray>();
+	private Dictionary<long, MgrTroops> mTroops = new Dictionary<long, MgrTroops>();
 
 	void Awake()
 	{
@@ -131,10 +138,42 @@ public class UIMgrEmpire : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A march's troops on the map were touched: shows their details.
+	/// Each march the menu knows shows its unit at the march's place (the menu moves the marches
+	/// on every second); the unit of a march gone goes.
+	/// </summary>
+	void Update()
+	{
+		Dictionary<long, CommonData.MarchInfo> marches = UIMgrMenu.Instance.mMarchList;
+		foreach (CommonData.MarchInfo march in marches.Values)
+		{
+			MgrTroops unit;
+			if (!mTroops.TryGetValue(march.mMarchID, out unit))
+			{
+				unit = ((GameObject)Instantiate(goTroops)).GetComponent<MgrTroops>();
+				unit.transform.SetParent(transform, false);
+				unit.marchID = march.mMarchID;
+				unit.kingdomID = march.mKingdomID;
+				mTroops[march.mMarchID] = unit;
+			}
+			unit.transform.position = GetMarchPos(march.mMarchID);
+		}
+
+		foreach (long marchID in new List<long>(mTroops.Keys))
+		{
+			if (!marches.ContainsKey(marchID))
+			{
+				Destroy(mTroops[marchID].gameObject);
+				mTroops.Remove(marchID);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A march's unit on the map was touched: its menu follows it.
 	/// </summary>
 	public void openMarchTroopsMenu(long marchID, GameObject go)
 	{
-		UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_TROOPS_INFO, marchID.ToString());
+		marchAction.gameObject.SetActive(true);
+		marchAction.SetData(UIMgrMenu.Instance.GetMarchInfo(marchID), go);
 	}
 }

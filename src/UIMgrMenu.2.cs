@@ -798,7 +798,6 @@ public partial class UIMgrMenu : MonoBehaviour
             {
                 UnityEngine.SceneManagement.SceneManager.LoadScene("empirefield");
 
-                ClosePanel();
                 btnWorldmap.SetActive(false);
                 btnKingdom.SetActive(true);
             };

@@ -88,11 +88,17 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	}
 }
 
-// A tk2d UI button: a click would send SendMessageOnClickMethodName to sendMessageTarget.
+// A tk2d UI button: a click (the host's tap) sends SendMessageOnClickMethodName to sendMessageTarget.
 public class tk2dUIItem : MonoBehaviour
 {
 	public GameObject sendMessageTarget;
 	public string SendMessageOnClickMethodName = "";
+
+	void OnClick()
+	{
+		if (sendMessageTarget != null && SendMessageOnClickMethodName != "")
+			sendMessageTarget.SendMessage(SendMessageOnClickMethodName, SendMessageOptions.RequireReceiver);
+	}
 }
 
 // The tile map's grid: width x height tiles of tileWidth x tileHeight from the object's position.

@@ -1,0 +1,159 @@
+using Boomlagoon.JSON;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The battle monitor (its march slots, march buttons and quick slots), the marches' units on the map with their
+/// menu, and the ready-to-march popup with its troops.
+/// </summary>
+public class BattleTroopTests : GameTest
+{
+	// A march row of mine (kingdom 9001, march worker 5001): id, type, state, from (300, 400) to TARGET, from
+	// 1699999950 to 1700000550, its tile, commander, name, speed and troops.
+	static void MyMarch(long id, Common.MARCH_TYPE type, Common.MARCH_STATE state, string target = "320,400")
+	{
+		Push("march.new", "{\"data\":[" + id + ",9001,8000,0,5001," + (int)type + "," + (int)state + ",1,300,400," + target
+			+ ",1699999950,1700000550,150,false,\"x\",101,3,\"Kingdom77\",0,[[50100101,100],[50100201,50]]]}");
+	}
+
+	/// <summary>
+	/// Logs in, my attack march 7 sets out, the map opens and, once the menu's refresh shows its button, the monitor.
+	/// </summary>
+	static void OpenMonitor(Common.MARCH_STATE state = Common.MARCH_STATE.MARCH_TO_TARGET)
+	{
+		Enter();
+		MyMarch(7, Common.MARCH_TYPE.MARCH_TYPE_ATTACK, state);
+		Click("UIMgrMenu.OnClickEmpireMap");
+		Wait(1f);
+		Click("UIMgrMenu.OnClickBattleMonitor");
+		Wait(0.2f);
+	}
+
+	static string Monitor(string path) { return Label("panelBattleMonitor(Clone)/" + path); }
+
+	// --- the monitor (issue 10.3, notes 6 jobs 11-13) ---
+
+	[Fact]
+	public void MonitorButtonInTheKingdomOpensTheMapWithTheMonitorOverIt()
+	{
+		Enter();
+		MyMarch(7, Common.MARCH_TYPE.MARCH_TYPE_ATTACK, Common.MARCH_STATE.MARCH_TO_TARGET);
+		Wait(1f);
+		Click("UIMgrMenu.OnClickBattleMonitor");
+		Wait(1f);
+		Assert.NotNull(UIMgrEmpire.Instance);
+		Assert.Equal("595 1924", Monitor("panel1/lblState"));
+		Assert.Equal("976", Label("panelMenu(Clone)/panelTopBar/labelTitle/Label"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void MarchSlotSelectsItsMarchAndSpeedUpOffersTheMarchItems()
+	{
+		OpenMonitor();
+		MyMarch(8, Common.MARCH_TYPE.MARCH_TYPE_RALLY, Common.MARCH_STATE.RALLY);
+		Wait(1f);
+		Assert.Equal("595 1924", Monitor("panel1/lblState"));
+		Click("UIMgrBattleMonitor.OnClickMarchSlot", "8");
+		Assert.Equal("436 1928", Monitor("panel1/lblState"));
+		Assert.Null(Monitor("panel1/btnAccel"));
+		Click("UIMgrBattleMonitor.OnClickMarchSlot", "7");
+		Assert.Equal("150", Monitor("panel1/lbNumTroops"));
+		Click("UIMgrBattleMonitor.OnClickAccel");
+		Assert.Equal("436", Shown("popupItemForUse").GetComponent<UIPopUpRoot>().mParam);
+		NoErrors();
+	}
+
+	[Fact]
+	public void MoveCentresTheMapOnTheTargetAndClosesTheMonitor()
+	{
+		OpenMonitor();
+		Click("UIMgrBattleMonitor.OnClickMove");
+		Assert.Null(Shown("panelBattleMonitor"));
+		int x, y;
+		UIMgrEmpire.Instance.GetCurrentTile2(out x, out y);
+		Assert.Equal((320, 400), (x, y));
+		NoErrors();
+	}
+
+	[Fact]
+	public void MarchHeadingHomeShowsItsTimeLeft()
+	{
+		OpenMonitor(Common.MARCH_STATE.MARCH_TO_HOME);
+		Assert.Equal("595 1925", Monitor("panel1/lblState"));
+		Assert.Equal("00:09:07", Monitor("panel1/lbTime"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void QuickSlotOfTheItemsOpensTheBoosters()
+	{
+		OpenMonitor();
+		Assert.Equal("31", Monitor("gridQuickSlot/0/Label"));
+		Click("UIMgrBattleMonitor.OnClickQuickSlot", "0");
+		Assert.NotNull(Shown("popupBoosterList"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void EditOnTheQuickSlotsOpensTheEditor()
+	{
+		OpenMonitor();
+		Click("UIMgrBattleMonitor.OnClickEditQuickSlot");
+		Assert.NotNull(Shown("popupEditQuickSlot"));
+		Click("UIPopUpRoot.OnClose");
+		Assert.Null(Shown("popupEditQuickSlot"));
+		NoErrors();
+	}
+
+	// --- a march's unit on the map (issue 10.4, jobs 15-16) ---
+
+	[Fact]
+	public void MarchUnitOnTheMapOpensItsMenuWhoseButtonsRecallShowTheTroopsAndSpeedUp()
+	{
+		Enter();
+		MyMarch(7, Common.MARCH_TYPE.MARCH_TYPE_ATTACK, Common.MARCH_STATE.MARCH_TO_TARGET);
+		Click("UIMgrMenu.OnClickEmpireMap");
+		Wait(1f);
+		Assert.Equal(new Vector3(301, 400, 0), Live<MgrTroops>().transform.position);
+		Click("tk2dUIItem.OnClick");
+		Assert.False(Live<ControlMarchAction>().btnAttack.activeSelf);
+		Click("ControlMarchAction.OnClickReturn");
+		Reply("returnMarch", "[0]");
+		Click("UIPopUpConfirm.OnClickOK");
+		Assert.Equal("{\"marchID\":7}", Sent("returnMarch"));
+		Click("ControlMarchAction.OnClickTroops");
+		Assert.Equal("595", Shown("popupTroopsInfo").transform.Find("lbl2").GetComponent<UILabel>().text);
+		Click("UIPopUpTroopsInfo.OnClose");
+		Click("ControlMarchAction.OnClickAccel");
+		Assert.Equal("436", Shown("popupItemForUse").GetComponent<UIPopUpRoot>().mParam);
+		NoErrors();
+	}
+
+	// --- the ready-to-march popup (issue 8.7, job 30) ---
+
+	[Fact]
+	public void ReadyToMarchListsMyTroopsAndATroopsIconShowsItsAbilities()
+	{
+		JSONArray ek = JSONArray.Parse(EK.Replace("[555,300,400,1,", "[555,300,400,101,"));
+		ek[13] = JSONArray.Parse("[[50100101,1200,0],[50100301,0,0],[50100201,30,0]]");
+		Enter(ek.ToString());
+		Click("UIMgrMenu.OnClickEmpireMap");
+		Wait(1f);
+		Push("empire.update.fieldobject", "{\"data\":[9002,120,130,101,0,\"Eve\",7,1]}");
+		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,12345,1,1,120,130,\"jp\",555,\"XY\",0,\"Wolves\",7,31,[]]]");
+		Click("UIMgrEmpire.OnClickTile", "120,130");
+		Click("UIPopUpOtherKingdom.OnClickAttack");
+		Transform rows = Shown("popupReadyToMarch").transform.Find("tblTroops");
+		Assert.Equal(2, rows.childCount);
+		Assert.Equal("1,200", rows.GetChild(0).Find("lblNum").GetComponent<UILabel>().text);
+		Reply("getMyAllTroopsInfo", "[0,{}]");
+		Click("UIMgrPanelTroopToMarch.OnClickIcon");
+		Assert.Equal("{}", Sent("getMyAllTroopsInfo"));
+		Assert.Equal(rows.GetChild(1).Find("lblName").GetComponent<UILabel>().text,
+			Shown("popupTroopAbilityInfo").transform.Find("status/lblName").GetComponent<UILabel>().text);
+		Click("UIPopUpTroopAbilityInfo.OnClose");
+		Assert.Null(Shown("popupTroopAbilityInfo"));
+		NoErrors();
+	}
+}
