@@ -8,11 +8,11 @@ using Xunit;
 /// </summary>
 public class BattleTroopTests : GameTest
 {
-	// A march row of mine (kingdom 9001, march worker 5001): id, type, state, from (300, 400) to TARGET, from
+	// A march row of mine (kingdom 9001, march worker 5001): id, type, state, from (300, 400) to (320, 400), from
 	// 1699999950 to 1700000550, its tile, commander, name, speed and troops.
-	static void MyMarch(long id, Common.MARCH_TYPE type, Common.MARCH_STATE state, string target = "320,400")
+	static void MyMarch(long id, Common.MARCH_TYPE type, Common.MARCH_STATE state)
 	{
-		Push("march.new", "{\"data\":[" + id + ",9001,8000,0,5001," + (int)type + "," + (int)state + ",1,300,400," + target
+		Push("march.new", "{\"data\":[" + id + ",9001,8000,0,5001," + (int)type + "," + (int)state + ",1,300,400,320,400"
 			+ ",1699999950,1700000550,150,false,\"x\",101,3,\"Kingdom77\",0,[[50100101,100],[50100201,50]]]}");
 	}
 
