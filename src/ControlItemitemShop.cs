@@ -2,8 +2,11 @@ using UnityEngine;
 using Boomlagoon.JSON;
 
 /// <summary>
-/// One item row of the item lists: the item's icon, name and the number the player owns. Its button
-/// part (ctrlResourceItem) is switched between usable and disabled by the list.
+/// One item row of the item lists: the item's icon, name and the number the player owns, and its Use
+/// or Buy button. Its button part (ctrlResourceItem) is switched between usable and disabled by the list.
+/// Server commands: useItem {itemCode, param (the job's worker code, or 0), param2} (as UIMgrForge sends
+/// it), buyItem {itemCode} (one item for its Cost in gold; the reply goes to the popup's callback, as
+/// UIMgrBoosterList.CallbackConfirmBuyItem takes it), freeFinishTask {workerCode} (the VIP free finish).
 /// </summary>
 public class ControlItemitemShop : MonoBehaviour
 {
@@ -20,7 +23,12 @@ public class ControlItemitemShop : MonoBehaviour
 	public UILocalize myItemBtnLabel;
 	public UILocalize btnLabel;
 
+	public GameObject btnUse;
+	public GameObject btnBuy;
+
 	JSONObject mItemData;
+	int mWorkerCode;
+	JSONArray mParam;
 
 	/// <summary>
 	/// The item's table row (the instance ScriptManager holds), or null before Setitem.
@@ -38,9 +46,53 @@ public class ControlItemitemShop : MonoBehaviour
 		JSONObject item = ScriptManager.sInstance.GetItem(code);
 		mItemData = item;
 
+		mWorkerCode = workerCode;
+		mParam = param;
+
 		icon.spriteName = item["Asset"].Str;
 		lblName.text = Localization.Get(item["Name_Code"].Str);
 		lblCount.text = Common.ConvertCommaNumber((long)count);
+
+		// The shop buys; the other lists use what is owned and buy what is not.
+		bool buy = mode == 3 || count == 0;
+		btnUse.SetActive(!buy);
+		btnBuy.SetActive(buy);
+	}
+
+	public void OnClickUse()
+	{
+		JSONObject obj = new JSONObject();
+		if (isVipFreeTime)
+		{
+			obj.Add("workerCode", (double)mWorkerCode);
+			Network.sNetwork.Send("freeFinishTask", obj, (json) => { });
+			return;
+		}
+
+		obj.Add("itemCode", mItemData["Code"].Int);
+		obj.Add("param", mWorkerCode);
+		obj.Add("param2", mParam == null ? string.Empty : mParam.ToString());
+		Network.sNetwork.Send("useItem", obj, (json) => { });
+	}
+
+	public void OnClickBuy()
+	{
+		if (GameData.sGameData.GetMyGold() < mItemData["Cost"].Int)
+		{
+			UIMgrMenu.Instance.ShowNoGold();
+			return;
+		}
+
+		JSONObject obj = new JSONObject();
+		obj.Add("itemCode", mItemData["Code"].Int);
+		Network.sNetwork.Send("buyItem", obj, CallbackBuyItem);
+	}
+
+	void CallbackBuyItem(JSONArray json)
+	{
+		UIPopUpRoot popup = NGUITools.FindInParents<UIPopUpRoot>(transform);
+		if (json[0].Int == 0 && popup != null && popup.mFunc != null)
+			popup.mFunc(json);
 	}
 
 	/// <summary>
@@ -49,6 +101,7 @@ public class ControlItemitemShop : MonoBehaviour
 	public void SetVipFree(int workerCode, bool isVipActive, long remain)
 	{
 		isVipFreeTime = true;
+		mWorkerCode = workerCode;
 		icon.spriteName = "icon_10101097";
 		UIUpdateVipFree(isVipActive, remain);
 	}

@@ -147,6 +147,7 @@ public class ScriptManager : MonoBehaviour
 	public JSONObject GetGoldPackages()							{ return Table("db_gold_package"); }
 
 	public JSONObject GetAllianceShop(int itemCode)				{ return Row("db_alliance_shop", itemCode); }
+	public JSONObject GetAllianceShops()						{ return Table("db_alliance_shop"); }
 
 	/// <summary>
 	/// The VIP points for logging in on that day in a row (db_vip_login "Point"); days past the table give its last day's.

@@ -1,9 +1,12 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Boomlagoon.JSON;
 
 /// <summary>
-/// The alliance panel (UI_ID.ALLIANCE): my alliance's profile, asked for when it opens and again
-/// when the alliance changes.
+/// The alliance panel (UI_ID.ALLIANCE): my alliance's profile and its shop, asked for when it opens
+/// and again when the alliance changes or supplies an item. The shop lists the alliance shop's items
+/// (db_alliance_shop); a tap opens the supply popup for one. The view's buttons open the dismiss and
+/// emblem popups.
 /// </summary>
 public class UIMgrAlliance : UIMgrRoot
 {
@@ -17,6 +20,10 @@ public class UIMgrAlliance : UIMgrRoot
 	// the board's posts (getAllianceBoardArticleList rows)
 	private JSONArray mBoardArticles;
 
+	// the shop's rows (ControlItemConsumable, UIButton) and their grid
+	public GameObject goShopItem;
+	public UIGrid gridShop;
+
 	void Awake()
 	{
 		sInstance = this;
@@ -25,7 +32,10 @@ public class UIMgrAlliance : UIMgrRoot
 	void Start()
 	{
 		if (GameData.sGameData.GetMyAllianceID() != 0)
+		{
 			RequestAllianceInfo();
+			RequestAllianceShop(true);
+		}
 	}
 
 	public void RequestAllianceInfo()
@@ -46,7 +56,33 @@ public class UIMgrAlliance : UIMgrRoot
 	private void CallbackAllianceShop(JSONArray json)
 	{
 		if (json[0].Int == 0)
+		{
 			mAllianceShop = json;
+			RefreshShop();
+		}
+	}
+
+	void RefreshShop()
+	{
+		NGUITools.DestroyChildren(gridShop.transform);
+		foreach (KeyValuePair<string, JSONValue> row in ScriptManager.sInstance.GetAllianceShops())
+		{
+			GameObject item = (GameObject)Instantiate(goShopItem);
+			item.name = row.Key;
+			item.transform.SetParent(gridShop.transform, false);
+			item.GetComponent<ControlItemConsumable>().SetCode(int.Parse(row.Key));
+
+			EventDelegate onClick = new EventDelegate();
+			onClick.SetEx(this, "OnClickShopItem", item);
+			EventDelegate.Add(item.GetComponent<UIButton>().onClick, onClick);
+		}
+		gridShop.enabled = true;
+	}
+
+	void OnClickShopItem(GameObject go)
+	{
+		GameObject popup = UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_SUPPLY_ITEM);
+		popup.GetComponent<UIPopUpSupplyItem>().SetData(int.Parse(go.name));
 	}
 
 	/// <summary>

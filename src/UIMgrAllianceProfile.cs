@@ -695,6 +695,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 		
 		if (errno == 0)
 		{
+			NGUITools.DestroyChildren(tblOverview.transform);
 			JSONArray info = json[1].Array;
 			int[]	textIndex = new int[]  { 2030, 1010, 1006, 1001, 
 				34, 35, 46, 47, 3163, 3164, 

@@ -762,7 +762,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 		{			
 			case QUICK_MENU.booster:
 				{					
-					UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_BOOSTER_LIST, string.Empty, string.Empty, null);
+					UIMgrMenu.Instance.OnClickBuffList();
 				}
 				break;
 			case QUICK_MENU.castle:

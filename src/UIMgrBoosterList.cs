@@ -111,13 +111,13 @@ public class UIMgrBoosterList : UIPopUpRoot
     }
 
     /// <summary>
-    /// Only a kingdom shield can be refused, and only when SetCastleData gave the castle data, entry
+    /// Only a kingdom shield can be refused. SetCastleData must have been called first, with entry
     /// 2 holding the castle tile coordinates at indices 2 and 3.
     /// </summary>
     private bool canUseBoost(Common.ABILITY_CODE code, out string key)
     {
         key = string.Empty;
-        if (code == Common.ABILITY_CODE.KINGDOM_SHIELD && this.mCastleData != null)
+        if (code == Common.ABILITY_CODE.KINGDOM_SHIELD)
         {
             Debug.Log("mCastleData = " + this.mCastleData);
             JSONArray array = this.mCastleData[2].Array;

@@ -7,7 +7,8 @@ using Boomlagoon.JSON;
 /// <summary>
 /// Shop popup for gold packs. It rebuilds the pack list and the recommended banners whenever any
 /// pack's IsSales changes, and asks for the age band when the server asks or when "ResetAgeF" is
-/// set.
+/// set. Server command: chargeGold {productId, receipt} (a paid store purchase; the reply goes to
+/// CallbackChargeGold).
 /// </summary>
 public class UIMgrGoldShop : UIPopUpRoot
 {
@@ -350,6 +351,20 @@ public class UIMgrGoldShop : UIPopUpRoot
 
     public void OnClickBuy(int idxGold)
     {
+        GoldPackageData data = packageObjList[idxGold].GetComponent<ControlItemGoldPackage>().mData;
+        // A paid purchase is charged with the server; a refused one shows the cannot-pay panel.
+        Purchaser.Instance.BuyProductID(data.ProductId, (paid, receipt) =>
+        {
+            if (!paid)
+            {
+                panelNotCanPaid.SetActive(true);
+                return;
+            }
+            JSONObject sendData = new JSONObject();
+            sendData.Add("productId", data.ProductId);
+            sendData.Add("receipt", receipt);
+            Network.sNetwork.Send("chargeGold", sendData, CallbackChargeGold);
+        });
     }
 
     //年齢確認画面「（世界共通）年齢はこちらから設定ください/みんなにあなたの年齢が公開されることはありません」押下後の処理

@@ -304,9 +304,12 @@ public class UIButton : UIButtonColor
 	}
 }
 
+// A checkbox: a tap turns it on or off, as NGUI's does.
 public class UIToggle : MonoBehaviour
 {
 	public bool value;
+
+	void OnClick() { value = !value; }
 }
 
 // A bar or slider: a new value runs onChange, with current the bar while it runs.

@@ -23,7 +23,7 @@ public class ItemShopTests : GameTest
 		Enter();
 		Reply("getInventory", inventory);
 		Click("UIMgrMenu.OnClickTask");
-		Menu.OnClickAccelTask(Menu.detailInfo.GetComponentsInChildren<ShougunCard>(true).First(c => c.shogunCode == 40100102).gameObject);
+		Click("UIMgrMenu.OnClickAccelTask");
 		Wait(0.5f);
 		return Shown("popupItemForUse");
 	}
@@ -42,6 +42,33 @@ public class ItemShopTests : GameTest
 		Assert.True(ui.Content1.GetComponentsInChildren<ControlItemitemShop>()[0].isVipFreeTime);
 		ControlItemitemShop[] rows = ui.Content1.GetComponentsInChildren<ControlItemitemShop>();
 		Assert.Equal("3", rows.First(r => r.GetItemData() != null && r.GetItemData()["Code"].Int == 10101001).lblCount.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AnOwnedSpeedUpIsUsedOnTheJob()
+	{
+		OpenSpeedUp();
+		Reply("useItem", "[0]");
+		Click("ControlItemitemShop.OnClickUse");
+		Assert.Equal("{\"itemCode\":10101002,\"param\":40100102,\"param2\":\"\"}", Sent("useItem"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheShopBuysForGoldAndAsksForGoldWhenShort()
+	{
+		Enter(EK.Replace(",20,2500,", ",20,150,"));
+		OpenItems();
+		Click("UIMgrItem.OnClickRequestShopItem");
+		Wait(0.5f);
+		Click("UIMgrItem.OnClickTab", "panelMenu(Clone)/panelItem(Clone)/tabs/1");
+		Reply("buyItem", "[0]");
+		Click("ControlItemitemShop.OnClickBuy", "10101001");
+		Assert.Equal("{\"itemCode\":10101001}", Sent("buyItem"));
+		Click("ControlItemitemShop.OnClickBuy", "10101003");
+		Assert.Equal("1699", Live<UIPopUpConfirm>().lblDesc.text);
+		Assert.Equal(1, GameServer.Received.Count(r => r.name == "buyItem"));
 		NoErrors();
 	}
 
@@ -114,6 +141,7 @@ public class ItemShopTests : GameTest
 		Assert.False(ui.panelJob.activeSelf);
 		Assert.StartsWith("VIP 3[f0ff00](3704 - 2059 23:59:", Label("popupItemForUse(Clone)/panelVIP/lblName"));
 		Assert.Equal("600/1500", Label("popupItemForUse(Clone)/panelVIP/slider/lblXP"));
+		Assert.Equal("item_vip_active_24h", Label("popupItemForUse(Clone)/Content1/panelItems/Grid/itemShop(Clone)/lblName"));
 		Push("user.update.vip", "{\"data\": [4,3600]}");
 		Assert.StartsWith("VIP 4[f0ff00]", Label("popupItemForUse(Clone)/panelVIP/lblName"));
 		Assert.Equal("600/2000", Label("popupItemForUse(Clone)/panelVIP/slider/lblXP"));
@@ -152,8 +180,44 @@ public class ItemShopTests : GameTest
 		UIMgrGoldShop shop = Live<UIMgrGoldShop>();
 		Assert.Equal(1, GameServer.Received.Count(r => r.name == "checkMonthlyPaid"));
 		Assert.False(shop.goldBuyConfirm.activeSelf);
-		Click("UIMgrGoldShop.OnClickCancel");
+		Click("UIMgrGoldShop.OnClose");
 		Assert.Null(Live<UIMgrGoldShop>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void APackageTapOpensItsPageInThePager()
+	{
+		Enter();
+		Reply("checkMonthlyPaid", "[0,3,0]");
+		Click("UIMgrMenu.OnClickGold");
+		Click("ControlItemGoldPackage.OnClick");
+		Assert.Equal("2 / 2", Label("popupGoldShop(Clone)/panelGoldShopDetail(Clone)/lblPage"));
+		Assert.True(Live<UIMgrGoldShop>().IsBackGround);
+		Click("ControlPanelGoldShopDetail.OnClickLeftArrow");
+		Assert.Equal("1 / 2", Label("popupGoldShop(Clone)/panelGoldShopDetail(Clone)/lblPage"));
+		Click("ControlPanelGoldShopDetail.OnClickClose");
+		Assert.Null(Shown("panelGoldShopDetail"));
+		Assert.False(Live<UIMgrGoldShop>().IsBackGround);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ThePurchaseIsRefusedUnlessTheStorePaysThenItIsCharged()
+	{
+		Enter();
+		Reply("checkMonthlyPaid", "[0,3,0]");
+		Click("UIMgrMenu.OnClickGold");
+		Click("ControlItemGoldPackage.OnClick");
+		Click("UIMgrGoldShop.OnClickBuy");
+		Assert.True(Live<UIMgrGoldShop>().panelNotCanPaid.activeSelf);
+		Assert.Null(Sent("chargeGold"));
+		Click("UIMgrGoldShop.OnClickCancelNotCanPaid");
+		Purchaser.PayNext();
+		Reply("chargeGold", "[0]");
+		Click("UIMgrGoldShop.OnClickBuy");
+		Assert.Equal("{\"productId\":\"gold_package_2\",\"receipt\":\"receipt:gold_package_2\"}", Sent("chargeGold"));
+		Assert.Equal("1698", Shown("popupNotAvailable").GetComponent<UIPopUpRoot>().mParam);
 		NoErrors();
 	}
 
@@ -314,6 +378,87 @@ public class ItemShopTests : GameTest
 		Assert.Equal("2030", rows[0].lblTitle.text);
 		Assert.Equal("2", rows[0].lblValue.text);
 		Assert.Equal("Lv.2", rows[3].lblValue.text);
+		Click("UIMgrMenu.OnClickBack");
+		Click("UIMgrAllianceProfile.OnClickOverview");
+		Assert.Equal(5, profile.tblOverview.transform.childCount);
+		NoErrors();
+	}
+
+	// getProfile: [.., .., .., kingdom name, power, alliance id, alliance name, .., uid]
+	const string BOB = "[0,[0,0,0,\"Bobland\",4200,0,\"\",0,500]]";
+
+	[Fact]
+	public void APostersProfileShowsThePlayerAndItsManageButtonBlocksHim()
+	{
+		Enter();
+		OpenWolves();
+		Reply("getAllianceBoardArticleList", POSTS);
+		Click("UIMgrAllianceProfile.OnClickBoard");
+		Reply("getProfile", BOB);
+		Click("ControlItemMessage.OnClickProfile");
+		Assert.Equal("{\"uid\":500,\"kingdomID\":0}", Sent("getProfile"));
+		Assert.Equal("Bobland", Label("panelProfile(Clone)/lblKingdomName"));
+		Assert.Equal("4,200", Label("panelProfile(Clone)/lblPower"));
+		Reply("checkBlockStateUser", "[0,[{\"CODE\":0}]]");
+		Click("UIMgrProfile.OnClickManage");
+		Assert.Equal("{\"toKingdomName\":\"Bobland\"}", Sent("checkBlockStateUser"));
+		Click("UIPopUpUserManage.OnClickBlock");
+		Reply("blockUser", "[0]");
+		Click("UIPopUpConfirm.OnClickOK");
+		Assert.Equal("{\"blockUID\":500}", Sent("blockUser"));
+		Assert.True(Live<UIPopUpUserManage>().btnUnBlock.activeSelf);
+		NoErrors();
+	}
+
+	// enterKingdom with my alliance 31 (Wolves, tag WF, leader uid 77)
+	static readonly string ALLY_EK = EK.Replace("[1,5,1200,0,3,10,10,0],[],null,", "[1,5,1200,0,3,10,10,0],[],[31,\"Wolves\",\"WF\",77],");
+
+	static void OpenAlliance()
+	{
+		Enter(ALLY_EK);
+		Reply("getAllianceProfile", WOLVES);
+		Reply("getAllianceShop", "[0,1050]");
+		Click("UIMgrMenu.OnClickAlliance");
+	}
+
+	[Fact]
+	public void TheAllianceShopListsItsItemsAndATapOpensTheSupply()
+	{
+		OpenAlliance();
+		Assert.Equal(2, Live<UIMgrAlliance>().gridShop.transform.childCount);
+		Click("UIMgrAlliance.OnClickShopItem", "10101002");
+		Assert.Equal("item_speedup_1h", Label("popupSupplyItem(Clone)/goItem/lblName"));
+		Assert.Equal("1", Label("popupSupplyItem(Clone)/goItem/panel4/lblMaxNum"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void DismissingTheAllianceNeedsTheAgreementTicked()
+	{
+		OpenAlliance();
+		Click("UIMgrMenu.AddPopUp", "btnDismiss");
+		UIPopUpAllianceDismiss popup = Live<UIPopUpAllianceDismiss>();
+		Assert.False(popup.btnOk.GetComponent<UIButton>().isEnabled);
+		Click("UIPopUpAllianceDismiss.OnClickAgree");
+		Reply("dismissAlliance", "[0]");
+		Click("UIPopUpAllianceDismiss.OnClickDismiss");
+		Assert.NotNull(Sent("dismissAlliance"));
+		Assert.Null(GameData.sGameData.mMyAllianceInfo);
+		Assert.Null(Shown("popupAllianceDismiss"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheEmblemPickerMarksTheTappedEmblem()
+	{
+		OpenAlliance();
+		Click("UIMgrMenu.AddPopUp", "btnMark");
+		UIPopUpSelectAllianceMark popup = Live<UIPopUpSelectAllianceMark>();
+		Assert.Equal(122, popup.tblMarks.transform.childCount);
+		Click("UIPopUpSelectAllianceMark.OnClickSelectMark");
+		Assert.Equal(122, popup.mEmblemCode);
+		Click("UIPopUpSelectAllianceMark.OnClickOK");
+		Assert.Null(Shown("popupSelectAllianceMark"));
 		NoErrors();
 	}
 
@@ -340,6 +485,24 @@ public class ItemShopTests : GameTest
 		Assert.Equal("2", item.lblCount.text);
 		NoErrors();
 	}
+	[Fact]
+	public void TheBattleMonitorsBoosterSlotOpensTheListWithTheCastle()
+	{
+		Enter();
+		Push("march.new", "{\"data\": [7,9001,8000,0,1,1,1,1,300,400,320,400,1699999950,1700000500,150,false,\"x\",501,3,\"Kingdom77\",0,[[50100101,100]]]}");
+		Click("UIMgrMenu.OnClickEmpireMap");
+		Wait(1);
+		Click("UIMgrMenu.OnClickBattleMonitor");
+		Reply("getCastleInfo", "[0,0,[1,1,300,400]]");
+		Reply("getInventory", "[0,[[5,10103001,2]]]");
+		Click("UIMgrBattleMonitor.OnClickQuickSlot", "gridQuickSlot/0");
+		Assert.NotNull(Sent("getCastleInfo"));
+		Live<UIMgrBoosterList>().GetComponentsInChildren<ControlItemBooster>().First(r => r.mAbilityCode == 189).GetComponent<UIButton>().OnClick();
+		Wait(0.5f);
+		Assert.Equal("ability_189", Shown("popupItemForUse").GetComponent<UIMgrItemForUse>().panelItemBooster.lblName.text);
+		NoErrors();
+	}
+
 	// --- the item panel (PANEL_ITEM) ---
 
 	static UIMgrItem OpenItems(string inventory = INVENTORY)
@@ -424,9 +587,15 @@ public class ItemShopTests : GameTest
 	public void TheBookmarkShopJumpOpensTheShopOnTheLastTab()
 	{
 		Enter();
+		Click("UIMgrMenu.OnClickEmpireMap");
+		Wait(1f);
+		Click("UIMgrEmpire.OnClickTile", "5,6");
+		Click("UIMgrMenu.OnClickAddFavorite");
+		Reply("editBookmark", "[3]");
+		Click("UIMgrMenu.OnClickConfirmEditFavorite");
 		Reply("getCastleInfo", "[0,0,[1,1,300,400]]");
 		Reply("getInventory", INVENTORY);
-		Click("UIMgrMenu.CallbackConfirmGoShop");
+		Click("UIPopUpConfirm.OnClickOK");
 		Wait(1f);
 		UIMgrItem items = Live<UIMgrItem>();
 		Assert.True(items.Content5.activeSelf);
