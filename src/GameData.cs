@@ -236,10 +236,15 @@ public class GameData : MonoBehaviour
 	/// </summary>
 	public int GetSkillLevel(int code)		{ return 0; }
 
+	/// <summary>
+	/// From the kept building rows [positionCode, buildingCode, level], so it holds on the world map too.
+	/// </summary>
 	public int GetBuildingLevel(Common.BUILDING_CODE code)
 	{
-		KingdomGround ground = UIMgrKingdom.Instance.FindBuilding(code);
-		return ground == null ? 0 : ground.BuildingLevel;
+		foreach (JSONValue row in kingdomData[2].Array)
+			if (row.Array[1].Int == (int)code)
+				return row.Array[2].Int;
+		return 0;
 	}
 
 	#endregion

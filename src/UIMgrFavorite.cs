@@ -47,7 +47,8 @@ public class UIMgrFavorite : UIMgrRoot
 	{
 		Debug.Log (json);
 
-		// The stored bookmarkList and the count label change only when json[0] is 0.
+		// The stored bookmarkList is rebuilt only when json[0] is 0. Otherwise only the count
+		// label changes.
 		int starNum = (int)json [0].Number;
 
 		if (starNum == 0) {
@@ -112,10 +113,10 @@ public class UIMgrFavorite : UIMgrRoot
 			GameData.sGameData.bookmarkList = none1;
 			// Redraws the All tab from the newly stored list.
 			OnClickAll ();
-			// The count covers only server bookmarks, not the fixed rows. The cap is 5 plus the
-			// NUM_BOOKMARK booster, so 3 bookmarks with a booster of 2 show "3/7".
-			label_top.text = Localization.Get("4011")+":  " + json [1].Array.Length.ToString () + "/" + (5 + GameData.sGameData.GetBooster (Common.ABILITY_CODE.NUM_BOOKMARK)).ToString ();
 		}
+		// The count covers only server bookmarks, not the fixed rows. The cap is 5 plus the
+		// NUM_BOOKMARK booster, so 3 bookmarks with a booster of 2 show "3/7".
+		label_top.text = Localization.Get("4011")+":  " + json [1].Array.Length.ToString () + "/" + (5 + GameData.sGameData.GetBooster (Common.ABILITY_CODE.NUM_BOOKMARK)).ToString ();
 	}
 		
 	public void OnClickAll()

@@ -6,7 +6,9 @@ using Boomlagoon.JSON;
 /// <summary>
 /// Quest panel (UI_ID.QUEST). Its normal quests come in two sets, the normal one and the VIP one,
 /// shown as UIQuestListItem rows: one quest of a set is performed at a time, runs for the quest's
-/// time and is then claimed.
+/// time and is then claimed. The kingdom quests are ControlItemQuest cells (gameObjects[ITEM_QUEST])
+/// in the scroll view kingdomQuestsScrollParent. Server commands: getQuestList, startNormalQuest,
+/// claimNormalQuest.
 /// </summary>
 public class UIMgrQuest : UIMgrRoot
 {
@@ -29,11 +31,17 @@ public class UIMgrQuest : UIMgrRoot
 		}
 	}
 
-	// [0] the rows of the normal set, [1] those of the VIP set; null while a set has no rows.
+	// [0] the rows of the normal set, [1] those of the VIP set; null until the panel has made them.
 	public IEnumerable<UIQuestListItem>[] normalAndVipQuestListItems = new IEnumerable<UIQuestListItem>[2];
 
 	// the scroll view the kingdom quest cells (ControlItemQuest) stretch across
 	public Transform kingdomQuestsScrollParent;
+
+	// the content widgets of the rows of the normal set and of the VIP set
+	public UIWidget[] normalQuestRows;
+	public UIWidget[] vipQuestRows;
+
+	long mReplyTime;	// when the quests last came (server clock)
 
 	void Awake()
 	{
@@ -41,20 +49,51 @@ public class UIMgrQuest : UIMgrRoot
 	}
 
 	/// <summary>
-	/// Without a reply it asks the server for the normal quests, and the reply comes back here. A
-	/// reply [0] result, [1] normal set, [2] VIP set, each set [normalId, [[questId, state, timeLeft], ...]]
-	/// in row order, is given to the rows; rows beyond the set's quests are disabled.
+	/// Opening the panel makes its rows, numbered over both sets (normal first), and asks for the quests.
+	/// </summary>
+	void Start()
+	{
+		normalAndVipQuestListItems[0] = normalQuestRows.Select((row, i) => new UIQuestListItem(row, i)).ToArray();
+		normalAndVipQuestListItems[1] = vipQuestRows.Select((row, i) => new UIQuestListItem(row, normalQuestRows.Length + i)).ToArray();
+		Common.InitResueGridData(() => (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_QUEST]), kingdomQuestsScrollParent.gameObject);
+		RefreshQuest();
+	}
+
+	/// <summary>
+	/// The performing quests count down from the last reply.
+	/// </summary>
+	void Update()
+	{
+		foreach (IEnumerable<UIQuestListItem> items in normalAndVipQuestListItems.Where(items => items != null))
+			foreach (UIQuestListItem item in items)
+				item.UpdateButtonEnabled(GameData.sGameData.GetDBTimestamp() - mReplyTime);
+	}
+
+	/// <summary>
+	/// Without a reply it asks the server for the quests, and the reply comes back here. A reply [0]
+	/// result, [1] normal set, [2] VIP set, each set [normalId, [[questId, state, timeLeft], ...]] in
+	/// row order, is given to the rows; rows beyond the set's quests are disabled. [3] holds the
+	/// kingdom quests, each [quest row, its reward row to claim or null, bingo letter or ""], one cell each.
 	/// </summary>
 	public void RefreshQuest(JSONArray json = null)
 	{
 		if (json == null)
 		{
-			Network.sNetwork.Send("getNormalQuest", new JSONObject(), RefreshQuest, null, true);
+			Network.sNetwork.Send("getQuestList", new JSONObject(), RefreshQuest, null, true);
 			return;
 		}
 
 		if (json[0].Int != 0)
 			return;
+		mReplyTime = GameData.sGameData.GetDBTimestamp();
+
+		Common.DeleteResueGridChild(kingdomQuestsScrollParent.gameObject);
+		foreach (JSONValue row in json[3].Array)
+		{
+			string letter = row.Array[2].Str;
+			Common.AddResueGridChild(kingdomQuestsScrollParent.gameObject, new ItemCellQuestData { quest = row.Array[0].Array, reward = row.Array[1].Array, alphabet = letter == string.Empty ? '\0' : letter[0] });
+		}
+		Common.UpdateResueGrid(kingdomQuestsScrollParent.gameObject);
 
 		for (int v = 0; v < 2; ++v)
 		{

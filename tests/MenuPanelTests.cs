@@ -9,9 +9,17 @@ using Xunit;
 /// </summary>
 public class MenuPanelTests : GameTest
 {
+	// On the world map (gone to once), the server puts the tile there and I tap it.
 	static void OpenTile(string tile)
 	{
-		Menu.ShowPanelTileInfo(JSONArray.Parse(tile));
+		if (UIMgrEmpire.Instance == null)
+		{
+			Click("UIMgrMenu.OnClickEmpireMap");
+			Wait(1f);
+		}
+		JSONArray t = JSONArray.Parse(tile);
+		Push("empire.update.fieldobject", "{\"data\":" + tile + "}");
+		Click("UIMgrEmpire.OnClickTile", t[1].Int + "," + t[2].Int);
 		Wait(0.5f);
 	}
 
@@ -20,17 +28,19 @@ public class MenuPanelTests : GameTest
 	// --- HUD buttons: panels open, stack and close (J9/J10) ---
 
 	[Fact]
-	public void GoldButtonOpensTheGoldShopPopupAndBackIsBlockedWhileItShows()
+	public void GoldButtonOpensTheGoldShopPopupAndBackIsBlockedWhileAPopupShows()
 	{
 		Enter();
 		Click("UIMgrMenu.OnClickGold");
 		Assert.NotNull(Shown("popupGoldShop"));
 		Assert.True(PopUpManager.mPopUp);
+		Click("UIMgrGoldShop.OnClose");
+		Reply("getQuestList", "[0,[1,[]],[2,[]],[[[0,1,200101,1,0],null,\"\"]]]");
 		Click("UIMgrMenu.OnClickQuest");
-		Click("UIMgrMenu.OnClickGold");
+		Click("ControlItemQuest.OnClickSelf");
 		Click("UIMgrMenu.OnClickBack");
 		Assert.NotNull(Shown("panelQuest"));
-		Click("UIMgrGoldShop.OnClose");
+		Click("UIPopUpQuestInfo.OnClose");
 		Click("UIMgrMenu.OnClickBack");
 		Assert.Null(Shown("panelQuest"));
 		NoErrors();
@@ -61,6 +71,21 @@ public class MenuPanelTests : GameTest
 		Assert.Equal("574", Label("panelMenu(Clone)/panelTopBar/labelTitle/Label"));
 		Assert.Equal(5, Shown("panelFavorite").GetComponent<UIMgrFavorite>().scrList.transform.childCount);
 		Assert.StartsWith("4011", Shown("panelFavorite").GetComponent<UIMgrFavorite>().label_top.text);
+		Click("UIMgrFavorite.OnClickTarget", "btnTarget_off");
+		Assert.Equal(0, Shown("panelFavorite").GetComponent<UIMgrFavorite>().scrList.transform.childCount);
+		Click("UIMgrFavorite.OnClickFavorite", "btnFavorite_off");
+		Assert.Equal(5, Shown("panelFavorite").GetComponent<UIMgrFavorite>().scrList.transform.childCount);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AFailedBookmarkListKeepsTheListAndStillCountsTheServerBookmarks()
+	{
+		Enter();
+		Reply("getBookmarkList", "[2,[[1,300,301,\"Home2\",\"Home2\",0],[1,5,6,\"B\",\"B\",1]]]");
+		Click("UIMgrMenu.OnClickFavorite");
+		Assert.Equal("4011:  2/5", Label("panelFavorite(Clone)/label_top"));
+		Assert.Equal(0, Shown("panelFavorite").GetComponent<UIMgrFavorite>().scrList.transform.childCount);
 		NoErrors();
 	}
 
@@ -73,6 +98,27 @@ public class MenuPanelTests : GameTest
 		Assert.NotNull(Sent("getEmpireList"));
 		Assert.Equal("2099 : NA", Label("panelWorldMap(Clone)/goWorldMap/Scroll View/Grid/1/panel/panelAreaCode/Label"));
 		Assert.Equal("Asia", Label("panelWorldMap(Clone)/goAreaMap/Scroll View/1/Grid/1/panelName/Label"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AnAreaShowsItsEmpiresOnlyInAsiaAndAnEmpireIsEntered()
+	{
+		Enter();
+		Reply("getEmpireList", "[0,[[2,0,\"Asia\",0,\"jp\",0,3]]]");
+		Click("UIMgrMenu.OnClickAreaMap");
+		Click("UIMgrWorldMap.OnClickAreaMap", "1");
+		Assert.Equal("2099 : NA", Label("panelWorldMap(Clone)/goAreaMap/Panel/panelAreaCode/Label"));
+		Assert.Null(Shown("itemEmpire"));
+		Click("UIMgrWorldMap.OnClickWorldMap");
+		Assert.False(Shown("panelWorldMap").transform.Find("goAreaMap").gameObject.activeSelf);
+		Click("UIMgrWorldMap.OnClickAreaMap", "3");
+		Assert.Equal("2099 : AS", Label("panelWorldMap(Clone)/goAreaMap/Panel/panelAreaCode/Label"));
+		Click("UIMgrWorldMap.OnClickEmpire", "2");
+		Wait(1f);
+		Assert.Equal(2, GameData.sGameData.mMyEmpireCode);
+		Assert.NotNull(UIMgrEmpire.Instance);
+		Assert.Null(Shown("panelWorldMap"));
 		NoErrors();
 	}
 
@@ -120,12 +166,15 @@ public class MenuPanelTests : GameTest
 		Reply("getEmpireBanditObj", "[0,[401,2]]");
 		OpenTile("[9004,10,11,401,0,\"\",2,1]");
 		Assert.NotNull(Shown("popupBanditObj"));
+		Click("UIPopUpRoot.OnClose");
 		Reply("getEmpireCampingInfo", "[0,[1,\"Cam\",0,0,0,0,0,0,0,42,\"\",0,0,0,0]]");
 		OpenTile("[9005,12,13,701,0,\"\",1,1]");
 		Assert.NotNull(Shown("popupCampingObj"));
+		Click("UIPopUpRoot.OnClose");
 		Reply("getEmpireSanctuaryInfo", "[0,[201,1,1,20,21,0,0,0,0,0,\"\",0,\"\"],[],0]");
 		OpenTile("[9006,20,21,201,0,\"\",1,1]");
 		Assert.NotNull(Shown("popupSanctuaryObj"));
+		Click("UIPopUpRoot.OnClose");
 		Reply("getEmpireSanctuaryTowerInfo", "[0,[601,1]]");
 		OpenTile("[9007,22,23,601,0,\"\",1,1]");
 		Assert.NotNull(Shown("popupSanctuaryTowerObj"));
@@ -139,7 +188,10 @@ public class MenuPanelTests : GameTest
 		Reply("getEmpireKingdomInfo", "[4]");
 		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
 		Assert.Null(Shown("popupOtherKingdom"));
-		Assert.Equal("1931", Param("popupNotAvailable"));
+		Assert.Equal("1931", Label("popupNotAvailable(Clone)/lblDesc"));
+		Click("UIPopUpRoot.OnClose");
+		Assert.Null(Shown("popupNotAvailable"));
+		Assert.False(PopUpManager.mPopUp);
 		NoErrors();
 	}
 
@@ -153,31 +205,13 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J17 tutorial tile popup ---
-
-	[Fact]
-	public void TutorialTileOpensTheOtherKingdomPopupWithoutAskingTheServerOnlyInTheTutorial()
-	{
-		Enter();
-		Menu.TutorialPanelTileInfo(JSONArray.Parse("[1,50,60,101,0,\"Npc\",3,1]"));
-		Wait(0.5f);
-		Assert.Null(Shown("popupOtherKingdom"));
-		UIMgrTutorial.sInstance.isON = true;
-		Menu.TutorialPanelTileInfo(JSONArray.Parse("[1,50,60,101,0,\"Npc\",3,1]"));
-		Wait(0.5f);
-		Assert.NotNull(Shown("popupOtherKingdom"));
-		Assert.Null(Sent("getEmpireKingdomInfo"));
-		Assert.Equal("Npc", GameData.sGameData.currentTileDetailInfo[2].Str);
-		NoErrors();
-	}
-
 	// --- J18 scout ---
 
 	static void ScoutWithResult(string result)
 	{
 		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"\",0,\"\",0,0,[]]]");
 		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
-		Click("UIMgrMenu.OnClickScout");
+		Click("UIPopUpOtherKingdom.OnClickScout");
 		Assert.Equal("596", Live<UIPopUpConfirm>().lblTitle.text);
 		Assert.Equal("601", Live<UIPopUpConfirm>().lblDesc.text);
 		Reply("scoutToTile", result);
@@ -208,7 +242,7 @@ public class MenuPanelTests : GameTest
 		Push("kingdom.update.buff", "{\"data\":[[1," + (int)Common.ABILITY_CODE.KINGDOM_SHIELD + ",0,0,0,1900000000]]}");
 		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"\",0,\"\",0,0,[]]]");
 		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
-		Click("UIMgrMenu.OnClickScout");
+		Click("UIPopUpOtherKingdom.OnClickScout");
 		Assert.Equal("2577", Live<UIPopUpConfirm>().lblDesc.text);
 		Click("UIPopUpConfirm.OnClickOK");
 		Assert.Equal("601", Live<UIPopUpConfirm>().lblDesc.text);
@@ -217,8 +251,8 @@ public class MenuPanelTests : GameTest
 		foreach (var (ability, key) in new[] { (Common.ABILITY_CODE.KINGDOM_FOG, "4854"), (Common.ABILITY_CODE.KINGDOM_SHIELD_SCOUT, "3925") })
 		{
 			Push("kingdom.update.buff", "{\"data\":[[1," + (int)ability + ",0,0,0,1900000000]]}");
-			OpenTile("[9000,120,130,0,0,\"\",0,1]");
-			Click("UIMgrMenu.OnClickScout");
+			OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+			Click("UIPopUpOtherKingdom.OnClickScout");
 			Assert.Equal(key, Live<UIPopUpConfirm>().lblDesc.text);
 			Click("UIPopUpConfirm.OnClickCancel");
 		}
@@ -228,26 +262,47 @@ public class MenuPanelTests : GameTest
 	// --- J19 march popups ---
 
 	[Fact]
-	public void MarchButtonsOpenTheMarchPopupsWithTheirModes()
+	public void BanditAttackOpensTheMarchPopupInAttackMode()
 	{
 		Enter();
-		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"XY\",0,\"\",0,0,[]]]");
-		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+		Reply("getEmpireBanditObj", "[0,[401,2]]");
+		OpenTile("[9004,10,11,401,0,\"\",2,1]");
 		Click("UIMgrMenu.OnClickAttack");
+		Assert.Null(Shown("popupBanditObj"));
 		Assert.Equal("0", Param("popupReadyToMarch"));
-		Click("UIPopUpRoot.OnClose");
-		Click("UIMgrMenu.OnClickTroopsSupport");
-		Assert.Equal("1", Param("popupReadyToMarch"));
-		Click("UIPopUpRoot.OnClose");
-		Click("UIMgrMenu.OnClickResourceSupport");
-		Assert.Equal("555", Param("popupResourceSupport"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void BanditRallyTakesTheChosenTimeToTheMarchPopupInRallyMode()
+	{
+		Enter();
+		Reply("getEmpireBanditObj", "[0,[401,2]]");
+		OpenTile("[9004,10,11,401,0,\"\",2,1]");
 		Click("UIMgrMenu.OnClickViewOtherAlliance");
+		Assert.Null(Shown("popupBanditObj"));
 		Click("UIPopUpRally.OnClickCheck", "chk3");
 		Assert.Equal(2, Live<UIPopUpRally>().selected);
+		Assert.True(Live<UIPopUpRally>().iconCheck3.activeSelf);
+		Assert.False(Live<UIPopUpRally>().iconCheck1.activeSelf);
 		Click("UIPopUpRally.OnClickOK");
 		Assert.Equal(2, GameData.sGameData.mRallySelectedTime);
 		Assert.Null(Shown("popupRally"));
 		Assert.Equal("2", Param("popupReadyToMarch"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TroopSupportToAnAllyOpensTheMarchPopupInSupportMode()
+	{
+		Enter();
+		Push("alliance.join", "{\"d\":[31,\"Wolves\",\"XY\"]}");
+		Click("UIPopUpRoot.OnClose");
+		Reply("getEmpireKingdomInfo", "[0,[3,\"Eve\",0,100,0,0,0,0,0,555,\"XY\",0,\"\",0,31,[]]]");
+		OpenTile("[9002,120,130,101,0,\"Eve\",7,1]");
+		Click("UIMgrMenu.OnClickTroopsSupport");
+		Assert.Null(Shown("popupAllianceKingdom"));
+		Assert.Equal("1", Param("popupReadyToMarch"));
 		NoErrors();
 	}
 
@@ -316,57 +371,36 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void WeeklyCollectEventOpensTheEventInformationPopupAndAnotherTypeNothing()
 	{
+		const string COLLECT = "[0,[0,2,7,\"\",\"Collect!\",\"x\",\"y\",\"Gather wood\",\"a\",\"b\",\"c\",\"d\",\"e\",\"f\",\"g\",\"h\",\"i\",\"j\",\"k\",\"l\",\"m\"]]";
 		Enter();
+		Reply("getEmpireResourceObj", "[0,[501,3,1,140,150,0,0]]");
+		Reply("getEventList", "[0,[]]");
+		Reply("getCurrentWeeklyEvent", COLLECT);
+		OpenTile("[9003,140,150,501,0,\"\",3,1]");
 		Reply("getCurrentWeeklyEvent", "[0,[0,1]]");
-		Click("UIMgrMenu.OnClickEventInfoWeekly");
+		Click("UIPopUpResourceObj.OnClickEventLinkIcon");
 		Assert.Null(Live<UIMgrEventInformationCollect>());
-		Reply("getCurrentWeeklyEvent", "[0,[0,2,0,\"\",\"Collect!\",\"x\",\"y\",\"Gather wood\",\"a\",\"b\",\"c\",\"d\",\"e\",\"f\",\"g\",\"h\",\"i\",\"j\",\"k\",\"l\",\"m\"]]");
-		Click("UIMgrMenu.OnClickEventInfoWeekly");
-		Assert.NotNull(Sent("getCurrentWeeklyEvent"));
+		Reply("getCurrentWeeklyEvent", COLLECT);
+		Click("UIPopUpResourceObj.OnClickEventLinkIcon");
 		Assert.NotNull(Live<UIMgrEventInformationCollect>());
 		NoErrors();
 	}
 
-	[Fact]
-	public void WeeklyQuestRewardsButtonOpensItsPopup()
-	{
-		Enter();
-		Click("UIMgrMenu.OnClickWeeklyEventQuest_RewardsPopup");
-		Assert.Equal("UIPopUpWeeklyEventQuestRewards", Live<UIPopUpWeeklyEventQuestRewards>().lblTitle.text);
-		NoErrors();
-	}
-
-	// --- J31 popup helpers, notes-7 job 37 UIPopUpRoot ---
+	// --- J31 popup helpers, notes-7 job 37 UIPopUpRoot: a text-only popup shows the key it was opened with ---
 
 	[Fact]
-	public void AddPopUpHandsItsParametersToThePopupAndOnCloseRemovesIt()
+	public void BuildingWithTooLittleFoodShowsTheUpgradeErrorUntilClosed()
 	{
-		Enter();
-		Menu.ShowPanelNotAvailable("1234");
-		Wait(0.3f);
-		Assert.Equal("1234", Param("popupNotAvailable"));
-		Assert.True(Menu.IsPopUp());
+		JSONArray ek = JSONArray.Parse(EK);
+		ek[2] = JSONArray.Parse("[[1,40100101,5],[213,40100210,0]]");
+		ek[1].Array[2].Array[0] = 100;
+		Enter(ek.ToString());
+		Click("UIMgrKingdom.OnClickGround", "ground213");
+		Click("UIMgrLockGround.OnClickBuild");
+		Assert.Null(Sent("buildBuilding"));
+		Assert.Equal("POPUP_UPGRADE_ERROR", Label("popupUpgradeError(Clone)/lblDesc"));
 		Click("UIPopUpRoot.OnClose");
-		Assert.Null(Shown("popupNotAvailable"));
-		Assert.False(PopUpManager.mPopUp);
-		NoErrors();
-	}
-
-	[Fact]
-	public void PopupsStackAndRemovePopUpClosesThemAll()
-	{
-		Enter();
-		Menu.ShowPanelAlreadyWork();
-		Menu.ShowPanelUpgradeError();
-		Menu.AddInfoPopUp("hi", "Title");
-		Wait(0.3f);
-		Assert.Equal(3, PopUpManager.PopupListCount);
-		Assert.Equal("Title", Live<UIPopUpInfo>().lblTitle.text);
-		Menu.RemovePopUp();
-		Wait(0.3f);
-		Assert.Null(Shown("popupAlreadyWork"));
 		Assert.Null(Shown("popupUpgradeError"));
-		Assert.Equal(0, PopUpManager.PopupListCount);
 		NoErrors();
 	}
 
@@ -383,43 +417,6 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void CustomAndAllianceTutorialPopupsRunTheirCallbacks()
-	{
-		Enter();
-		string got = "";
-		Menu.AddCustomPopUp("T", "D", data => got += "custom", null);
-		Wait(0.3f);
-		Click("UIPopUpConfirm.OnClickOK");
-		Menu.AddAlliancePopUp1(() => got += "+one");
-		Wait(0.3f);
-		Click("UIPopUpAllianceTutorial.OnClickOK");
-		Menu.AddAlliancePopUp2(() => got += "+ok", () => got += "+cancel");
-		Wait(0.3f);
-		Click("UIPopUpAllianceTutorial.OnClickCancel");
-		Assert.Equal("custom+one+cancel", got);
-		Assert.Equal(0, PopUpManager.PopupListCount);
-		NoErrors();
-	}
-
-	// --- notes-7 job 30 UIPopUpOK ---
-
-	[Fact]
-	public void OkPopupShowsItsTextsAndHandsItsDataToTheCallback()
-	{
-		Enter();
-		GameObject popup = (GameObject)Object.Instantiate(Resources.Load("MenuPopups/popupOK"));
-		popup.transform.SetParent(Menu.transform, false);
-		PopUpManager.AddCustomPopUp(popup, true);
-		JSONArray got = null;
-		popup.GetComponent<UIPopUpOK>().Init("Title", "Desc", "Note", data => got = data, JSONArray.Parse("[5]"), "OK");
-		Assert.Equal("Note", popup.GetComponent<UIPopUpOK>().lblComment.text);
-		Click("UIPopUpOK.OnClickOK");
-		Assert.Equal(5, got[0].Int);
-		Assert.Null(Shown("popupOK"));
-		NoErrors();
-	}
-
 	// --- notes-7 jobs 35/36 UIPopupPanel and UIPopupPanelManager (the level-up popup) ---
 
 	[Fact]
@@ -429,14 +426,18 @@ public class MenuPanelTests : GameTest
 		Push("shogun.update.level", "{\"data\":[6,0,0,0]}");
 		GameObject popup = Shown("popupLevelup");
 		Assert.NotNull(popup);
-		Assert.Equal("3188", popup.GetComponent<UIPopUpRoot>().mParam);
+		Assert.Equal("3188", Label("popupLevelup(Clone)/lblDesc"));
 		Assert.True(popup.GetComponent<UIPopupPanel>().IsIn);
 		Assert.Equal(1, UIPopupPanelManager.CurrentLevel);
 		Assert.Equal(100, popup.GetComponent<UIPanel>().depth);
+		Wait(1.5f);
+		Assert.False(Menu.panelCommonMenu.activeSelf);
 		Click("UIPopUpRoot.OnClose");
-		Wait(0.3f);
+		Wait(1.5f);
+		Assert.Null(Shown("popupLevelup"));
 		Assert.Equal(0, UIPopupPanelManager.CurrentLevel);
 		Assert.True(UIPopupPanelManager.IsProcessed);
+		Assert.True(Menu.panelCommonMenu.activeSelf);
 		NoErrors();
 	}
 

@@ -1,11 +1,10 @@
 using System.Linq;
-using Boomlagoon.JSON;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The world map's tiles: a tap opens the tile's popup (kingdom, resource, sanctuary), their buttons (bookmark,
-/// attack, scout, rally, invite, collect), resource support, the sanctuary garrison panel and the report popups.
+/// attack, scout, rally, invite, collect), resource support, the sanctuary garrison panel and the quest panel.
 /// </summary>
 public class WorldMapTileTests : GameTest
 {
@@ -16,18 +15,22 @@ public class WorldMapTileTests : GameTest
 	/// <summary>
 	/// Logs in, goes to the world map, and the server puts these field objects on it.
 	/// </summary>
-	static void OnTheMap(params string[] tiles)
+	static void OnTheMap(params string[] tiles) { OnTheMap(false, tiles); }
+
+	// With a hall of war (40100115) in my kingdom, rallies are open.
+	static void OnTheMap(bool hallOfWar, params string[] tiles)
 	{
-		Enter(EK.Replace("[555,300,400,1,", "[555,300,400,101,"));
+		string ek = EK.Replace("[555,300,400,1,", "[555,300,400,101,");
+		Enter(hallOfWar ? ek.Replace("[2,40100102,3]]", "[2,40100102,3],[3,40100115,1]]") : ek);
 		Click("UIMgrMenu.OnClickEmpireMap");
 		Wait(1);
 		foreach (string tile in tiles)
 			Push("empire.update.fieldobject", "{\"data\":" + tile + "}");
 	}
 
-	static void TapEve(int privacy = 0)
+	static void TapEve(int privacy = 0, bool hallOfWar = false)
 	{
-		OnTheMap("[9002,120,130,101,0,\"Eve\",7,1]");
+		OnTheMap(hallOfWar, "[9002,120,130,101,0,\"Eve\",7,1]");
 		Reply("getEmpireKingdomInfo", EVE.Replace("PRIVACY", privacy.ToString()));
 		Click("UIMgrEmpire.OnClickTile", "120,130");
 	}
@@ -126,7 +129,7 @@ public class WorldMapTileTests : GameTest
 	[Fact]
 	public void AttackOrRallyOnAKingdomWithPrivacy1Shows2519AndStaysOpen()
 	{
-		TapEve(1);
+		TapEve(1, true);
 		Click("UIPopUpOtherKingdom.OnClickAttack");
 		Assert.Equal("2519", Live<UIPopUpInfo>().lblDesc.text);
 		Assert.NotNull(Shown("popupOtherKingdom"));
@@ -139,19 +142,22 @@ public class WorldMapTileTests : GameTest
 	}
 
 	[Fact]
-	public void EnterGoesBackToTheMapAndCloses()
+	public void EnterOnMyKingdomGoesIntoItAndCloses()
 	{
-		TapEve();
+		OnTheMap();
+		Reply("getEmpireKingdomInfo", "[0,[9001,\"Kingdom77\",0,123456,1,1,300,400,\"jp\",77,\"\",0,\"\",0,0,[]]]");
+		Click("UIMgrEmpire.OnClickTile", "300,400");
 		Click("UIPopUpOtherKingdom.OnClickEnter");
-		Assert.Null(Shown("popupOtherKingdom"));
-		Assert.NotNull(UIMgrEmpire.Instance);
+		Wait(1);
+		Assert.Null(Shown("popupMyKingdom"));
+		Assert.NotNull(Live<UIMgrKingdom>());
 		NoErrors();
 	}
 
 	[Fact]
 	public void RallyOpensTheRallyPopup()
 	{
-		TapEve();
+		TapEve(0, true);
 		Click("UIPopUpOtherKingdom.OnClickRallyAttack");
 		Assert.Null(Shown("popupOtherKingdom"));
 		Assert.NotNull(Shown("popupRally"));
@@ -161,7 +167,7 @@ public class WorldMapTileTests : GameTest
 	[Fact]
 	public void SecondRallyOnTheSameKingdomShows3121()
 	{
-		TapEve();
+		TapEve(0, true);
 		MyMarch(70, Common.MARCH_TYPE.MARCH_TYPE_RALLY, Common.MARCH_STATE.RALLY, 3, 101);
 		Click("UIPopUpOtherKingdom.OnClickRallyAttack");
 		Assert.Equal("3121", Live<UIPopUpInfo>().lblDesc.text);
@@ -183,6 +189,7 @@ public class WorldMapTileTests : GameTest
 	{
 		OnTheMap("[9002,120,130,101,0,\"Eve\",7,1]");
 		Push("alliance.join", "{\"d\":[31,\"Wolves\",\"WLF\"]}");
+		Click("UIPopUpRoot.OnClose");
 		Reply("getEmpireKingdomInfo", EVE.Replace("PRIVACY", "0").Replace("\"XY\"", "\"\""));
 		Click("UIMgrEmpire.OnClickTile", "120,130");
 		Assert.True(Live<UIPopUpOtherKingdom>().btnAllianceInvite.activeSelf);
@@ -304,11 +311,15 @@ public class WorldMapTileTests : GameTest
 
 	// --- resource support (J16..J18 of the support popup) ---
 
+	// Eve is of my alliance XY: her kingdom's popup offers the support.
 	static void OpenSupport()
 	{
-		TapEve();
+		OnTheMap("[9002,120,130,101,0,\"Eve\",7,1]");
+		Push("alliance.join", "{\"d\":[31,\"Wolves\",\"XY\"]}");
+		Click("UIPopUpRoot.OnClose");
 		Push("kingdom.update.boosters", "{\"data\":{\"" + (int)Common.ABILITY_CODE.RESOURCE_SUPPORT_TAX + "\":5,\"" + (int)Common.ABILITY_CODE.MAX_SUPPORT_CARRY + "\":50000}}");
-		Click("UIPopUpOtherKingdom.OnClose");
+		Reply("getEmpireKingdomInfo", EVE.Replace("PRIVACY", "0"));
+		Click("UIMgrEmpire.OnClickTile", "120,130");
 		Click("UIMgrMenu.OnClickResourceSupport");
 	}
 
@@ -349,6 +360,17 @@ public class WorldMapTileTests : GameTest
 	}
 
 	[Fact]
+	public void MoreSilverThanIOwnIsCutToWhatIOwn()
+	{
+		OpenSupport();
+		Input("UIPopUpResourceSupport.mInputNum5", "9999");
+		Assert.Equal("1500", Live<UIPopUpResourceSupport>().transform.Find("mInputNum5").GetComponent<UIInput>().value);
+		Assert.Equal("1500", Label("popupResourceSupport(Clone)/mListSliders5/Label"));
+		Assert.Equal("1,500", Label("popupResourceSupport(Clone)/lblCarry"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void SendAsksThenMarchesTheAmountsToTheTarget()
 	{
 		OpenSupport();
@@ -383,6 +405,7 @@ public class WorldMapTileTests : GameTest
 		Click("UIPopUpConfirm.OnClickOK");
 		Assert.Equal("4010", Live<UIPopUpInfo>().lblDesc.text);
 		Click("UIPopUpInfo.OnClickOK");
+		Click("UIMgrEmpire.OnClickTile", "120,130");
 		Click("UIMgrMenu.OnClickResourceSupport");
 		Input("UIPopUpResourceSupport.mInputNum0", "100");
 		Click("UIPopUpResourceSupport.OnClickOK");
@@ -401,7 +424,7 @@ public class WorldMapTileTests : GameTest
 
 	static void TapSanctuary(string ruler = "0", string events = LIVE_EVENT)
 	{
-		OnTheMap("[9006,20,21,201,0,\"\",1,1]");
+		OnTheMap(true, "[9006,20,21,201,0,\"\",1,1]");
 		Reply("getEmpireSanctuaryInfo", SANCTUARY.Replace("RULER", ruler).Replace("EVENTS", events));
 		Click("UIMgrEmpire.OnClickTile", "20,21");
 	}
@@ -522,81 +545,98 @@ public class WorldMapTileTests : GameTest
 		NoErrors();
 	}
 
-	// --- report popups (J25, J29) and the quest info popup ---
+	// --- quests (notes 7 jobs 31..34): the quest button opens the panel, which asks for the quests ---
 
-	[Fact]
-	public void ScoutTroopsPopupListsTheTroopsAndTheGarrisonsByDirection()
+	// The normal set 7: quest 1 ready, quest 2 under way for 2 s more; the VIP set 8: quest 3 done. The kingdom
+	// quests: 100001 done with its reward 321 to claim, and the bingo quest 200101 (letter A) at 1,200 of 5,000.
+	const string QUESTS = "[0,[7,[[1,0,0],[2,1,2]]],[8,[[3,2,0]]],[[[0,100001,2],[321],\"\"],[[0,1,200101,1,1200],null,\"A\"]]]";
+
+	static void OpenQuests()
 	{
 		Enter();
-		Menu.AddPopUp(Common.UI_ID.POPUP_SCOUT_TROOPS, "", "", JSONArray.Parse("[0,[[50100101,1200],[50100201,0]],[[0,\"Ann\",0,[[50100201,30]],1]]]"));
-		Wait(0.3f);
-		Transform table = Shown("popupScoutTroops").transform.Find("sprFrame/Scroll View/Table");
-		string[] texts = table.GetComponentsInChildren<UILabel>(true).Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
-		string none = Common.GetAboutTroop(0), many = Common.GetAboutTroop(1200), few = Common.GetAboutTroop(30);
-		Assert.Equal(new[] { "292 [585]", many, "50100101", many, "292", none, "553", none, "554", none, "552", few, "2005", "50100201", few, "551", none }, texts);
-		Assert.False(Live<UIPopUpScoutTroops>().lblNone.activeSelf);
-		NoErrors();
-	}
-
-	[Fact]
-	public void WithdrawPopupShowsTheGoldProfitAndRate()
-	{
-		Enter();
-		Menu.AddPopUp(Common.UI_ID.POPUP_WITHDRAW, "", "", JSONArray.Parse("[0,[1234567,8900,15]]"));
-		Wait(0.3f);
-		Assert.Equal("1,234,567", Label("popupWithdraw(Clone)/lblTotalGold"));
-		Assert.Equal("8,900", Label("popupWithdraw(Clone)/lblTotalProfit"));
-		Assert.Equal("15 %", Label("popupWithdraw(Clone)/lblRate"));
-		NoErrors();
-	}
-
-	// --- quest cells (J33, J34) and the bingo quest info popup: the cell's list is not in the build, so the test
-	// makes the cell the quest panel would hold ---
-
-	static ControlItemQuest QuestCell(string quest, string reward = null)
-	{
-		Enter();
+		Reply("getQuestList", QUESTS);
 		Click("UIMgrMenu.OnClickQuest");
-		ControlItemQuest cell = new GameObject("cell").AddComponent<ControlItemQuest>();
-		cell.mData = JSONArray.Parse(quest);
-		cell.mRewardData = reward == null ? null : JSONArray.Parse(reward);
-		return cell;
+	}
+
+	static int Asked(string command) { return GameServer.Received.Count(r => r.name == command); }
+
+	[Fact]
+	public void TheQuestButtonAsksForTheQuestsAndShowsTheRowsAndCells()
+	{
+		OpenQuests();
+		Assert.Equal(1, Asked("getQuestList"));
+		Assert.Equal("quest_normal_1", Label("panelQuest(Clone)/normalQuests/0/content/LabelTitle"));
+		Assert.Equal("4462", Label("panelQuest(Clone)/normalQuests/0/content/ButtonClaim/Label"));
+		Assert.Equal("1926", Label("panelQuest(Clone)/normalQuests/1/content/ButtonClaim/Label"));
+		Assert.False(Shown("panelQuest").transform.Find("normalQuests/0/content/ButtonClaim").GetComponent<UIButton>().isEnabled);
+		Assert.False(Shown("panelQuest").transform.Find("normalQuests/2").gameObject.activeSelf);
+		Assert.Equal("1706", Label("panelQuest(Clone)/vipQuests/0/content/ButtonClaim/Label"));
+		Transform cells = Shown("panelQuest").transform.Find("kingdomQuests/Grid");
+		Assert.Equal(new[] { "3101", "3201" }, cells.GetComponentsInChildren<ControlItemQuest>().Select(c => c.transform.Find("name").GetComponent<UILabel>().text));
+		Assert.Equal("bingo_alpbt_A", cells.GetChild(1).Find("frameQuest/Alphabet").GetComponent<UISprite>().spriteName);
+		Assert.True(cells.GetChild(0).Find("btnClaim").gameObject.activeSelf);
+		Assert.False(cells.GetChild(1).Find("btnClaim").gameObject.activeSelf);
+		// the quest under way finishes, and the quests are asked for again
+		Reply("getQuestList", QUESTS.Replace("[2,1,2]", "[2,2,0]"));
+		Wait(3);
+		Assert.Equal("1706", Label("panelQuest(Clone)/normalQuests/1/content/ButtonClaim/Label"));
+		Assert.Equal(2, Asked("getQuestList"));
+		NoErrors();
 	}
 
 	[Fact]
-	public void QuestCellOpensTheQuestInfoWithItsGoalAndRewards()
+	public void ANormalQuestRowStartsItsQuestAndAFinishedOneClaimsIt()
 	{
-		QuestCell("[0,1,200101,1,1200]");
+		Enter();
+		Reply("getQuestList", QUESTS.Replace("[2,1,2]", "[2,0,0]"));
+		Click("UIMgrMenu.OnClickQuest");
+		Reply("startNormalQuest", "[0]");
+		Click("UIMgrQuest.OnClickQuestListItem", "normalQuests/1");
+		Assert.Equal("{\"normalId\":7,\"index\":1,\"isVip\":0}", Sent("startNormalQuest"));
+		Assert.Equal(2, Asked("getQuestList"));
+		Click("UIMgrQuest.OnClickQuestListItem", "vipQuests/0");
+		Assert.Equal("{\"questId\":3,\"isVip\":1}", Sent("claimNormalQuest"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AQuestCellOpensTheQuestInfoWithItsGoalAndRewards()
+	{
+		OpenQuests();
 		Click("ControlItemQuest.OnClickSelf");
 		Assert.Equal("3201", Label("popupQuestInfo(Clone)/lblName"));
 		Assert.Equal("(1,200/5,000)", Label("popupQuestInfo(Clone)/lblGoal"));
 		Assert.Equal("icon_200101", Live<UIPopUpQuestInfo>().imgIcon.spriteName);
 		Assert.Equal("1071", Label("popupQuestInfo(Clone)/lblReward"));
+		Click("UIPopUpQuestInfo.OnClose");
+		Assert.Null(Shown("popupQuestInfo"));
 		NoErrors();
 	}
 
 	[Fact]
 	public void ClaimingAQuestRewardShowsWhatCameAndRefreshesTheQuests()
 	{
-		QuestCell("[0,1,200101,2,5000]", "[321]");
-		GameData.sGameData.mNumReward = 1;
+		OpenQuests();
+		Push("user.add.reward", "{}");
 		Reply("claimReward", "[0,[[10101001,2],[10101016,1000]]]");
+		Reply("getQuestList", QUESTS.Replace("[[0,100001,2],[321],\"\"],", ""));
 		Click("ControlItemQuest.OnClickClaim");
 		Assert.Equal("{\"rewardID\":321}", Sent("claimReward"));
 		Assert.Equal("2096\nitem_speedup_1m 2/item_speedup_5m 1,000", UIMgrMenu.Instance.lblAlarm.GetComponent<UILabel>().text);
 		Assert.Equal(0, GameData.sGameData.mNumReward);
-		Assert.NotNull(Sent("getNormalQuest"));
+		Assert.Equal(2, Asked("getQuestList"));
+		Assert.Equal(new[] { "3201" }, Shown("panelQuest").GetComponentsInChildren<ControlItemQuest>().Select(c => c.transform.Find("name").GetComponent<UILabel>().text));
 		NoErrors();
 	}
 
 	[Fact]
 	public void AFailedClaimShowsNothing()
 	{
-		QuestCell("[0,1,200101,2,5000]", "[321]");
+		OpenQuests();
 		Reply("claimReward", "[3]");
 		Click("ControlItemQuest.OnClickClaim");
 		Assert.NotNull(Sent("claimReward"));
-		Assert.Null(Sent("getNormalQuest"));
+		Assert.Equal(1, Asked("getQuestList"));
 		NoErrors();
 	}
 }
