@@ -15,7 +15,8 @@ public class UILabelSlider : MonoBehaviour
 	public int valuePerOne;		// the units one of maxValue holds (a preset share: 100, hundredths of a percent)
 	public int currentValue;	// the value shown: the slider's share of maxValue
 	public int param;			// the caller's tag (a preset row: its troop code)
-	public UIInput input;		// the input that shows the value typed (a preset row)
+	[HideInInspector]
+	public UIInput input;		// the input that shows the value typed (a preset row, set by UIMgrPreset)
 
 	/// <summary>
 	/// Values of type beside the plain numbers.

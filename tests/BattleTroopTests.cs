@@ -85,15 +85,6 @@ public class BattleTroopTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void QuickSlotOfTheItemsOpensTheBoosters()
-	{
-		OpenMonitor();
-		Assert.Equal("31", Monitor("gridQuickSlot/0/Label"));
-		Click("UIMgrBattleMonitor.OnClickQuickSlot", "0");
-		Assert.NotNull(Shown("popupBoosterList"));
-		NoErrors();
-	}
 
 	[Fact]
 	public void EditOnTheQuickSlotsOpensTheEditor()

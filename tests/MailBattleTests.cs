@@ -177,6 +177,7 @@ public class MailBattleTests : GameTest
 	public void NormalMailSenderOpensTheSendersProfile()
 	{
 		OpenMail(1);
+		Reply("getProfile", "[0,[0,0,0,\"Eve\",100,0,\"\",0,77]]");
 		Click("ControlPanelMailNormal.OnClickReceiver");
 		Assert.Equal(77, Shown("panelProfile").GetComponent<UIMgrProfile>().mUID);
 		NoErrors();
@@ -390,6 +391,7 @@ public class MailBattleTests : GameTest
 	public void StolenBookOpensTheOwnersProfile()
 	{
 		OpenTreasureHouse(1700003600);
+		Reply("getProfile", "[0,[0,0,0,\"Eve\",100,0,\"\",0,4242]]");
 		Click("ControlItemStealRoyalBook.OnClickStealBook");
 		Assert.Equal(4242, Shown("panelProfile").GetComponent<UIMgrProfile>().mUID);
 		NoErrors();

@@ -50,6 +50,7 @@ public class MenuPanelTests : GameTest
 	public void BattleMonitorButtonOnTheMapOpensTheMonitor()
 	{
 		Enter();
+		Push("march.new", "{\"data\": [7,9001,8000,0,1,1,1,1,300,400,320,400,1699999950,1700000500,150,false,\"x\",501,3,\"Kingdom77\",0,[[50100101,100]]]}");
 		Click("UIMgrMenu.OnClickEmpireMap");
 		Wait(1);
 		Assert.NotNull(UIMgrEmpire.Instance);

@@ -235,7 +235,7 @@ public class MenuTests : GameTest
 		Input("UIMgrMenu.panelEmpireSearch/sprFrame/lblX", "601");
 		Click("UIMgrMenu.OnClickGoInEmpireSearch");
 		Assert.True(Shown(Menu.panelEmpireSearch));
-		Assert.Equal("1234", Live<UIPopUpRoot>().mParam);
+		Assert.Equal("1234", Live<UIPopUpInfo>().mParam);
 		int x, y;
 		Live<UIMgrEmpire>().GetCurrentTile2(out x, out y);
 		Assert.Equal(300, x);
@@ -289,7 +289,7 @@ public class MenuTests : GameTest
 		Push("shogun.update.level", "{\"data\": [6, 1500, 0, 4]}");
 		Assert.Equal("6", Label("panelTopMenu/labelLevel"));
 		Assert.Equal(0f, Menu.sliderShogunExp.value, 3);
-		Assert.Equal("popupLevelup(Clone)", Live<UIPopUpRoot>().name);
+		Assert.Equal("popupLevelup(Clone)", Live<UIPopUpInfo>().name);
 		Push("shogun.update.stamina", "{\"data\": [4, 10, 1700000900]}");
 		Assert.Equal(4, GameData.sGameData.shogunInfo[5].Int);
 		NoErrors();

@@ -179,6 +179,7 @@ public class WorldMapTileTests : GameTest
 	public void ProfileOpensTheProfileOfThatPlayer()
 	{
 		TapEve();
+		Reply("getProfile", "[0,[0,0,0,\"Eve\",100,0,\"\",0,555]]");
 		Click("UIPopUpOtherKingdom.OnClickProfile");
 		Assert.Equal(555, Live<UIMgrProfile>().mUID);
 		NoErrors();
