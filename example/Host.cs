@@ -41,7 +41,7 @@ public static class Host
 	/// <summary>
 	/// "Type.Method [arg]": presses the shown button whose onClick (an input's onChange/onSubmit, a bar's onChange) sends
 	/// that method of that type, or taps the shown object of that type that takes "OnClick"; arg names the button (its
-	/// name or path) where several send it. A disabled button sends nothing. A tap on the scene itself
+	/// name or path, its row's, a text its row shows, or a scene object's place) where several send it. A disabled button sends nothing. A tap on the scene itself
 	/// (UIMgrKingdom.OnClickGround ground&lt;position&gt;, UIMgrEmpire.OnClickTile x,y) reaches it when no panel or popup
 	/// covers it.
 	/// </summary>
@@ -57,12 +57,16 @@ public static class Host
 
 	static void Press(string type, string method, string arg)
 	{
-		Component[] buttons = Player.AllObjects().Reverse().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
+		Component[] buttons = Player.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
 			.Where(c => Sends(c, type, method)).ToArray();
-		// arg names the button, or else the row (an object above it) that holds it.
-		Component button = arg == null ? buttons.FirstOrDefault() : buttons.FirstOrDefault(c => Named(c.transform, arg))
-			?? buttons.FirstOrDefault(c => Above(c.transform).Any(t => Named(t, arg)));
+		// Without arg the newest; arg names the button, or else the row (an object above it) that holds it, or else a text
+		// that the row shows, or the place "x,y" of an object of the scene: the one listed first of those.
+		Component button = arg == null ? buttons.LastOrDefault() : buttons.FirstOrDefault(c => Named(c.transform, arg))
+			?? buttons.FirstOrDefault(c => Above(c.transform).Any(t => Named(t, arg)))
+			?? buttons.FirstOrDefault(c => Row(c, buttons).GetComponentsInChildren<UILabel>().Any(l => l.text == arg))
+			?? buttons.FirstOrDefault(c => c is tk2dUIItem && Mathf.RoundToInt(c.transform.position.x) + "," + Mathf.RoundToInt(c.transform.position.y) == arg);
 		if (button == null) throw new ArgumentException("no button sends " + type + "." + method);
+		if (button is tk2dUIItem) Uncovered();
 		UIInput input = button as UIInput;
 		UIProgressBar bar = button as UIProgressBar;
 		if (input != null)
@@ -79,6 +83,17 @@ public static class Host
 		}
 		else
 			button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// The row that holds the button: the highest object above it (or itself) that holds no other of those buttons.
+	/// </summary>
+	static Transform Row(Component button, Component[] buttons)
+	{
+		Transform row = button.transform;
+		while (row.parent != null && !buttons.Any(c => c != button && Above(c.transform).Prepend(c.transform).Contains(row.parent)))
+			row = row.parent;
+		return row;
 	}
 
 	static IEnumerable<Transform> Above(Transform t)
@@ -115,12 +130,20 @@ public static class Host
 
 	static void TapScene(string type, string method, string arg)
 	{
-		if (PopUpManager.mPopUp || UIMgrMenu.Instance != null && (bool)typeof(UIMgrMenu).GetField("mPanel", ANY).GetValue(UIMgrMenu.Instance))
-			throw new ArgumentException("a panel or popup covers the scene");
+		Uncovered();
 		Component c = Find(type);
 		if (c == null) throw new ArgumentException("no live " + type);
 		MethodInfo m = c.GetType().GetMethod(method);
 		m.Invoke(c, new object[] { m.GetParameters()[0].ParameterType == typeof(GameObject) ? GameObject.Find(arg) : arg });
+	}
+
+	/// <summary>
+	/// A tap on the scene or its objects is refused while a panel or popup covers it.
+	/// </summary>
+	static void Uncovered()
+	{
+		if (PopUpManager.mPopUp || UIMgrMenu.Instance != null && (bool)typeof(UIMgrMenu).GetField("mPanel", ANY).GetValue(UIMgrMenu.Instance))
+			throw new ArgumentException("a panel or popup covers the scene");
 	}
 
 	/// <summary>

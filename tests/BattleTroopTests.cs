@@ -8,11 +8,11 @@ using Xunit;
 /// </summary>
 public class BattleTroopTests : GameTest
 {
-	// A march row of mine (kingdom 9001, march worker 5001): id, type, state, from (300, 400) to (320, 400), from
+	// A march row of mine (kingdom 9001, march worker 5001): id, type, state, from (x, 400) to (x + 20, 400), from
 	// 1699999950 to 1700000550, its tile, commander, name, speed and troops.
-	static void MyMarch(long id, Common.MARCH_TYPE type, Common.MARCH_STATE state)
+	static void MyMarch(long id, Common.MARCH_TYPE type, Common.MARCH_STATE state, int x = 300)
 	{
-		Push("march.new", "{\"data\":[" + id + ",9001,8000,0,5001," + (int)type + "," + (int)state + ",1,300,400,320,400"
+		Push("march.new", "{\"data\":[" + id + ",9001,8000,0,5001," + (int)type + "," + (int)state + ",1," + x + ",400," + (x + 20) + ",400"
 			+ ",1699999950,1700000550,150,false,\"x\",101,3,\"Kingdom77\",0,[[50100101,100],[50100201,50]]]}");
 	}
 
@@ -100,14 +100,19 @@ public class BattleTroopTests : GameTest
 	// --- a march's unit on the map (issue 10.4, jobs 15-16) ---
 
 	[Fact]
-	public void MarchUnitOnTheMapOpensItsMenuWhoseButtonsRecallShowTheTroopsAndSpeedUp()
+	public void AMarchUnitTappedByItsPlaceWhenUncoveredOpensItsMenuWhoseButtonsRecallShowTheTroopsAndSpeedUp()
 	{
 		Enter();
 		MyMarch(7, Common.MARCH_TYPE.MARCH_TYPE_ATTACK, Common.MARCH_STATE.MARCH_TO_TARGET);
 		Click("UIMgrMenu.OnClickEmpireMap");
 		Wait(1f);
-		Assert.Equal(new Vector3(301, 400, 0), Live<MgrTroops>().transform.position);
-		Click("tk2dUIItem.OnClick");
+		MyMarch(8, Common.MARCH_TYPE.MARCH_TYPE_ATTACK, Common.MARCH_STATE.MARCH_TO_TARGET, 200);
+		Wait(1f);
+		Click("UIMgrMenu.OnClickBattleMonitor");
+		Assert.Equal("a panel or popup covers the scene", Assert.Throws<System.ArgumentException>(() => Click("tk2dUIItem.OnClick")).Message);
+		Click("UIMgrMenu.OnClickBack");
+		Click("tk2dUIItem.OnClick", "301,400");
+		Assert.Equal(7, Live<ControlMarchAction>().MarchInfo.mMarchID);
 		Assert.False(Live<ControlMarchAction>().btnAttack.activeSelf);
 		Click("ControlMarchAction.OnClickReturn");
 		Reply("returnMarch", "[0]");

@@ -40,13 +40,13 @@ public class BuildingTests : GameTest
 	}
 
 	/// <summary>
-	/// The upgrade page of the last research of that group's tree (group 1: 30101002, below 30101001; group 2:
-	/// 30102001).
+	/// The upgrade page of that research, by the name its icon shows, in that group's tree (group 1: 30101002,
+	/// research_troop_attack_1, below 30101001; group 2: 30102001, research_trap_hp_1).
 	/// </summary>
-	static void OpenResearch(int group = 1)
+	static void OpenResearch(int group = 1, string name = "research_troop_attack_1")
 	{
 		Click("UIMgrAcademy.OnClickResearchGroup", "gridResearchGroup/" + group);
-		Click("UIMgrAcademy.OnClickSkillIcon", "scrContents/panelResearchIcon(Clone)");
+		Click("UIMgrAcademy.OnClickSkillIcon", name);
 	}
 
 	// --- academy (A1-A13) ---
@@ -77,7 +77,7 @@ public class BuildingTests : GameTest
 		Transform tree = Shown("panelAcademy").transform.Find("panel4_1/panelDetail/scrContents");
 		Assert.Equal("1/3", tree.Find("panelResearchIcon(Clone)/lblLevel").GetComponent<UILabel>().text);
 		Assert.Equal(2, tree.GetComponentsInChildren<ControlResearchIcon>(true).Length);
-		Click("UIMgrAcademy.OnClickSkillIcon", "scrContents/panelResearchIcon(Clone)");
+		Click("UIMgrAcademy.OnClickSkillIcon", "research_troop_attack_1");
 		Assert.Equal("research_troop_attack_1", Text("panelAcademy", "panelBuildingTop(Clone)/lblName"));
 		Assert.Equal("Lv.0", Text("panelAcademy", "panelBuildingTop(Clone)/lblLevel"));
 		Assert.True(Shown("panelAcademy").transform.Find("panelBuildingTop(Clone)/panelResearch").gameObject.activeSelf);
@@ -138,7 +138,7 @@ public class BuildingTests : GameTest
 		Click("UIPopUpInfo.OnClickOK");
 		Click("UIMgrAcademy.OnClickCloseSkillInfo");
 		Click("UIMgrAcademy.OnClickCloseSkillInfo");
-		OpenResearch(2);
+		OpenResearch(2, "research_trap_hp_1");
 		Reply("learnResearch", "[7]");
 		Click("UIMgrAcademy.OnClickDoResearch");
 		Assert.Equal("2484", Live<UIPopUpInfo>().lblDesc.text);

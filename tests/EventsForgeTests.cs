@@ -34,16 +34,10 @@ public class EventsForgeTests : GameTest
 	static void OK() { Click("UIPopUpConfirm.OnClickOK"); }
 
 	/// <summary>
-	/// Taps a cell of the tab's inventory grid by its place: the grid's 60 rows carry the same names, so the cell's own
-	/// button gets NGUI's click message, as a press does.
+	/// Taps the first cell of the shown tab's inventory grid at that path (a row's cells are named 0-2), or else that
+	/// shows that amount.
 	/// </summary>
-	static void Tap(GameObject panel, int cell)
-	{
-		GameObject go = panel.transform.Find("grid").GetComponentsInChildren<PanelEquipment>()[cell].gameObject;
-		Assert.True(go.activeInHierarchy);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		Wait(0.3f);
-	}
+	static void Tap(string cell) { Click("UIMgrForge.OnClickItemInInven", cell); }
 
 	/// <summary>
 	/// Series 1, then that part: the craftable equipment of the shogun (level 5) and these materials.
@@ -197,7 +191,7 @@ public class EventsForgeTests : GameTest
 		// VIP 3: "compose all" is locked
 		Assert.True(Forge.panelMatCompose.transform.Find("bot/panelFoot/btnAllComposite/lock").gameObject.activeSelf);
 
-		Tap(Forge.panelMatCompose, 1);
+		Tap("9");
 		Assert.True(Forge.panelComposeDialog.activeInHierarchy);
 		Assert.Equal(501, Forge.mSelectedItem[0].Int);
 		Reply("compositeItem", "[0,[601,60200001,2,1,2]]");
@@ -213,7 +207,7 @@ public class EventsForgeTests : GameTest
 	{
 		OpenForge();
 		Click("UIMgrForge.OnClickMenu1", "btn3");
-		Tap(Forge.panelMatCompose, 0);
+		Tap("panelInvenSlot2(Clone)/0");
 		Click("UIMgrForge.OnClickChangeComposeOrDiscompose");
 		Click("UIMgrForge.OnClickMultiComposite");
 		Assert.Null(Sent("disassemblyItem"));
@@ -263,12 +257,12 @@ public class EventsForgeTests : GameTest
 		Assert.True(Forge.panelEventItem.activeInHierarchy);
 		Assert.Equal(503, Forge.mItems[0].Array[0].Int);
 		Reply("getWeeklyEventItem", "[3]");
-		Tap(Forge.panelEventItem, 0);
+		Tap("3");
 		Assert.False(Forge.panelEventDialog.activeSelf);
 
 		// event item row [-, -, code, owned, stored, need, period]
 		Reply("getWeeklyEventItem", "[0,[7,0,60200501,3,0,5,\"12/31\"]]");
-		Tap(Forge.panelEventItem, 0);
+		Tap("3");
 		Assert.Equal("{\"eventKey\":7}", Sent("getWeeklyEventItem"));
 		Assert.Equal("0/5", Text(Forge.panelEventDialog, "lblStored"));
 

@@ -473,8 +473,7 @@ public class ItemShopTests : GameTest
 		ControlItemBooster[] rows = list.GetComponentsInChildren<ControlItemBooster>();
 		Assert.Equal(17, rows.Length);
 		Assert.Equal("ability_17", rows[0].lblName.text);
-		rows.First(r => r.mAbilityCode == 189).GetComponent<UIButton>().OnClick();
-		Wait(0.5f);
+		Click("UIMgrBoosterList.OnClickBuff", "ability_189");
 		UIMgrItemForUse ui = Shown("popupItemForUse").GetComponent<UIMgrItemForUse>();
 		Assert.Equal(-1, ui.mWorkerCode);
 		Assert.True(ui.panelItemBooster.gameObject.activeSelf);
@@ -497,8 +496,7 @@ public class ItemShopTests : GameTest
 		Reply("getInventory", "[0,[[5,10103001,2]]]");
 		Click("UIMgrBattleMonitor.OnClickQuickSlot", "gridQuickSlot/0");
 		Assert.NotNull(Sent("getCastleInfo"));
-		Live<UIMgrBoosterList>().GetComponentsInChildren<ControlItemBooster>().First(r => r.mAbilityCode == 189).GetComponent<UIButton>().OnClick();
-		Wait(0.5f);
+		Click("UIMgrBoosterList.OnClickBuff", "ability_189");
 		Assert.Equal("ability_189", Shown("popupItemForUse").GetComponent<UIMgrItemForUse>().panelItemBooster.lblName.text);
 		NoErrors();
 	}
