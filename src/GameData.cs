@@ -66,7 +66,7 @@ public class GameData : MonoBehaviour
 	public JSONArray currentFieldTile;
 	public JSONArray currentTileDetailInfo;
 	public JSONArray mCurrentParam;
-	public JSONArray bookmarkList;
+	public JSONArray bookmarkList;			// the favourites' rows, none until a list is given
 	public int[] mTargetCenter;
 	public int mCurrentPositionCode;
 	public int mRallySelectedTime;			// the rally wait chosen in PANEL_RALLY (0..4)
@@ -121,7 +121,8 @@ public class GameData : MonoBehaviour
 		mNewChatOfPrivateRooms = new Dictionary<string, int>();
 		mNewChatOfGroupRooms = new Dictionary<string, int>();
 		mNumReward = mNumRally = NumAllianceInvite = 0;
-		currentFieldTile = currentTileDetailInfo = mCurrentParam = bookmarkList = null;
+		currentFieldTile = currentTileDetailInfo = mCurrentParam = null;
+		bookmarkList = new JSONArray();
 		mTargetCenter = new int[] { -1, -1 };
 		mCurrentPositionCode = 0;
 		mDBTimestamp = 0;

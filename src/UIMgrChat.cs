@@ -68,11 +68,13 @@ public class UIMgrChat : UIMgrRoot
 	}
 
 	/// <summary>
-	/// A line for the open tab's room is added to the list.
+	/// A line for the open tab's room is added to the list. As on the kingdom's chat bar, the empire tab drops a room
+	/// whose number is another empire's.
 	/// </summary>
 	public void OnChat(Common.CHAT_LOG_DATA data)
 	{
-		if (!data.roomID.StartsWith(ROOMS[mTab]))
+		int empireCode;
+		if (!data.roomID.StartsWith(ROOMS[mTab]) || mTab == 0 && int.TryParse(data.roomID.Substring(2), out empireCode) && empireCode != GameData.sGameData.GetMyEmpireCode())
 			return;
 
 		GameObject item = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.PREFAB_IDX.CHAT_ITEM]) as GameObject;

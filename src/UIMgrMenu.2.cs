@@ -651,7 +651,11 @@ public partial class UIMgrMenu : MonoBehaviour
     {
         JSONObject2 data = new JSONObject2();
         data.SetField("uid", GameData.sGameData.GetMyUID().ToString());
-        Network.sNetwork.mSocket.Emit("Ping", data);
+        Network.sNetwork.mSocket.Emit("Ping", data, (JSONObject2 reply) =>
+        {
+            Debug.Log("Connection lost");
+            Network.sNetwork.mSocket.Connect();
+        });
     }
     #endregion
 

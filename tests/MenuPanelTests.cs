@@ -86,6 +86,7 @@ public class MenuPanelTests : GameTest
 		Reply("getBookmarkList", "[2,[[1,300,301,\"Home2\",\"Home2\",0],[1,5,6,\"B\",\"B\",1]]]");
 		Click("UIMgrMenu.OnClickFavorite");
 		Assert.Equal("4011:  2/5", Label("panelFavorite(Clone)/label_top"));
+		Click("UIMgrFavorite.OnClickTarget", "btnTarget_off");
 		Assert.Equal(0, Shown("panelFavorite").GetComponent<UIMgrFavorite>().scrList.transform.childCount);
 		NoErrors();
 	}

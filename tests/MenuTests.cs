@@ -96,13 +96,17 @@ public class MenuTests : GameTest
 
 	// J6
 	[Fact]
-	public void ThePingGoesOutEveryTenSeconds()
+	public void ThePingGoesOutEveryTenSecondsAndItsReplyConnectsAgain()
 	{
 		Enter();
 		int pings = Count("Ping");
 		Wait(10f);
 		Assert.Equal(pings + 1, Count("Ping"));
 		Assert.Contains("77", Sent("Ping"));
+		Reply("Ping", "[0]");
+		int joins = Count("join.kingdom");
+		Wait(10f);
+		Assert.Equal(joins + 1, Count("join.kingdom"));
 		NoErrors();
 	}
 
@@ -414,6 +418,7 @@ public class MenuTests : GameTest
 		Enter();
 		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"hello\",\"s\":3,\"r\":\"e#1\",\"ci\":0,\"i\":99}");
 		Push("chat.send", "{\"n\":\"Eve\",\"c\":\"psst\",\"s\":3,\"r\":\"p#7\",\"ci\":0,\"i\":99}");
+		Push("chat.send", "{\"n\":\"Bob\",\"c\":\"far\",\"s\":3,\"r\":\"e#2\",\"ci\":0,\"i\":98}");
 		Wait(1f);
 		Click("UIMgrMenu.OnClickGlobalChatPanel");
 		Assert.Equal(new[] { "Eve: hello" }, UIMgrChat.sInstance.gridChat.GetComponentsInChildren<UILabel>().Select(l => l.text));
