@@ -87,13 +87,20 @@ public class BattleTroopTests : GameTest
 
 
 	[Fact]
-	public void EditOnTheQuickSlotsOpensTheEditor()
+	public void QuickSlotEditorSavesThePickedMenusWhichTheMonitorShows()
 	{
 		OpenMonitor();
 		Click("UIMgrBattleMonitor.OnClickEditQuickSlot");
-		Assert.NotNull(Shown("popupEditQuickSlot"));
-		Click("UIPopUpRoot.OnClose");
+		Wait(0.1f);
+		Click("UIPopUpEditQuickSlot.OnClickMenu", "1");
+		Click("UIPopUpEditQuickSlot.OnClickMenu", "421");
+		Assert.False(Shown("popupEditQuickSlot").transform.Find("1/selected").gameObject.activeSelf);
+		Click("UIPopUpEditQuickSlot.OnClickSave");
 		Assert.Null(Shown("popupEditQuickSlot"));
+		Wait(0.1f);
+		Assert.Equal("[0,2,3,9]", PlayerPrefs.GetString(Common.c_kos_quick_slot, null));
+		Assert.Equal("421", Label("panelBattleMonitor(Clone)/gridQuickSlot/9/Label"));
+		Assert.Null(Label("panelBattleMonitor(Clone)/gridQuickSlot/1/Label"));
 		NoErrors();
 	}
 
