@@ -44,12 +44,14 @@ public class ControlItemForgeEquipment : MonoBehaviour
 
 	/// <summary>
 	/// A need that cannot be met (Ng) shows and nothing is sent; a material that composing lower
-	/// grades gives opens the compose dialog on the grade below; else the craft is asked for.
+	/// grades gives opens the compose dialog on the grade below, one that splitting gives opens it
+	/// in split mode on the nearest higher grade held; else the craft is asked for.
 	/// </summary>
 	public void OnClickCraft()
 	{
 		JSONObject equipment = ScriptManager.sInstance.GetEquipment(mCode, mGrade);
 		int composeCode = 0;
+		int composeGrade = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			int key = equipment["need_code_" + i].Int;
@@ -77,14 +79,19 @@ public class ControlItemForgeEquipment : MonoBehaviour
 				lblNeed.text = Localization.Get(ScriptManager.sInstance.GetMaterial(key)["Name_code"].Str) + " " + amountOfLevels[mGrade - 1] + "/" + value;
 				return;
 			}
-			if (state == CheckState.OkIfComposed && composeCode == 0)
+			if (state != CheckState.Ok && composeCode == 0)
+			{
 				composeCode = key;
+				composeGrade = state == CheckState.OkIfComposed ? mGrade - 1 : mGrade + 1;
+				while (composeGrade > mGrade && amountOfLevels[composeGrade - 1] == 0)
+					composeGrade++;
+			}
 		}
 
 		if (composeCode != 0)
 		{
-			UIMgrForge.Instance.OpenComposeMenuDialog(Common.GetInvenCode(composeCode), composeCode, mGrade - 1);
-			UIMgrForge.Instance.SetDiscomposeModeOfDialog(false);
+			UIMgrForge.Instance.OpenComposeMenuDialog(Common.GetInvenCode(composeCode), composeCode, composeGrade);
+			UIMgrForge.Instance.SetDiscomposeModeOfDialog(composeGrade > mGrade);
 			return;
 		}
 

@@ -99,6 +99,10 @@ public class UIMgrMail : UIMgrRoot
 			page = panelBattleReport.gameObject;
 			break;
 		case Common.MAIL_SUB_TYPE.SCOUT_REPORT:
+			// The page is reused and its SetData only adds rows: the last report's rows go first.
+			NGUITools.DestroyChildren(panelScoutReport.tblResource.transform);
+			NGUITools.DestroyChildren(panelScoutReport.tblTraps.transform);
+			NGUITools.DestroyChildren(panelScoutReport.tblTroops.transform);
 			panelScoutReport.SetData(row);
 			page = panelScoutReport.gameObject;
 			break;
@@ -115,6 +119,7 @@ public class UIMgrMail : UIMgrRoot
 			page = panelResourceSupportReport.gameObject;
 			break;
 		case Common.MAIL_SUB_TYPE.EVENT_REPORT:
+			NGUITools.DestroyChildren(Common.FindChildObject(panelEventReport.goPanelEventPointReward, "Table").transform);
 			panelEventReport.SetData(row);
 			page = panelEventReport.gameObject;
 			break;

@@ -16,13 +16,13 @@ public class EventsForgeTests : GameTest
 	/// <summary>
 	/// Enters with a workshop on slot 106, these materials, jobs and VIP level, then taps the workshop.
 	/// </summary>
-	static void OpenForge(string jobs = "[]", int vip = 3)
+	static void OpenForge(string jobs = "[]", int vip = 3, string materials = MATERIALS)
 	{
 		JSONArray ek = JSONArray.Parse(EK);
 		ek[1].Array[9] = vip;
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[106,40100112,3]]");
 		ek[4] = JSONArray.Parse(jobs);
-		ek[11] = JSONArray.Parse(MATERIALS);
+		ek[11] = JSONArray.Parse(materials);
 		Enter(ek.ToString());
 		Click("UIMgrKingdom.OnClickGround", "ground106");
 	}
@@ -42,9 +42,9 @@ public class EventsForgeTests : GameTest
 	/// <summary>
 	/// Series 1, then that part: the craftable equipment of the shogun (level 5) and these materials.
 	/// </summary>
-	static ControlItemForgeEquipment[] OpenCraftList(string part)
+	static ControlItemForgeEquipment[] OpenCraftList(string part, string materials = MATERIALS)
 	{
-		OpenForge();
+		OpenForge(materials: materials);
 		Reply("getMyShogunInfo", "[0,[1,5,1200,0,3,10,10,0],[]]");
 		Click("UIMgrForge.OnClickMenu1", "btn1");
 		Click("UIMgrForge.OnClickEquipmentSeries", "panelEquipmentSeries/panelDetail/Grid/1");
@@ -146,6 +146,19 @@ public class EventsForgeTests : GameTest
 		Assert.True(Forge.panelComposeDialog.activeInHierarchy);
 		Assert.Equal(501, Forge.mSelectedItem[0].Int);
 		Assert.Null(Sent("craftEquipment"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void CraftWithANeedThatOnlySplittingMeetsOpensTheSplitDialogOnTheNearestGradeAbove()
+	{
+		// no ore of grade 1 or 2, 1 of grade 3: 60100009 at grade 1 needs 2 ore, which splitting gives
+		OpenCraftList("0", "[[502,60200001,1,1,3]]");
+		Click("ControlItemForgeEquipment.OnClickCraft");
+		Assert.True(Forge.panelComposeDialog.activeInHierarchy);
+		Assert.Null(Sent("craftEquipment"));
+		Click("UIMgrForge.OnClickComposite");
+		Assert.Equal("{\"itemID\":502,\"multi\":0}", Sent("disassemblyItem"));
 		NoErrors();
 	}
 

@@ -125,6 +125,10 @@ public class MailBattleTests : GameTest
 		Assert.Equal("item_res_food", rows.GetChild(0).Find("lblItemName").GetComponent<UILabel>().text);
 		Assert.StartsWith("~ ", rows.GetChild(0).Find("lblAmount").GetComponent<UILabel>().text);
 		Assert.False(Shown("panelMail").transform.Find("panelScoutReport/panelTraps").gameObject.activeSelf);
+		// the page is reused: reopened, it shows its own rows alone
+		Click("UIMgrMenu.OnClickBack");
+		Click("UIMgrMail.OnClickMail", "gridMail/2");
+		Assert.Equal(6, rows.childCount);
 		NoErrors();
 	}
 
@@ -205,6 +209,9 @@ public class MailBattleTests : GameTest
 		Assert.Equal(1, rows.childCount);
 		Assert.Equal("item_res_food", rows.GetChild(0).Find("lblItemName").GetComponent<UILabel>().text);
 		Assert.Equal("X 5", rows.GetChild(0).Find("lblAmount").GetComponent<UILabel>().text);
+		Click("UIMgrMenu.OnClickBack");
+		Click("UIMgrMail.OnClickMail", "gridMail/6");
+		Assert.Equal(1, rows.childCount);
 		NoErrors();
 	}
 
