@@ -7,6 +7,7 @@ using Boomlagoon.JSON;
 /// Server commands: useItem {itemCode, param (the job's worker code, or 0), param2} (as UIMgrForge sends
 /// it), buyItem {itemCode} (one item for its Cost in gold; the reply goes to the popup's callback, as
 /// UIMgrBoosterList.CallbackConfirmBuyItem takes it), freeFinishTask {workerCode} (the VIP free finish).
+/// An answer of 0 to useItem or buyItem asks for the inventory again, which rebuilds the list the row is in.
 /// </summary>
 public class ControlItemitemShop : MonoBehaviour
 {
@@ -72,7 +73,7 @@ public class ControlItemitemShop : MonoBehaviour
 		obj.Add("itemCode", mItemData["Code"].Int);
 		obj.Add("param", mWorkerCode);
 		obj.Add("param2", mParam == null ? string.Empty : mParam.ToString());
-		Network.sNetwork.Send("useItem", obj, (json) => { });
+		Network.sNetwork.Send("useItem", obj, CallbackRefreshList);
 	}
 
 	public void OnClickBuy()
@@ -93,6 +94,26 @@ public class ControlItemitemShop : MonoBehaviour
 		UIPopUpRoot popup = NGUITools.FindInParents<UIPopUpRoot>(transform);
 		if (json[0].Int == 0 && popup != null && popup.mFunc != null)
 			popup.mFunc(json);
+		CallbackRefreshList(json);
+	}
+
+	// The item-for-use popup asks for its own list; the item screen rebuilds the mode it shows (the shop
+	// through itemPanelJump, which its rebuild clears).
+	void CallbackRefreshList(JSONArray json)
+	{
+		UIMgrItemForUse forUse = NGUITools.FindInParents<UIMgrItemForUse>(transform);
+		UIMgrItem items = NGUITools.FindInParents<UIMgrItem>(transform);
+		if (json[0].Int != 0)
+			return;
+		if (forUse != null)
+			forUse.RequestMyItem();
+		else if (items != null)
+		{
+			UIMgrMenu.Instance.itemPanelJump = items.btnMy.activeSelf;
+			JSONObject obj = new JSONObject();
+			obj.Add("invenCode", 2);
+			Network.sNetwork.Send("getInventory", obj, items.CallbackGetInventory);
+		}
 	}
 
 	/// <summary>

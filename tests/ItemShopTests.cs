@@ -28,6 +28,17 @@ public class ItemShopTests : GameTest
 		return Shown("popupItemForUse");
 	}
 
+	/// <summary>
+	/// Presses a row's Use (useItem) or Buy (buyItem), answered 0, with the inventory the list then asks for.
+	/// </summary>
+	static void Answered(string command, string row, string inventory)
+	{
+		Reply(command, "[0]");
+		Reply("getInventory", inventory);
+		Click(command == "useItem" ? "ControlItemitemShop.OnClickUse" : "ControlItemitemShop.OnClickBuy", row);
+		Wait(0.5f);
+	}
+
 	[Fact]
 	public void TheTaskBarSpeedUpOpensTheItemsForTheJob()
 	{
@@ -46,12 +57,12 @@ public class ItemShopTests : GameTest
 	}
 
 	[Fact]
-	public void AnOwnedSpeedUpIsUsedOnTheJob()
+	public void AnOwnedSpeedUpIsUsedOnTheJobAndTheListShowsWhatIsLeft()
 	{
-		OpenSpeedUp();
-		Reply("useItem", "[0]");
-		Click("ControlItemitemShop.OnClickUse");
+		GameObject popup = OpenSpeedUp("[0,[[2,10101002,2]]]");
+		Answered("useItem", "item_speedup_1h", "[0,[[2,10101002,1]]]");
 		Assert.Equal("{\"itemCode\":10101002,\"param\":40100102,\"param2\":\"\"}", Sent("useItem"));
+		Assert.Equal("1", popup.GetComponentsInChildren<ControlItemitemShop>().Single(r => r.lblName.text == "item_speedup_1h").lblCount.text);
 		NoErrors();
 	}
 
@@ -63,9 +74,10 @@ public class ItemShopTests : GameTest
 		Click("UIMgrItem.OnClickRequestShopItem");
 		Wait(0.5f);
 		Click("UIMgrItem.OnClickTab", "panelMenu(Clone)/panelItem(Clone)/tabs/1");
-		Reply("buyItem", "[0]");
-		Click("ControlItemitemShop.OnClickBuy", "10101001");
+		Answered("buyItem", "10101001", "[0,[[1,10101001,4]]]");
 		Assert.Equal("{\"itemCode\":10101001}", Sent("buyItem"));
+		Assert.Equal("4", Label("panelItem(Clone)/panelMid/Content2/panelItems/UITable/10101001/lblCount"));
+		Assert.True(Live<UIMgrItem>().btnMy.activeSelf);
 		Click("ControlItemitemShop.OnClickBuy", "10101003");
 		Assert.Equal("1699", Live<UIPopUpConfirm>().lblDesc.text);
 		Assert.Equal(1, GameServer.Received.Count(r => r.name == "buyItem"));
@@ -530,6 +542,19 @@ public class ItemShopTests : GameTest
 		Assert.True(items.Content1.transform.Find("lblNoItem").gameObject.activeSelf);
 		Assert.Equal(2, Rows(items.Content2));
 		Assert.Equal("3", items.Content2.transform.Find("panelItems/UITable").GetChild(0).GetComponent<ControlItemitemShop>().lblCount.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void UsingAnItemShowsWhatIsLeft()
+	{
+		Enter();
+		UIMgrItem items = OpenItems("[0,[[2,10101002,2]]]");
+		Click("UIMgrItem.OnClickTab", "panelMenu(Clone)/panelItem(Clone)/tabs/1");
+		Answered("useItem", "item_speedup_1h", "[0,[[2,10101002,1]]]");
+		Assert.Equal("{\"itemCode\":10101002,\"param\":0,\"param2\":\"\"}", Sent("useItem"));
+		Assert.Equal("1", Label("panelItem(Clone)/panelMid/Content2/panelItems/UITable/itemShop(Clone)/lblCount"));
+		Assert.True(items.btnShop.activeSelf);
 		NoErrors();
 	}
 
