@@ -19,11 +19,14 @@ public class UIMgrBuildingRoot : UIMgrRoot
 
 	/// <summary>
 	/// Takes the slot the menu opened this screen for and adds the top bar and the need-upgrade
-	/// page. isGround: an empty plot, where nothing is chosen yet to build.
+	/// page. isGround: an empty plot, where nothing is chosen yet to build; the choice goes on a
+	/// copy of the slot, so that the plot stays empty until the build reply fills it.
 	/// </summary>
 	protected void InitRoot(bool isGround)
 	{
 		UIMgrKingdom.Instance.dicGrounds.TryGetValue(GameData.sGameData.mCurrentPositionCode, out mKingdomGround);
+		if (isGround && mKingdomGround != null)
+			mKingdomGround = (KingdomGround)Instantiate(mKingdomGround, transform);
 
 		uiTop = ((GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_BUILDING_TOP])).GetComponent<UIMgrBuildingTop>();
 		uiTop.transform.SetParent(transform, false);

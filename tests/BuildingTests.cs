@@ -297,6 +297,26 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
+	public void AcademyAndWorkshopInformationShowTheirLevelTables()
+	{
+		EnterWith("[[1,40100101,5],[2,40100102,3],[106,40100112,1]]");
+		Reply("getResearchInfo", "[0,[]]");
+		Tap(2);
+		Click("UIMgrAcademy.OnClickInformation");
+		Transform info = Shown("panelBuildingInformation").transform;
+		Assert.Equal("3451", info.Find("sprTitle/labelTitle").GetComponent<UILabel>().text);
+		Assert.Equal("ability_130", info.Find("tblHead/lblInformationHead(Clone)").GetComponent<UILabel>().text);
+		Assert.Equal(30, info.Find("tblValue").childCount);
+		Assert.Equal("30", info.Find("tblValue").GetChild(2).Find("Table/lblInformationValue(Clone)").GetComponent<UILabel>().text);
+		Click("UIMgrMenu.OnClickBack");
+		Click("UIMgrMenu.OnClickBack");
+		Tap(106);
+		Click("UIMgrForge.OnClickInformation");
+		Assert.Equal("3450", Shown("panelBuildingInformation").transform.Find("sprTitle/labelTitle").GetComponent<UILabel>().text);
+		NoErrors();
+	}
+
+	[Fact]
 	public void DestroyOnAResourceBuildingSendsItsSlot()
 	{
 		EnterWith("[[1,40100101,5],[201,40100202,2],[202,40100202,1]]");
@@ -324,6 +344,19 @@ public class BuildingTests : GameTest
 		Assert.Equal("{\"positionCode\":203,\"buildingCode\":40100203,\"instance\":false}", Sent("buildBuilding"));
 		Assert.Equal(1, UIMgrKingdom.Instance.GetNumBuilding(Common.BUILDING_CODE.WELL));
 		Assert.Null(Shown("panelGround"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void PlotChoiceLeftUnbuiltLeavesThePlotEmpty()
+	{
+		EnterWith("[[1,40100101,5],[201,40100202,2],[203,0,0]]");
+		Tap(203);
+		Click("UIMgrGround.OnClickFarm");
+		Click("UIMgrMenu.OnClickBack");
+		Assert.Equal(1, UIMgrKingdom.Instance.GetNumBuilding(Common.BUILDING_CODE.FARM));
+		Tap(201);
+		Assert.Equal("2,400", Text("panelFarm", "panel1/panelInfo/scrContents/Grid/barFarmInfo(Clone)/FarmAmount"));
 		NoErrors();
 	}
 
