@@ -101,18 +101,16 @@ public class ControlItemitemShop : MonoBehaviour
 	// through itemPanelJump, which its rebuild clears).
 	void CallbackRefreshList(JSONArray json)
 	{
-		UIMgrItemForUse forUse = NGUITools.FindInParents<UIMgrItemForUse>(transform);
-		UIMgrItem items = NGUITools.FindInParents<UIMgrItem>(transform);
 		if (json[0].Int != 0)
 			return;
+		UIMgrItemForUse forUse = NGUITools.FindInParents<UIMgrItemForUse>(transform);
+		UIMgrItem items = NGUITools.FindInParents<UIMgrItem>(transform);
 		if (forUse != null)
 			forUse.RequestMyItem();
 		else if (items != null)
 		{
 			UIMgrMenu.Instance.itemPanelJump = items.btnMy.activeSelf;
-			JSONObject obj = new JSONObject();
-			obj.Add("invenCode", 2);
-			Network.sNetwork.Send("getInventory", obj, items.CallbackGetInventory);
+			items.RequestGetInventory(null);
 		}
 	}
 

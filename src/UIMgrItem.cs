@@ -171,7 +171,7 @@ public class UIMgrItem : UIMgrRoot
 		});
 	}
 
-    private void RequestGetInventory(System.Action func)
+    public void RequestGetInventory(System.Action func)
 	{
 		JSONObject param = new JSONObject();
 
