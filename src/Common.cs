@@ -1661,7 +1661,7 @@ public class Common : MonoBehaviour
 		{
 			tr = tr.parent;
 			
-			T script = tr.GetComponent<T>();
+			T script = tr ? tr.GetComponent<T>() : null;
 			
 			if (tr && script != null)
 			{
@@ -3488,7 +3488,7 @@ public class Common : MonoBehaviour
 		}
 		else
 		{
-			return "10,000 ~ 50,000" + Localization.Get("3278");
+			return "4,000,000" + Localization.Get("3278");
 		}
 	}
 
@@ -4123,7 +4123,7 @@ public class Common : MonoBehaviour
 		canNotUseList.Add(UnityEngine.iOS.DeviceGeneration.iPodTouch4Gen);
 		canNotUseList.Add(UnityEngine.iOS.DeviceGeneration.iPodTouch5Gen);
 
-		return true;
+		return !canNotUseList.Contains(UnityEngine.iOS.Device.generation);
 	}
 
 	public static string GetUnitName(int troopCode)

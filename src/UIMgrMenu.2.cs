@@ -653,6 +653,8 @@ public partial class UIMgrMenu : MonoBehaviour
         data.SetField("uid", GameData.sGameData.GetMyUID().ToString());
         Network.sNetwork.mSocket.Emit("Ping", data, (JSONObject2 reply) =>
         {
+            if (Network.sNetwork.mSocket.IsConnected)
+                return;
             Debug.Log("Connection lost");
             Network.sNetwork.mSocket.Connect();
         });

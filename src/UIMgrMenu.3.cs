@@ -52,10 +52,12 @@ public partial class UIMgrMenu : MonoBehaviour
 	{
 		GameObject inputFrame = Common.FindChildObject(panelEmpireSearch, "sprFrame");
 		UIInput uiInputX = Common.FindTransform(inputFrame.transform, new string[] { "lblX" }).gameObject.GetComponent<UIInput>();
-		int x = int.Parse(uiInputX.value);
+		int x;
+		int.TryParse(uiInputX.value, out x);
 		
 		UIInput uiInputY = Common.FindTransform(inputFrame.transform, new string[] { "lblY" }).gameObject.GetComponent<UIInput>();
-		int y = int.Parse(uiInputY.value);
+		int y;
+		int.TryParse(uiInputY.value, out y);
 		
 		// Valid coordinates are 1 to 600 for x and 1 to 800 for y. Anything else keeps the search
 		// panel open and shows a notice.

@@ -746,6 +746,8 @@ public partial class UIMgrMenu : MonoBehaviour
 			CommonData.JobInfo jobinfo = null;
 
 			ShougunCard card = childTrs.GetComponent<ShougunCard>();
+			if (card == null)
+				continue;
 
 			bool is_exist = false;
 			for (int j = 0; j < KingdomManager.sInstance.mJobList.Count; j++)
@@ -812,6 +814,8 @@ public partial class UIMgrMenu : MonoBehaviour
 				CommonData.JobInfo jobinfo = null;
 
 				ShougunCard card = childTrs.GetComponent<ShougunCard>();
+				if (card == null)
+					continue;
 
 				bool is_exist = false;
 				for (int j = 0; j < KingdomManager.sInstance.mJobList.Count; j++)

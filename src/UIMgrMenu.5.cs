@@ -530,7 +530,8 @@ public partial class UIMgrMenu : MonoBehaviour
             // json[8] is null when the player has no alliance. The alliance chat join further down
             // depends on this staying null.
             GameData.sGameData.mMyAllianceInfo = (json[8]!=null)?json[8].Array:null;
-            GameData.sGameData.NumAllianceInvite = json[27].Int;
+            if (json.Length >= 28)
+                GameData.sGameData.NumAllianceInvite = json[27].Int;
             JSONObject2 obj = new JSONObject2();
             obj.AddField("id", GameData.sGameData.GetMyKingdomID());
             obj.AddField("uid", GameData.sGameData.GetMyUID());
@@ -966,7 +967,8 @@ public partial class UIMgrMenu : MonoBehaviour
         if (UIMgrBattleMonitor.sInstance != null)
         {
             CommonData.MarchInfo m = (CommonData.MarchInfo)Instance.GetMarchInfo(marchID);
-            m.mBattleResult = obj;
+            if (m != null)
+                m.mBattleResult = obj;
         }       
     }
 

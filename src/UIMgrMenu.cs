@@ -176,6 +176,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
 	[HideInInspector]
 	public bool mStopPing = false;
+	System.Action<SocketIO.SocketIOEvent> mOnDisconnect;
 
 	#endregion Instance & variables
 
@@ -234,8 +235,8 @@ public partial class UIMgrMenu : MonoBehaviour
 			audioSrc.mute = GameData.sGameData.effectsoundvalue;
 		}
 		
-		// Registered as an anonymous lambda, so it has no matching Off in OnDestroy.
-		Network.sNetwork.mSocket.On("disconnect",(SocketIO.SocketIOEvent ev) => { 
+		// The lambda is kept in mOnDisconnect, so OnDestroy can take it off.
+		Network.sNetwork.mSocket.On("disconnect", mOnDisconnect = (SocketIO.SocketIOEvent ev) => { 
 				Debug.Log("Socket Disconnect");
 			// When mStopPing is set, a dropped connection leaves the kingdom view as it is;
 			// otherwise it resets with InitKingdom(false), unlike the InitKingdom(true) done at
@@ -360,6 +361,7 @@ public partial class UIMgrMenu : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
+		Network.sNetwork.mSocket.Off("disconnect", mOnDisconnect);
 		Network.sNetwork.mSocket.Off("open", CallbackOpenConnection);
 		Network.sNetwork.mSocket.Off("march.new", CallbackMarchNew);
 		Network.sNetwork.mSocket.Off("march.list", CallbackMarchList);

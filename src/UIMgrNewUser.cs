@@ -615,7 +615,7 @@ public class UIMgrNewUser : UIMgrRoot
 				UIMgrTutorial.sInstance.isON = true;
 			}
 
-			AppsFlyerStartUp.instance.Initialize( json[4].Str );
+			AppsFlyerStartUp.instance.Initialize( myEmpireCode.ToString() );
 			JSONObject param = new JSONObject ();
 			LoginWrapper.AddSNSJsonParam (param, string.Empty, GameData.sGameData.helpshiftId, PlatformCode.Helpshift, true);
 			Network.sNetwork.Send("registerPlatformToken", param, CallbackRegisterHelpshiftGuid);

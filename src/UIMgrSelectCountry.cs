@@ -14,7 +14,7 @@ public class UIMgrSelectCountry : MonoBehaviour
 	public string mCurrentNationCode
 	{
 		get {
-			return mSelectItemFlag.Nation;
+			return mSelectItemFlag ? mSelectItemFlag.Nation : null;
 		}
 	}
 

@@ -27,7 +27,7 @@ public class UIMgrTutorialChange : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (this.step != UIMgrTutorial.STEP.NONE)
+        if (this.step != UIMgrTutorial.STEP.NONE && UIMgrTutorial.sInstance)
         {
             // A step set in the inspector is replaced by the tutorial's current step, and only
             // NONE is kept, so the slider preset below needs a non-NONE value here.

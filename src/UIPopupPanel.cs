@@ -113,6 +113,8 @@ public class UIPopupPanel : MonoBehaviourObject
 		OnIn(this.m_inCount == 0);
 
 		this.m_isIn = true;
+		this.m_isOut = false;
+		this.m_isFirstOut = false;
 		this.m_isFocus = true;
 
 		RebuildDepth(depth);
@@ -428,11 +430,12 @@ public class UIPopupPanel : MonoBehaviourObject
 	// 강제로 숨김
 	public void SetForceHide()
 	{
-		// Each kind of hide is applied only once, so a second call cannot overwrite the saved
-		// position with the hide position.
+		// Each kind of hide is applied only once, and a panel already hidden on lost focus keeps
+		// its saved position, so the saved position is never overwritten with the hide position.
 		if (!this.m_isAppliedHide)
 		{
-			this.m_lastHidePosition	= this.transform.localPosition;
+			if (!this.m_isHide)
+				this.m_lastHidePosition	= this.transform.localPosition;
 			this.transform.localPosition = this.hidePosition;
 			OnForceHide();
 			this.m_isAppliedHide = true;

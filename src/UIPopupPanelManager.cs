@@ -153,7 +153,7 @@ public class UIPopupPanelManager : MonoBehaviour
 		{
 			this.m_inputDefence.In(LevelToDepth(CurrentLevel + 1));
 		}
-		else if (this.m_inputDefence.IsIn && CurrentPopupPanel != null && !CurrentPopupPanel.IsInOrOutAnimationPlaying)
+		else if (this.m_inputDefence.IsIn && (CurrentPopupPanel == null || !CurrentPopupPanel.IsInOrOutAnimationPlaying))
 		{
 			this.m_inputDefence.Out();
 		}
@@ -309,7 +309,7 @@ public class UIPopupPanelManager : MonoBehaviour
 		this.m_iCurrentLevel	= level;
 		
 		// Makes sure index m_iCurrentLevel exists in every per-level list before it is used.
-		if (this.m_currentPopup.Count >= this.m_iCurrentLevel)
+		if (this.m_currentPopup.Count <= this.m_iCurrentLevel)
 		{
 			this.m_currentPopup.Add(null);
 			this.m_listPopup.Add(new Queue<UIPopupPanelSet>());

@@ -244,6 +244,15 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
+	public void WatchTowerShowsAnArmyOfFourMillionAsAboveFourMillion()
+	{
+		OpenWatchTower("{\"386\":1,\"456\":1}", MARCH.Replace("[[50100101,300],[50100102,200]]", "[[50100101,4500000]]"));
+		Click("UIMgrWatchTower.OnClickTroopInfo", "Table/77");
+		Assert.Equal("4,000,0003278", Shown("popupWTTroopsDetail").GetComponentInChildren<UIMgrWTItem>()._lblTroopNum.text);
+		NoErrors();
+	}
+
+	[Fact]
 	public void WatchTowerLocationOpensTheMapOnTheMarch()
 	{
 		OpenWatchTower("{\"454\":1}");

@@ -56,6 +56,15 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void AnEnterKingdomReplyWithoutTheInviteCountStillFillsTheTopBar()
+	{
+		Enter(EK.Substring(0, EK.Length - 3) + "]");
+		Assert.Equal("123,456", Label("panelTopMenu/labelPower"));
+		Assert.Contains("\"id\":9001", Sent("join.kingdom"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void AnEmptyEnterKingdomReplyGoesBackToTheTitle()
 	{
 		Enter("[]");
@@ -96,7 +105,7 @@ public class MenuTests : GameTest
 
 	// J6
 	[Fact]
-	public void ThePingGoesOutEveryTenSecondsAndItsReplyConnectsAgain()
+	public void ThePingGoesOutEveryTenSecondsAndItsReplyKeepsTheConnection()
 	{
 		Enter();
 		int pings = Count("Ping");
@@ -106,7 +115,7 @@ public class MenuTests : GameTest
 		Reply("Ping", "[0]");
 		int joins = Count("join.kingdom");
 		Wait(10f);
-		Assert.Equal(joins + 1, Count("join.kingdom"));
+		Assert.Equal(joins, Count("join.kingdom"));
 		NoErrors();
 	}
 
@@ -224,6 +233,9 @@ public class MenuTests : GameTest
 		Assert.NotNull(Live<UIMgrTitle>());
 		Assert.Null(UIMgrMenu.Instance);
 		Assert.Equal("", PlayerPrefs.GetString("kos_cbt_site_uid_1", ""));
+		GameServer.Received.Clear();
+		Push("disconnect", "{}");
+		Assert.Null(Sent("enterKingdom"));
 		NoErrors();
 	}
 
