@@ -233,9 +233,10 @@ public class MenuTests : GameTest
 		Assert.NotNull(Live<UIMgrTitle>());
 		Assert.Null(UIMgrMenu.Instance);
 		Assert.Equal("", PlayerPrefs.GetString("kos_cbt_site_uid_1", ""));
+		Enter();
 		GameServer.Received.Clear();
 		Push("disconnect", "{}");
-		Assert.Null(Sent("enterKingdom"));
+		Assert.Equal(1, Count("enterKingdom"));
 		NoErrors();
 	}
 
