@@ -3484,7 +3484,7 @@ public class Common : MonoBehaviour
 		}
 		else if (value < 4000000)
 		{
-			return "4,000,000" + Localization.Get("3278");
+			return "3,000,000 ~ 4,000,000";
 		}
 		else
 		{

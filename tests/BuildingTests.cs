@@ -244,11 +244,12 @@ public class BuildingTests : GameTest
 	}
 
 	[Fact]
-	public void WatchTowerShowsAnArmyOfFourMillionAsAboveFourMillion()
+	public void WatchTowerShowsArmiesOfThreeAndFourMillionInTheirRanges()
 	{
-		OpenWatchTower("{\"386\":1,\"456\":1}", MARCH.Replace("[[50100101,300],[50100102,200]]", "[[50100101,4500000]]"));
+		OpenWatchTower("{\"386\":1,\"456\":1}", MARCH.Replace("[[50100101,300],[50100102,200]]", "[[50100101,4500000],[50100201,3500000]]"));
 		Click("UIMgrWatchTower.OnClickTroopInfo", "Table/77");
-		Assert.Equal("4,000,0003278", Shown("popupWTTroopsDetail").GetComponentInChildren<UIMgrWTItem>()._lblTroopNum.text);
+		string[] counts = Shown("popupWTTroopsDetail").GetComponentsInChildren<UIMgrWTItem>().Select(i => i._lblTroopNum.text).ToArray();
+		Assert.Equal(new[] { "4,000,0003278", "3,000,000 ~ 4,000,000" }, counts);
 		NoErrors();
 	}
 
