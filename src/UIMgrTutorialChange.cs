@@ -30,7 +30,8 @@ public class UIMgrTutorialChange : MonoBehaviour
         if (this.step != UIMgrTutorial.STEP.NONE && UIMgrTutorial.sInstance)
         {
             // A step set in the inspector is replaced by the tutorial's current step (when there
-            // is a tutorial), and only NONE is kept, so the slider preset below needs a non-NONE value here.
+            // is a tutorial), and only NONE is kept, so the slider preset below needs a non-NONE
+            // value here.
             this.step = UIMgrTutorial.sInstance.mStep;
         }
 
