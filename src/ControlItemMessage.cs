@@ -138,6 +138,8 @@ public class ControlItemMessage : MonoBehaviour {
 				lblMessage.text = jp;
 			else if  (language == "ko")
 				lblMessage.text = kr;
+			else
+				lblMessage.text = data[2].Str;
 		}
 
 
@@ -235,6 +237,10 @@ public class ControlItemMessage : MonoBehaviour {
 			UIMgrMenu.Instance.AddInfoPopUp (Localization.Get ("2050"), string.Empty, null);
 			if (UIMgrAlliance.sInstance != null)
 				UIMgrAlliance.sInstance.RequestBoardArticleList ();
+			if (UIMgrAllianceProfile.Instance != null)
+				UIMgrAllianceProfile.Instance.RequestBoardArticleList ();
+			if (UIMgrChat.sInstance != null)
+				UIMgrChat.sInstance.RequestBoardArticleList ();
 		}
 
 	}

@@ -94,9 +94,9 @@ public class ControlItemNobleTitle : MonoBehaviour {
 				lblName.text = "[" + mAppointData[4].Str + "]" + mAppointData[2].Str;
 
 
-			if (mAppointData [5] == null || mAppointData [5].Str == string.Empty)
+			if (allianceIcon != null && (mAppointData [5] == null || mAppointData [5].Str == string.Empty))
 				allianceIcon.spriteName = string.Empty;
-			else {
+			else if (allianceIcon != null) {
 				allianceIcon.enabled = true;
 
 				allianceIcon.spriteName = string.Format("m_{0:D4}",mAppointData[5].Int);

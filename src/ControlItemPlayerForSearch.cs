@@ -23,8 +23,8 @@ public class ControlItemPlayerForSearch : MonoBehaviour {
 		long	power			= row[2].Long;
 		long	lastVisit		= row[3].Long;
 		int		shogunCode		= row[4].Int;
-		bool	isLeader		= row[5].Boolean;
-		bool	isAlliance		= row[7].Boolean;
+		bool	isLeader		= row.Length > 5 && row[5].Boolean;
+		bool	isAlliance		= row.Length > 7 && row[7].Boolean;
 
 		GameObject goItem	= gameObject;
 		ShogunIconCard icon = Common.FindChildObject (goItem, "ShogunIconCard").GetComponent<ShogunIconCard> ();

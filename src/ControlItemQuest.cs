@@ -144,6 +144,9 @@ public class ControlItemQuest : UIReuseScrollViewCell
 
 	public void OnClickClaim()
 	{
+		// A quest in state 2 shows the button without a reward row; there is then no reward to claim.
+		if (mRewardData == null)
+			return;
 		Boomlagoon.JSON.JSONObject jsonData = new Boomlagoon.JSON.JSONObject();
 		jsonData.Add("rewardID", mRewardData[0].Long);
 		Network.sNetwork.Send("claimReward", jsonData, CallbackClaimReward);

@@ -383,6 +383,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 				panelList.GetComponent<UIGrid>().enabled = true;
 			}
 
+			NGUITools.DestroyChildren(panelPowerList.transform);
 			for (int i = 0; i < members.Length; ++i)
 			{
 				JSONArray	member			= members[i].Array;

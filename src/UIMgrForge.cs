@@ -54,6 +54,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 	private UIForgeComposeDialog composeDialog = null;
 	private UIForgeEventDialog eventDialog = null;
 	bool refreshGrid = true;
+	long mCollectAsked;	// the finish time of the craft whose collect was last asked for
 
 	/// <summary>
 	/// inventories must be ordered material, orb, event. These properties and Awake index them by
@@ -88,6 +89,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 			// opens.
 			if (job.finishTimeStamp <= GameData.sGameData.GetDBTimestamp ()) {
 				JSONObject obj = new JSONObject ();
+				mCollectAsked = job.finishTimeStamp;
 				Network.sNetwork.Send ("getCraftEquipment", obj, CallbackGetCraftEquipment, this.gameObject);
 			}
 		}
@@ -243,8 +245,10 @@ public class UIMgrForge : UIMgrBuildingRoot
 			progressTimeLabel.valuePerOne = 1;
 			progressTimeLabel.ChangeValue(progressBar);
 
-			if (job.finishTimeStamp <= GameData.sGameData.GetDBTimestamp()) {
+			// A finished craft is asked for once; the server's push then ends the job.
+			if (job.finishTimeStamp <= GameData.sGameData.GetDBTimestamp() && job.finishTimeStamp != mCollectAsked) {
 				JSONObject obj = new JSONObject ();
+				mCollectAsked = job.finishTimeStamp;
 				Network.sNetwork.Send ("getCraftEquipment", obj, CallbackGetCraftEquipment, this.gameObject);
 			}
 
@@ -645,7 +649,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 			isEvent = true;
 			inven = Common.INVEN_CODE.material;
 		}
-		else if (inven == Common.INVEN_CODE.material)
+		else if (inven == Common.INVEN_CODE.orb)
 			isOrb = true;
 		
 		mItems = GameData.sGameData.mMyInventory [(int)inven];

@@ -73,7 +73,7 @@ public class UIMgrItem : UIMgrRoot
 
                 StartCoroutine(RoutineRequestShopItem(delegate ()
                 {
-                    if (GameData.sGameData.mCurrentPositionCode == 10101187)
+                    if (itemData["Code"].Int == 10101187)
                     {
                         Vector3 vec = new Vector3(0, -8700, 0);
                         Content4.SetActive(true);

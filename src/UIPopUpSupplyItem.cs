@@ -51,8 +51,8 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 	public void OnClickSupply()
 	{
 		int itemCount = 0;
-		// Text containing thousands separators fails TryParse, and the click then does nothing.
-		if (!int.TryParse(lblNum.text, out itemCount))
+		// The field shows the count with thousands separators; text that is no number does nothing.
+		if (!int.TryParse(lblNum.text.Replace(",", string.Empty), out itemCount))
 			return;
 
 		if (itemCount == 0)
@@ -94,7 +94,7 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 		// The count is read again here because the label can change while the confirmation is
 		// open.
 		int itemCount = 0;
-		if (!int.TryParse(lblNum.text, out itemCount))
+		if (!int.TryParse(lblNum.text.Replace(",", string.Empty), out itemCount))
 			return;
 
 		if (itemCount == 0)
@@ -115,7 +115,7 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 		{
 			
 			int itemCount = 0;
-			if (!int.TryParse(lblNum.text, out itemCount))
+			if (!int.TryParse(lblNum.text.Replace(",", string.Empty), out itemCount))
 				return;
 			
 			UILabel lblName = Common.FindChildObject(goItem,"lblName").GetComponent<UILabel>();

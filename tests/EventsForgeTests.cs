@@ -84,8 +84,9 @@ public class EventsForgeTests : GameTest
 	{
 		Reply("getCraftEquipment", "[0,[901,60100008,1,1,1]]");
 		OpenForge("[[2000,60100008,0,1,1699999990,600]]");
-		Assert.NotNull(Sent("getCraftEquipment"));
-		// the server ends the job with its push; until then the forge asks again each frame
+		Wait(0.5f);
+		// asked once; the server ends the job with its push
+		Assert.Equal(1, GameServer.Received.Count(r => r.name == "getCraftEquipment"));
 		Push("kingdom.finish.job", "{\"data\":[2000,60100008,0,1,1699999990,600]}");
 		Wait(0.3f);
 		Assert.True(Forge.panelMid4_1.activeInHierarchy);
@@ -212,6 +213,15 @@ public class EventsForgeTests : GameTest
 		Assert.Equal("{\"itemID\":501,\"multi\":0}", Sent("compositeItem"));
 		Assert.True(Forge.panelCraftResult.activeInHierarchy);
 		Assert.Equal("2156", Forge.panelCraftResult.transform.Find("sprFrame/frameSkillInfo/label").GetComponent<UILocalize>().key);
+		NoErrors();
+	}
+
+	[Fact]
+	public void MaterialTabKeepsAndSumsRowsOfEitherType()
+	{
+		OpenForge(materials: "[[501,60200001,9,1,1],[504,60200001,4,2,1]]");
+		Click("UIMgrForge.OnClickMenu1", "btn3");
+		Assert.Equal(13, Forge.mItems.Single().Array[2].Int);
 		NoErrors();
 	}
 

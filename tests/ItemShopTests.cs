@@ -331,6 +331,19 @@ public class ItemShopTests : GameTest
 		Click("UIPopUpConfirm.OnClickOK");
 		Assert.Equal("{\"articleID\":31}", Sent("reportBoardArticle"));
 		Assert.Equal("2050", Live<UIPopUpInfo>().lblDesc.text);
+		Assert.Equal(2, GameServer.Received.Count(r => r.name == "getAllianceBoardArticleList"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void WithTheOriginalTextAPostNeitherJapaneseNorKoreanShowsItsText()
+	{
+		Enter();
+		OpenWolves();
+		GameData.sGameData.trans = 0;
+		Reply("getAllianceBoardArticleList", POSTS.Replace("\"a\",\"\"", "\"a\",\"fr\""));
+		Click("UIMgrAllianceProfile.OnClickBoard");
+		Assert.Equal("Hello", Label("panelAllianceProfile(Clone)/panelBoard/list/UITable/itemAllianceMessage(Clone)/Message"));
 		NoErrors();
 	}
 
@@ -374,6 +387,9 @@ public class ItemShopTests : GameTest
 		Click("UIMgrAllianceProfile.OnClickTab3");
 		Assert.True(profile.panelMemberList3.activeSelf);
 		Assert.False(profile.panelMemberList1.activeSelf);
+		Click("UIMgrMenu.OnClickBack");
+		Click("UIMgrAllianceProfile.OnClickMembers");
+		Assert.Equal(3, profile.panelPowerList.transform.childCount);
 		NoErrors();
 	}
 
@@ -425,11 +441,11 @@ public class ItemShopTests : GameTest
 	// enterKingdom with my alliance 31 (Wolves, tag WF, leader uid 77)
 	static readonly string ALLY_EK = EK.Replace("[1,5,1200,0,3,10,10,0],[],null,", "[1,5,1200,0,3,10,10,0],[],[31,\"Wolves\",\"WF\",77],");
 
-	static void OpenAlliance()
+	static void OpenAlliance(string shop = "[0,1050]")
 	{
 		Enter(ALLY_EK);
 		Reply("getAllianceProfile", WOLVES);
-		Reply("getAllianceShop", "[0,1050]");
+		Reply("getAllianceShop", shop);
 		Click("UIMgrMenu.OnClickAlliance");
 	}
 
@@ -441,6 +457,30 @@ public class ItemShopTests : GameTest
 		Click("UIMgrAlliance.OnClickShopItem", "10101002");
 		Assert.Equal("item_speedup_1h", Label("popupSupplyItem(Clone)/goItem/lblName"));
 		Assert.Equal("1", Label("popupSupplyItem(Clone)/goItem/panel4/lblMaxNum"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void SupplyingAThousandOrMoreSendsTheCount()
+	{
+		OpenAlliance("[0,1200000]");
+		Click("UIMgrAlliance.OnClickShopItem", "10101002");
+		Click("UIPopUpSupplyItem.OnChangeBar");
+		Assert.Equal("1,200", Live<UIPopUpSupplyItem>().lblNum.text);
+		Click("UIPopUpSupplyItem.OnClickSupply");
+		Reply("allianceSupplyItem", "[0]");
+		Click("UIPopUpConfirm.OnClickOK");
+		Assert.Equal("{\"itemCode\":10101002,\"amount\":1200}", Sent("allianceSupplyItem"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AShopRowNamesAMaterial()
+	{
+		OpenAlliance();
+		ControlItemConsumable row = Live<UIMgrAlliance>().gridShop.GetComponentInChildren<ControlItemConsumable>();
+		row.SetCode(60200001, false, 3);
+		Assert.Equal("material_60200001", row.transform.Find("panelName/Label").GetComponent<UILabel>().text);
 		NoErrors();
 	}
 

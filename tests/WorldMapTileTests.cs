@@ -640,4 +640,15 @@ public class WorldMapTileTests : GameTest
 		Assert.Equal(1, Asked("getQuestList"));
 		NoErrors();
 	}
+
+	[Fact]
+	public void ADoneQuestWithoutARewardRowClaimsNothing()
+	{
+		Enter();
+		Reply("getQuestList", QUESTS.Replace("[321]", "null"));
+		Click("UIMgrMenu.OnClickQuest");
+		Click("ControlItemQuest.OnClickClaim");
+		Assert.Null(Sent("claimReward"));
+		NoErrors();
+	}
 }
