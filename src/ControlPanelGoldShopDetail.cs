@@ -56,6 +56,7 @@ public class ControlPanelGoldShopDetail : MonoBehaviour {
         index = centerOnChild.centeredObject.GetComponent<ControlItemGoldShopDetail>().index;
         // The page label is 1-based: index 0 of 5 packages shows "1 / 5".
         lblPage.text = (index + 1) + " / " + pageMax;
+        UpdateArrow(index + 1);
     }
 
     /// <summary>

@@ -73,7 +73,7 @@ public class ControlPanelOrb : MonoBehaviour
                 if (ability == 0)
                     continue;
                 JSONObject abilitydata = ScriptManager.sInstance.GetAbility(ability);
-                if (i != 0)
+                if (lblAbility.text != string.Empty)
                     lblAbility.text += "\n";
                 lblAbility.text += Localization.Get(abilitydata["Name_code"].Str) + " +" + value + "%";
             }

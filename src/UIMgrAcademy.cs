@@ -626,10 +626,7 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 		if (jobInfo != null)
 		{
 			this.uiTop.btnResearch.gameObject.GetComponent<UIButton>().isEnabled = false;
-			if (this.mCurrentResearchCode == this.mNowSkillCode)
-			{
-				this.uiTop.btnResearchNow.gameObject.GetComponent<UIButton>().isEnabled = false;
-			}
+			this.uiTop.btnResearchNow.gameObject.GetComponent<UIButton>().isEnabled = this.mCurrentResearchCode != this.mNowSkillCode;
 		}
 		else
 		{
@@ -837,8 +834,9 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 		Boomlagoon.JSON.JSONObject researches = ScriptManager.sInstance.GetResearches();
 		Dictionary<UIMgrAcademy.ResearchGroup, UIMgrAcademy.ResearchSkillInfo> dictionary = new Dictionary<UIMgrAcademy.ResearchGroup, UIMgrAcademy.ResearchSkillInfo>();
 		// All group rows are rebuilt on every refresh, so existing row objects must not be kept
-		// elsewhere. tutorialObj is the exception.
+		// elsewhere. tutorialObj is the exception: it is cleared here and set again to the new TRAP row.
 		NGUITools.DestroyChildren(this.gridResearchGroup.transform);
+		this.tutorialObj = null;
 		foreach (KeyValuePair<string, Boomlagoon.JSON.JSONValue> current in researches)
 		{
 			string key = current.Key;

@@ -158,6 +158,7 @@ public class UIMgrEvent : UIMgrRoot
                     {
                         JSONArray sanctuary = mSanctuaryInfo[i].Array;
                         int p = 0;
+                        lblRuler[i].SetActive(false);
                         // Entries shorter than 16 fields show 0 pt and no ruler mark. Field 15 is
                         // the points, and field 7 is the ruler UID compared with the player's.
                         if (sanctuary.Length >= 16)
@@ -250,9 +251,7 @@ public class UIMgrEvent : UIMgrRoot
 							lblrank.text = Localization.Get ("2498") + "Lv" + tower [i].lv + ":";
 							lblpoint.text = Common.ConvertCommaNumber(tower[i].point) + " pt";
 
-							if (tower [i].ruler == GameData.sGameData.GetMyUID().ToString ()) {
-								lblruler.SetActive (true);
-							}
+							lblruler.SetActive (tower [i].ruler == GameData.sGameData.GetMyUID().ToString ());
 						}
 					}
 
@@ -1345,12 +1344,16 @@ public class UIMgrEvent : UIMgrRoot
     {
         var panelImgEvent = go.transform.FindChild("imgEvent");
         panelImgEvent.FindChild("icon").gameObject.SetActive(false);
+        // The icon of an earlier list (its row may be destroyed already) gives its texture up.
+        if ((object)eventIcon != null && eventIcon.mainTexture != null)
+            Destroy(eventIcon.mainTexture);
         eventIcon = panelImgEvent.FindChild("icon_weekly").GetComponent<UITexture>();
 
 		WWW www = new WWW(url);
         yield return www;
 
         eventIcon.mainTexture = www.texture;
+        www.Dispose();
     }
 
     public void OnClickWeeklyEventItem_NotDeclaired(JSONArray data)

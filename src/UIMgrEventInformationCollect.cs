@@ -40,6 +40,7 @@ public class UIMgrEventInformationCollect : UIPopUpRoot {
 		yield return www;
 
 		mainBanner.mainTexture = www.texture;
+		www.Dispose ();
 
 	}
 

@@ -551,6 +551,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 		WWW www = new WWW( url );
 		yield return www;
 		eventIcon.mainTexture = www.texture;
+		www.Dispose();
 	}
 
 	/// <summary>

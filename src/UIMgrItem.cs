@@ -133,7 +133,7 @@ public class UIMgrItem : UIMgrRoot
         ground.SetKey("92");
     }
 
-    void Destroy()
+    void OnDestroy()
 	{
 		sInstance = null;
 	}

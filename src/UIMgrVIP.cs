@@ -417,8 +417,8 @@ public class UIMgrVIP : UIMgrRoot {
                 int nParam = oAbility["Value"].Int;
                 string strLocalName = Localization.Get(strName);
 
-                // Values of zero or below are skipped, but striping follows j, the position in the
-                // sorted list, so skipped entries still count toward the alternation.
+                // Values of zero or below are skipped; striping follows the rows already shown, so
+                // skipped entries do not count toward the alternation.
                 if (nParam <= 0)
                     continue;
 
@@ -434,7 +434,7 @@ public class UIMgrVIP : UIMgrRoot {
                     goBack = goBack2;
                     goBack.SetActive(true);
                 }
-                else if (j % 2 == 0)
+                else if (goContent.transform.childCount % 2 == 0)
                     goBack.SetActive(true);
                 else
                 {

@@ -310,9 +310,10 @@ namespace UnityEngine
 	public class GUIStyle { }
 
 	// No network: a download finishes at once with a blank texture.
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, System.IDisposable
 	{
 		public string url;
+		public void Dispose() { }
 		public WWW(string url) { this.url = url; }
 		public Texture2D texture { get { return new Texture2D(2, 2) { name = url }; } }
 	}
