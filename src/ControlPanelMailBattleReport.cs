@@ -114,18 +114,18 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 			}
 
 			//패배자에게는 패배 스탬프를 찍음
-			if (belongedSide != i) {
+			if (winnerSide != i) {
 				Common.FindChildObject(iconShogun[side].gameObject, "imgLost").SetActive (true);
 			}
 
 			//각각의 side인 chief
 			if (i == winnerSide) {
-				iconShogun[i].SetShogunCode(sendArray[8].Int);//8번 0,1이 리더의 code이다.
-				lblShogunName[i].text = sendArray[9].Str;
+				iconShogun[side].SetShogunCode(sendArray[8].Int);//8번 0,1이 리더의 code이다.
+				lblShogunName[side].text = sendArray[9].Str;
 			}
 			else {
-				iconShogun [i].SetShogunCode (sendArray [5].Int);//5번 0,1이 리더의 code이다.
-				lblShogunName [i].text = sendArray [2].Str;
+				iconShogun [side].SetShogunCode (sendArray [5].Int);//5번 0,1이 리더의 code이다.
+				lblShogunName [side].text = sendArray [2].Str;
 			}
 
 			if (!isBigLose) {

@@ -191,7 +191,7 @@ public class PersonMover : WaypointsMover
             tk2dSpriteAnimator[] bAni = gameObject.GetComponentsInChildren<tk2dSpriteAnimator>(true);
             for (int i = 0; i < bAni.Length; i++)
             {
-                tk2dSpriteAnimationClip clip = bAni[i].GetClipByName(clipName);
+                tk2dSpriteAnimationClip clip = walkFlag ? null : bAni[i].GetClipByName(clipName);
                 if (clip == null)
                 {
                     tk2dSpriteAnimationClip clip2 = bAni[i].GetClipByName(walkClip);

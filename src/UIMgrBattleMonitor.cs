@@ -672,7 +672,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 		{
 			// A march already gone from the list with no result gets the result [1], which is
 			// shown as a loss.
-			if (UIMgrMenu.Instance.GetMarchInfo(mMarchID) == null)
+			if (currentMarchInfo.mBattleResult == null && UIMgrMenu.Instance.GetMarchInfo(mMarchID) == null)
 			{
 				currentMarchInfo.mBattleResult = new JSONObject2();
 				currentMarchInfo.mBattleResult.Add((int)1);

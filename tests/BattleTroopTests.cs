@@ -87,6 +87,22 @@ public class BattleTroopTests : GameTest
 
 
 	[Fact]
+	public void AWonMarchRemovedDuringTheAttackMovieShowsTheWin()
+	{
+		Enter();
+		Push("march.new", "{\"data\":[7,9001,8000,0,5001,1,1,1,300,400,320,400,1699999950,1700000001,150,false,\"x\",101,3,\"Kingdom77\",0,[[50100101,100]]]}");
+		Click("UIMgrMenu.OnClickEmpireMap");
+		Wait(1f);
+		Click("UIMgrMenu.OnClickBattleMonitor");
+		Wait(2f);
+		Push("battle.finish3", "{\"march\":7,\"data\":[0]}");
+		Push("march.delete", "{\"data\":7}");
+		Wait(2f);
+		Assert.Equal("2579", Monitor("sprAnimation/lblResult"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void QuickSlotEditorSavesThePickedMenusWhichTheMonitorShows()
 	{
 		OpenMonitor();

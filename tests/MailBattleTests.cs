@@ -96,6 +96,17 @@ public class MailBattleTests : GameTest
 	}
 
 	[Fact]
+	public void ReportOfALostBattleShowsTheWinnerLeftAndStampsTheLoser()
+	{
+		OpenMail(0, MAILS.Replace("[0,[0,0,\"Enemy\"", "[1,[0,0,\"Enemy\""));
+		Assert.Equal("nick", Text("panelMail", "panelBattleReport/lblShogunName0"));
+		Assert.Equal("50", Text("panelMail", "panelBattleReport/lblTotalTroops0"));
+		Assert.False(Shown("panelMail").transform.Find("panelBattleReport/iconShogun0/imgLost").gameObject.activeSelf);
+		Assert.True(Shown("panelMail").transform.Find("panelBattleReport/iconShogun1/imgLost").gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
 	public void TroopInfoModuleOpensTheTroopsDetailOfMySide()
 	{
 		OpenMail(0);
