@@ -193,6 +193,7 @@ public class UIMgrPreset : UIMgrBuildingRoot
                 continue;
 
             float numSoldiers = 0;
+            mCurrentPresetValue[i] = 0;
             if(presetInfo != null)
             {
                 string      troopInfoStr    = presetInfo[1].Str;

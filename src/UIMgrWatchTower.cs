@@ -171,6 +171,7 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
 
                             mAllianceAddTroops.Add(marchInfo.mAllianceID, lst);
                         }
+                        break;
                     }
                 }
                 if (accepted)//동맹집결이 두번 오는 경우 첫번째 조건이 맞지 않으면 무시
@@ -326,7 +327,7 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
                 {   
 					lblTitle.text = Common.ConvertLocal("2491", marchInfo.mName);
                 }
-                lblTitle.color = new Color32(255, 255, 255, 255);
+                if (GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_2) == 0) lblTitle.color = new Color32(255, 255, 255, 255);
             }
             else
             {
@@ -338,7 +339,7 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
                 {
 					lblTitle.text = Common.ConvertLocal("2491", "?????");
                 }
-                lblTitle.color = new Color32(255, 255, 255, 255);
+                if (GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_2) == 0) lblTitle.color = new Color32(255, 255, 255, 255);
             }
 			#endregion
 
@@ -414,6 +415,8 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
     {
         long marchID = long.Parse(go.name);
         CommonData.MarchInfo marchInfo = UIMgrMenu.Instance.GetMarchInfo(marchID);
+        if (marchInfo == null)
+            return;
 
         if (UIMgrEmpire.Instance != null)
         {
@@ -453,6 +456,8 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
 	{
 		long marchID = long.Parse(go.name);
 		CommonData.MarchInfo marchInfo = UIMgrMenu.Instance.GetMarchInfo(marchID);
+		if (marchInfo == null)
+			return;
 
 		JSONObject2 json = new JSONObject2();
 

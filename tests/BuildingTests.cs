@@ -218,6 +218,7 @@ public class BuildingTests : GameTest
 		Assert.Equal("595", Text("panelWatchTower", "panel1/content2/scroll/Table/77/Table/0/lblValue"));
 		Assert.Equal("ABC", Text("panelWatchTower", "panel1/content2/scroll/Table/77/Table/1/lblValue"));
 		Assert.False(Shown("panelWatchTower").transform.Find("panel1/content1").gameObject.activeSelf);
+		Assert.Equal((Color)new Color32(240, 0, 0, 255), Shown("panelWatchTower").transform.Find("panel1/content2/scroll/Table/77/Label").GetComponent<UILabel>().color);
 		NoErrors();
 	}
 
@@ -252,6 +253,18 @@ public class BuildingTests : GameTest
 		Assert.Null(Shown("panelWatchTower"));
 		Assert.Equal(100, GameData.sGameData.mTargetCenter[0]);
 		Assert.Equal(200, GameData.sGameData.mTargetCenter[1]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void WatchTowerRowOfAMarchGoneIgnoresItsButtons()
+	{
+		OpenWatchTower("{\"386\":1,\"454\":1,\"456\":1}");
+		Push("march.delete", "{\"data\":77}");
+		Click("UIMgrWatchTower.OnClickTroopInfo", "Table/77");
+		Click("UIMgrWatchTower.OnClickLocation", "Table/77");
+		Assert.NotNull(Shown("panelWatchTower"));
+		Assert.Null(Shown("popupWTTroopsDetail"));
 		NoErrors();
 	}
 
