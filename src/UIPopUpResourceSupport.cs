@@ -269,7 +269,8 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 							num -= subValue;
 
 							mListLabelSliders [j].currentValue -= subValue;
-							mListSliders [j].value =	(float)mListLabelSliders [j].currentValue / (float)mListLabelSliders [j].maxValue;
+							if (mListLabelSliders [j].maxValue > 0)
+								mListSliders [j].value =	(float)mListLabelSliders [j].currentValue / (float)mListLabelSliders [j].maxValue;
 
 							if(num<=0)
 								break;

@@ -313,9 +313,11 @@ public class WorldMapTileTests : GameTest
 	// --- resource support (J16..J18 of the support popup) ---
 
 	// Eve is of my alliance XY: her kingdom's popup offers the support.
-	static void OpenSupport()
+	static void OpenSupport(string resources = null)
 	{
 		OnTheMap("[9002,120,130,101,0,\"Eve\",7,1]");
+		if (resources != null)
+			Push("kingdom.update.resource", "{\"data\":" + resources + "}");
 		Push("alliance.join", "{\"d\":[31,\"Wolves\",\"XY\"]}");
 		Click("UIPopUpRoot.OnClose");
 		Push("kingdom.update.boosters", "{\"data\":{\"" + (int)Common.ABILITY_CODE.RESOURCE_SUPPORT_TAX + "\":5,\"" + (int)Common.ABILITY_CODE.MAX_SUPPORT_CARRY + "\":50000}}");
@@ -356,6 +358,18 @@ public class WorldMapTileTests : GameTest
 		Input("UIPopUpResourceSupport.mInputNum0", "45000");
 		Input("UIPopUpResourceSupport.mInputNum1", "8000");
 		Assert.Equal("5000", Live<UIPopUpResourceSupport>().transform.Find("mInputNum1").GetComponent<UIInput>().value);
+		Assert.Equal("50,000", Label("popupResourceSupport(Clone)/lblCarry"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AnAmountOverTheCapLeavesTheSliderOfAResourceIOwnNoneOfAtZero()
+	{
+		OpenSupport("[0,80000,60000,40000,20000,1500]");
+		Transform popup = Live<UIPopUpResourceSupport>().transform;
+		popup.Find("mListSliders1").GetComponent<UISlider>().value = 0.9f;
+		popup.Find("mListSliders2").GetComponent<UISlider>().value = 0.5f;
+		Assert.Equal(0f, popup.Find("mListSliders0").GetComponent<UISlider>().value);
 		Assert.Equal("50,000", Label("popupResourceSupport(Clone)/lblCarry"));
 		NoErrors();
 	}
