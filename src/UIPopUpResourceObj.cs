@@ -106,7 +106,7 @@ public class UIPopUpResourceObj : UIPopUpRoot
 				}
 
 				Boomlagoon.JSON.JSONArray Materials = ScriptManager.sInstance.GetCollectableMaterialsID(1);
-				itemNeededCode = Materials[UnityEngine.Random.Range(0, Materials.Length - 1)].Int;
+				itemNeededCode = Materials[UnityEngine.Random.Range(0, Materials.Length)].Int;
 				itemNeeded = ScriptManager.sInstance.GetMaterial(itemNeededCode); 
 				eventRewardIcons[2].atlas = KOSResources.sKOSResources.GetItemAtlas(itemNeededCode);
 				eventRewardIcons[2].spriteName = itemNeeded == null ? null : itemNeeded["Asset"].Str;
@@ -204,6 +204,9 @@ public class UIPopUpResourceObj : UIPopUpRoot
 		int mapY		= param [4].Int;	
 		int curResource	= param [5].Int;	
 		
+		// Without resource data, as in Start, the labels stay unset.
+		if(resourceData == null)
+			return;
 		int maxResource = resourceData[lv.ToString()].Int;
 		
 		if(iconShogun != null && mMarchInfo != null)
@@ -256,8 +259,8 @@ public class UIPopUpResourceObj : UIPopUpRoot
 			bar.value = (float)(GameData.sGameData.GetDBTimestamp() - mMarchInfo.mMyMarchStartTime) / 
 				(float)(mMarchInfo.mMyMarchFinishTime - mMarchInfo.mMyMarchStartTime);
 			
-			// The popup closes when progress is zero or below.
-			if ((float)(GameData.sGameData.GetDBTimestamp() - mMarchInfo.mMyMarchStartTime) / (float)(mMarchInfo.mMyMarchFinishTime - mMarchInfo.mMyMarchStartTime) <= 0f)
+			// The popup closes when progress is full.
+			if ((float)(GameData.sGameData.GetDBTimestamp() - mMarchInfo.mMyMarchStartTime) / (float)(mMarchInfo.mMyMarchFinishTime - mMarchInfo.mMyMarchStartTime) >= 1f)
 				OnClose();
 			
 			lblTime.type = 3;

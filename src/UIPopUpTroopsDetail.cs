@@ -112,9 +112,11 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 		string numberString = string.Empty;
 		
 		// Order matters here: the loops pair element i (before) with element i+1 (after), so the
-		// troops[1] entry must be added first.
+		// troops[1] entry must be added first. Without troops[1] the after entries stand for both.
 		if(troops[1].Array != null) {
 			tmpTroops.Add(troops[1].Array[troopType].Array);	
+		} else {
+			tmpTroops.Add(troops[0].Array[troopType].Array);
 		}
 		tmpTroops.Add(troops[0].Array[troopType].Array);
 		

@@ -237,6 +237,14 @@ public class WorldMapTileTests : GameTest
 	}
 
 	[Fact]
+	public void ResourceTileOfATypeWithoutDataLeavesItsLabelsUnset()
+	{
+		TapResource("[0,[508,3,1,140,150,0,0]]");
+		Assert.NotNull(Shown("popupResourceObj"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void ResourcePopupWaitsHiddenForTheEventList()
 	{
 		OnTheMap("[9003,140,150,501,0,\"\",3,1]");
