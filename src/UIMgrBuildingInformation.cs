@@ -392,7 +392,7 @@ public class UIMgrBuildingInformation : MonoBehaviour
 				code_ability = rdataSub["Ability_" + (int)code + "_" + j].Int;
 				if(code_ability == 0 || code_ability == 129)
 					continue;
-				value = rdataSub["Value_" + (int)code + "_" + j].Int;
+				value = (float)rdataSub["Value_" + (int)code + "_" + j].Number;
 
 				JSONObject abdata = ScriptManager.sInstance.GetAbility(code_ability);	
 				if(abdata["Type"].Int == 2 && value == 1) // 어빌타입 - Flag : single count

@@ -25,14 +25,14 @@ public class UIMgrFire : MonoBehaviour
 		// Create a vector from the random point inside a circle, multiplied by the radius.
 		// Rotates the vector by Rotation degrees.
 		// Offsets the vector from position to create a random point in the ellipse relative to the monobehaviour.
-		var point = Random.insideUnitCircle;
+		Vector3 point = Random.insideUnitCircle;
 		point.x = point.x * RadiusX;
 		point.y = point.y * RadiusY;      
 
 		Quaternion q = Quaternion.AngleAxis(Rotation, Vector3.forward);
 
 		// Example: with RadiusX 100, unit point (1,0) and Rotation 90, the result is (0,100) from
-		// position. Because point is a Vector2, the returned z is always 0.
+		// position. The returned z is the position's z.
 		point = q * point + transform.position;
 
 		return point;

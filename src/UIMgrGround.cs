@@ -27,7 +27,7 @@ public class UIMgrGround : UIMgrBuildingRoot
         ChangePanel(panel1, true);
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         DestroyRoot();
     }

@@ -62,7 +62,7 @@ public class UIMgrInnerGround : UIMgrBuildingRoot
         }
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		DestroyRoot();
 	}

@@ -65,7 +65,7 @@ public class UIMgrPreset : UIMgrBuildingRoot
     #endregion
 
     #region メソッド
-    private void Destroy()
+    private void OnDestroy()
     {
         DestroyRoot();
     }

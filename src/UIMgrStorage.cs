@@ -20,7 +20,7 @@ public class UIMgrStorage : UIMgrBuildingRoot
 		Refresh();
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		DestroyRoot();
 	}
