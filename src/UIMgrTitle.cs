@@ -342,7 +342,7 @@ public class UIMgrTitle : MonoBehaviour
 			
 			
 			//AppsFLyer start
-			AppsFlyerStartUp.instance.Initialize(json[4].Str);
+			AppsFlyerStartUp.instance.Initialize(uid.ToString());
 
 			//START GAME
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Loading");	

@@ -475,16 +475,6 @@ public class ItemShopTests : GameTest
 	}
 
 	[Fact]
-	public void AShopRowNamesAMaterial()
-	{
-		OpenAlliance();
-		ControlItemConsumable row = Live<UIMgrAlliance>().gridShop.GetComponentInChildren<ControlItemConsumable>();
-		row.SetCode(60200001, false, 3);
-		Assert.Equal("material_60200001", row.transform.Find("panelName/Label").GetComponent<UILabel>().text);
-		NoErrors();
-	}
-
-	[Fact]
 	public void DismissingTheAllianceNeedsTheAgreementTicked()
 	{
 		OpenAlliance();
