@@ -81,8 +81,7 @@ public class ControlItemConsumable : MonoBehaviour
 		GameObject obj = Common.FindChildObject( gameObject, "panelName", "Label" );
 		if( obj != null )
 		{
-			JSONObject json = mData;
-			obj.GetComponent<UILabel>().text = Localization.Get( ( json["Name_Code"] ?? json["Name_code"] ).Str );
+			obj.GetComponent<UILabel>().text = Localization.Get( ( mData["Name_Code"] ?? mData["Name_code"] ).Str );
 		}
 
 		// A zero or negative amount leaves the amount panel as it already was.
