@@ -24,7 +24,7 @@ public class ControlMailModTroopsInfo3 : ControlMailMod {
 		JSONArray squad = battleState [0].Array;
 		JSONArray combatInfoTable = battleState [1].Array;
 		bool isExist = false;
-		int hpSide = -1;
+		int belongedSide = -1;
 		for (int side = 0; side < 2; side++) {
 			JSONArray sq = squad [side].Array;
 			for (int i = 0; i < sq.Length; i++) {
@@ -36,7 +36,7 @@ public class ControlMailModTroopsInfo3 : ControlMailMod {
 				long itemKingdomID = row [3].Long;
 				int ownerDirCode = row [4].Int;
 				if (itemKingdomID == GameData.sGameData.GetMyKingdomID ()) {
-					hpSide = side;
+					belongedSide = side;
 					isExist = true;
 					break;
 				}
@@ -45,7 +45,7 @@ public class ControlMailModTroopsInfo3 : ControlMailMod {
 				break;
 			}
 		}
-		mSide = hpSide;
+		mSide = belongedSide;
 		// Hiding btn1 and btn2 matters later: OnClickMy reads their activeSelf to pick the
 		// direction code for btn0.
 		if (isExist) {
