@@ -132,7 +132,7 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 				//side별 공격 부대
 				JSONArray arrayItem = sendArray [4].Array [i].Array;
 				//side별 losss!!
-				JSONArray arrayItemLosse = sendArray [3].Array [i].Array;
+				JSONArray arrayItemLeft = sendArray [3].Array [i].Array;
 
 				int total = 0;
 				int lose = 0;
@@ -142,16 +142,16 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 					// Sent and remaining rows must line up entry by entry, because the k-th
 					// entries are taken as the same unit.
 					JSONArray itemInfo = arrayItem [j].Array [1].Array;//client api가 이상함 [1]이 실제유닛[1].Int가 숫자
-					JSONArray itemInfoLosse = arrayItemLosse [j].Array [1].Array;//client api가 이상함
+					JSONArray itemInfoLeft = arrayItemLeft [j].Array [1].Array;//client api가 이상함
 					if (itemInfo != null) {
 						for(int k=0;k<itemInfo.Length;k++) {
 							total += itemInfo[k].Array[1].Int;
-							live += itemInfoLosse[k].Array[1].Int;
+							live += itemInfoLeft[k].Array[1].Int;
                                                        
 							JSONObject unitData = ScriptManager.sInstance.GetUnit(itemInfo[k].Array[0].Int);
 							// Power lost = unit Power × (sent − remaining). For example, Power 5
 							// with 100 sent and 60 left gives 200.
-							dPower += unitData["Power"].Int * (itemInfo[k].Array[1].Int-itemInfoLosse[k].Array[1].Int);
+							dPower += unitData["Power"].Int * (itemInfo[k].Array[1].Int-itemInfoLeft[k].Array[1].Int);
 						}
 					}
 				}
@@ -164,7 +164,7 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
                 // dPower.
                 if ( i==1 ) {
 					arrayItem = sendArray [4].Array [2].Array;
-					arrayItemLosse = sendArray [3].Array [2].Array;
+					arrayItemLeft = sendArray [3].Array [2].Array;
 
 					total = 0;
 					lose = 0;
@@ -172,11 +172,11 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 
 					for (int j = 0; j < arrayItem.Length; j++) {
 						JSONArray itemInfo = arrayItem [j].Array [1].Array;//client api가 이상함 [1]이 실제유닛
-						JSONArray itemInfoLosse = arrayItemLosse [j].Array [1].Array;//client api가 이 상함
+						JSONArray itemInfoLeft = arrayItemLeft [j].Array [1].Array;//client api가 이 상함
 						if (itemInfo != null) {
 							for(int k=0;k<itemInfo.Length;k++) {
 								total += itemInfo[k].Array[1].Int;
-								live += itemInfoLosse[k].Array[1].Int;
+								live += itemInfoLeft[k].Array[1].Int;
 							}
 						}
 					}
