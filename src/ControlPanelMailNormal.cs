@@ -58,8 +58,8 @@ public class ControlPanelMailNormal : MonoBehaviour
 			for(int i=0; i<mailData.AdditionalInfo.Length; i+=3) {
 				int idx = i/3;
 				
-				UILabel MailLBL_Loc = Common.FindChildObject(lblLocation[idx], "Label").GetComponent<UILabel> ();
-				MailLBL_Loc.text = "E:" + mailData.AdditionalInfo[i].Int + " X:" + mailData.AdditionalInfo[i+1].Int + " Y:" + mailData.AdditionalInfo[i+2].Int;
+				UILabel lblLoc = Common.FindChildObject(lblLocation[idx], "Label").GetComponent<UILabel> ();
+				lblLoc.text = "E:" + mailData.AdditionalInfo[i].Int + " X:" + mailData.AdditionalInfo[i+1].Int + " Y:" + mailData.AdditionalInfo[i+2].Int;
 				
 				lblLocation[idx].SetActive(true);
 				

@@ -90,7 +90,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 		{
 			// dataArray[1] is [six resource amounts, trap count, troop count, optional name,
 			// optional general code].
-			JSONArray resouceDatas = dataArray[1].Array[0].Array;
+			JSONArray resourceDatas = dataArray[1].Array[0].Array;
 			
 			int trapDatas = dataArray[1].Array[1].Int;
 			int troopsDatas = dataArray[1].Array[2].Int;
@@ -123,7 +123,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 				item.GetComponent<UIWidget>().rightAnchor.absolute = 0;
 				
 				// Item codes 10100001 to 10100006 supply the icon and name for resource slots 0 to
-				// 5, in the same order as resouceDatas.
+				// 5, in the same order as resourceDatas.
 				csCI.SetCode(10100001+i, false, 0);
 				JSONObject itemdata = ScriptManager.sInstance.GetItem(10100001+i);
 				lblItemName.text = Localization.Get(itemdata["Name_Code"].Str);
@@ -132,10 +132,10 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 				// Below level 4 the amount is approximate with a "~ " prefix. From level 4 it is
 				// exact.
 				if (scout_level < 4) {
-					lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAbount(resouceDatas[i].Long));
+					lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAbount(resourceDatas[i].Long));
 				}
 				else {
-					lblAmount.text = Common.ConvertResource(resouceDatas[i].Long);
+					lblAmount.text = Common.ConvertResource(resourceDatas[i].Long);
 				}
 				
 				item.transform.SetParent(tblResource.gameObject.transform, false);
