@@ -60,8 +60,7 @@ public class ControlPanelMailCollectReport : MonoBehaviour
 		sprResourceObj.spriteName = "icon_" + resource_type;
 		
 		// Types other than resource_1 to resource_7 leave the name label untouched.
-		Common.TILE_TYPE resType = (Common.TILE_TYPE)resource_type;
-		switch(resType)
+		switch((Common.TILE_TYPE)resource_type)
 		{
 		case Common.TILE_TYPE.resource_1:
 			lblResourceObjName.text = Localization.Get("1863") + " Lv." + resource_tile_lv;

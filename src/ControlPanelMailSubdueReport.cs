@@ -40,8 +40,6 @@ public class ControlPanelMailSubdueReport : MonoBehaviour
 	public void SetData(JSONArray data)
 	{
 		dbMail = data;
-		JSONArray mArray = dbMail[5].Array;
-		
 		string fromLocal = dbMail[1].Str;
 		JSONArray fromArray = dbMail[8].Array;
 		fromLocal = Common.ConvertLocal(fromLocal, fromArray);
@@ -52,7 +50,7 @@ public class ControlPanelMailSubdueReport : MonoBehaviour
 
 		// 時間
 		GameObject go = this.gameObject;
-		JSONArray infoData = mArray;
+		JSONArray infoData = dbMail[5].Array;
 		
 		// Local UTC offset in seconds, added so the time prints as local wall-clock time.
 		double tz = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds;
@@ -90,18 +88,18 @@ public class ControlPanelMailSubdueReport : MonoBehaviour
 		{
 			GameObject goShogun = Common.FindChildObject(go, "Scroll View", "Table", "panelShogun", "shogun_"+i);
 			GameObject goInfo = Common.FindChildObject(goShogun, "panelInfo");
-			UILabel lblNmae = Common.FindChildObject(goShogun, "panelName", "Label").gameObject.GetComponent<UILabel>();
+			UILabel lblName = Common.FindChildObject(goShogun, "panelName", "Label").gameObject.GetComponent<UILabel>();
 			ShogunIconCard shogunIconCard = iconShogun[i];
 			
 			if(i == 0)  // 左邊是主角圖像
 			{
 				shogunIconCard.SetShogunCode(GameData.sGameData.GetMyShogunCode());
-				lblNmae.text = GameData.sGameData.GetMyName();
+				lblName.text = GameData.sGameData.GetMyName();
 			}
 			else
 			{
 				// The right side shows the source name built from [1] and [8].
-				lblNmae.text = fromLocal;
+				lblName.text = fromLocal;
 			}
 		}
 		
@@ -115,25 +113,24 @@ public class ControlPanelMailSubdueReport : MonoBehaviour
 			// Each equipment entry is (code, level).
 			JSONArray equip = equipArray[i].Array;
 			
-			GameObject gotem = GameObject.Instantiate(goPrefab[0]) as GameObject;
-	        PanelEquipment itemCtrl = gotem.GetComponent<PanelEquipment>();
+			GameObject goEquip = GameObject.Instantiate(goPrefab[0]) as GameObject;
+	        PanelEquipment itemCtrl = goEquip.GetComponent<PanelEquipment>();
 			itemCtrl.SetCode(equip[0].Int, equip[1].Int, 0);
-	        gotem.transform.SetParent(panelLoot.transform, false);
+	        goEquip.transform.SetParent(panelLoot.transform, false);
 		}
 		// Enabling the grid makes it lay out the newly added items.
 		panelLoot.GetComponent<UIGrid>().enabled = true;
 		
 		if(infoData.Length >= 6)
 		{
-			JSONArray bdArray = infoData[5].Array;
-			int resType = bdArray[1].Int;
-			int resTileLv = bdArray[2].Int;
+			JSONArray banditArray = infoData[5].Array;
+			int resType = banditArray[1].Int;
+			int resTileLv = banditArray[2].Int;
 			
 			UISprite sprResourceObj = Common.FindChildObject(iconShogun[1].gameObject, "icon").GetComponent<UISprite>();
 			
 			// Only bandit_1 to bandit_3 change the icon. Other tile types keep the existing icon.
-			Common.TILE_TYPE resType2 = (Common.TILE_TYPE)resType;
-			switch(resType2)
+			switch((Common.TILE_TYPE)resType)
 			{
 			case Common.TILE_TYPE.bandit_1:
 				sprResourceObj.spriteName = "icon_30103005";
@@ -149,7 +146,7 @@ public class ControlPanelMailSubdueReport : MonoBehaviour
 		
 		if (infoData.Length >= 7) 
 		{
-			long gainRes = (long)infoData[6].Int;
+			long gainRes = infoData[6].Int;
 			UILabel lblResource = Common.FindChildObject(this.gameObject, "Scroll View", "Table", "panelResource", "lblGainSilver").GetComponent<UILabel>();
 			// The gain is formatted with commas and inserted into localized text "3207".
 			lblResource.text = Common.ConvertLocal("3207", Common.ConvertCommaNumber(gainRes));
