@@ -97,7 +97,7 @@ public class MgrTroops : MonoBehaviour
     private string weagonAni;
     private ATTACKDIR curAttackDir = ATTACKDIR.ATTACK_RR;
     private MOTION curState = MOTION.NONE;
-    private LTBezierPath cr;
+    private LTBezierPath bezierPath;
     private List<LTDescr> listArrow = new List<LTDescr>();
     private Vector3 vStartPos;
     public tk2dSpriteAnimator animation;
@@ -196,9 +196,7 @@ public class MgrTroops : MonoBehaviour
     {
         if (animation != null)
         {
-            string str;
-            str = attack.ToString();
-            animation.Play(str, tk2dSpriteAnimationClip.WrapMode.Once);
+            animation.Play(attack.ToString(), tk2dSpriteAnimationClip.WrapMode.Once);
         }
     }
     /// <summary>
@@ -206,9 +204,9 @@ public class MgrTroops : MonoBehaviour
     /// (10, 10) gives 45°, which is WALK_BR. 90° (target higher on y) is WALK_BB, and 270° is
     /// WALK_FF.
     /// </summary>
-    MOVEDIR Cal(Vector3 start , Vector3 target)
+    MOVEDIR CalcMoveDir(Vector3 start , Vector3 target)
     {
-        MOVEDIR mDir = MOVEDIR.WALK_RR;
+        MOVEDIR moveDir = MOVEDIR.WALK_RR;
         float X;
         float Y;
         X = target.x - start.x;
@@ -250,49 +248,49 @@ public class MgrTroops : MonoBehaviour
         }
 
 
-        int Dir = (int)(convert / 45.0f + 0.5f);
-        mDir = (MOVEDIR)((Dir) % 8);
+        int sector = (int)(convert / 45.0f + 0.5f);
+        moveDir = (MOVEDIR)((sector) % 8);
 
 
         // Shared edges such as 23 go to the earlier branch. 338 and above wrap back to WALK_RR.
         if (convert >= 0 && convert <= 23)
         {
-            mDir = MOVEDIR.WALK_RR;
+            moveDir = MOVEDIR.WALK_RR;
         }
         else if (convert >= 23 && convert <= 68)
         {
-            mDir = MOVEDIR.WALK_BR;
+            moveDir = MOVEDIR.WALK_BR;
         }
         else if (convert >= 68 && convert <= 113)
         {
-            mDir = MOVEDIR.WALK_BB;
+            moveDir = MOVEDIR.WALK_BB;
         }
         else if (convert >= 113 && convert <= 158)
         {
-            mDir = MOVEDIR.WALK_BL;
+            moveDir = MOVEDIR.WALK_BL;
         }
         else if (convert >= 158 && convert <= 203)
         {
-            mDir = MOVEDIR.WALK_LL;
+            moveDir = MOVEDIR.WALK_LL;
         }
         else if (convert >= 203 && convert <= 248)
         {
-            mDir = MOVEDIR.WALK_FL;
+            moveDir = MOVEDIR.WALK_FL;
         }
         else if (convert >= 248 && convert <= 293)
         {
-            mDir = MOVEDIR.WALK_FF;
+            moveDir = MOVEDIR.WALK_FF;
         }
         else if (convert >= 293 && convert <= 338)
         {
-            mDir = MOVEDIR.WALK_FR;
+            moveDir = MOVEDIR.WALK_FR;
         }
         else if (convert >= 338)
         {
-            mDir = MOVEDIR.WALK_RR;
+            moveDir = MOVEDIR.WALK_RR;
         }
        
-        return mDir;
+        return moveDir;
     }
     /// <summary>
     /// Planar distance to the move point. z is ignored.
@@ -304,7 +302,7 @@ public class MgrTroops : MonoBehaviour
         double deltaY = 0;
         deltaX = vMovePos.x - this.transform.position.x;
         deltaY = vMovePos.y - this.transform.position.y;
-        dist = System.Math.Sqrt((double)(deltaX * deltaX + deltaY * deltaY));
+        dist = System.Math.Sqrt(deltaX * deltaX + deltaY * deltaY);
 
         return dist;
     }
@@ -321,10 +319,10 @@ public class MgrTroops : MonoBehaviour
         double deltaY = 0;
         deltaX = vTargetPos.x - this.transform.position.x;
         deltaY = vTargetPos.y - this.transform.position.y;
-        dist = System.Math.Sqrt((double)(deltaX * deltaX + deltaY * deltaY));
+        dist = System.Math.Sqrt(deltaX * deltaX + deltaY * deltaY);
         
 
-        List<Vector3> Parameters = new List<Vector3>();
+        List<Vector3> points = new List<Vector3>();
 
         Vector3 vStart = this.transform.position;
         Vector3 vEnd = vTargetPos;
@@ -336,22 +334,22 @@ public class MgrTroops : MonoBehaviour
         dir.y += (float)dist * 0.33f;
         Vector3 dir2 = ((vEnd + vStart) / 2.0f);
         dir2.y += (float)dist * 0.33f;
-        Parameters.Add(vStart);
-        Parameters.Add(dir);
-        Parameters.Add(dir2);
-        Parameters.Add(vEnd);
+        points.Add(vStart);
+        points.Add(dir);
+        points.Add(dir2);
+        points.Add(vEnd);
 
-        cr = new LTBezierPath(new Vector3[] { Parameters[0], Parameters[1], Parameters[2], Parameters[3] });
+        bezierPath = new LTBezierPath(new Vector3[] { points[0], points[1], points[2], points[3] });
 
-        GameObject par2 = GameObject.Instantiate(source_arrow, this.transform.position, new Quaternion()) as GameObject;
+        GameObject goArrow = GameObject.Instantiate(source_arrow, this.transform.position, new Quaternion()) as GameObject;
         
-        par2.transform.position = this.transform.position;
-        par2.transform.SetParent(this.gameObject.transform, false);
+        goArrow.transform.position = this.transform.position;
+        goArrow.transform.SetParent(this.gameObject.transform, false);
 
-        par2.GetComponent<Arrow>().SetPos(vStart,dir, dir2, vEnd);
+        goArrow.GetComponent<Arrow>().SetPos(vStart,dir, dir2, vEnd);
         // The arrow follows the curve over 1.5 s, turns to face its path, and destroys itself when
         // done.
-        par2.GetComponent<Arrow>().SetLt(LeanTween.move(par2, cr.pts, 1.5f).setOrientToPath2d(true).setDestroyOnComplete(true));
+        goArrow.GetComponent<Arrow>().SetLt(LeanTween.move(goArrow, bezierPath.pts, 1.5f).setOrientToPath2d(true).setDestroyOnComplete(true));
 
 
 
@@ -458,7 +456,7 @@ public class MgrTroops : MonoBehaviour
     /// second, so the first frame can already be up to nearly half way. Progress is not clamped
     /// before arrival.
     /// </summary>
-    IEnumerator MOVE(long startTime, long finishTime, float deltaX, float deltaY , Vector3 mVecPos1 , Vector3 mVecPos2)
+    IEnumerator MOVE(long startTime, long finishTime, float deltaX, float deltaY , Vector3 startPos , Vector3 endPos)
     {
         long ctTime = 0;
         int posCount = 0;
@@ -474,12 +472,12 @@ public class MgrTroops : MonoBehaviour
             //현재시간에서 뺀다
             long progressTime = ctTime - (startTime * 1000);
 
-            executePos.x = mVecPos1.x + (float)deltaX * (((float)progressTime / ((float)finishTime - (float)startTime)) / 1000);
-            executePos.y = mVecPos1.y + (float)deltaY * (((float)progressTime / ((float)finishTime - (float)startTime)) / 1000);
+            executePos.x = startPos.x + deltaX * (((float)progressTime / ((float)finishTime - (float)startTime)) / 1000);
+            executePos.y = startPos.y + deltaY * (((float)progressTime / ((float)finishTime - (float)startTime)) / 1000);
 
             // Facing is taken from the current position to the next one. The clip restarts only
             // when the sector changes.
-            MOVEDIR mov = Cal(this.transform.position, executePos);
+            MOVEDIR mov = CalcMoveDir(this.transform.position, executePos);
             if (mov != curMoveDir)
             {
                 curMoveDir = mov;
@@ -505,7 +503,7 @@ public class MgrTroops : MonoBehaviour
             if (ctTime / 1000 >= finishTime)
             {
                 //목적지도달
-                this.transform.position = new Vector3(mVecPos2.x , mVecPos2.y, executePos.z);
+                this.transform.position = new Vector3(endPos.x , endPos.y, executePos.z);
 
                 deltaX = vTargetPos.x+100 - this.transform.position.x;
                 deltaY = vTargetPos.y - this.transform.position.y;
@@ -513,7 +511,7 @@ public class MgrTroops : MonoBehaviour
                 // The aim point moves 100 to the right and stays there, so the arrows from
                 // AnimationEventTriggered land on the shifted point too.
                 vTargetPos.x = vTargetPos.x + 100;
-                ATTACKDIR att = (ATTACKDIR)Cal(this.transform.position, vTargetPos);
+                ATTACKDIR att = (ATTACKDIR)CalcMoveDir(this.transform.position, vTargetPos);
                
                 string aniName = att.ToString();
                 // RandomLoop keeps the attack clip looping, which keeps the arrow events firing.
