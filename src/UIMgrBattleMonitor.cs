@@ -91,8 +91,8 @@ public class UIMgrBattleMonitor : UIMgrRoot
 
 		// Scale factors against a 1080x1920 layout, e.g. a 540x960 screen gives 0.5 and 0.5, so
 		// the movie rect starts at y = 620.
-		float width = (float)Screen.width / 1080.0f;
-		float height = (float)Screen.height / 1920.0f;
+		float width = Screen.width / 1080.0f;
+		float height = Screen.height / 1920.0f;
 		UISprite spr = goDummy.GetComponent<UISprite>();
 		mvPlayer.customScreenRect = new Rect(0.0f, 1240.0f * height, spr.width * width, spr.height * height);
 
@@ -123,17 +123,15 @@ public class UIMgrBattleMonitor : UIMgrRoot
 			GameData.sGameData.mCurrentPositionCode = 1;
 		}
 
-		UILocalize local = Common.FindChildObject(Common.FindChildObject(UIMgrMenu.Instance.panelTopBar, "labelTitle"), "Label").GetComponent<UILocalize>();
-		local.SetKey("976");		// 원정
+		UILocalize localTitle = Common.FindChildObject(Common.FindChildObject(UIMgrMenu.Instance.panelTopBar, "labelTitle"), "Label").GetComponent<UILocalize>();
+		localTitle.SetKey("976");		// 원정
 	}
 
 	public void RefreshQuickSlot()
 	{
 		// The saved list is a JSON array of QUICK_MENU codes. The default [0,1,2,3] gives booster,
 		// castle, armory and forge.
-		string str = PlayerPrefs.GetString("c_kos_cbt_quick_slot_1", "[0,1,2,3]");
-
-		lstQuickSlot = JSONArray.Parse(str);
+		lstQuickSlot = JSONArray.Parse(PlayerPrefs.GetString("c_kos_cbt_quick_slot_1", "[0,1,2,3]"));
 
 		// All buttons are rebuilt on every call, so the edit button below is always the last
 		// child.
@@ -145,7 +143,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 
 			GameObject go = GameObject.Instantiate(goBtnQuick) as GameObject;
 
-			string str1 = string.Empty;
+			string menuName = string.Empty;
 
 			// A code outside QUICK_MENU matches no case and gets a button with an empty label.
 			QUICK_MENU menu = (QUICK_MENU)code;
@@ -153,62 +151,62 @@ public class UIMgrBattleMonitor : UIMgrRoot
 			{
 				case QUICK_MENU.booster:
 					{
-						str1 = Localization.Get("31");		// 아이템
+						menuName = Localization.Get("31");		// 아이템
 					}
 				break;
 				case QUICK_MENU.castle:
 					{
-						str1 = Localization.Get("292");		// 성
+						menuName = Localization.Get("292");		// 성
 					}
 				break;
 				case QUICK_MENU.armory:
 					{
-						str1 = Localization.Get("442");		// 무기고
+						menuName = Localization.Get("442");		// 무기고
 					}
 				break;
 				case QUICK_MENU.forge:
 					{
-						str1 = Localization.Get("526");		// 대장간
+						menuName = Localization.Get("526");		// 대장간
 					}
 				break;
 				case QUICK_MENU.wall:
 					{
-						str1 = Localization.Get("384");		// 방벽
+						menuName = Localization.Get("384");		// 방벽
 					}
 				break;
 				case QUICK_MENU.barrack_1:
 					{
-						str1 = Localization.Get("915");		// 병영1
+						menuName = Localization.Get("915");		// 병영1
 					}
 				break;
 				case QUICK_MENU.barrack_2:
 					{
-						str1 = Localization.Get("916");		// 병영2
+						menuName = Localization.Get("916");		// 병영2
 					}
 				break;
 				case QUICK_MENU.barrack_3:
 					{
-						str1 = Localization.Get("917");		// 병영3
+						menuName = Localization.Get("917");		// 병영3
 					}
 				break;
 				case QUICK_MENU.barrack_4:
 					{
-						str1 = Localization.Get("918");		// 병영4
+						menuName = Localization.Get("918");		// 병영4
 					}
 				break;
 				case QUICK_MENU.academy:
 					{
-						str1 = Localization.Get("421");		// 학원
+						menuName = Localization.Get("421");		// 학원
 					}
 				break;
 				case QUICK_MENU.shogun:
 					{
-						str1 = Localization.Get("29");		// 쇼군
+						menuName = Localization.Get("29");		// 쇼군
 					}
 				break;
 				case QUICK_MENU.treasure_house:
 					{
-						str1 = Localization.Get("503");		// 보물창고
+						menuName = Localization.Get("503");		// 보물창고
 					}
 				break;
 			}
@@ -221,18 +219,18 @@ public class UIMgrBattleMonitor : UIMgrRoot
 			EventDelegate.Add(go.GetComponent<UIButton>().onClick, ev);
 
 			UILabel label = Common.FindChildObject(go, "Label").GetComponent<UILabel>();
-			label.text = str1;
+			label.text = menuName;
 
 			go.transform.SetParent(gridQuickSlot.transform, false);			
 		}
 
-		GameObject go1 = GameObject.Instantiate(goBtnEditQuick) as GameObject;
+		GameObject goEdit = GameObject.Instantiate(goBtnEditQuick) as GameObject;
 
-		EventDelegate ev1 = new EventDelegate();
-		ev1.SetEx(this, "OnClickEditQuickSlot", go1);
-		EventDelegate.Add(go1.GetComponent<UIButton>().onClick, ev1);
+		EventDelegate evEdit = new EventDelegate();
+		evEdit.SetEx(this, "OnClickEditQuickSlot", goEdit);
+		EventDelegate.Add(goEdit.GetComponent<UIButton>().onClick, evEdit);
 		
-		go1.transform.SetParent(gridQuickSlot.transform, false);		
+		goEdit.transform.SetParent(gridQuickSlot.transform, false);		
 
 		gridQuickSlot.enabled = true;
 	}
@@ -516,7 +514,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 
 		// Total march duration in seconds. If the finish time is in the past, the remaining time
 		// shown below is negative.
-		long uMarchTimer = currentMarchInfo.mMyMarchFinishTime - currentMarchInfo.mMyMarchStartTime;
+		long marchDuration = currentMarchInfo.mMyMarchFinishTime - currentMarchInfo.mMyMarchStartTime;
 		
 		TimeSpan ts = DateTime.Now - prevTime;
 		// The location label is refreshed at most once per second.
@@ -530,40 +528,40 @@ public class UIMgrBattleMonitor : UIMgrRoot
 
 		// Fraction elapsed. E.g. start 100, finish 160 and now 130000 ms gives 1 - 30000 / 60 /
 		// 1000 = 0.5.
-		barTime.value = 1.0f - ((float)(currentMarchInfo.mMyMarchFinishTime * 1000 - GameData.sGameData.GetDBTimestampMiliSec()) / (float)uMarchTimer / 1000f);
+		barTime.value = 1.0f - ((float)(currentMarchInfo.mMyMarchFinishTime * 1000 - GameData.sGameData.GetDBTimestampMiliSec()) / (float)marchDuration / 1000f);
 
 		lbNumTroops.text = Common.ConvertCommaNumber(currentMarchInfo.mMyMarchNumTroops);
 
-		string s = string.Empty;
+		string marchTypeName = string.Empty;
 		bool bAccelActiveSpeedUp = true;
 		bool bAccelActive = true;
 
 		switch (currentMarchInfo.mMarchType)
 		{
-		case Common.MARCH_TYPE.MARCH_TYPE_ATTACK: s = Localization.Get("595"); break;	// 약탈
-		case Common.MARCH_TYPE.MARCH_TYPE_BANDIT: s = Localization.Get("1874"); break;	// 무법자 토벌
-		case Common.MARCH_TYPE.MARCH_TYPE_CAMPING: s = Localization.Get("1941"); break;	// 야생채집
-		case Common.MARCH_TYPE.MARCH_TYPE_COLLECT: s = Localization.Get("594"); break;	// 채집
-		case Common.MARCH_TYPE.MARCH_TYPE_RALLY: s = Localization.Get("436");	// 집결
+		case Common.MARCH_TYPE.MARCH_TYPE_ATTACK: marchTypeName = Localization.Get("595"); break;	// 약탈
+		case Common.MARCH_TYPE.MARCH_TYPE_BANDIT: marchTypeName = Localization.Get("1874"); break;	// 무법자 토벌
+		case Common.MARCH_TYPE.MARCH_TYPE_CAMPING: marchTypeName = Localization.Get("1941"); break;	// 야생채집
+		case Common.MARCH_TYPE.MARCH_TYPE_COLLECT: marchTypeName = Localization.Get("594"); break;	// 채집
+		case Common.MARCH_TYPE.MARCH_TYPE_RALLY: marchTypeName = Localization.Get("436");	// 집결
 			// A rally march keeps the speed-up button visible but disabled until it heads home.
 			bAccelActiveSpeedUp = currentMarchInfo.mMarchState == Common.MARCH_STATE.MARCH_TO_HOME;
 			break;
-		case Common.MARCH_TYPE.MARCH_TYPE_RESOURCE_SUPPORT: s = Localization.Get("1051"); break;	// 보급
-		case Common.MARCH_TYPE.MARCH_TYPE_SCOUT: s = Localization.Get("596"); break;								// 정찰
-		case Common.MARCH_TYPE.MARCH_TYPE_TROOPS_SUPPORT: s = Localization.Get("1052"); break;	// 증원
+		case Common.MARCH_TYPE.MARCH_TYPE_RESOURCE_SUPPORT: marchTypeName = Localization.Get("1051"); break;	// 보급
+		case Common.MARCH_TYPE.MARCH_TYPE_SCOUT: marchTypeName = Localization.Get("596"); break;								// 정찰
+		case Common.MARCH_TYPE.MARCH_TYPE_TROOPS_SUPPORT: marchTypeName = Localization.Get("1052"); break;	// 증원
 		}
 
 		switch (currentMarchInfo.mMarchState)
 		{
 		case Common.MARCH_STATE.MARCH_TO_TARGET:
 			{
-				lblState.text = s + " " + Localization.Get("1924");		// 목표로 이동
+				lblState.text = marchTypeName + " " + Localization.Get("1924");		// 목표로 이동
 			}
 			break;
 		case Common.MARCH_STATE.RALLY_TO_TARGET_LEADER:
 		case Common.MARCH_STATE.RALLY_TO_TARGET:
 			{
-				lblState.text = s + " " + Localization.Get("1924");		// 목표로 이동
+				lblState.text = marchTypeName + " " + Localization.Get("1924");		// 목표로 이동
 			}
 			break;
 		case Common.MARCH_STATE.WORK:
@@ -572,35 +570,35 @@ public class UIMgrBattleMonitor : UIMgrRoot
 				bAccelActive = false;
 				if (currentMarchInfo.mMarchType == Common.MARCH_TYPE.MARCH_TYPE_COLLECT)
 				{
-					lblState.text = s + " " + Localization.Get("1926");		// 채집 중
+					lblState.text = marchTypeName + " " + Localization.Get("1926");		// 채집 중
 				}
 				else if (currentMarchInfo.mMarchType == Common.MARCH_TYPE.MARCH_TYPE_TROOPS_SUPPORT)
 				{
 					barTime.gameObject.SetActive(false);
-					lblState.text = s + " " + Localization.Get("2181");		// 점령 중
+					lblState.text = marchTypeName + " " + Localization.Get("2181");		// 점령 중
 				}
 				else if (currentMarchInfo.mMarchType == Common.MARCH_TYPE.MARCH_TYPE_CAMPING)
 				{
 					barTime.gameObject.SetActive(false);
-					lblState.text = s + " " + Localization.Get("2181");		// 점령 중
+					lblState.text = marchTypeName + " " + Localization.Get("2181");		// 점령 중
 				}
 			}
 			break;
 		case Common.MARCH_STATE.MARCH_TO_HOME:
 			{
-				lblState.text = s + " " + Localization.Get("1925");		// 본성으로 이동
+				lblState.text = marchTypeName + " " + Localization.Get("1925");		// 본성으로 이동
 			}
 			break;
 		case Common.MARCH_STATE.MARCH_TO_RALLY:
 			{
 				bAccelActive = false;
-				lblState.text = s + " " + Localization.Get("1927");		// 집결지로 이동
+				lblState.text = marchTypeName + " " + Localization.Get("1927");		// 집결지로 이동
 			}
 			break;
 		case Common.MARCH_STATE.RALLY:
 			{
 				bAccelActive = false;
-				lblState.text = s + " " + Localization.Get("1928");		// 집결 중
+				lblState.text = marchTypeName + " " + Localization.Get("1928");		// 집결 중
 			}
 			break;
 		}	
@@ -675,7 +673,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 			if (currentMarchInfo.mBattleResult == null && UIMgrMenu.Instance.GetMarchInfo(mMarchID) == null)
 			{
 				currentMarchInfo.mBattleResult = new JSONObject2();
-				currentMarchInfo.mBattleResult.Add((int)1);
+				currentMarchInfo.mBattleResult.Add(1);
 			}
 		}
 
@@ -738,7 +736,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 	{
 		if (currentMarchInfo != null)
 		{
-			UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, "" + 436, "" + currentMarchInfo.mWorkerCode, null);
+			UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, "" + (int)Common.ITEM_TARGET.ITEM_TARGET_MARCH, "" + currentMarchInfo.mWorkerCode, null);
 		}
 	}
 
@@ -753,9 +751,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 
 	void OnClickQuickSlot(GameObject go)
 	{
-		string name = go.name;
-
-		int code = int.Parse(name);
+		int code = int.Parse(go.name);
 
 		QUICK_MENU menu = (QUICK_MENU)code;
 		switch (menu)
