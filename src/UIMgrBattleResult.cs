@@ -33,17 +33,17 @@ public class UIMgrBattleResult : MonoBehaviour {
 	
 	}
 
-    public void Init(JSONObject2 battleResult, int my)
+    public void Init(JSONObject2 battleResult, int mySide)
     {
         UIMgrMenu.Instance.OpenPopUp();
 
         mBattleResult = battleResult;
 
-        // Index 0 is the winning side's number, compared with my to choose the win (green) or loss
+        // Index 0 is the winning side's number, compared with mySide to choose the win (green) or loss
         // (red) text.
-        int winer = mBattleResult[0].Int;
+        int winner = mBattleResult[0].Int;
 
-        if (winer == my)
+        if (winner == mySide)
         {
             localResult.SetKey("942");
             lblResult.color = new Color32(0, 190, 0, 255);
@@ -57,7 +57,7 @@ public class UIMgrBattleResult : MonoBehaviour {
         for (int i = 0; i < 2; ++i)
         {
             // The player's own side always goes to panel_0.
-            GameObject panel = Common.FindChildObject(panelBattleResult, "panel_" + (i == my ? 0 : 1));
+            GameObject panel = Common.FindChildObject(panelBattleResult, "panel_" + (i == mySide ? 0 : 1));
 
             GameObject panelInfo = Common.FindChildObject(panel, "panelInfo");
 
@@ -82,7 +82,7 @@ public class UIMgrBattleResult : MonoBehaviour {
 			// [4][i] is summed as the total and [3][i] as the remaining troops, so [3][i] needs at
 			// least as many entries as [4][i].
 			JSONObject2 listMyTroop = mBattleResult[4][i];
-			JSONObject2 listMyInjuredTroop = mBattleResult[3][i];
+			JSONObject2 listMyRemainTroop = mBattleResult[3][i];
 
 			int nRemains = 0;
 			int nDead = 0;
@@ -91,7 +91,7 @@ public class UIMgrBattleResult : MonoBehaviour {
             for (int j = 0; j < listMyTroop.Count; ++j)
             {
                 nTotal += listMyTroop[j][1].Int;
-                nRemains += listMyInjuredTroop[j][1].Int;
+                nRemains += listMyRemainTroop[j][1].Int;
             }
 
             // E.g. 500 + 300 total with 600 remaining gives 200 lost.
@@ -110,7 +110,7 @@ public class UIMgrBattleResult : MonoBehaviour {
 			{
 				// Side 1 has a third troop list, index 2, shown in the labels ending in "2".
 				listMyTroop = mBattleResult[4][2];
-				listMyInjuredTroop = mBattleResult[3][2];
+				listMyRemainTroop = mBattleResult[3][2];
 
 				nTotal = 0;
 				nDead = 0;
@@ -119,7 +119,7 @@ public class UIMgrBattleResult : MonoBehaviour {
 				for (int j = 0; j < listMyTroop.Count; ++j)
 				{
 					nTotal += listMyTroop[j][1].Int;
-					nRemains += listMyInjuredTroop[j][1].Int;
+					nRemains += listMyRemainTroop[j][1].Int;
 				}
 
 				nDead = nTotal - nRemains;
@@ -149,12 +149,12 @@ public class UIMgrBattleResult : MonoBehaviour {
 
         // Loot is shown only when side 0 wins: side 0 sees "+" and the other side "-". Otherwise
         // all six labels show "0".
-        if (winer == 0)
+        if (winner == 0)
         {
             for (int i = 0; i < 6; ++i)
             {
                 UILabel lblLoot = Common.FindChildObject(panelLoot, "lblRes" + i).GetComponent<UILabel>();
-                if (my == 0)
+                if (mySide == 0)
                 {
                     lblLoot.text = "+ " + Common.ConvertResource(mBattleResult[6][i].Int);
                 }
