@@ -47,7 +47,7 @@ public class UIMgrWorldMap : UIMgrRoot
         // current panel.
         Network.sNetwork.Send("getEmpireList", json, CallbackGetEmpireList);
 
-        UISprite tex = Common.FindChildObject(goAreaMap, "Scroll View", "1").GetComponent<UISprite>();
+        UISprite sprArea = Common.FindChildObject(goAreaMap, "Scroll View", "1").GetComponent<UISprite>();
         UILabel lblAreaName1 = Common.FindChildObject(goAreaMap, "Panel", "panelAreaCode", "Label").GetComponent<UILabel>();
         lblAreaName1.text = Localization.Get("2099")+" : AS";
 
@@ -90,7 +90,7 @@ public class UIMgrWorldMap : UIMgrRoot
 
             for (int i=0; i<arrEmpire.Length; i++)
             {
-                JSONArray json2 = arrEmpire[i].Array;
+                JSONArray empireRow = arrEmpire[i].Array;
 
                 GameObject go = Instantiate(goItemEmpire) as GameObject;
                 UILabel lblEmpire = Common.FindChildObject(go, "panelName", "Label").GetComponent<UILabel>();
@@ -98,18 +98,18 @@ public class UIMgrWorldMap : UIMgrRoot
                 GameObject frame = Common.FindChildObject(go, "frame");
                 UISprite emblem = Common.FindChildObject(go, "frame", "emblem").GetComponent<UISprite>();
 
-                go.name = json2[0].Str;
-                lblEmpire.text = json2[2].Str;
-                if (json2[4].Str == string.Empty)
+                go.name = empireRow[0].Str;
+                lblEmpire.text = empireRow[2].Str;
+                if (empireRow[4].Str == string.Empty)
                 {
                     flag.gameObject.SetActive(false);
                 }
                 else
                 {
                     flag.gameObject.SetActive(true);
-                    flag.spriteName = "flag_" + json2[4].Str;
+                    flag.spriteName = "flag_" + empireRow[4].Str;
                 }
-                if (json2[6].Int == 0 )
+                if (empireRow[6].Int == 0 )
                 {
                     frame.SetActive(false);
                 }
@@ -117,7 +117,7 @@ public class UIMgrWorldMap : UIMgrRoot
                 {
                     frame.SetActive(true);
                     // Pads the emblem to four digits, so 7 becomes "m_0007".
-                    emblem.spriteName = string.Format("m_{0:D4}", json2[6].Int);
+                    emblem.spriteName = string.Format("m_{0:D4}", empireRow[6].Int);
                 }
 
                 go.transform.SetParent(grid.gameObject.transform, false);
@@ -145,13 +145,13 @@ public class UIMgrWorldMap : UIMgrRoot
     public void OnClickAreaMap(GameObject go)
     {
         int index = int.Parse(go.name);
-        UISprite tex = Common.FindChildObject(goAreaMap, "Scroll View", "1").GetComponent<UISprite>();
+        UISprite sprArea = Common.FindChildObject(goAreaMap, "Scroll View", "1").GetComponent<UISprite>();
         UILabel lblAreaName1 = Common.FindChildObject(goAreaMap, "Panel", "panelAreaCode", "Label").GetComponent<UILabel>();
 
-        GameObject grid = Common.FindChildObject(tex.gameObject, "Grid");
+        GameObject grid = Common.FindChildObject(sprArea.gameObject, "Grid");
         grid.SetActive(false);
 
-        tex.spriteName = go.name;
+        sprArea.spriteName = go.name;
 
         switch (index)
         {
