@@ -292,14 +292,14 @@ public class UIPopUpOtherKingdom : UIPopUpRoot
 		}
 		else
 		{
-			List<CommonData.MarchInfo> mMarchList = UIMgrMenu.Instance.mMyMarchList;
-			int marchCnt = mMarchList.Count;
+			List<CommonData.MarchInfo> marchList = UIMgrMenu.Instance.mMyMarchList;
+			int marchCnt = marchList.Count;
 			
 			// Only one rally per target kingdom: an existing rally march to param[0] stops a
 			// second one.
 			for(int i=0; i<marchCnt; i++)
 			{
-				CommonData.MarchInfo marchInfo = mMarchList[i];
+				CommonData.MarchInfo marchInfo = marchList[i];
 				if(marchInfo.mMarchType == Common.MARCH_TYPE.MARCH_TYPE_RALLY && marchInfo.mToKingdomID == param [0].Long)
 				{
 					UIMgrMenu.Instance.AddInfoPopUp(Localization.Get("3121"), string.Empty, null); // 이미 던전에 공격부대가 출전되어 있습니다.
@@ -333,16 +333,16 @@ public class UIPopUpOtherKingdom : UIPopUpRoot
 	{
 		Boomlagoon.JSON.JSONArray param = mParam3;
 
-		long aid = param[14].Long;
+		long allianceID = param[14].Long;
 
 		// An alliance id of 0 means no alliance, so nothing opens.
-		if(aid == 0)
+		if(allianceID == 0)
 			return;
 
 		GameObject go = UIMgrMenu.Instance.OpenPanel(Common.UI_ID.PANEL_ALLIANCE_PROFILE, 0, null, true);
 		
 		UIMgrAllianceProfile uiMgrAllianceProfile = go.GetComponent<UIMgrAllianceProfile>();
-		uiMgrAllianceProfile.mAllianceID = aid;
+		uiMgrAllianceProfile.mAllianceID = allianceID;
 	}
 
 	public void OnClickInvite(GameObject go)
@@ -354,15 +354,15 @@ public class UIPopUpOtherKingdom : UIPopUpRoot
 	
 	public void CallbackInviteUserToAlliance(Boomlagoon.JSON.JSONArray json)
 	{
-		int Result = (int)json[0].Number;
+		int result = (int)json[0].Number;
 		// Result 0 is success and hides the invite button; result 1 shows another notice; other
 		// results show nothing.
-		if(Result == 0)
+		if(result == 0)
 		{
 			btnAllianceInvite.SetActive(false);
 			UIMgrMenu.Instance.AddInfoPopUp(Localization.Get("1036"), string.Empty, null);
 		}
-		else if(Result == 1)
+		else if(result == 1)
 		{
 			UIMgrMenu.Instance.AddInfoPopUp(Localization.Get("4431"), string.Empty, null);
 		}

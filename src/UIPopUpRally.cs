@@ -96,13 +96,13 @@ public class UIPopUpRally : UIPopUpRoot
 				{
 					Boomlagoon.JSON.JSONArray param = mParam3[1].Array;
 
-					long aid = param[7].Long;
+					long allianceID = param[7].Long;
 
 					string nextPopUp = string.Empty;
 					
 					// A sanctuary held by an alliance (id at param[7]) opens march mode 6, an
 					// unheld one mode 17.
-					if(aid != 0)
+					if(allianceID != 0)
 						nextPopUp = 6+string.Empty;
 					else
 						nextPopUp = 17+string.Empty;
