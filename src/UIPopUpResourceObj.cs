@@ -47,8 +47,7 @@ public class UIPopUpResourceObj : UIPopUpRoot
 	{
 		Boomlagoon.JSON.JSONArray param = mParam3;
 		var tileType = param[0].Int;
-		var json2 = new Boomlagoon.JSON.JSONObject();
-		Network.sNetwork.Send("getCurrentWeeklyEvent", json2, (j) =>
+		Network.sNetwork.Send("getCurrentWeeklyEvent", new Boomlagoon.JSON.JSONObject(), (j) =>
 			{				
 				// Unity's null check also catches widgets destroyed while the request was pending.
 				if (eventLinkIconButton == null || eventLinkIconTexture == null)
@@ -79,8 +78,7 @@ public class UIPopUpResourceObj : UIPopUpRoot
 				// icon 2 a random collectable material from group 1.
 				eventRewardIcons[1].atlas = KOSResources.sKOSResources.GetItemAtlas(2);
 
-				Common.TILE_TYPE resType = (Common.TILE_TYPE)tileType;
-				switch (resType)
+				switch ((Common.TILE_TYPE)tileType)
 				{
 					case Common.TILE_TYPE.resource_1:
 						eventRewardIcons[1].spriteName = ("icon_10100001");
@@ -105,8 +103,8 @@ public class UIPopUpResourceObj : UIPopUpRoot
 						break;
 				}
 
-				Boomlagoon.JSON.JSONArray Materials = ScriptManager.sInstance.GetCollectableMaterialsID(1);
-				itemNeededCode = Materials[UnityEngine.Random.Range(0, Materials.Length)].Int;
+				Boomlagoon.JSON.JSONArray materials = ScriptManager.sInstance.GetCollectableMaterialsID(1);
+				itemNeededCode = materials[UnityEngine.Random.Range(0, materials.Length)].Int;
 				itemNeeded = ScriptManager.sInstance.GetMaterial(itemNeededCode); 
 				eventRewardIcons[2].atlas = KOSResources.sKOSResources.GetItemAtlas(itemNeededCode);
 				eventRewardIcons[2].spriteName = itemNeeded == null ? null : itemNeeded["Asset"].Str;
@@ -297,7 +295,7 @@ public class UIPopUpResourceObj : UIPopUpRoot
 	{
 		// The march id is stored before mode 15 opens so the march screen knows its target.
 		GameData.sGameData.mTargetMarchID = mMarchInfo.mMarchID;
-		UIMgrMenu.Instance.AddPopUp(Common.UI_ID.READY_TO_MARCH, 15+string.Empty, string.Empty);
+		UIMgrMenu.Instance.AddPopUp(Common.UI_ID.READY_TO_MARCH, (int)Common.SQUAD_TYPE.OCCUPY+string.Empty, string.Empty);
 		OnClose();
 	}
 	
