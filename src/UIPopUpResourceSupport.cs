@@ -86,8 +86,8 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 		lblTitle.text = mParam2+" " + Localization.Get("1051");
 
 		JSONArray param = mParam3;
-		int toX = (int)param[7].Int;
-		int toY = (int)param[8].Int;
+		int toX = param[7].Int;
+		int toY = param[8].Int;
 
         // Straight-line distance in tiles from the player's own tile to the target.
         float dist = Mathf.Sqrt(Mathf.Pow(GameData.sGameData.myFieldTile[(int)CommonData.eMapFieldTile.X].Int - toX, 2f)
@@ -234,7 +234,7 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 		if(newCarry > numMaxCarry)	//초과했다
 		{
 			// A total of 60,000 against a 50,000 cap gives 10,000 over.
-			numOver = (float)(newCarry - numMaxCarry);
+			numOver = newCarry - numMaxCarry;
 			newCarry = numMaxCarry;
 
 			if(lblSlider != null)
@@ -324,7 +324,7 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 							mInputNum[i].value = amount.ToString();
 						}
 						if(input == mInputNum[i]){
-							int resAmount = calcResouceAmountFromInput(input);
+							int resAmount = calcResourceAmountFromInput(input);
 							// Only the box being edited is limited by the cap. With the others at
 							// 45,000 and a 50,000 cap, typing 8,000 becomes 5,000.
 							if(resAmount + amount > numMaxCarry){
@@ -353,7 +353,7 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 	/// <summary>
 	/// Sums every input except ignoreInput. Unparsable entries count as zero.
 	/// </summary>
-	int calcResouceAmountFromInput(UIInput ignoreInput = null){
+	int calcResourceAmountFromInput(UIInput ignoreInput = null){
 		int total = 0;
 		for (int i = 0; i < mInputNum.Length; i++) 
 		{
