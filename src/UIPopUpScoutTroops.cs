@@ -131,7 +131,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 		{
 			lblNone.SetActive(false);
 
-			Dictionary<Common.DIRECTION_CODE, List<JSONArray>> AfTroopsDict = new Dictionary<Common.DIRECTION_CODE, List<JSONArray>>();
+			Dictionary<Common.DIRECTION_CODE, List<JSONArray>> afTroopsDict = new Dictionary<Common.DIRECTION_CODE, List<JSONArray>>();
 
 			// CENTER gets an empty list whenever element 1 is present, so center groups are listed
 			// only when it is null.
@@ -141,20 +141,20 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 			List<JSONArray> afTroopsListWest = GetTroopsListForDir(afTroops, Common.DIRECTION_CODE.WEST,jsonTroops);
 			List<JSONArray> afTroopsListEast = GetTroopsListForDir(afTroops, Common.DIRECTION_CODE.EAST,jsonTroops);
 
-			AfTroopsDict.Add(Common.DIRECTION_CODE.CENTER, afTroopsListCenter);
-			AfTroopsDict.Add(Common.DIRECTION_CODE.SOUTH, afTroopsListSouth);
-			AfTroopsDict.Add(Common.DIRECTION_CODE.NORTH, afTroopsListNorth);
-			AfTroopsDict.Add(Common.DIRECTION_CODE.WEST, afTroopsListWest);
-			AfTroopsDict.Add(Common.DIRECTION_CODE.EAST, afTroopsListEast);
+			afTroopsDict.Add(Common.DIRECTION_CODE.CENTER, afTroopsListCenter);
+			afTroopsDict.Add(Common.DIRECTION_CODE.SOUTH, afTroopsListSouth);
+			afTroopsDict.Add(Common.DIRECTION_CODE.NORTH, afTroopsListNorth);
+			afTroopsDict.Add(Common.DIRECTION_CODE.WEST, afTroopsListWest);
+			afTroopsDict.Add(Common.DIRECTION_CODE.EAST, afTroopsListEast);
 
-			foreach (Common.DIRECTION_CODE key in AfTroopsDict.Keys)
+			foreach (Common.DIRECTION_CODE key in afTroopsDict.Keys)
 			{
 				// A header is added for each of the five directions, even when its total is 0 and
 				// it has no groups.
-				int numTotal = GetNumTotal(AfTroopsDict[key]);
+				int numTotal = GetNumTotal(afTroopsDict[key]);
 				AddHead1(tbl, key, numTotal);
 
-				foreach (JSONArray item in AfTroopsDict[key])
+				foreach (JSONArray item in afTroopsDict[key])
 				{
 					// Empty group arrays would fail on the index reads below.
 					if (0 < item.Length)
@@ -247,7 +247,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 		UILabel lblValue = Common.FindChildObject(goHead, "lblValue").GetComponent<UILabel>();
 		// At 467 or above the count is shown exactly with commas; below it, the approximate text
 		// is shown.
-		if (GameData.sGameData.mMaxScoutAbilityCode >= 467)
+		if (GameData.sGameData.mMaxScoutAbilityCode >= (int)Common.ABILITY_CODE.WT_24)
 		{
 			lblValue.text = Common.ConvertCommaNumber((long)numTotal);
 		}
@@ -298,7 +298,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 			JSONObject jUnitDB = ScriptManager.sInstance.GetUnit(item[0].Int);
 			lblItemName.text = Localization.Get(jUnitDB["Name_code"].Str);
 			
-			if (GameData.sGameData.mMaxScoutAbilityCode >= 467)
+			if (GameData.sGameData.mMaxScoutAbilityCode >= (int)Common.ABILITY_CODE.WT_24)
 			{
 				lblItemValue.text = Common.ConvertCommaNumber((long)item[1].Int);
 			}
