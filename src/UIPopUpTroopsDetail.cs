@@ -37,7 +37,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 		mData = data;
 
 		Debug.Log(mData);
-		int a = mData[0].Int;
+		int side = mData[0].Int;
 		JSONArray troops = mData[1].Array;
 		Debug.Log(troops);
 		int direction = mData[2].Int;
@@ -49,7 +49,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 		}
 		
 		string title = string.Empty;
-		if(a == 0) {
+		if(side == 0) {
 			title = Localization.Get("2581");
 		} else {
 			title = Localization.Get("2582");
@@ -57,18 +57,18 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 		
 		// Reads the first field of the first entry, which the loops below treat as a march ID. A
 		// non-zero value, or a missing troops[1], picks the "585" suffix instead of a direction.
-		JSONArray tmpTroop = null;
+		JSONArray firstTroop = null;
 		if(troops[1].Array != null) {
-			tmpTroop = troops[1].Array[troopType].Array[0].Array;
-			Debug.Log("tmpTroop " + tmpTroop);
+			firstTroop = troops[1].Array[troopType].Array[0].Array;
+			Debug.Log("firstTroop " + firstTroop);
 		}
 		
-		long tmpSumTroop = 0;
-		if(tmpTroop != null) {
-			tmpSumTroop = tmpTroop[0].Long;	
+		long firstMarchID = 0;
+		if(firstTroop != null) {
+			firstMarchID = firstTroop[0].Long;	
 		}
 		
-		if(tmpSumTroop != 0 || tmpTroop == null) {
+		if(firstMarchID != 0 || firstTroop == null) {
 			title += " [" + Localization.Get("585") + "]";
 		} else if(direction == 99) {
 			if(!Common.isSanctuary(tileType) && !Common.isSanctuaryTower(tileType)) {
@@ -105,7 +105,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 																, new string[] {"sprFrame", "banner", "labelTitle"}).GetComponent<UILabel>();
 		labelTitle.text = title;
 				
-		// a == 0 : 내꺼, a = 1 : 상대방꺼
+		// side == 0 : 내꺼, side = 1 : 상대방꺼
 		JSONArray tmpTroops = new JSONArray();
 		string troopString = string.Empty;
 		string direString = string.Empty;
@@ -131,8 +131,8 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 
 			long prevMarchID = -1;
 			
-			int temp = 0;
-			int temp2 = 0;
+			int totalBefore = 0;
+			int totalAfter = 0;
 			
 			for(int i=0; i<jsonNewArray.Length; i+=2) {
 				JSONArray oldTroop = jsonNewArray[i].Array;
@@ -161,8 +161,8 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 					for(int k=0; k<oldTroopDetail[1].Array.Length; k++) {
 						JSONArray troop1 = oldTroopDetail[1].Array[k].Array;
 						JSONArray troop2 = newTroopDetail[1].Array[k].Array;
-						temp += troop1[1].Int;
-						temp2 += troop2[1].Int;	
+						totalBefore += troop1[1].Int;
+						totalAfter += troop2[1].Int;	
 					}
 				}
 			}
@@ -239,8 +239,8 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 							// Totals every unit of this march across all pairs, whatever their
 							// direction. For example, before 1,000 and 400 with after 900 and 300
 							// gives "1,200/1,400" (after/before).
-							long sumPower = 0;
-							long sumCount = 0;
+							long sumBefore = 0;
+							long sumAfter = 0;
 							for(int k=0; k<jsonNewArray.Length; k+=2) {
 								JSONArray troop1set = jsonNewArray[k].Array;
 								JSONArray troop2set = jsonNewArray[k+1].Array;;	
@@ -256,8 +256,8 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 											long beforeTroop = troop1[1].Array[m].Array[1].Long;
 											long afterTroop = troop2[1].Array[m].Array[1].Long;
 											
-											sumPower += beforeTroop;
-											sumCount += afterTroop;
+											sumBefore += beforeTroop;
+											sumAfter += afterTroop;
 										}
 									}
 								}	
@@ -265,7 +265,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 							
 							UILabel lblCount = Common.FindChildObject(go1, "lblValue").GetComponent<UILabel>();
 							
-							lblCount.text = Common.ConvertCommaNumber(sumCount) + "/" + Common.ConvertCommaNumber(sumPower);
+							lblCount.text = Common.ConvertCommaNumber(sumAfter) + "/" + Common.ConvertCommaNumber(sumBefore);
 							
 						} else if(newTroopDetail.Length >= 3) {
 							UILabel lblName = Common.FindChildObject(go1, "lblName").GetComponent<UILabel>();
@@ -276,8 +276,8 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 							
 							
 							
-							long sumPower = 0;
-							long sumCount = 0;
+							long sumBefore = 0;
+							long sumAfter = 0;
 							for(int k=0; k<jsonNewArray.Length; k+=2) {
 								JSONArray troop1set = jsonNewArray[k].Array;
 								JSONArray troop2set = jsonNewArray[k+1].Array;;	
@@ -293,15 +293,15 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 											long beforeTroop = troop1[1].Array[m].Array[1].Long;
 											long afterTroop = troop2[1].Array[m].Array[1].Long;
 											
-											sumPower += beforeTroop;
-											sumCount += afterTroop;
+											sumBefore += beforeTroop;
+											sumAfter += afterTroop;
 										}
 									}
 								}	
 							}
 							
 							UILabel lblCount = Common.FindChildObject(go1, "lblValue").GetComponent<UILabel>();
-							lblCount.text = Common.ConvertCommaNumber(sumCount) + "/" + Common.ConvertCommaNumber(sumPower);
+							lblCount.text = Common.ConvertCommaNumber(sumAfter) + "/" + Common.ConvertCommaNumber(sumBefore);
 							
 						}
 					}
@@ -360,25 +360,25 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 							Common.FindChildObject(go2, "item4").SetActive(false);
 						} else {
 							// 기존 트룹 - 리내포 - 부상병
-							long aa = troop1[1].Long;
-							long bb = troop2[1].Long;
-							long cc = 0;
+							long before = troop1[1].Long;
+							long after = troop2[1].Long;
+							long wounded = 0;
 							
 							// The wounded count at index 3 may be absent. Any failure reading it
 							// counts as 0.
 							try {
-								cc = troop2[3].Long;
+								wounded = troop2[3].Long;
 							} catch {
-								cc = 0;
+								wounded = 0;
 							}
 							
 							// This is the loss excluding wounded. For example, before 500, after
 							// 320 and wounded 100 gives 80, and the 100 goes in the red item4
 							// column.
-							long dd = (aa - bb - cc);
+							long lost = (before - after - wounded);
 							
 							Common.FindChildObject(go2, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4415");
-							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(dd);
+							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(lost);
 							
 							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().color = new Color(127.0f / temp3, 127.0f / temp3, 127.0f / temp3);
 							
@@ -390,7 +390,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 							go3.GetComponent<UIWidget>().rightAnchor.relative = 0.637f;
 							
 							Common.FindChildObject(go3, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4416");
-							Common.FindChildObject(go3, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(cc);
+							Common.FindChildObject(go3, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(wounded);
 							
 							Common.FindChildObject(go3, "lblName").GetComponent<UILabel>().color = new Color(255.0f / temp3, 0.0f, 0.0f);
 						}
