@@ -17,8 +17,8 @@ public class UIPopUpTroopsInfo : UIPopUpRoot {
 	void Start() {
 		// mParam must be a numeric march ID, since long.Parse throws otherwise. An unknown march
 		// closes the popup at once.
-		long param = long.Parse( mParam );
-		CommonData.MarchInfo info = UIMgrMenu.Instance.GetMarchInfo( param );
+		long marchID = long.Parse( mParam );
+		CommonData.MarchInfo info = UIMgrMenu.Instance.GetMarchInfo( marchID );
 		
 		if( null == info ) { 
 			OnClose();
@@ -106,21 +106,21 @@ public class UIPopUpTroopsInfo : UIPopUpRoot {
 			}
 			
 			for( int i = 0; i < maxCount; ++i ) {
-				GameObject	buffObj = ( GameObject )Instantiate( goPrefab[0] );
-				UILabel	buffLblName = Common.FindChildObject( buffObj,"lblName" ).GetComponent<UILabel>();
-				UILabel	buffLblValue = Common.FindChildObject( buffObj,"lblValue" ).GetComponent<UILabel>();
+				GameObject	troopObj = ( GameObject )Instantiate( goPrefab[0] );
+				UILabel	troopLblName = Common.FindChildObject( troopObj,"lblName" ).GetComponent<UILabel>();
+				UILabel	troopLblValue = Common.FindChildObject( troopObj,"lblValue" ).GetComponent<UILabel>();
 				if( i >= info.mTroops.Count ) {
-					buffLblName.text = string.Empty;
-					buffLblValue.text = string.Empty;
+					troopLblName.text = string.Empty;
+					troopLblValue.text = string.Empty;
 				} else {
 					// Each troop entry is [unitId, count].
 					JSONObject2 data = info.mTroops[i];
-					JSONObject	unitInfo = ScriptManager.sInstance.GetUnit((int)data[0].Int);
-					buffLblName.text = Localization.Get( unitInfo["Name_code"].Str );
-					buffLblValue.text = Common.ConvertCommaNumber( data[1].Int );
+					JSONObject	unitInfo = ScriptManager.sInstance.GetUnit(data[0].Int);
+					troopLblName.text = Localization.Get( unitInfo["Name_code"].Str );
+					troopLblValue.text = Common.ConvertCommaNumber( data[1].Int );
 				}
 				
-				buffObj.transform.SetParent(tblTroops.gameObject.transform, false);
+				troopObj.transform.SetParent(tblTroops.gameObject.transform, false);
 			} 
 
 			tblTroops.Reposition();
@@ -139,7 +139,7 @@ public class UIPopUpTroopsInfo : UIPopUpRoot {
 			// type, for example type 5 gives "icon_5".
 			if(mMarchInfo.mMarchType == Common.MARCH_TYPE.MARCH_TYPE_CAMPING) {
 				icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_ITEMS);
-				icon.spriteName = "icon_" + ((int)701).ToString();
+				icon.spriteName = "icon_" + 701.ToString();
 			}else {
 				icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_ITEMS);
 				icon.spriteName = "icon_" + ((int)mMarchInfo.mTileType).ToString();
