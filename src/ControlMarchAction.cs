@@ -114,11 +114,11 @@ public class ControlMarchAction : MonoBehaviour {
 	/// </summary>
 	public void CallbackConfirmReturn(JSONArray data) {
 		//귀항 작업
-		JSONObject data1 = new JSONObject ();
-		data1.Add ("marchID", mMarchInfo.mMarchID);
+		JSONObject sendData = new JSONObject ();
+		sendData.Add ("marchID", mMarchInfo.mMarchID);
 
 		//작업 보내기
-		Network.sNetwork.Send ("returnMarch", data1, CallbackReturnMarch);
+		Network.sNetwork.Send ("returnMarch", sendData, CallbackReturnMarch);
 	}
 
 	public void CallbackReturnMarch(JSONArray json) {
