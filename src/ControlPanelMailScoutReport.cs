@@ -110,7 +110,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 			// 資源
 			for (int i = 0; i < 6; ++i)
 			{
-				GameObject item = GameObject.Instantiate(goItem) as GameObject;
+				GameObject item = GameObject.Instantiate(goItem);
 				ControlItemConsumable csCI = Common.FindChildObject(item, "panelConsumableItem").GetComponent<ControlItemConsumable>();
 				UILabel lblItemName = Common.FindChildObject(item,"lblItemName").GetComponent<UILabel>();
 				UILabel lblAmount = Common.FindChildObject(item, "lblAmount").GetComponent<UILabel>();
@@ -148,7 +148,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 			if (scout_level >=  4) {
 				//陷阱
 				if (scout_level == 4) {
-					GameObject item_trap_cnt = GameObject.Instantiate(goItem) as GameObject;
+					GameObject item_trap_cnt = GameObject.Instantiate(goItem);
 					
 					item_trap_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 					item_trap_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
@@ -166,7 +166,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 					item_trap_cnt.transform.SetParent(tblTraps.gameObject.transform, false);
 				}
 				else {
-					GameObject item_trap_cnt = GameObject.Instantiate(goItem) as GameObject;
+					GameObject item_trap_cnt = GameObject.Instantiate(goItem);
 					
 					item_trap_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 					item_trap_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
@@ -187,7 +187,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 				
 				//部隊
 				if (scout_level == 4) {
-					GameObject item_troo_cnt = GameObject.Instantiate(goItem) as GameObject;
+					GameObject item_troo_cnt = GameObject.Instantiate(goItem);
 					
 					item_troo_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 					item_troo_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
@@ -204,7 +204,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 					item_troo_cnt.transform.SetParent(tblTroops.gameObject.transform, false);
 				}
 				else {
-					GameObject item_troo_cnt = GameObject.Instantiate(goItem) as GameObject;
+					GameObject item_troo_cnt = GameObject.Instantiate(goItem);
 					
 					item_troo_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 					item_troo_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;

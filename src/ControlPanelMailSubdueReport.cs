@@ -113,7 +113,7 @@ public class ControlPanelMailSubdueReport : MonoBehaviour
 			// Each equipment entry is (code, level).
 			JSONArray equip = equipArray[i].Array;
 			
-			GameObject goEquip = GameObject.Instantiate(goPrefab[0]) as GameObject;
+			GameObject goEquip = GameObject.Instantiate(goPrefab[0]);
 	        PanelEquipment itemCtrl = goEquip.GetComponent<PanelEquipment>();
 			itemCtrl.SetCode(equip[0].Int, equip[1].Int, 0);
 	        goEquip.transform.SetParent(panelLoot.transform, false);

@@ -341,7 +341,7 @@ public class MgrTroops : MonoBehaviour
 
         bezierPath = new LTBezierPath(new Vector3[] { points[0], points[1], points[2], points[3] });
 
-        GameObject goArrow = GameObject.Instantiate(source_arrow, this.transform.position, new Quaternion()) as GameObject;
+        GameObject goArrow = GameObject.Instantiate(source_arrow, this.transform.position, new Quaternion());
         
         goArrow.transform.position = this.transform.position;
         goArrow.transform.SetParent(this.gameObject.transform, false);

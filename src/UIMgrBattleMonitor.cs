@@ -141,7 +141,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 		{
 			int code = lstQuickSlot[i].Int;
 
-			GameObject go = GameObject.Instantiate(goBtnQuick) as GameObject;
+			GameObject go = GameObject.Instantiate(goBtnQuick);
 
 			string menuName = string.Empty;
 
@@ -224,7 +224,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 			go.transform.SetParent(gridQuickSlot.transform, false);			
 		}
 
-		GameObject goEdit = GameObject.Instantiate(goBtnEditQuick) as GameObject;
+		GameObject goEdit = GameObject.Instantiate(goBtnEditQuick);
 
 		EventDelegate evEdit = new EventDelegate();
 		evEdit.SetEx(this, "OnClickEditQuickSlot", goEdit);

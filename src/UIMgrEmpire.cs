@@ -149,7 +149,7 @@ public class UIMgrEmpire : MonoBehaviour
 			MgrTroops unit;
 			if (!mTroops.TryGetValue(march.mMarchID, out unit))
 			{
-				unit = ((GameObject)Instantiate(goTroops)).GetComponent<MgrTroops>();
+				unit = Instantiate(goTroops).GetComponent<MgrTroops>();
 				unit.transform.SetParent(transform, false);
 				unit.marchID = march.mMarchID;
 				unit.kingdomID = march.mKingdomID;

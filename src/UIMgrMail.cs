@@ -60,7 +60,7 @@ public class UIMgrMail : UIMgrRoot
 		for (int i = 0; i < mMails.Length; i++)
 		{
 			JSONArray row = mMails[i].Array;
-			GameObject item = (GameObject)Instantiate(goMailItem);
+			GameObject item = Instantiate(goMailItem);
 			item.name = i.ToString();
 			item.transform.SetParent(gridMail.transform, false);
 			Common.FindChildObject(item, "lblTitle").GetComponent<UILabel>().text = Common.ConvertLocal(row[1].Str, row[8].Array);

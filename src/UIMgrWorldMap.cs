@@ -92,7 +92,7 @@ public class UIMgrWorldMap : UIMgrRoot
             {
                 JSONArray empireRow = arrEmpire[i].Array;
 
-                GameObject go = Instantiate(goItemEmpire) as GameObject;
+                GameObject go = Instantiate(goItemEmpire);
                 UILabel lblEmpire = Common.FindChildObject(go, "panelName", "Label").GetComponent<UILabel>();
                 UISprite flag = Common.FindChildObject(go, "flag").GetComponent<UISprite>();
                 GameObject frame = Common.FindChildObject(go, "frame");

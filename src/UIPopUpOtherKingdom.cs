@@ -199,7 +199,7 @@ public class UIPopUpOtherKingdom : UIPopUpRoot
 						continue;
 					}
 
-					GameObject royalBookObj =  (GameObject)Instantiate(goPrefab[0]);
+					GameObject royalBookObj =  Instantiate(goPrefab[0]);
 
 
 					// Passing false keeps the prefab's local position and scale under the table.

@@ -18,7 +18,7 @@ public class UIPopUpReadyToMarch : UIPopUpRoot
 			if (troop.Value == 0)
 				continue;
 
-			GameObject go = (GameObject)Instantiate(goTroop);
+			GameObject go = Instantiate(goTroop);
 			Common.FindChildObject(go, "lblName").GetComponent<UILabel>().text = Localization.Get(ScriptManager.sInstance.GetUnit(troop.Key)["Name_code"].Str);
 			Common.FindChildObject(go, "lblNum").GetComponent<UILabel>().text = Common.ConvertCommaNumber(troop.Value);
 			go.GetComponent<UIMgrPanelTroopToMarch>().Init(troop.Key, null);

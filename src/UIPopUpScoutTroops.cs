@@ -57,7 +57,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 			if (totalNum > 0)
 			{
 				// 총합 표시
-				GameObject goHead = (GameObject)GameObject.Instantiate(goHead1);
+				GameObject goHead = GameObject.Instantiate(goHead1);
 				goHead.transform.SetParent(tbl.transform,false);
 				// Headers and margins are inset 20 on each side of the popup root, while item rows
 				// span the full width.
@@ -90,7 +90,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 					if (item[1].Int == 0)
 					continue;
 					
-					GameObject go = (GameObject)GameObject.Instantiate(goItem1);
+					GameObject go = GameObject.Instantiate(goItem1);
 					UILabel lblItemName = Common.FindChildObject(go,"lblName").GetComponent<UILabel>();
 					UILabel lblItemValue = Common.FindChildObject(go,"lblValue0").GetComponent<UILabel>();
 					
@@ -117,7 +117,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 
 
 				//여백처리
-				GameObject goMarginS = (GameObject)GameObject.Instantiate(goMargin);
+				GameObject goMarginS = GameObject.Instantiate(goMargin);
 				goMarginS.transform.SetParent(tbl.transform,false);
 				goMarginS.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
 				goMarginS.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
@@ -214,7 +214,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 
 	private void AddHead1(UITable tbl, Common.DIRECTION_CODE key, int numTotal)
 	{
-		GameObject goHead = (GameObject)GameObject.Instantiate(goHead1);
+		GameObject goHead = GameObject.Instantiate(goHead1);
 		goHead.transform.SetParent(tbl.transform, false);
 		goHead.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
 		goHead.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
@@ -259,7 +259,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 
 	private void AddHead2(UITable tbl, JSONArray troopsInfo, string afName)
 	{
-		GameObject goHead = (GameObject)GameObject.Instantiate(goHead2);
+		GameObject goHead = GameObject.Instantiate(goHead2);
 		goHead.transform.SetParent(tbl.transform,false);
 		goHead.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
 		goHead.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
@@ -291,7 +291,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 			if (item[1].Int == 0)
 				continue;
 			
-			GameObject go = (GameObject)GameObject.Instantiate(goItem1);
+			GameObject go = GameObject.Instantiate(goItem1);
 			UILabel lblItemName = Common.FindChildObject(go, "lblName").GetComponent<UILabel>();
 			UILabel lblItemValue = Common.FindChildObject(go, "lblValue0").GetComponent<UILabel>();
 			

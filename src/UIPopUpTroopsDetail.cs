@@ -199,8 +199,8 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 					Debug.Log("prevMarchID " + prevMarchID);
 					if(oldTroopDetail[0].Long != prevMarchID) {
 						prevMarchID = oldTroopDetail[0].Long;
-						GameObject go1 = (GameObject)Instantiate(goHead1);
-						GameObject go2 = (GameObject)Instantiate(goHead2);
+						GameObject go1 = Instantiate(goHead1);
+						GameObject go2 = Instantiate(goHead2);
 						
 						go1.transform.SetParent(newUITable.transform, false);
 						go2.transform.SetParent(newUITable.transform, false);
@@ -320,7 +320,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 							continue;	
 						}
 						
-						GameObject go = (GameObject)Instantiate(goItem1);
+						GameObject go = Instantiate(goItem1);
 						
 						UILabel lblName = Common.FindChildObject(go, "lblName").GetComponent<UILabel>();
 						UILabel lblCount = Common.FindChildObject(go, "lblValue0").GetComponent<UILabel>();
@@ -339,7 +339,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 						go.GetComponent<UIWidget>().rightAnchor.absolute = 0;
 						
 					
-						GameObject go2 = (GameObject)Instantiate(goItem3);
+						GameObject go2 = Instantiate(goItem3);
 						go2.transform.SetParent(newUITable.transform, false);
 						
 						go2.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;

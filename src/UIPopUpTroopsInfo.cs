@@ -106,7 +106,7 @@ public class UIPopUpTroopsInfo : UIPopUpRoot {
 			}
 			
 			for( int i = 0; i < maxCount; ++i ) {
-				GameObject	troopObj = ( GameObject )Instantiate( goPrefab[0] );
+				GameObject	troopObj = Instantiate( goPrefab[0] );
 				UILabel	troopLblName = Common.FindChildObject( troopObj,"lblName" ).GetComponent<UILabel>();
 				UILabel	troopLblValue = Common.FindChildObject( troopObj,"lblValue" ).GetComponent<UILabel>();
 				if( i >= info.mTroops.Count ) {
