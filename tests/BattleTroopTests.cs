@@ -31,7 +31,7 @@ public class BattleTroopTests : GameTest
 
 	static string Monitor(string path) { return Label("panelBattleMonitor(Clone)/" + path); }
 
-	// --- the monitor (issue 10.3, notes 6 jobs 11-13) ---
+	// --- the monitor ---
 
 	[Fact]
 	public void MonitorButtonInTheKingdomOpensTheMapWithTheMonitorOverIt()
@@ -120,7 +120,7 @@ public class BattleTroopTests : GameTest
 		NoErrors();
 	}
 
-	// --- a march's unit on the map (issue 10.4, jobs 15-16) ---
+	// --- a march's unit on the map ---
 
 	[Fact]
 	public void AMarchUnitTappedByItsPlaceWhenUncoveredOpensItsMenuWhoseButtonsRecallShowTheTroopsAndSpeedUp()
@@ -149,7 +149,7 @@ public class BattleTroopTests : GameTest
 		NoErrors();
 	}
 
-	// --- the ready-to-march popup (issue 8.7, job 30) ---
+	// --- the ready-to-march popup ---
 
 	[Fact]
 	public void ReadyToMarchListsMyTroopsAndATroopsIconShowsItsAbilities()

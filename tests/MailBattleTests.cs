@@ -59,7 +59,7 @@ public class MailBattleTests : GameTest
 		Wait(0.5f);
 	}
 
-	// --- mail (notes 6 jobs 1-10) ---
+	// --- mail ---
 
 	[Fact]
 	public void MailListsTheMailsAndABattleReportShowsBothSides()
@@ -255,7 +255,7 @@ public class MailBattleTests : GameTest
 		NoErrors();
 	}
 
-	// --- running march (jobs 13, 32) ---
+	// --- running march ---
 
 	static void OpenTroopsInfo()
 	{
@@ -292,7 +292,7 @@ public class MailBattleTests : GameTest
 		NoErrors();
 	}
 
-	// --- wall traps (jobs 25-29) ---
+	// --- wall traps ---
 
 	[Fact]
 	public void SetTrapPopupShowsTheTrapAndSetSendsTheChosenCount()
@@ -362,7 +362,7 @@ public class MailBattleTests : GameTest
 		NoErrors();
 	}
 
-	// --- treasure house royal books (jobs 21-24) ---
+	// --- treasure house royal books ---
 
 	[Fact]
 	public void StolenBookShowsItsReleaseCountdownAndReleaseSendsItOrIsRefused()

@@ -42,7 +42,7 @@ public class WorldMapTileTests : GameTest
 			+ "1699999000,1700003600,40,false,\"\"," + tileType + ",2,\"Kingdom77\",1000," + troops + "]}");
 	}
 
-	// --- the tap on a tile (J16) ---
+	// --- the tap on a tile ---
 
 	[Fact]
 	public void TapOnAKingdomTileAsksForItAndShowsTheKingdomPopup()
@@ -103,7 +103,7 @@ public class WorldMapTileTests : GameTest
 		NoErrors();
 	}
 
-	// --- the kingdom popup's buttons (J8..J12, J18, J19) ---
+	// --- the kingdom popup's buttons ---
 
 	[Fact]
 	public void BookmarkClosesThePopupAndOpensTheBookmarkEditorForTheKingdom()
@@ -210,7 +210,7 @@ public class WorldMapTileTests : GameTest
 		NoErrors();
 	}
 
-	// --- resource tiles (J13..J15) ---
+	// --- resource tiles ---
 
 	static void TapResource(string reply, string weeklyEvent = null)
 	{
@@ -318,7 +318,7 @@ public class WorldMapTileTests : GameTest
 		NoErrors();
 	}
 
-	// --- resource support (J16..J18 of the support popup) ---
+	// --- resource support ---
 
 	// Eve is of my alliance XY: her kingdom's popup offers the support.
 	static void OpenSupport(string resources = null)
@@ -438,7 +438,7 @@ public class WorldMapTileTests : GameTest
 		NoErrors();
 	}
 
-	// --- sanctuaries (J19..J23) ---
+	// --- sanctuaries ---
 
 	// A sanctuary_1 site at E:1 X:20 Y:21; RULER is [7] (uid), with an event: the sanctuary event live until 1700009999
 	// with the wishes [[11,5]] for sanctuary_1.
@@ -568,7 +568,7 @@ public class WorldMapTileTests : GameTest
 		NoErrors();
 	}
 
-	// --- quests (notes 7 jobs 31..34): the quest button opens the panel, which asks for the quests ---
+	// --- quests: the quest button opens the panel, which asks for the quests ---
 
 	// The normal set 7: quest 1 ready, quest 2 under way for 2 s more; the VIP set 8: quest 3 done. The kingdom
 	// quests: 100001 done with its reward 321 to claim, and the bingo quest 200101 (letter A) at 1,200 of 5,000.
