@@ -27,71 +27,71 @@ public class UIPopUpTroopsInfo : UIPopUpRoot {
 		
 		mMarchInfo = info;
 		
-		string	typeKey = string.Empty;
+		string	typeText = string.Empty;
 		switch( info.mMarchType ) {
 		case Common.MARCH_TYPE.MARCH_TYPE_ATTACK:
-			typeKey = Localization.Get( "595" );//"공격" "Attack"
+			typeText = Localization.Get( "595" );//"공격" "Attack"
 			break;
 		case Common.MARCH_TYPE.MARCH_TYPE_BANDIT:
-			typeKey = Localization.Get( "1874" );//"마물 사냥" "Monster Attack"
+			typeText = Localization.Get( "1874" );//"마물 사냥" "Monster Attack"
 			break;
 		case Common.MARCH_TYPE.MARCH_TYPE_CAMPING:
-			typeKey = Localization.Get( "1941" );//"주둔" "Camping"
+			typeText = Localization.Get( "1941" );//"주둔" "Camping"
 			break;
 		case Common.MARCH_TYPE.MARCH_TYPE_COLLECT:
-			typeKey = Localization.Get( "1872" );//"자원 채집" "Resource Collecting"
+			typeText = Localization.Get( "1872" );//"자원 채집" "Resource Collecting"
 			break;
 		case Common.MARCH_TYPE.MARCH_TYPE_RALLY:
-			typeKey = Localization.Get( "436" );//"집결중" "Rallying"
+			typeText = Localization.Get( "436" );//"집결중" "Rallying"
 			break;
 		case Common.MARCH_TYPE.MARCH_TYPE_RESOURCE_SUPPORT:
-			typeKey = Localization.Get( "1051" );//"자원 화물 수송" "Resrouce Shipping"
+			typeText = Localization.Get( "1051" );//"자원 화물 수송" "Resrouce Shipping"
 			break;
 		case Common.MARCH_TYPE.MARCH_TYPE_SCOUT:
-			typeKey = Localization.Get( "596" );//"정찰" "Scout"
+			typeText = Localization.Get( "596" );//"정찰" "Scout"
 			break;
 		case Common.MARCH_TYPE.MARCH_TYPE_TROOPS_SUPPORT:
-			typeKey = Localization.Get( "1052" );//"군사 화물 수송" "Troop Shipping"
+			typeText = Localization.Get( "1052" );//"군사 화물 수송" "Troop Shipping"
 			break;
 		}
 		
-		string stateKey = string.Empty;
+		string stateText = string.Empty;
 		switch( info.mMarchState ) {
 		case Common.MARCH_STATE.MARCH_TO_TARGET:
-			stateKey = Localization.Get( "1924" );//"목표지 이동중" ## Moving 
+			stateText = Localization.Get( "1924" );//"목표지 이동중" ## Moving 
 			break;
 		case Common.MARCH_STATE.WORK:
 			// In WORK state only collecting and troop shipping marches get a state text. Others
 			// leave it empty.
 			if(info.mMarchType == Common.MARCH_TYPE.MARCH_TYPE_COLLECT) {
-				stateKey = Localization.Get( "1926" );//"자원 채집중" ## Collecting Resources
+				stateText = Localization.Get( "1926" );//"자원 채집중" ## Collecting Resources
 			} else if(info.mMarchType == Common.MARCH_TYPE.MARCH_TYPE_TROOPS_SUPPORT) {
-				stateKey = Localization.Get( "2181" );//주둔중 ## Garrisoned
+				stateText = Localization.Get( "2181" );//주둔중 ## Garrisoned
 			}
 			break;
 		case Common.MARCH_STATE.MARCH_TO_HOME:
-			stateKey = Localization.Get( "1925" );//"귀환중" ## Returning
+			stateText = Localization.Get( "1925" );//"귀환중" ## Returning
 			// A march already heading home cannot be recalled.
 			btnReturn.enabled = false;
 			btnReturn.SetState(UIButtonColor.State.Disabled, true);
 			break;
 		case Common.MARCH_STATE.MARCH_TO_RALLY:
-			stateKey = Localization.Get( "1927" );//"집결지 이동중" ## Moving to Rally
+			stateText = Localization.Get( "1927" );//"집결지 이동중" ## Moving to Rally
 			break;
 		case Common.MARCH_STATE.RALLY:
-			stateKey = Localization.Get( "1928" );//"집결중" ## Rallying
+			stateText = Localization.Get( "1928" );//"집결중" ## Rallying
 			break;
 		case Common.MARCH_STATE.RALLY_TO_TARGET_LEADER:
-			stateKey = Localization.Get( "1924" );//"목표지 이동중" ## Moving 
+			stateText = Localization.Get( "1924" );//"목표지 이동중" ## Moving 
 			break;
 		case Common.MARCH_STATE.RALLY_TO_TARGET:
-			stateKey = Localization.Get( "1924" );//"목표지 이동중" ## Moving 
+			stateText = Localization.Get( "1924" );//"목표지 이동중" ## Moving 
 			break;
 		}
 		
 		lbl1.text = Common.ConvertLocation( info.mMyMarchLocE, info.mMyMarchLocX, info.mMyMarchLocY );
-		lbl2.text = typeKey;
-		lbl3.text = stateKey;
+		lbl2.text = typeText;
+		lbl3.text = stateText;
 		lbl4.text = Common.ConvertCommaNumber( info.mMyMarchNumTroops );
 		
 		{ 
