@@ -221,8 +221,8 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 
 			newCarry += refSlider.currentValue;
 					
-			System.Int64 v = GameData.sGameData.GetResource((Common.RES_IDX)i);
-			lblRes[i].text = Common.ConvertResource(v - refSlider.currentValue);
+			System.Int64 owned = GameData.sGameData.GetResource((Common.RES_IDX)i);
+			lblRes[i].text = Common.ConvertResource(owned - refSlider.currentValue);
 		
 		}
 
@@ -252,7 +252,7 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 				// slider keeps its value.
 				if(total>0)
 				{
-					float num = numOver;
+					float leftToTrim = numOver;
 					for (int j = 0; j < mListLabelSliders.Length; j++) {
 					
 						if(mListLabelSliders[j] != lblSlider)
@@ -260,19 +260,19 @@ public class UIPopUpResourceSupport : UIPopUpRoot
 							float ratio = (float)mListLabelSliders[j].currentValue/(float)total;
 
 							// With others at 20,000 and 10,000, 10,000 over removes 6,666 and
-							// 3,333. Flooring can leave a few units untrimmed, and num keeps the
+							// 3,333. Flooring can leave a few units untrimmed, and leftToTrim keeps the
 							// total removed at or below numOver.
 							int subValue = Mathf.FloorToInt(numOver*ratio);
-							if(subValue>num)
-								subValue = (int)num;
+							if(subValue>leftToTrim)
+								subValue = (int)leftToTrim;
 
-							num -= subValue;
+							leftToTrim -= subValue;
 
 							mListLabelSliders [j].currentValue -= subValue;
 							if (mListLabelSliders [j].maxValue > 0)
 								mListSliders [j].value =	(float)mListLabelSliders [j].currentValue / (float)mListLabelSliders [j].maxValue;
 
-							if(num<=0)
+							if(leftToTrim<=0)
 								break;
 
 						}
