@@ -458,7 +458,7 @@ public class MgrTroops : MonoBehaviour
     /// </summary>
     IEnumerator MOVE(long startTime, long finishTime, float deltaX, float deltaY , Vector3 startPos , Vector3 endPos)
     {
-        long ctTime = 0;
+        long curTime = 0;
         int posCount = 0;
         Vector3 executePos = Vector3.zero;
         // The depth is fixed at -3.1 for the whole walk.
@@ -468,9 +468,9 @@ public class MgrTroops : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.0f);
-            ctTime = GameData.sGameData.GetDBTimestampMiliSec();
+            curTime = GameData.sGameData.GetDBTimestampMiliSec();
             //현재시간에서 뺀다
-            long progressTime = ctTime - (startTime * 1000);
+            long progressTime = curTime - (startTime * 1000);
 
             executePos.x = startPos.x + deltaX * (((float)progressTime / ((float)finishTime - (float)startTime)) / 1000);
             executePos.y = startPos.y + deltaY * (((float)progressTime / ((float)finishTime - (float)startTime)) / 1000);
@@ -500,7 +500,7 @@ public class MgrTroops : MonoBehaviour
 			}
 			
             // Arrival is judged in whole seconds, then the unit snaps exactly to the move point.
-            if (ctTime / 1000 >= finishTime)
+            if (curTime / 1000 >= finishTime)
             {
                 //목적지도달
                 this.transform.position = new Vector3(endPos.x , endPos.y, executePos.z);
