@@ -18,9 +18,9 @@ public class TiledManager : MonoSingleton<TiledManager>
 		if (!mLoaded)
 		{
 			mLoaded = true;
-			TextAsset text = Resources.Load<TextAsset>("Data/empire_tiled");
-			if (text != null)
-				mMap = JSONObject.Parse(text.text);
+			TextAsset asset = Resources.Load<TextAsset>("Data/empire_tiled");
+			if (asset != null)
+				mMap = JSONObject.Parse(asset.text);
 		}
 
 		if (mMap == null || layer >= mMap["layers"].Array.Length)
