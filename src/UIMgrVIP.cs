@@ -42,17 +42,17 @@ public class UIMgrVIP : UIMgrRoot {
 
             UIScrollView[] uiScrollViewList = goVipInfo.GetComponentsInChildren<UIScrollView>(true);
 
-            foreach(UIScrollView uiForeachedScrollView in uiScrollViewList)
+            foreach(UIScrollView uiScrollView in uiScrollViewList)
             {
-                uiForeachedScrollView.OnEnableResetPosition = false;
+                uiScrollView.OnEnableResetPosition = false;
             }
 
             panelVipsInfo[i-1] = goVipInfo;
             // Panel and top button point at each other through go, so centring either side can
             // find its partner. mbTopMenu tells which side is the top menu.
-            goVipInfo.GetComponent<ControlPanelVipInfo>().go = TopInfo[i - 1] as GameObject;
+            goVipInfo.GetComponent<ControlPanelVipInfo>().go = TopInfo[i - 1];
             goVipInfo.GetComponent<ControlPanelVipInfo>().mbTopMenu = false;
-            TopInfo[i - 1].GetComponent<ControlPanelVipInfo>().go = goVipInfo as GameObject;
+            TopInfo[i - 1].GetComponent<ControlPanelVipInfo>().go = goVipInfo;
             TopInfo[i - 1].GetComponent<ControlPanelVipInfo>().mbTopMenu = true;
             // worldPositionStays false keeps the prefab's local layout under the grid.
             goVipInfo.transform.SetParent(gridPanelVIPInfos.gameObject.transform, false);
@@ -66,7 +66,7 @@ public class UIMgrVIP : UIMgrRoot {
         uiCenter.onCenter = OnCenterCallback;
 
         {
-            UIScrollView m_zScrollView = Common.FindChildObject(panelVipInfo.gameObject, new string[] {"top", "Scroll View"}).GetComponent<UIScrollView>();
+            UIScrollView topScrollView = Common.FindChildObject(panelVipInfo.gameObject, new string[] {"top", "Scroll View"}).GetComponent<UIScrollView>();
             ChangePanel(panelCurVip, true);
             // Paired with the Off in OnDestroy, which uses the same handler.
             Network.sNetwork.mSocket.On("user.update.vip", CallbackUserUpdateVIP);
@@ -95,7 +95,7 @@ public class UIMgrVIP : UIMgrRoot {
     /// </summary>
     void Update() {
         if (currentPanel == panelCurVip) {
-            RefershCurrentVIP();
+            RefreshCurrentVIP();
         }
     }
 
@@ -146,7 +146,7 @@ public class UIMgrVIP : UIMgrRoot {
         JSONObject2 data = e.data.GetField("data");
         int vipLevel = data[0].Int;
         long vipExp = data[1].Long;
-        RefershCurrentVIP();
+        RefreshCurrentVIP();
     }
 
 	//------------------------------------------------------------------------------
@@ -199,12 +199,11 @@ public class UIMgrVIP : UIMgrRoot {
     /// vipLevel 1 to 10 maps to panelVipsInfo index 0 to 9; any other value is out of range.
     /// </summary>
     void ClickVIPButton(int vipLevel) {
-			GameObject Object = panelVipsInfo[vipLevel-1];
-        Object.GetComponent<UICenterOnClick>().PublicOnClick();
+        panelVipsInfo[vipLevel-1].GetComponent<UICenterOnClick>().PublicOnClick();
     }
             
 
-    public void RefershCurrentVIP() {
+    public void RefreshCurrentVIP() {
         int vipLevel = GameData.sGameData.GetMyVIPLevel();
         long vipExp = GameData.sGameData.GetMyVIPExp();
         bool active = GameData.sGameData.IsVIPActive();
@@ -281,7 +280,7 @@ public class UIMgrVIP : UIMgrRoot {
     /// </summary>
     public override void  OnChangePanel() {
         if (currentPanel == panelCurVip) {
-            RefershCurrentVIP();
+            RefreshCurrentVIP();
         }else if (currentPanel == panelVipInfo) {
         }
     }
@@ -311,7 +310,7 @@ public class UIMgrVIP : UIMgrRoot {
                 // Every key but "Level" must be numeric, or int.Parse throws.
                 int nCode = int.Parse(data.Key);
                 JSONObject oAbility = ScriptManager.sInstance.GetAbility(nCode);
-                JSONObject temp = new JSONObject();
+                JSONObject oEntry = new JSONObject();
                 string name = "";
                 int iPriority = 0;
 
@@ -319,64 +318,64 @@ public class UIMgrVIP : UIMgrRoot {
                 // default, whose continue moves on to the next key of the while loop.
                 switch(nCode)
                 {
-                case 215:
+                case (int)Common.ABILITY_CODE.ADD_VIP_POINT:
                     iPriority = 0;
                     break;
-                case 395:
+                case (int)Common.ABILITY_CODE.FREE_TIME:
                     iPriority = 1;
                     break;
-                case 23:
+                case (int)Common.ABILITY_CODE.FOOD_PRODUCE:
                     iPriority = 2;
                     break;
-                case 24:
+                case (int)Common.ABILITY_CODE.WATER_PRODUCE:
                     iPriority = 3;
                     break;
-                case 25:
+                case (int)Common.ABILITY_CODE.WOOD_PRODUCE:
                     iPriority = 4;
                     break;
-                case 26:
+                case (int)Common.ABILITY_CODE.STONE_PRODUCE:
                     iPriority = 5;
                     break;
-                case 27:
+                case (int)Common.ABILITY_CODE.IRON_PRODUCE:
                     iPriority = 6;
                     break;
-                case 28:
+                case (int)Common.ABILITY_CODE.SILVER_PRODUCE:
                     iPriority = 7;
                     break;
-                case 48:
+                case (int)Common.ABILITY_CODE.TROOP_HP:
                     iPriority = 8;
                     break;
-                case 53:
+                case (int)Common.ABILITY_CODE.TROOP_ATTACK_POWER:
                     iPriority = 9;
                     break;
-                case 58:
+                case (int)Common.ABILITY_CODE.TROOP_DEFENCE_POWER:
                     iPriority = 10;
                     break;
-                case 10:
+                case (int)Common.ABILITY_CODE.SPEED_UP_BUILDING:
                     iPriority = 11;
                     break;
-                case 11:
+                case (int)Common.ABILITY_CODE.SPEED_UP_TRAIN_TRAP:
                     iPriority = 12;
                     break;
-                case 12:
+                case (int)Common.ABILITY_CODE.SPEED_UP_TRAIN_TROOP:
                     iPriority = 13;
                     break;
-                case 13:
+                case (int)Common.ABILITY_CODE.SPEED_UP_RESEARCH:
                     iPriority = 14;
                     break;
-                case 14:
+                case (int)Common.ABILITY_CODE.SPEED_UP_CRAFT:
                     iPriority = 15;
                     break;
-                case 38:
+                case (int)Common.ABILITY_CODE.TROOP_SPEED:
                     iPriority = 16;
                     break;
-                case 43:
+                case (int)Common.ABILITY_CODE.MAX_MARCH_TROOPS_RATE:
                     iPriority = 17;
                     break;
-                case 15:
+                case (int)Common.ABILITY_CODE.SPEED_UP_ROYALBOOK_UPGRADE:
                     iPriority = 18;
                     break;
-                case 16:
+                case (int)Common.ABILITY_CODE.MAX_TRAIN_TROOP:
                     iPriority = 19;
                     break;
                 case 427:
@@ -388,11 +387,11 @@ public class UIMgrVIP : UIMgrRoot {
                 default:
                     continue;
                 }
-                temp.Add("Ability_code", (JSONValue)nCode);
-                temp.Add("Name_code", oAbility["Name_code"]);
-                temp.Add("Value", data.Value);
-                temp.Add("Priority", (JSONValue)iPriority);
-                abilitys.Add(temp);
+                oEntry.Add("Ability_code", nCode);
+                oEntry.Add("Name_code", oAbility["Name_code"]);
+                oEntry.Add("Value", data.Value);
+                oEntry.Add("Priority", iPriority);
+                abilitys.Add(oEntry);
             }
 
             // Priorities are unique small numbers, so the subtraction cannot overflow and the
@@ -423,13 +422,13 @@ public class UIMgrVIP : UIMgrRoot {
                     continue;
 
                 GameObject AbilityInfo = GameObject.Instantiate(
-                    KOSResources.sKOSResources.gameObjects[101]) as GameObject;
-                UILabel Label = (UILabel)Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
+                    KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]) as GameObject;
+                UILabel Label = Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
                 GameObject goBack = Common.FindChildObject(AbilityInfo, "bg");
                 GameObject goBack2 = Common.FindChildObject(AbilityInfo, "bg2");
 
                 // The 215 row always uses the second background, shown regardless of its position.
-                if (nCode == 215)
+                if (nCode == (int)Common.ABILITY_CODE.ADD_VIP_POINT)
                 {
                     goBack = goBack2;
                     goBack.SetActive(true);
@@ -443,7 +442,7 @@ public class UIMgrVIP : UIMgrRoot {
 
                 switch (nCode)
                 {
-                    case 395:
+                    case (int)Common.ABILITY_CODE.FREE_TIME:
                     {
                         // The value is in seconds and shown in minutes: 5,400 becomes 90.
                         float minute = nParam / 60f;
@@ -491,18 +490,18 @@ public class UIMgrVIP : UIMgrRoot {
         JSONObject vipData = ScriptManager.sInstance.GetVIP(vipLevel);
 
         NGUITools.DestroyChildren(goContent.transform);
-        int limit = 0;
+        int rowCount = 0;
 
         IEnumerator i_vipData = vipData.GetEnumerator();
 
         while(i_vipData.MoveNext()) {
             KeyValuePair<string, JSONValue> data = (KeyValuePair<string, JSONValue>)i_vipData.Current;
-            string nCode = data.Key;
-            if (nCode == "Level")
+            string strCode = data.Key;
+            if (strCode == "Level")
                 continue;
 
-            int nCode2 = int.Parse(nCode);
-            JSONObject staticData = ScriptManager.sInstance.GetAbility(nCode2);
+            int nCode = int.Parse(strCode);
+            JSONObject staticData = ScriptManager.sInstance.GetAbility(nCode);
             string strName = Localization.Get(staticData["Name_code"].Str);
             int nParam = data.Value.Int;
 
@@ -510,25 +509,25 @@ public class UIMgrVIP : UIMgrRoot {
                 continue;
             }
 
-            GameObject AbilityInfo = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[101]) as GameObject;
-            UILabel Label = (UILabel)Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
+            GameObject AbilityInfo = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]) as GameObject;
+            UILabel Label = Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
 
             GameObject goBack = Common.FindChildObject(AbilityInfo, "bg");
-            if (nCode2 == 215)
+            if (nCode == (int)Common.ABILITY_CODE.ADD_VIP_POINT)
             {
                 goBack = Common.FindChildObject(AbilityInfo, "bg2");
             }
-            if (limit % 2 == 0)
+            if (rowCount % 2 == 0)
                 goBack.SetActive(true);
             else
             {
                 goBack.SetActive(false);
             }
-            limit++;
+            rowCount++;
 
-            switch (nCode2)
+            switch (nCode)
             {
-                case 395:
+                case (int)Common.ABILITY_CODE.FREE_TIME:
                 {
                     Label.text = strName + " " + Common.ConvertCommaNumber(nParam) + Localization.Get("2116");
                     break;
@@ -560,7 +559,7 @@ public class UIMgrVIP : UIMgrRoot {
     }
 
     public void OnClickPointShop() {
-        UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, 215.ToString(), "-1", null, null);
+        UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, ((int)Common.ABILITY_CODE.ADD_VIP_POINT).ToString(), "-1", null, null);
     }
 
 
@@ -594,6 +593,6 @@ public class UIMgrVIP : UIMgrRoot {
 
     public void OnClickVIPActive()
     {
-        UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, 196.ToString(), "-1", null, null);
+        UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, ((int)Common.ABILITY_CODE.VIP_ACTIVE).ToString(), "-1", null, null);
     }
 }
