@@ -49,68 +49,68 @@ public class UIMgrFavorite : UIMgrRoot
 
 		// The stored bookmarkList is rebuilt only when json[0] is 0. Otherwise only the count
 		// label changes.
-		int starNum = (int)json [0].Number;
+		int result = (int)json [0].Number;
 
-		if (starNum == 0) {
+		if (result == 0) {
 			// The rebuilt list starts with four fixed rows. The first is built from myFieldTile
 			// indices 7, 1 and 2, and the others are (200,400), (400,200) and (400,600) on
 			// myFieldTile[7]. All four have element 5 equal to 0, so they show under Favorite.
-			JSONArray none1 = new JSONArray ();
-			JSONArray none2 = new JSONArray ();
+			JSONArray bookmarks = new JSONArray ();
+			JSONArray myTileRow = new JSONArray ();
 
 			Debug.Log (GameData.sGameData.myFieldTile);
-			none2.Add (GameData.sGameData.myFieldTile [7].Int);
-			none2.Add (GameData.sGameData.myFieldTile [1].Int);
-			none2.Add (GameData.sGameData.myFieldTile [2].Int);
-			none2.Add (Localization.Get("1815"));
-			none2.Add (Localization.Get("1815"));
-			none2.Add (0);
-			none2.Add (1);
+			myTileRow.Add (GameData.sGameData.myFieldTile [7].Int);
+			myTileRow.Add (GameData.sGameData.myFieldTile [1].Int);
+			myTileRow.Add (GameData.sGameData.myFieldTile [2].Int);
+			myTileRow.Add (Localization.Get("1815"));
+			myTileRow.Add (Localization.Get("1815"));
+			myTileRow.Add (0);
+			myTileRow.Add (1);
 
-			none1.Add (none2);
+			bookmarks.Add (myTileRow);
 
-			JSONArray none3 = new JSONArray ();
-			none3.Add (GameData.sGameData.myFieldTile [7].Int);
-			none3.Add (200);
-			none3.Add (400);
-			none3.Add (Localization.Get("1904"));
-			none3.Add (Localization.Get("1904"));
-			none3.Add (0);
-			none3.Add (1);
+			JSONArray fixedRow1 = new JSONArray ();
+			fixedRow1.Add (GameData.sGameData.myFieldTile [7].Int);
+			fixedRow1.Add (200);
+			fixedRow1.Add (400);
+			fixedRow1.Add (Localization.Get("1904"));
+			fixedRow1.Add (Localization.Get("1904"));
+			fixedRow1.Add (0);
+			fixedRow1.Add (1);
 
-			none1.Add (none3);
+			bookmarks.Add (fixedRow1);
 
-			JSONArray none4 = new JSONArray ();
-			none4.Add (GameData.sGameData.myFieldTile [7].Int);
-			none4.Add (400);
-			none4.Add (200);
-			none4.Add (Localization.Get("1905"));
-			none4.Add (Localization.Get("1905"));
-			none4.Add (0);
-			none4.Add (1);
+			JSONArray fixedRow2 = new JSONArray ();
+			fixedRow2.Add (GameData.sGameData.myFieldTile [7].Int);
+			fixedRow2.Add (400);
+			fixedRow2.Add (200);
+			fixedRow2.Add (Localization.Get("1905"));
+			fixedRow2.Add (Localization.Get("1905"));
+			fixedRow2.Add (0);
+			fixedRow2.Add (1);
 
-			none1.Add (none4);
+			bookmarks.Add (fixedRow2);
 
-			JSONArray none6 = new JSONArray ();
-			none6.Add (GameData.sGameData.myFieldTile [7].Int);
-			none6.Add (400);
-			none6.Add (600);
-			none6.Add (Localization.Get("1906"));
-			none6.Add (Localization.Get("1906"));
-			none6.Add (0);
-			none6.Add (1);
+			JSONArray fixedRow3 = new JSONArray ();
+			fixedRow3.Add (GameData.sGameData.myFieldTile [7].Int);
+			fixedRow3.Add (400);
+			fixedRow3.Add (600);
+			fixedRow3.Add (Localization.Get("1906"));
+			fixedRow3.Add (Localization.Get("1906"));
+			fixedRow3.Add (0);
+			fixedRow3.Add (1);
 
-			none1.Add (none6);
+			bookmarks.Add (fixedRow3);
 
 			for (int i = 0; i < json[1].Array.Length; i++) {	
 				JSONArray favorite = json [1].Array [i].Array;
 				// Appends 0 to each server row in place, so server rows are one element longer
 				// than the fixed rows.
 				favorite.Add (0);	
-				none1.Add (json [1].Array [i].Array);
+				bookmarks.Add (json [1].Array [i].Array);
 			}
 
-			GameData.sGameData.bookmarkList = none1;
+			GameData.sGameData.bookmarkList = bookmarks;
 			// Redraws the All tab from the newly stored list.
 			OnClickAll ();
 		}
@@ -134,9 +134,9 @@ public class UIMgrFavorite : UIMgrRoot
 		for (int i = 0; i < GameData.sGameData.bookmarkList.Length; i++) 
 		{
 			JSONArray all = GameData.sGameData.bookmarkList [i].Array;
-			GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [19]);			
-			PanelFavoriteItem favoriteItemList = goPrefab.GetComponent<PanelFavoriteItem> ();
-			favoriteItemList.SetFavorite (all);
+			GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);			
+			PanelFavoriteItem favoriteItem = goPrefab.GetComponent<PanelFavoriteItem> ();
+			favoriteItem.SetFavorite (all);
 			goPrefab.transform.SetParent (grid.transform, false);
 			goPrefab.GetComponent<UIWidget> ().leftAnchor.target = this.transform;
 			goPrefab.GetComponent<UIWidget> ().rightAnchor.target = this.transform;
@@ -175,9 +175,9 @@ public class UIMgrFavorite : UIMgrRoot
 			// Rows whose element 5 is neither 0 nor 1 appear only under All.
 			if (favorite [5].Int == 0) 
 			{
-				GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [19]);				
-				PanelFavoriteItem favoriteItemList = goPrefab.GetComponent<PanelFavoriteItem> ();
-				favoriteItemList.SetFavorite (favorite);
+				GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);				
+				PanelFavoriteItem favoriteItem = goPrefab.GetComponent<PanelFavoriteItem> ();
+				favoriteItem.SetFavorite (favorite);
 				goPrefab.transform.SetParent (grid.transform, false);
 				goPrefab.GetComponent<UIWidget> ().leftAnchor.target = this.transform;
 				goPrefab.GetComponent<UIWidget> ().rightAnchor.target = this.transform;
@@ -214,9 +214,9 @@ public class UIMgrFavorite : UIMgrRoot
 			JSONArray target = GameData.sGameData.bookmarkList [i].Array;
 			if (target [5].Int == 1) 
 			{
-				GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [19]);				
-				PanelFavoriteItem targetItemList = goPrefab.GetComponent<PanelFavoriteItem> ();
-				targetItemList.SetFavorite (target);
+				GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);				
+				PanelFavoriteItem targetItem = goPrefab.GetComponent<PanelFavoriteItem> ();
+				targetItem.SetFavorite (target);
 				goPrefab.transform.SetParent (grid.transform, false);
 				goPrefab.GetComponent<UIWidget> ().leftAnchor.target = this.transform;
 				goPrefab.GetComponent<UIWidget> ().rightAnchor.target = this.transform;
