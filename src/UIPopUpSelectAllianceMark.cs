@@ -16,9 +16,9 @@ public class UIPopUpSelectAllianceMark : UIPopUpRoot
 		// becomes "m_0007".
 		for (int i = 1; i <= 122; i++)
 		{
-			string massetCode = string.Format("m_{0:D4}",i);
+			string assetCode = string.Format("m_{0:D4}",i);
 
-			GameObject goControlAllianceMarkItem = (GameObject)GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[73]);
+			GameObject goControlAllianceMarkItem = (GameObject)GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ICON_ALLIANCE_MARK]);
 			
 			goControlAllianceMarkItem.transform.SetParent(tblMarks.transform,false);
 
@@ -27,7 +27,7 @@ public class UIPopUpSelectAllianceMark : UIPopUpRoot
 			itemComponent.sCode = i.ToString();
 			
 			UISprite iconMark = goControlAllianceMarkItem.GetComponent<UISprite>();
-			iconMark.spriteName = massetCode;
+			iconMark.spriteName = assetCode;
 			
 			UIButton btnControlAllianceMarkItem = goControlAllianceMarkItem.GetComponent<UIButton>();
 			EventDelegate eventSelectMark = new EventDelegate();
