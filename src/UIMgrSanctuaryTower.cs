@@ -16,8 +16,7 @@ public class UIMgrSanctuaryTower : UIMgrRoot {
 	int mTileType;
 
 	void Awake() {
-		JSONArray jsonArray	= GameData.sGameData.mCurrentParam[1].Array;
-		mTileType = jsonArray[0].Int;
+		mTileType = GameData.sGameData.mCurrentParam[1].Array[0].Int;
 
 		RefreshAF();
 	}
@@ -57,7 +56,7 @@ public class UIMgrSanctuaryTower : UIMgrRoot {
 				continue;
 
 			long	afMarchId	= currentMarchInfo.mMarchID;
-			string	afRulerNAme	= GameData.sGameData.GetMyName();
+			string	afRulerName	= GameData.sGameData.GetMyName();
 			long	kingdomId	= GameData.sGameData.GetMyKingdomID();
 			JSONObject2	troops		= currentMarchInfo.mTroops;
 
@@ -103,14 +102,14 @@ public class UIMgrSanctuaryTower : UIMgrRoot {
 				continue;
 
 			long	afMarchId	= currentMarchInfo.mMarchID;
-			string	afRulerNAme	= GameData.sGameData.GetMyName();
+			string	afRulerName	= GameData.sGameData.GetMyName();
 			long	kingdomId	= GameData.sGameData.GetMyKingdomID();
 			JSONObject2	troops		= currentMarchInfo.mTroops;
 			
 			goAFPanel	= (GameObject)Instantiate(goPanelTroopsSupport);
 			goAFTroopTable	= Common.FindChildObject(goAFPanel, "Table");
-			UILabel	lLabel	= Common.FindChildObject(goAFTroopTable, new string[]{"Sprite", "Label"}).GetComponent<UILabel>() as UILabel;
-			lLabel.text	= Common.ConvertLocal("369", new string[]{afRulerNAme});
+			UILabel	lLabel	= Common.FindChildObject(goAFTroopTable, new string[]{"Sprite", "Label"}).GetComponent<UILabel>();
+			lLabel.text	= Common.ConvertLocal("369", new string[]{afRulerName});
 			// OnClickReturnAF parses this name back into the march ID, so it must stay the plain
 			// number.
 			goAFPanel.name	= afMarchId.ToString();
@@ -182,11 +181,11 @@ public class UIMgrSanctuaryTower : UIMgrRoot {
 		}
 		// UI data End
 		
-		JSONArray jsonArray	= new JSONArray();
+		JSONArray confirmData	= new JSONArray();
 		// The march ID is carried through the popup and read back as data[0] in
 		// CallbackConfirmReturnAF.
-		jsonArray.Add(aMarchID);
-		UIMgrMenu.Instance.AddConfirmPopUp(Localization.Get("367"), Common.ConvertLocal("3903", new string[] {aOwner}), CallbackConfirmReturnAF, jsonArray, Localization.Get("366"), string.Empty);
+		confirmData.Add(aMarchID);
+		UIMgrMenu.Instance.AddConfirmPopUp(Localization.Get("367"), Common.ConvertLocal("3903", new string[] {aOwner}), CallbackConfirmReturnAF, confirmData, Localization.Get("366"), string.Empty);
 		
 	}
 	
