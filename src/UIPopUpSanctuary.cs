@@ -55,7 +55,7 @@ public class UIPopUpSanctuary : UIPopUpRoot
 		string rulerName = point[10].Str;
 		string allianceTag = point[12].Str;
 
-		long nState = GameData.sGameData.GetDBTimestamp() - mStartTime;    
+		long elapsed = GameData.sGameData.GetDBTimestamp() - mStartTime;    
 		bool enable = false;
 
 		// OnClickScout and OnClickAddFavorite pass no target themselves; mCurrentUID is set here
@@ -80,29 +80,29 @@ public class UIPopUpSanctuary : UIPopUpRoot
 		// The no-event panel stays unless a sanctuary event is in progress and still has time
 		// left.
 		GameObject currentEvent = panelNoEvent;
-		JSONArray array = mParam3 [2].Array;
+		JSONArray events = mParam3 [2].Array;
 
-		long startTime = 0;
+		long eventTimeLeft = 0;
 
-		for (int i = 0; i < array.Length; i++) {
+		for (int i = 0; i < events.Length; i++) {
 
-			JSONArray iter = array[i].Array;
+			JSONArray eventRow = events[i].Array;
 			// Only the first SANCTUARY event is used. The break below runs whether or not that
 			// event is in progress.
-			if(iter[1].Int == (int)Common.EVENT_TYPE.SANCTUARY)
+			if(eventRow[1].Int == (int)Common.EVENT_TYPE.SANCTUARY)
 			{
-				if(iter[2].Int == (int)Common.EVENT_STATE.PROGRESS)
+				if(eventRow[2].Int == (int)Common.EVENT_STATE.PROGRESS)
 				{
-					long eventDueTime = iter[4].Long;
+					long eventDueTime = eventRow[4].Long;
 					// Seconds until the event ends. A due time of 1000 at timestamp 940 gives 60.
-					startTime = eventDueTime - GameData.sGameData.GetDBTimestamp();
-					if(startTime > 0)
+					eventTimeLeft = eventDueTime - GameData.sGameData.GetDBTimestamp();
+					if(eventTimeLeft > 0)
 					{
 						enable = true;
 						currentEvent = panelInEvent;
 					}
 
-					JSONArray wishReward = iter[7].Array;
+					JSONArray wishReward = eventRow[7].Array;
 
 					if(wishReward !=null && wishReward.Length == 3)
 					{
@@ -147,8 +147,8 @@ public class UIPopUpSanctuary : UIPopUpRoot
 								case 43: boosterCode = Common.ABILITY_CODE.TROOP_DEFENCE_POWER_4; break;
 								}
 							
-								JSONObject code = ScriptManager.sInstance.GetAbility((int)boosterCode);
-								lblName.text = Localization.Get(code["Name_code"].Str);
+								JSONObject ability = ScriptManager.sInstance.GetAbility((int)boosterCode);
+								lblName.text = Localization.Get(ability["Name_code"].Str);
 								// A reward of [22, 5] shows the attack power 2 name with "+ 5%".
 								lblValue.text = "+ "+reward[1].Int + "%";
 							}
@@ -174,7 +174,7 @@ public class UIPopUpSanctuary : UIPopUpRoot
 			// value, hence the null checks below.
 			lblRuleTime = Common.FindChildObject (currentEvent, "lblRuleTime").GetComponent<UILabel> ();
 
-			lblState.text = Localization.Get("2059") + " " + Common.ConvertSecToTimeString(startTime,Common.CONVERT_SEC_TYPE.TYPE1);
+			lblState.text = Localization.Get("2059") + " " + Common.ConvertSecToTimeString(eventTimeLeft,Common.CONVERT_SEC_TYPE.TYPE1);
 			lblState.color = new Color32(255,255,255,255);
 		}
 		else
@@ -236,7 +236,7 @@ public class UIPopUpSanctuary : UIPopUpRoot
 			lblRuler.color =new  Color32(0,230,49,255);
 
 			if(lblRuleTime!=null)
-				lblRuleTime.text =  Common.ConvertSecToTimeString(nState + dueTime, Common.CONVERT_SEC_TYPE.TYPE1);
+				lblRuleTime.text =  Common.ConvertSecToTimeString(elapsed + dueTime, Common.CONVERT_SEC_TYPE.TYPE1);
 		}
 		else
 		{
@@ -244,7 +244,7 @@ public class UIPopUpSanctuary : UIPopUpRoot
 			lblRuler.color =new  Color32(255,255,255,255);
 
 			if(lblRuleTime!=null)
-				lblRuleTime.text = Common.ConvertSecToTimeString(nState + dueTime, Common.CONVERT_SEC_TYPE.TYPE1);
+				lblRuleTime.text = Common.ConvertSecToTimeString(elapsed + dueTime, Common.CONVERT_SEC_TYPE.TYPE1);
 		}
 		
 		
