@@ -71,7 +71,7 @@ public class ControlItemMessage : MonoBehaviour {
                 lblMessage.text = kr;
         }
         
-        GameObject bthReport = Common.FindChildObject(gameObject, "btnReport");
+        GameObject btnReport = Common.FindChildObject(gameObject, "btnReport");
         GameObject btnDelete = Common.FindChildObject(gameObject, "btnDelete");
 
         string tempTag = mData[9].Str;
@@ -81,16 +81,16 @@ public class ControlItemMessage : MonoBehaviour {
         if (tempTag[0] == 'e' ) //entry out
         {
             btnDelete.SetActive(false);
-            bthReport.SetActive(false);
+            btnReport.SetActive(false);
         }
         else if( mData[1].Long == GameData.sGameData.GetMyUID() )
         {
-            bthReport.SetActive(false);
+            btnReport.SetActive(false);
             btnDelete.SetActive(true);
         }
         else
         {
-            bthReport.SetActive(true);
+            btnReport.SetActive(true);
             btnDelete.SetActive(false);
         }
     }
@@ -143,7 +143,7 @@ public class ControlItemMessage : MonoBehaviour {
 		}
 
 
-		GameObject bthReport = Common.FindChildObject(gameObject, "btnReport");
+		GameObject btnReport = Common.FindChildObject(gameObject, "btnReport");
 		GameObject btnDelete = Common.FindChildObject(gameObject, "btnDelete");
 
 		string tempTag = data [9].Str;
@@ -151,30 +151,29 @@ public class ControlItemMessage : MonoBehaviour {
 		if (tempTag [0] == 'e') //entry out
 		{
 			btnDelete.SetActive (false);
-			bthReport.SetActive (false);
+			btnReport.SetActive (false);
 		}
 		else if( mData[1].Long == GameData.sGameData.GetMyUID() )
 		{
-			bthReport.SetActive (false);
+			btnReport.SetActive (false);
 			btnDelete.SetActive (true);
 		}
 		else
 		{
-			bthReport.SetActive (true);
+			btnReport.SetActive (true);
 			btnDelete.SetActive (false);
 		}
 	}
 	/// <summary>
-	/// Despite the name, myUID is the author's UID from index 1, and it goes to the opened profile
-	/// panel.
+	/// The author's UID, from index 1, goes to the opened profile panel.
 	/// </summary>
 	public void OnClickProfile() {
-		long myUID = mData[1].Long;
+		long authorUID = mData[1].Long;
 
 		GameObject uiprofile = UIMgrMenu.Instance.OpenPanel (Common.UI_ID.PROFILE, 0, null, true);
 		UIMgrProfile profileScript = uiprofile.GetComponent<UIMgrProfile> ();
 
-		profileScript.mUID = myUID;
+		profileScript.mUID = authorUID;
 	}
 	public void OnClickBoardPop() {
 		// The popup receives this row and hands the updated row back to CallbackCloseBoardPop.
@@ -194,7 +193,7 @@ public class ControlItemMessage : MonoBehaviour {
 	/// </summary>
 	public void CallbackConfirmDelete(Boomlagoon.JSON.JSONArray data) {
 		Boomlagoon.JSON.JSONObject jsonData = new Boomlagoon.JSON.JSONObject();
-		jsonData.Add("articleID", (Boomlagoon.JSON.JSONValue) mData[0].Long);
+		jsonData.Add("articleID", mData[0].Long);
 		Network.sNetwork.Send("deleteBoardArticle", jsonData, CallbackDeleteBoardArticle);
 	}
 
@@ -225,7 +224,7 @@ public class ControlItemMessage : MonoBehaviour {
 	public void CallbackConfirmReport(Boomlagoon.JSON.JSONArray data)
 	{
 		Boomlagoon.JSON.JSONObject jsonData = new Boomlagoon.JSON.JSONObject();
-		jsonData.Add("articleID", (Boomlagoon.JSON.JSONValue) mData[0].Long);
+		jsonData.Add("articleID", mData[0].Long);
 		Network.sNetwork.Send("reportBoardArticle", jsonData, CallbackReportBoardArticle);
 	}
 
