@@ -120,7 +120,7 @@ public class ControlItemQuest : UIReuseScrollViewCell
 
 	public override void UpdateData(IReuseCellData CellData) 
 	{				
-		ItemCellQuestData TempData = CellData as ItemCellQuestData;				
+		ItemCellQuestData questCell = CellData as ItemCellQuestData;				
 		UIWidget widget = GetComponent<UIWidget>();
 
 		// Both anchors stretch to the quest scroll parent with a 20 pixel inset on each side.
@@ -130,7 +130,7 @@ public class ControlItemQuest : UIReuseScrollViewCell
 		widget.leftAnchor.absolute	= 20;
 		widget.rightAnchor.absolute = -20;
 
-		SetData(TempData.quest, TempData.reward, TempData.alphabet);
+		SetData(questCell.quest, questCell.reward, questCell.alphabet);
 	}
 
 	public void OnClickSelf()
@@ -175,7 +175,7 @@ public class ControlItemQuest : UIReuseScrollViewCell
 				strReward += "/";
 			
 			strReward += Localization.Get(itemData["Name_Code"].Str);
-			strReward += " " + Common.ConvertCommaNumber((long)count);
+			strReward += " " + Common.ConvertCommaNumber(count);
 		}
 		UIMgrMenu.Instance.ShowAlarm(Localization.Get("2096") + "\n" + strReward);
 
