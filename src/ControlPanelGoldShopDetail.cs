@@ -78,14 +78,14 @@ public class ControlPanelGoldShopDetail : MonoBehaviour {
     /// <summary>
     /// Takes a 1-based page number: 1 hides the left arrow and pageMax hides the right one.
     /// </summary>
-    private void UpdateArrow(int index)
+    private void UpdateArrow(int page)
     {
-        if (index == 1)
+        if (page == 1)
         {
             leftArrow.SetActive(false);
             rightArrow.SetActive(true);
         }
-        else if (index == pageMax)
+        else if (page == pageMax)
         {
             leftArrow.SetActive(true);
             rightArrow.SetActive(false);
