@@ -45,8 +45,8 @@ public class ControlItemNobleTitle : MonoBehaviour {
 				continue;
 			}
 
-			Boomlagoon.JSON.JSONObject kingdomResearch = ScriptManager.sInstance.GetAbility(parsedKey);
-			string nameStr = Localization.Get(kingdomResearch ["Name_code"].Str);
+			Boomlagoon.JSON.JSONObject ability = ScriptManager.sInstance.GetAbility(parsedKey);
+			string nameStr = Localization.Get(ability ["Name_code"].Str);
 
 			int value = kv.Value.Int;
 			if( value == 0) {
