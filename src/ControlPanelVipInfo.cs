@@ -21,8 +21,7 @@ public class ControlPanelVipInfo : MonoBehaviour
 			{
 				// A forwarder with no scroll view assigned takes the nearest one among its
 				// parents.
-				UIScrollView temp = NGUITools.FindInParents<UIScrollView>(ScrollView[i].transform);
-				ScrollView[i].scrollView = temp;
+				ScrollView[i].scrollView = NGUITools.FindInParents<UIScrollView>(ScrollView[i].transform);
 			}
 			
 			if(ScrollView[i].scrollView)
