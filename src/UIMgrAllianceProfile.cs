@@ -62,13 +62,13 @@ public class UIMgrAllianceProfile : UIMgrRoot
 
 		ChangePanel(panelProfile, true);
 
-		bool	isEnabled = GameData.sGameData.GetMyAllianceLeaderUID() == GameData.sGameData.GetMyUID();
-		setMailButtonEnabled(!isEnabled);
+		bool	isLeader = GameData.sGameData.GetMyAllianceLeaderUID() == GameData.sGameData.GetMyUID();
+		setMailButtonEnabled(!isLeader);
 
 		RefreshGetAllianceProfile();
 	}
 
-	private	void	setMailButtonEnabled( bool flag )
+	private	void	setMailButtonEnabled( bool enabled )
 	{
 		GameObject	go = Common.FindChildObject(gameObject, "panelProfile", "panelButtons", "Grid", "btnMailAll");
 
@@ -78,7 +78,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 
 			if (uiBtn != null)
 			{
-				uiBtn.isEnabled = flag;
+				uiBtn.isEnabled = enabled;
 			}
 		}
 	}
