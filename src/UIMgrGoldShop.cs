@@ -201,11 +201,11 @@ public class UIMgrGoldShop : UIPopUpRoot
     private void CreateBannerScrollView()
     {
         // 現存のバナースクロールビュー削除
-        foreach (var itemPackBanner in bannerObjList)
+        foreach (var banner in bannerObjList)
         {
             // DestroyImmediate makes sure the old banners and view are gone before the replacement
             // is built in the same frame.
-            DestroyImmediate(itemPackBanner);
+            DestroyImmediate(banner);
         }
         bannerObjList.Clear();
 
@@ -296,8 +296,8 @@ public class UIMgrGoldShop : UIPopUpRoot
     {
         // Requires a UICenterOnChild on the banner grid. Without one, GetComponent returns null
         // and the next line throws.
-        UICenterOnChild cof = bannerGrid.gameObject.GetComponent<UICenterOnChild>();
-        cof.Arrow(1);
+        UICenterOnChild centerOnChild = bannerGrid.gameObject.GetComponent<UICenterOnChild>();
+        centerOnChild.Arrow(1);
     }
 
     void Update()
