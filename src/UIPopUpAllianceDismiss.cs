@@ -36,11 +36,11 @@ public class UIPopUpAllianceDismiss : UIPopUpRoot
         int result = (int)json[0].Number;
         if (result == 0)
         {
-            JSONObject2 json2 = new JSONObject2();
+            JSONObject2 leaveData = new JSONObject2();
             // The chat leave call needs the alliance ID, so it must run before mMyAllianceInfo is
             // cleared below.
-            json2.AddField("id", GameData.sGameData.mMyAllianceInfo[0].Long);
-            Network.sNetwork.mSocket.Emit("alliance.chat.leave", json2);
+            leaveData.AddField("id", GameData.sGameData.mMyAllianceInfo[0].Long);
+            Network.sNetwork.mSocket.Emit("alliance.chat.leave", leaveData);
 
             UIMgrMenu.Instance.clearAllianceChatLog();
 
