@@ -11,8 +11,7 @@ public class UIPopUpWithdraw : UIPopUpRoot {
 	void Start () {		
 		// mParam3[1] holds [total gold, total profit, rate]. The rate is a whole number, for
 		// example 15 shows as "15 %".
-		JSONArray data =  mParam3;
-		JSONArray rewards = data[1].Array;
+		JSONArray rewards = mParam3[1].Array;
 		
 		lblTotalGold.text = Common.ConvertCommaNumber(rewards[0].Long);
 		lblTotalProfit.text = Common.ConvertCommaNumber(rewards[1].Long);
