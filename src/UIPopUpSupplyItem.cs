@@ -109,7 +109,7 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 
 	public void CallbackAllianceSupplyItem(JSONArray json)
 	{
-        int code = (int)json[0].Int;
+        int code = json[0].Int;
 		// Codes other than 0 and 2 close the popup without any message.
 		if (code == 0)		// Success
 		{

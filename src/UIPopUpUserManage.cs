@@ -119,7 +119,7 @@ public class UIPopUpUserManage : UIPopUpRoot {
 	}
 	
 	public void CallbackAddFriend(JSONArray json) {
-		int res = (int)json[0].Int;
+		int res = json[0].Int;
 		
 		if(res == 0) {
 			UIMgrMenu.Instance.AddInfoPopUp(Common.ConvertLocal("286", new string [] {mProfileData[3].Str}), string.Empty);
