@@ -58,10 +58,10 @@ public class UIQuestListItem
 		this.icon	= iconPanel.FindChild("Icon").GetComponent<UISprite>();
 		
 		this.gauges	= new UISprite[5];
-		var gaguePanel = iconPanel.FindChild("Gauges");
+		var gaugePanel = iconPanel.FindChild("Gauges");
 		
 		for (int i = 0; i < this.gauges.Length; i++)
-			this.gauges[i] = gaguePanel.GetChild(i).GetComponent<UISprite>();
+			this.gauges[i] = gaugePanel.GetChild(i).GetComponent<UISprite>();
 		
 		this.titleLabel	= content.FindChild("LabelTitle").GetComponent<UILabel>();
 		this.descriptionLabel = content.FindChild("FrameDescription").FindChild("LabelDescription").GetComponent<UILabel>();
