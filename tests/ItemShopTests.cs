@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Items, the gold shop, VIP and the alliance profile (group 5): the speed-up popup from the task bar, the item
+/// Items, the gold shop, VIP and the alliance profile: the speed-up popup from the task bar, the item
 /// panel, the gold shop, the VIP panel and the alliance profile popups.
 /// </summary>
 public class ItemShopTests : GameTest
