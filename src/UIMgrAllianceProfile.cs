@@ -698,7 +698,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 		{
 			NGUITools.DestroyChildren(tblOverview.transform);
 			JSONArray info = json[1].Array;
-			int[]	textIndex = new int[]  { 2030, 1010, 1006, 1001, 
+			int[]	textKeys = new int[]  { 2030, 1010, 1006, 1001, 
 				34, 35, 46, 47, 3163, 3164, 
 				44, 45, 2622, 2616, 3165, 
 				3170, 3171, 3166, 
@@ -716,7 +716,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 					continue;
 				}
 
-				int			index = textIndex[i];
+				int			textKey = textKeys[i];
 
 				GameObject	obj = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_PROFILE]) as GameObject;
 				obj.name = i.ToString();
@@ -740,27 +740,27 @@ public class UIMgrAllianceProfile : UIMgrRoot
 				switch (i)
 				{
 				case 0:
-					itemProfile.SetInfo(index, ScriptManager.sInstance.GetAllianceLevel(info[0].Long, info[1].Long).ToString());
+					itemProfile.SetInfo(textKey, ScriptManager.sInstance.GetAllianceLevel(info[0].Long, info[1].Long).ToString());
 					break;
 					
 				case 1:
-					itemProfile.SetInfo(index, Common.ConvertCommaNumber(info[0].Long));
+					itemProfile.SetInfo(textKey, Common.ConvertCommaNumber(info[0].Long));
 					break;
 				case 2:
-					itemProfile.SetInfo(index, Common.ConvertCommaNumber(info[1].Int));
+					itemProfile.SetInfo(textKey, Common.ConvertCommaNumber(info[1].Int));
 					break;
 				case 3:
-					itemProfile.SetInfo(index, "Lv." + ScriptManager.sInstance.GetAllianceGiftLevel(info[2].Long));
+					itemProfile.SetInfo(textKey, "Lv." + ScriptManager.sInstance.GetAllianceGiftLevel(info[2].Long));
 					break;
                 case 13:
                 case 15:
                 case 17:
                 case 19:
-                    itemProfile.SetInfo(index, Common.ConvertSecToTimeString(info[getIndex].Long, Common.CONVERT_SEC_TYPE.TYPE1));
+                    itemProfile.SetInfo(textKey, Common.ConvertSecToTimeString(info[getIndex].Long, Common.CONVERT_SEC_TYPE.TYPE1));
                     break;
 
 				default:
-					itemProfile.SetInfo(index, Common.ConvertCommaNumber(info[getIndex].Long));
+					itemProfile.SetInfo(textKey, Common.ConvertCommaNumber(info[getIndex].Long));
 					break;
 				}
 			}
