@@ -37,12 +37,12 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 
 		UILabel lblAlliancePoint = Common.FindChildObject(goItem,"panel4","lblFunds").GetComponent<UILabel>();
 		// Element 1 of the shop data is read as the alliance's point balance.
-		long serverCurrency = UIMgrAlliance.sInstance.mAllianceShop[1].Long;
+		long allianceFunds = UIMgrAlliance.sInstance.mAllianceShop[1].Long;
 		lblAlliancePoint.text = Common.ConvertLocal("2102", Common.ConvertCommaNumber(jsonAllianceShop["Cost"].Int));
 
 		
 		// Long division truncates, so 1,050 points at a cost of 100 gives 10.
-		int maxBuy = Mathf.FloorToInt(serverCurrency / jsonAllianceShop["Cost"].Int);
+		int maxBuy = Mathf.FloorToInt(allianceFunds / jsonAllianceShop["Cost"].Int);
 		UILabel lblMaxNum = Common.FindChildObject(goItem,"panel4","lblMaxNum").GetComponent<UILabel>();	
 		
 		lblMaxNum.text = Common.ConvertCommaNumber(maxBuy);
@@ -73,9 +73,9 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 	public void OnChangeBar()
 	{
 		JSONObject jsonAllianceShop = ScriptManager.sInstance.GetAllianceShop(mItemCode);
-		long serverCurrency = UIMgrAlliance.sInstance.mAllianceShop[1].Long;
+		long allianceFunds = UIMgrAlliance.sInstance.mAllianceShop[1].Long;
 
-		int maxBuy = Mathf.FloorToInt(serverCurrency / jsonAllianceShop["Cost"].Int);
+		int maxBuy = Mathf.FloorToInt(allianceFunds / jsonAllianceShop["Cost"].Int);
 		
 		// The slider's 0..1 value is scaled to maxBuy and floored, so 0.35 × 10 gives 3.
 		int showItemCount = Mathf.FloorToInt(mSlider.value * maxBuy);
