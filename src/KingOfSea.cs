@@ -1,4 +1,4 @@
-// The game's own namespace. UIMgrFavorite.cs (and UIMgrFarm.cs) import it; no type of the first commit is declared in it.
+// The game's own namespace. UIMgrFavorite.cs (and UIMgrFarm.cs) import it; no type is declared in it.
 namespace KingOfSea
 {
 }

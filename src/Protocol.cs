@@ -1,4 +1,4 @@
-// The game's protocol namespace. UIMgrVIP.cs imports it; no type of the first commit is declared in it.
+// The game's protocol namespace. UIMgrVIP.cs imports it; no type is declared in it.
 namespace Protocol
 {
 }

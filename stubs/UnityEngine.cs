@@ -631,7 +631,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Builds prefab templates from their JSON descriptions (Resources/<path>.prefab), as BRIEF.md describes.
+	// Builds prefab templates from their JSON descriptions (Resources/<path>.prefab).
 	static class Prefabs
 	{
 		static Dictionary<string, GameObject> sPrefabs = new Dictionary<string, GameObject>();
