@@ -2901,19 +2901,19 @@ public class Common : MonoBehaviour
 			// 보상 표시
 			string		retVal		= string.Empty;
 			int			reward		= 0;
-			float		retval		= 0f;
+			float		rewardValue		= 0f;
 			
 			for (int rewardIndex = 1; rewardIndex <= 16; rewardIndex++)
 			{
 				if (rewardIndex == 16 && building["Power"] != null)
 				{
 					reward			= (int)ABILITY_CODE.POWER;
-					retval			= building["Power"].Int;
+					rewardValue			= building["Power"].Int;
 				}
 				else
 				{
 					reward = building["Reward_code_" + rewardIndex].Int;
-					retval = (float)building["Reward_value_" + rewardIndex].Number;
+					rewardValue = (float)building["Reward_value_" + rewardIndex].Number;
 				}
 				
 				if (reward != 0)
@@ -2930,7 +2930,7 @@ public class Common : MonoBehaviour
 					// Format by ability Type, compared with CLASS_CODE values. Type 2 with value 1
 					// shows the name alone. Types 2 and 4 use ":", others use "+ ". Types 1 and 4
 					// add "%".
-					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && retval == 1)
+					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && rewardValue == 1)
 					{
 						continue;
 					}
@@ -2943,7 +2943,7 @@ public class Common : MonoBehaviour
 						retVal += "+ ";
 					}
 					
-					retVal += Common.ConvertCommaNumber(retval);
+					retVal += Common.ConvertCommaNumber(rewardValue);
 					
 					if (ability["Type"].Int == (int)Common.CLASS_CODE.INFANTRY || ability["Type"].Int == (int)Common.CLASS_CODE.ASSASSIN)
 					{
@@ -2954,15 +2954,14 @@ public class Common : MonoBehaviour
 
 			// The frame prefab is looked up by its GAME_OBJECT value as an index into gameObjects.
 			// Its left and right anchors follow the menu root.
-			GameObject babwageInfo	= (GameObject)MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
-			RectTransform trasform	= babwageInfo.GetComponent<RectTransform>();
+			GameObject frameInfo	= MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
 			
-			babwageInfo.transform.SetParent(sprInfoBG.transform, false);
-			babwageInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			babwageInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			GameObject bar											= Common.FindChildObject (babwageInfo, "bar");
-			UILabel labelTitle 										= Common.FindChildObject (babwageInfo, "labelFarm").GetComponent<UILabel> ();
-			UILabel labelText 										= Common.FindChildObject (babwageInfo, "FarmAmount").GetComponent<UILabel> ();
+			frameInfo.transform.SetParent(sprInfoBG.transform, false);
+			frameInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			GameObject bar											= Common.FindChildObject (frameInfo, "bar");
+			UILabel labelTitle 										= Common.FindChildObject (frameInfo, "labelFarm").GetComponent<UILabel> ();
+			UILabel labelText 										= Common.FindChildObject (frameInfo, "FarmAmount").GetComponent<UILabel> ();
 			
 			if (i == currentLevel)
 			{
@@ -3002,19 +3001,19 @@ public class Common : MonoBehaviour
 			// 보상 표시
 			string		retVal			= string.Empty;
 			int			reward			= 0;
-			int			retval			= 0;
+			int			rewardValue			= 0;
 			
 			for (int rewardIndex = 1; rewardIndex <= 4; rewardIndex++)
 			{
 				if (rewardIndex == 4 && researchData["Power"] != null)
 				{
 					reward				= (int)ABILITY_CODE.POWER;
-					retval				= researchData["Power"].Int;
+					rewardValue				= researchData["Power"].Int;
 				}
 				else
 				{
 					reward = researchData["Ability_" + rewardIndex].Int;
-					retval = researchData["Value_" + rewardIndex].Int;
+					rewardValue = researchData["Value_" + rewardIndex].Int;
 				}
 				
 				if (reward != 0)
@@ -3028,7 +3027,7 @@ public class Common : MonoBehaviour
 					
 					retVal += Localization.Get(ability["Name_code"].Str);
 					
-					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && retval == 1)
+					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && rewardValue == 1)
 					{
 						continue;
 					}
@@ -3041,7 +3040,7 @@ public class Common : MonoBehaviour
 						retVal += "+ ";
 					}
 					
-					retVal += Common.ConvertCommaNumber(retval);
+					retVal += Common.ConvertCommaNumber(rewardValue);
 					
 					if (ability["Type"].Int == (int)Common.CLASS_CODE.INFANTRY || ability["Type"].Int == (int)Common.CLASS_CODE.ASSASSIN)
 					{
@@ -3050,16 +3049,15 @@ public class Common : MonoBehaviour
 				}
 			}
 			
-			GameObject babwageInfo	= (GameObject)MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
-			RectTransform trasform	= babwageInfo.GetComponent<RectTransform>();
+			GameObject frameInfo	= MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
 			
-			babwageInfo.transform.SetParent(sprInfoBG.transform, false);
-			babwageInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			babwageInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.transform.SetParent(sprInfoBG.transform, false);
+			frameInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
 			
-			GameObject bar											= Common.FindChildObject (babwageInfo, "bar");
-			UILabel labelTitle 										= Common.FindChildObject (babwageInfo, "labelFarm").GetComponent<UILabel> ();
-			UILabel labelText 										= Common.FindChildObject (babwageInfo, "FarmAmount").GetComponent<UILabel> ();
+			GameObject bar											= Common.FindChildObject (frameInfo, "bar");
+			UILabel labelTitle 										= Common.FindChildObject (frameInfo, "labelFarm").GetComponent<UILabel> ();
+			UILabel labelText 										= Common.FindChildObject (frameInfo, "FarmAmount").GetComponent<UILabel> ();
 
 			
 			if (i == currentLevel)
@@ -3085,32 +3083,32 @@ public class Common : MonoBehaviour
 	/// <summary>
 	/// Same as ShowResearchInfo, but reads skill data.
 	/// </summary>
-	public static void ShowSkillInfo(int researchCode, GameObject sprInfoBG, int currentLevel)
+	public static void ShowSkillInfo(int skillCode, GameObject sprInfoBG, int currentLevel)
 	{
 		NGUITools.DestroyChildren(sprInfoBG.transform);
 		
-		JSONObject 	research	= ScriptManager.sInstance.GetSkillData(researchCode, 1);
-		int			maxLevel	= research["MaxLevel"].Int;
+		JSONObject 	skill	= ScriptManager.sInstance.GetSkillData(skillCode, 1);
+		int			maxLevel	= skill["MaxLevel"].Int;
 		
 		for (int i = 1; i <= maxLevel; i++)
 		{
-			JSONObject	researchData	= ScriptManager.sInstance.GetSkillData(researchCode, i);
+			JSONObject	skillData	= ScriptManager.sInstance.GetSkillData(skillCode, i);
 			// 보상 표시
 			string		retVal			= string.Empty;
 			int			reward			= 0;
-			int			retval			= 0;
+			int			rewardValue			= 0;
 			
 			for (int rewardIndex = 1; rewardIndex <= 4; rewardIndex++)
 			{
-				if (rewardIndex == 4 && researchData["Power"] != null)
+				if (rewardIndex == 4 && skillData["Power"] != null)
 				{
 					reward				= (int)ABILITY_CODE.POWER;
-					retval				= researchData["Power"].Int;
+					rewardValue				= skillData["Power"].Int;
 				}
 				else
 				{
-					reward = researchData["Ability_" + rewardIndex].Int;
-					retval = researchData["Value_" + rewardIndex].Int;
+					reward = skillData["Ability_" + rewardIndex].Int;
+					rewardValue = skillData["Value_" + rewardIndex].Int;
 				}
 				
 				if (reward != 0)
@@ -3124,7 +3122,7 @@ public class Common : MonoBehaviour
 					
 					retVal += Localization.Get(ability["Name_code"].Str);
 					
-					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && retval == 1)
+					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && rewardValue == 1)
 					{
 						continue;
 					}
@@ -3137,7 +3135,7 @@ public class Common : MonoBehaviour
 						retVal += "+ ";
 					}
 					
-					retVal += Common.ConvertCommaNumber(retval);
+					retVal += Common.ConvertCommaNumber(rewardValue);
 					
 					if (ability["Type"].Int == (int)Common.CLASS_CODE.INFANTRY || ability["Type"].Int == (int)Common.CLASS_CODE.ASSASSIN)
 					{
@@ -3146,16 +3144,15 @@ public class Common : MonoBehaviour
 				}
 			}
 			
-			GameObject babwageInfo	= (GameObject)MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
-			RectTransform trasform	= babwageInfo.GetComponent<RectTransform>();
+			GameObject frameInfo	= MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
 			
-			babwageInfo.transform.SetParent(sprInfoBG.transform, false);
-			babwageInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			babwageInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.transform.SetParent(sprInfoBG.transform, false);
+			frameInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
 			
-			GameObject bar											= Common.FindChildObject (babwageInfo, "bar");
-			UILabel labelTitle 										= Common.FindChildObject (babwageInfo, "labelFarm").GetComponent<UILabel> ();
-			UILabel labelText 										= Common.FindChildObject (babwageInfo, "FarmAmount").GetComponent<UILabel> ();
+			GameObject bar											= Common.FindChildObject (frameInfo, "bar");
+			UILabel labelTitle 										= Common.FindChildObject (frameInfo, "labelFarm").GetComponent<UILabel> ();
+			UILabel labelText 										= Common.FindChildObject (frameInfo, "FarmAmount").GetComponent<UILabel> ();
 			
 			if (i == currentLevel)
 			{
