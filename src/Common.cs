@@ -2539,10 +2539,10 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// workerCode picks the text: a building code, a troop type base code, or one of the literals
-	/// 1000, 2000 and 5000. For 1000, value is a position code looked up in dicGrounds, and the
-	/// text shows the next level, BuildingLevel + 1. Missing grounds, 5000 and unknown codes return
-	/// an empty string.
+	/// workerCode picks the text: a building code, a troop type base code, 1000,
+	/// Const.WORKER_CODE.CRAFT_EQUIPMENT (2000) or WORKER_CODE.PMASTER_1 (5000). For 1000, value is a
+	/// position code looked up in dicGrounds, and the text shows the next level, BuildingLevel + 1.
+	/// Missing grounds, PMASTER_1 and unknown codes return an empty string.
 	/// </summary>
 	public static string ConvertTaskToString(int workerCode, int jobCode, long value)
 	{
@@ -2609,10 +2609,10 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			retVal = Localization.Get(ConvertEquipmentNameKey(jobCode, 1)) + " " + Localization.Get("539");
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 
@@ -2678,10 +2678,10 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			retVal = Localization.Get(ConvertEquipmentNameKey(jobCode, 1)) + " " + Localization.Get("539");
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 
@@ -2689,7 +2689,7 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns null, not an empty string, for 5000, for unknown codes and for missing grounds.
+	/// Returns null, not an empty string, for WORKER_CODE.PMASTER_1, for unknown codes and for missing grounds.
 	/// </summary>
 	public static string ConvertTaskToSpriteName(int workerCode, int jobCode, int value)
 	{
@@ -2737,12 +2737,12 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			{
 				spriteName = "icon_" + jobCode;
 			}
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 	
@@ -2750,7 +2750,7 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns null for 5000, for unknown codes and for missing grounds.
+	/// Returns null for WORKER_CODE.PMASTER_1, for unknown codes and for missing grounds.
 	/// </summary>
 	public static UIAtlas ConvertTaskToAtlas(int workerCode, int jobCode, int value)
 	{
@@ -2798,12 +2798,12 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			{
 				retVal = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_EQUIPMENT);
 			}
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 		
