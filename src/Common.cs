@@ -2132,13 +2132,13 @@ public class Common : MonoBehaviour
 	/// number from the build structure table at level - 1, floored at 1, so levels 1 and 2 share an
 	/// icon.
 	/// </summary>
-	public static string GetBuildingIConName(int positionCode, int buildingLevel)
+	public static string GetBuildingIconName(int buildingCode, int buildingLevel)
 	{
-		string assetName	= GetBuildingSpriteName(positionCode);
+		string assetName	= GetBuildingSpriteName(buildingCode);
 
 		int	iconNumber	= 0;
 
-		if (positionCode == (int)BUILDING_CODE.HOSPITAL)
+		if (buildingCode == (int)BUILDING_CODE.HOSPITAL)
 		{
 			if (1 <= buildingLevel && buildingLevel < 5)
 			{
@@ -2166,9 +2166,7 @@ public class Common : MonoBehaviour
 			iconNumber					= ScriptManager.sInstance.GetBuildStruct(Mathf.Max(1, buildingLevel - 1));
 		}
 
-		string	resources			= assetName + "_" + iconNumber;
-
-		return resources;
+		return assetName + "_" + iconNumber;
 	}
 
 	/// <summary>
@@ -3649,7 +3647,7 @@ public class Common : MonoBehaviour
 	}
 	#endregion
 
-	public static IEnumerator KingDomPreTextureLoad()
+	public static IEnumerator KingdomPreTextureLoad()
 	{		
 		yield return null;
 	}
@@ -3715,9 +3713,9 @@ public class Common : MonoBehaviour
 		return false;
 	}
 
-	public static bool isOmmitBoosts(int code)
+	public static bool isOmitBoosts(int code)
 	{
-		List<int> ommitItemCodes = new List<int>()
+		List<int> omitItemCodes = new List<int>()
 		{
 			10101014,
 			10101015,
@@ -3739,7 +3737,7 @@ public class Common : MonoBehaviour
 			10101066,
 		};
 
-		foreach (var omit in ommitItemCodes)
+		foreach (var omit in omitItemCodes)
 		{
 			if (omit == code)
 			{
@@ -4346,7 +4344,7 @@ public class Common : MonoBehaviour
 	}
 
 	//테스트 서버가 아니면 appsflayer 서버로 보냄
-	public static bool IsAppsFlayer()
+	public static bool IsAppsFlyer()
 	{
 		// All three must hold: a release build, not a game master, and connected to the RELEASE
 		// server.
