@@ -1537,14 +1537,14 @@ public class Common : MonoBehaviour
 		{
 			string name = childName[i];
 			
-			Transform childT2 = childT.FindChild(name);
+			Transform nextT = childT.FindChild(name);
 			
-			if (childT2 == null)
+			if (nextT == null)
 			{
 				return null;
 			}
 			
-			childT = childT2;
+			childT = nextT;
 		}
 		
 		return childT.gameObject;
@@ -1622,16 +1622,16 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts at the parent, so go itself is never returned even if its name matches.
+	/// Starts at the parent, so child itself is never returned even if its name matches.
 	/// </summary>
-	public static Transform FindParent(Transform go, string name)
+	public static Transform FindParent(Transform child, string name)
 	{
-		if (go == null)
+		if (child == null)
 		{
 			return null;
 		}
 
-		Transform tr = go;
+		Transform tr = child;
 
 		while (tr != null)
 		{
@@ -1646,16 +1646,16 @@ public class Common : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Also starts at the parent of mat, so mat's own component is not considered.
+	/// Also starts at the parent of child, so child's own component is not considered.
 	/// </summary>
-	public static T FindParent<T>(Transform mat) where T : UnityEngine.Component
+	public static T FindParent<T>(Transform child) where T : UnityEngine.Component
 	{
-		if (mat == null)
+		if (child == null)
 		{
 			return null;
 		}
 		
-		Transform tr = mat;
+		Transform tr = child;
 		
 		while (tr != null)
 		{
@@ -2321,9 +2321,9 @@ public class Common : MonoBehaviour
 	/// </summary>
 	public static void DeleteAllChildren(GameObject go)
 	{
-		foreach (Transform go1 in go.transform)
+		foreach (Transform child in go.transform)
 		{
-			GameObject.Destroy (go1.gameObject);
+			GameObject.Destroy (child.gameObject);
 		}
 	}
 
@@ -3323,17 +3323,17 @@ public class Common : MonoBehaviour
 		}
 		
 		// The list must not be empty here, or the index is -1 and throws.
-		var item2 = jitanItemDescList[jitanItemDescList.Count - 1];
-		JSONObject jitanItemDesc2 = item2.Value.Obj;
-		int baseCost2 = jitanItemDesc2["Cost"].Int;
-		int time2 = jitanItemDescList[jitanItemDescList.Count - 1].Value.Obj["Value_1"].Int;
+		var lastItem = jitanItemDescList[jitanItemDescList.Count - 1];
+		JSONObject lastItemDesc = lastItem.Value.Obj;
+		int lastBaseCost = lastItemDesc["Cost"].Int;
+		int lastTime = jitanItemDescList[jitanItemDescList.Count - 1].Value.Obj["Value_1"].Int;
 		
 		// This loop runs only while time is left after the main pass. It overshoots into the
 		// negative, which is how a partial unit is charged as a full one.
 		while (0 < totalTime)
 		{
-			totalTime -= time2;
-			instantCost += baseCost2;
+			totalTime -= lastTime;
+			instantCost += lastBaseCost;
 		}
 		
 		instantCost = Mathf.Max(5, instantCost);
@@ -3374,13 +3374,13 @@ public class Common : MonoBehaviour
 		{
 			KeyValuePair<string, JSONValue> current = enumerator.Current;
 			int 						itemCode 	= int.Parse (current.Key);
-			JSONObject 			Item 				= current.Value.Obj;
-			if (Item ["Ability_1"].Int == resCode)
+			JSONObject 			item 				= current.Value.Obj;
+			if (item ["Ability_1"].Int == resCode)
 			{
-				int cost = Item ["Cost"].Int;
-				int amount = Item ["Value_1"].Int;
+				int cost = item ["Cost"].Int;
+				int amount = item ["Value_1"].Int;
 				
-				closestItem = Item;
+				closestItem = item;
 				
 				if (amount > needResource)
 					break;
@@ -3524,9 +3524,9 @@ public class Common : MonoBehaviour
 		bool retVal = false;
 
 		//문자수(UTF-8)
-		byte[] utf8_ = System.Text.Encoding.GetEncoding("utf-8").GetBytes(str);
+		byte[] utf8Bytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(str);
 		
-		if (utf8_.Length == str.Length)
+		if (utf8Bytes.Length == str.Length)
 		{
 			retVal = false;
 		}
@@ -3545,9 +3545,9 @@ public class Common : MonoBehaviour
 		// character outside the Basic Multilingual Plane counts twice.
 		bool retVal = false;
 
-		char[] file_ = str.ToCharArray();
+		char[] chars = str.ToCharArray();
 		
-		if ( c_kos_text_max_kingdom_name >= file_.Length && file_.Length >= c_kos_text_min_kingdom_name)
+		if ( c_kos_text_max_kingdom_name >= chars.Length && chars.Length >= c_kos_text_min_kingdom_name)
 		{
 			retVal = false;
 		}
@@ -4123,10 +4123,10 @@ public class Common : MonoBehaviour
 
 	public static string GetUnitName(int troopCode)
 	{
-		JSONObject retVal = ScriptManager.sInstance.GetUnit(troopCode);
-		string trooType = retVal["Name_code"].Str;
+		JSONObject unit = ScriptManager.sInstance.GetUnit(troopCode);
+		string nameKey = unit["Name_code"].Str;
 		
-		return Localization.Get(trooType);
+		return Localization.Get(nameKey);
 	}
 
 	#region 유닛 정보(팝업) 처리 관련
