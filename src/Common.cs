@@ -2860,11 +2860,11 @@ public class Common : MonoBehaviour
 	//총 섹션 30 * 40
 	public static int GetEmpireFieldSection(int x, int y)
 	{
-		// Sections are 20 by 20 cells, numbered from 1 row by row with 30 per row: x 45, y 65
-		// gives 3 * 30 + 2 + 1 = 93. The literals 20 and 30 match MAP_SECTION_SIZE and MAP_WIDTH /
-		// MAP_SECTION_SIZE and must change with them. Results are clamped to 1..1200, the 30 * 40
-		// sections of a 600 by 800 map.
-		int retVal = Mathf.FloorToInt(y / 20) * 30 + Mathf.FloorToInt(x / 20) + 1;
+		// Sections are MAP_SECTION_SIZE (20) by 20 cells, numbered from 1 row by row with 30 per
+		// row: x 45, y 65 gives 3 * 30 + 2 + 1 = 93. The literal 30 is MAP_WIDTH / MAP_SECTION_SIZE
+		// and must change with them. Results are clamped to 1..1200, the 30 * 40 sections of a 600
+		// by 800 map.
+		int retVal = Mathf.FloorToInt(y / MAP_SECTION_SIZE) * 30 + Mathf.FloorToInt(x / MAP_SECTION_SIZE) + 1;
 		
 		if (retVal <= 0)
 		{

@@ -203,7 +203,7 @@ public class GameData : MonoBehaviour
 		return ScriptManager.sInstance.GetVIP(GetMyVIPLevel())[((int)Common.ABILITY_CODE.FREE_TIME).ToString()].Int;
 	}
 
-	public long GetMyGold()					{ return kingdomInfo[5].Long; }
+	public long GetMyGold()					{ return kingdomInfo[(int)Common.KINGDOM_USER_IDX.GOLD].Long; }
 
 	/// <summary>
 	/// The level learnt of that research (rows [code, level] of getResearchInfo), 0 when none.
@@ -285,7 +285,7 @@ public class GameData : MonoBehaviour
 	/// </summary>
 	public long GetResource(Common.RES_IDX idx)
 	{
-		long amount = kingdomData[1].Array[2].Array[(int)idx].Long;
+		long amount = kingdomData[(int)Common.KINGDOM_IDX.KINGDOM_USER].Array[(int)Common.KINGDOM_USER_IDX.RESOURCE].Array[(int)idx].Long;
 		if (idx == Common.RES_IDX.FOOD)
 			amount = Math.Max(0, amount - mAccumulateConsume);
 		return amount;
