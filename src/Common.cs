@@ -3270,9 +3270,7 @@ public class Common : MonoBehaviour
 		
 		int totalTime = GameData.sGameData.ApplyBooster(trap["Time"].Int * numTrap, Common.ABILITY_CODE.SPEED_UP_TRAIN_TRAP);
 
-		int gold = GetInstantGold(totalTime);
-
-		return gold;
+		return GetInstantGold(totalTime);
 	}
 
 	/// <summary>
@@ -4041,9 +4039,7 @@ public class Common : MonoBehaviour
 
 	public static string GetTroopTierName(int troopCode)
 	{
-		string tierName = "T" + (troopCode % 10);
-
-		return tierName;
+		return "T" + (troopCode % 10);
 	}
 
 	public static string GetTroopTypeName(int troopCode)
@@ -4232,9 +4228,7 @@ public class Common : MonoBehaviour
 
 	public static string GetTrapTierName(int trapCode)
 	{
-		string tierName = "T" + (trapCode % 10);
-		
-		return tierName;
+		return "T" + (trapCode % 10);
 	}
 
 	public static string GetTrapTypeName(int trapCode)
