@@ -3250,8 +3250,8 @@ public class Common : MonoBehaviour
 		float boosterRate = GameData.sGameData.ApplyTroopBooster(troopAbilityCode);
 
 		float totalTime = troop["Time"].Int * numTroop;
-		float totalTimeBooste = totalTime * (1 - boosterRate);
-		int instantCost = GetInstantGold((int)totalTimeBooste, true);
+		float boostedTime = totalTime * (1 - boosterRate);
+		int instantCost = GetInstantGold((int)boostedTime, true);
 
 		int taskGoldCost = 0;
 
