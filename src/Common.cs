@@ -1537,14 +1537,14 @@ public class Common : MonoBehaviour
 		{
 			string name = childName[i];
 			
-			Transform childT2 = childT.FindChild(name);
+			Transform nextT = childT.FindChild(name);
 			
-			if (childT2 == null)
+			if (nextT == null)
 			{
 				return null;
 			}
 			
-			childT = childT2;
+			childT = nextT;
 		}
 		
 		return childT.gameObject;
@@ -1622,16 +1622,16 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts at the parent, so go itself is never returned even if its name matches.
+	/// Starts at the parent, so child itself is never returned even if its name matches.
 	/// </summary>
-	public static Transform FindParent(Transform go, string name)
+	public static Transform FindParent(Transform child, string name)
 	{
-		if (go == null)
+		if (child == null)
 		{
 			return null;
 		}
 
-		Transform tr = go;
+		Transform tr = child;
 
 		while (tr != null)
 		{
@@ -1646,16 +1646,16 @@ public class Common : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Also starts at the parent of mat, so mat's own component is not considered.
+	/// Also starts at the parent of child, so child's own component is not considered.
 	/// </summary>
-	public static T FindParent<T>(Transform mat) where T : UnityEngine.Component
+	public static T FindParent<T>(Transform child) where T : UnityEngine.Component
 	{
-		if (mat == null)
+		if (child == null)
 		{
 			return null;
 		}
 		
-		Transform tr = mat;
+		Transform tr = child;
 		
 		while (tr != null)
 		{
@@ -2132,13 +2132,13 @@ public class Common : MonoBehaviour
 	/// number from the build structure table at level - 1, floored at 1, so levels 1 and 2 share an
 	/// icon.
 	/// </summary>
-	public static string GetBuildingIConName(int positionCode, int buildingLevel)
+	public static string GetBuildingIconName(int buildingCode, int buildingLevel)
 	{
-		string assetName	= GetBuildingSpriteName(positionCode);
+		string assetName	= GetBuildingSpriteName(buildingCode);
 
 		int	iconNumber	= 0;
 
-		if (positionCode == (int)BUILDING_CODE.HOSPITAL)
+		if (buildingCode == (int)BUILDING_CODE.HOSPITAL)
 		{
 			if (1 <= buildingLevel && buildingLevel < 5)
 			{
@@ -2166,9 +2166,7 @@ public class Common : MonoBehaviour
 			iconNumber					= ScriptManager.sInstance.GetBuildStruct(Mathf.Max(1, buildingLevel - 1));
 		}
 
-		string	resources			= assetName + "_" + iconNumber;
-
-		return resources;
+		return assetName + "_" + iconNumber;
 	}
 
 	/// <summary>
@@ -2323,9 +2321,9 @@ public class Common : MonoBehaviour
 	/// </summary>
 	public static void DeleteAllChildren(GameObject go)
 	{
-		foreach (Transform go1 in go.transform)
+		foreach (Transform child in go.transform)
 		{
-			GameObject.Destroy (go1.gameObject);
+			GameObject.Destroy (child.gameObject);
 		}
 	}
 
@@ -2539,10 +2537,10 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// workerCode picks the text: a building code, a troop type base code, or one of the literals
-	/// 1000, 2000 and 5000. For 1000, value is a position code looked up in dicGrounds, and the
-	/// text shows the next level, BuildingLevel + 1. Missing grounds, 5000 and unknown codes return
-	/// an empty string.
+	/// workerCode picks the text: a building code, a troop type base code, 1000,
+	/// Const.WORKER_CODE.CRAFT_EQUIPMENT (2000) or WORKER_CODE.PMASTER_1 (5000). For 1000, value is a
+	/// position code looked up in dicGrounds, and the text shows the next level, BuildingLevel + 1.
+	/// Missing grounds, PMASTER_1 and unknown codes return an empty string.
 	/// </summary>
 	public static string ConvertTaskToString(int workerCode, int jobCode, long value)
 	{
@@ -2609,10 +2607,10 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			retVal = Localization.Get(ConvertEquipmentNameKey(jobCode, 1)) + " " + Localization.Get("539");
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 
@@ -2678,10 +2676,10 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			retVal = Localization.Get(ConvertEquipmentNameKey(jobCode, 1)) + " " + Localization.Get("539");
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 
@@ -2689,7 +2687,7 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns null, not an empty string, for 5000, for unknown codes and for missing grounds.
+	/// Returns null, not an empty string, for WORKER_CODE.PMASTER_1, for unknown codes and for missing grounds.
 	/// </summary>
 	public static string ConvertTaskToSpriteName(int workerCode, int jobCode, int value)
 	{
@@ -2737,12 +2735,12 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			{
 				spriteName = "icon_" + jobCode;
 			}
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 	
@@ -2750,7 +2748,7 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns null for 5000, for unknown codes and for missing grounds.
+	/// Returns null for WORKER_CODE.PMASTER_1, for unknown codes and for missing grounds.
 	/// </summary>
 	public static UIAtlas ConvertTaskToAtlas(int workerCode, int jobCode, int value)
 	{
@@ -2798,12 +2796,12 @@ public class Common : MonoBehaviour
 				}
 			}
 			break;
-		case 2000:
+		case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			{
 				retVal = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_EQUIPMENT);
 			}
 			break;
-		case 5000:
+		case (int)WORKER_CODE.PMASTER_1:
 			break;
 		}
 		
@@ -2862,11 +2860,11 @@ public class Common : MonoBehaviour
 	//총 섹션 30 * 40
 	public static int GetEmpireFieldSection(int x, int y)
 	{
-		// Sections are 20 by 20 cells, numbered from 1 row by row with 30 per row: x 45, y 65
-		// gives 3 * 30 + 2 + 1 = 93. The literals 20 and 30 match MAP_SECTION_SIZE and MAP_WIDTH /
-		// MAP_SECTION_SIZE and must change with them. Results are clamped to 1..1200, the 30 * 40
-		// sections of a 600 by 800 map.
-		int retVal = Mathf.FloorToInt(y / 20) * 30 + Mathf.FloorToInt(x / 20) + 1;
+		// Sections are MAP_SECTION_SIZE (20) by 20 cells, numbered from 1 row by row with 30 per
+		// row: x 45, y 65 gives 3 * 30 + 2 + 1 = 93. The literal 30 is MAP_WIDTH / MAP_SECTION_SIZE
+		// and must change with them. Results are clamped to 1..1200, the 30 * 40 sections of a 600
+		// by 800 map.
+		int retVal = Mathf.FloorToInt(y / MAP_SECTION_SIZE) * 30 + Mathf.FloorToInt(x / MAP_SECTION_SIZE) + 1;
 		
 		if (retVal <= 0)
 		{
@@ -2901,19 +2899,19 @@ public class Common : MonoBehaviour
 			// 보상 표시
 			string		retVal		= string.Empty;
 			int			reward		= 0;
-			float		retval		= 0f;
+			float		rewardValue		= 0f;
 			
 			for (int rewardIndex = 1; rewardIndex <= 16; rewardIndex++)
 			{
 				if (rewardIndex == 16 && building["Power"] != null)
 				{
 					reward			= (int)ABILITY_CODE.POWER;
-					retval			= building["Power"].Int;
+					rewardValue			= building["Power"].Int;
 				}
 				else
 				{
 					reward = building["Reward_code_" + rewardIndex].Int;
-					retval = (float)building["Reward_value_" + rewardIndex].Number;
+					rewardValue = (float)building["Reward_value_" + rewardIndex].Number;
 				}
 				
 				if (reward != 0)
@@ -2930,7 +2928,7 @@ public class Common : MonoBehaviour
 					// Format by ability Type, compared with CLASS_CODE values. Type 2 with value 1
 					// shows the name alone. Types 2 and 4 use ":", others use "+ ". Types 1 and 4
 					// add "%".
-					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && retval == 1)
+					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && rewardValue == 1)
 					{
 						continue;
 					}
@@ -2943,7 +2941,7 @@ public class Common : MonoBehaviour
 						retVal += "+ ";
 					}
 					
-					retVal += Common.ConvertCommaNumber(retval);
+					retVal += Common.ConvertCommaNumber(rewardValue);
 					
 					if (ability["Type"].Int == (int)Common.CLASS_CODE.INFANTRY || ability["Type"].Int == (int)Common.CLASS_CODE.ASSASSIN)
 					{
@@ -2954,15 +2952,14 @@ public class Common : MonoBehaviour
 
 			// The frame prefab is looked up by its GAME_OBJECT value as an index into gameObjects.
 			// Its left and right anchors follow the menu root.
-			GameObject babwageInfo	= (GameObject)MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
-			RectTransform trasform	= babwageInfo.GetComponent<RectTransform>();
+			GameObject frameInfo	= MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
 			
-			babwageInfo.transform.SetParent(sprInfoBG.transform, false);
-			babwageInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			babwageInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			GameObject bar											= Common.FindChildObject (babwageInfo, "bar");
-			UILabel labelTitle 										= Common.FindChildObject (babwageInfo, "labelFarm").GetComponent<UILabel> ();
-			UILabel labelText 										= Common.FindChildObject (babwageInfo, "FarmAmount").GetComponent<UILabel> ();
+			frameInfo.transform.SetParent(sprInfoBG.transform, false);
+			frameInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			GameObject bar											= Common.FindChildObject (frameInfo, "bar");
+			UILabel labelTitle 										= Common.FindChildObject (frameInfo, "labelFarm").GetComponent<UILabel> ();
+			UILabel labelText 										= Common.FindChildObject (frameInfo, "FarmAmount").GetComponent<UILabel> ();
 			
 			if (i == currentLevel)
 			{
@@ -3002,19 +2999,19 @@ public class Common : MonoBehaviour
 			// 보상 표시
 			string		retVal			= string.Empty;
 			int			reward			= 0;
-			int			retval			= 0;
+			int			rewardValue			= 0;
 			
 			for (int rewardIndex = 1; rewardIndex <= 4; rewardIndex++)
 			{
 				if (rewardIndex == 4 && researchData["Power"] != null)
 				{
 					reward				= (int)ABILITY_CODE.POWER;
-					retval				= researchData["Power"].Int;
+					rewardValue				= researchData["Power"].Int;
 				}
 				else
 				{
 					reward = researchData["Ability_" + rewardIndex].Int;
-					retval = researchData["Value_" + rewardIndex].Int;
+					rewardValue = researchData["Value_" + rewardIndex].Int;
 				}
 				
 				if (reward != 0)
@@ -3028,7 +3025,7 @@ public class Common : MonoBehaviour
 					
 					retVal += Localization.Get(ability["Name_code"].Str);
 					
-					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && retval == 1)
+					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && rewardValue == 1)
 					{
 						continue;
 					}
@@ -3041,7 +3038,7 @@ public class Common : MonoBehaviour
 						retVal += "+ ";
 					}
 					
-					retVal += Common.ConvertCommaNumber(retval);
+					retVal += Common.ConvertCommaNumber(rewardValue);
 					
 					if (ability["Type"].Int == (int)Common.CLASS_CODE.INFANTRY || ability["Type"].Int == (int)Common.CLASS_CODE.ASSASSIN)
 					{
@@ -3050,16 +3047,15 @@ public class Common : MonoBehaviour
 				}
 			}
 			
-			GameObject babwageInfo	= (GameObject)MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
-			RectTransform trasform	= babwageInfo.GetComponent<RectTransform>();
+			GameObject frameInfo	= MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
 			
-			babwageInfo.transform.SetParent(sprInfoBG.transform, false);
-			babwageInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			babwageInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.transform.SetParent(sprInfoBG.transform, false);
+			frameInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
 			
-			GameObject bar											= Common.FindChildObject (babwageInfo, "bar");
-			UILabel labelTitle 										= Common.FindChildObject (babwageInfo, "labelFarm").GetComponent<UILabel> ();
-			UILabel labelText 										= Common.FindChildObject (babwageInfo, "FarmAmount").GetComponent<UILabel> ();
+			GameObject bar											= Common.FindChildObject (frameInfo, "bar");
+			UILabel labelTitle 										= Common.FindChildObject (frameInfo, "labelFarm").GetComponent<UILabel> ();
+			UILabel labelText 										= Common.FindChildObject (frameInfo, "FarmAmount").GetComponent<UILabel> ();
 
 			
 			if (i == currentLevel)
@@ -3085,32 +3081,32 @@ public class Common : MonoBehaviour
 	/// <summary>
 	/// Same as ShowResearchInfo, but reads skill data.
 	/// </summary>
-	public static void ShowSkillInfo(int researchCode, GameObject sprInfoBG, int currentLevel)
+	public static void ShowSkillInfo(int skillCode, GameObject sprInfoBG, int currentLevel)
 	{
 		NGUITools.DestroyChildren(sprInfoBG.transform);
 		
-		JSONObject 	research	= ScriptManager.sInstance.GetSkillData(researchCode, 1);
-		int			maxLevel	= research["MaxLevel"].Int;
+		JSONObject 	skill	= ScriptManager.sInstance.GetSkillData(skillCode, 1);
+		int			maxLevel	= skill["MaxLevel"].Int;
 		
 		for (int i = 1; i <= maxLevel; i++)
 		{
-			JSONObject	researchData	= ScriptManager.sInstance.GetSkillData(researchCode, i);
+			JSONObject	skillData	= ScriptManager.sInstance.GetSkillData(skillCode, i);
 			// 보상 표시
 			string		retVal			= string.Empty;
 			int			reward			= 0;
-			int			retval			= 0;
+			int			rewardValue			= 0;
 			
 			for (int rewardIndex = 1; rewardIndex <= 4; rewardIndex++)
 			{
-				if (rewardIndex == 4 && researchData["Power"] != null)
+				if (rewardIndex == 4 && skillData["Power"] != null)
 				{
 					reward				= (int)ABILITY_CODE.POWER;
-					retval				= researchData["Power"].Int;
+					rewardValue				= skillData["Power"].Int;
 				}
 				else
 				{
-					reward = researchData["Ability_" + rewardIndex].Int;
-					retval = researchData["Value_" + rewardIndex].Int;
+					reward = skillData["Ability_" + rewardIndex].Int;
+					rewardValue = skillData["Value_" + rewardIndex].Int;
 				}
 				
 				if (reward != 0)
@@ -3124,7 +3120,7 @@ public class Common : MonoBehaviour
 					
 					retVal += Localization.Get(ability["Name_code"].Str);
 					
-					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && retval == 1)
+					if (ability["Type"].Int == (int)Common.CLASS_CODE.ARCHERY && rewardValue == 1)
 					{
 						continue;
 					}
@@ -3137,7 +3133,7 @@ public class Common : MonoBehaviour
 						retVal += "+ ";
 					}
 					
-					retVal += Common.ConvertCommaNumber(retval);
+					retVal += Common.ConvertCommaNumber(rewardValue);
 					
 					if (ability["Type"].Int == (int)Common.CLASS_CODE.INFANTRY || ability["Type"].Int == (int)Common.CLASS_CODE.ASSASSIN)
 					{
@@ -3146,16 +3142,15 @@ public class Common : MonoBehaviour
 				}
 			}
 			
-			GameObject babwageInfo	= (GameObject)MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
-			RectTransform trasform	= babwageInfo.GetComponent<RectTransform>();
+			GameObject frameInfo	= MonoBehaviour.Instantiate(KOSResources.sKOSResources.gameObjects[(int)GAME_OBJECT.ITEM_FRAME_INFO]);
 			
-			babwageInfo.transform.SetParent(sprInfoBG.transform, false);
-			babwageInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
-			babwageInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.transform.SetParent(sprInfoBG.transform, false);
+			frameInfo.GetComponent<UIWidget>().leftAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
+			frameInfo.GetComponent<UIWidget>().rightAnchor.target		= UIMgrMenu.Instance.gameObject.transform;
 			
-			GameObject bar											= Common.FindChildObject (babwageInfo, "bar");
-			UILabel labelTitle 										= Common.FindChildObject (babwageInfo, "labelFarm").GetComponent<UILabel> ();
-			UILabel labelText 										= Common.FindChildObject (babwageInfo, "FarmAmount").GetComponent<UILabel> ();
+			GameObject bar											= Common.FindChildObject (frameInfo, "bar");
+			UILabel labelTitle 										= Common.FindChildObject (frameInfo, "labelFarm").GetComponent<UILabel> ();
+			UILabel labelText 										= Common.FindChildObject (frameInfo, "FarmAmount").GetComponent<UILabel> ();
 			
 			if (i == currentLevel)
 			{
@@ -3255,8 +3250,8 @@ public class Common : MonoBehaviour
 		float boosterRate = GameData.sGameData.ApplyTroopBooster(troopAbilityCode);
 
 		float totalTime = troop["Time"].Int * numTroop;
-		float totalTimeBooste = totalTime * (1 - boosterRate);
-		int instantCost = GetInstantGold((int)totalTimeBooste, true);
+		float boostedTime = totalTime * (1 - boosterRate);
+		int instantCost = GetInstantGold((int)boostedTime, true);
 
 		int taskGoldCost = 0;
 
@@ -3275,9 +3270,7 @@ public class Common : MonoBehaviour
 		
 		int totalTime = GameData.sGameData.ApplyBooster(trap["Time"].Int * numTrap, Common.ABILITY_CODE.SPEED_UP_TRAIN_TRAP);
 
-		int gold = GetInstantGold(totalTime);
-
-		return gold;
+		return GetInstantGold(totalTime);
 	}
 
 	/// <summary>
@@ -3328,17 +3321,17 @@ public class Common : MonoBehaviour
 		}
 		
 		// The list must not be empty here, or the index is -1 and throws.
-		var item2 = jitanItemDescList[jitanItemDescList.Count - 1];
-		JSONObject jitanItemDesc2 = item2.Value.Obj;
-		int baseCost2 = jitanItemDesc2["Cost"].Int;
-		int time2 = jitanItemDescList[jitanItemDescList.Count - 1].Value.Obj["Value_1"].Int;
+		var lastItem = jitanItemDescList[jitanItemDescList.Count - 1];
+		JSONObject lastItemDesc = lastItem.Value.Obj;
+		int lastBaseCost = lastItemDesc["Cost"].Int;
+		int lastTime = jitanItemDescList[jitanItemDescList.Count - 1].Value.Obj["Value_1"].Int;
 		
 		// This loop runs only while time is left after the main pass. It overshoots into the
 		// negative, which is how a partial unit is charged as a full one.
 		while (0 < totalTime)
 		{
-			totalTime -= time2;
-			instantCost += baseCost2;
+			totalTime -= lastTime;
+			instantCost += lastBaseCost;
 		}
 		
 		instantCost = Mathf.Max(5, instantCost);
@@ -3379,13 +3372,13 @@ public class Common : MonoBehaviour
 		{
 			KeyValuePair<string, JSONValue> current = enumerator.Current;
 			int 						itemCode 	= int.Parse (current.Key);
-			JSONObject 			Item 				= current.Value.Obj;
-			if (Item ["Ability_1"].Int == resCode)
+			JSONObject 			item 				= current.Value.Obj;
+			if (item ["Ability_1"].Int == resCode)
 			{
-				int cost = Item ["Cost"].Int;
-				int amount = Item ["Value_1"].Int;
+				int cost = item ["Cost"].Int;
+				int amount = item ["Value_1"].Int;
 				
-				closestItem = Item;
+				closestItem = item;
 				
 				if (amount > needResource)
 					break;
@@ -3529,9 +3522,9 @@ public class Common : MonoBehaviour
 		bool retVal = false;
 
 		//문자수(UTF-8)
-		byte[] utf8_ = System.Text.Encoding.GetEncoding("utf-8").GetBytes(str);
+		byte[] utf8Bytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(str);
 		
-		if (utf8_.Length == str.Length)
+		if (utf8Bytes.Length == str.Length)
 		{
 			retVal = false;
 		}
@@ -3550,9 +3543,9 @@ public class Common : MonoBehaviour
 		// character outside the Basic Multilingual Plane counts twice.
 		bool retVal = false;
 
-		char[] file_ = str.ToCharArray();
+		char[] chars = str.ToCharArray();
 		
-		if ( c_kos_text_max_kingdom_name >= file_.Length && file_.Length >= c_kos_text_min_kingdom_name)
+		if ( c_kos_text_max_kingdom_name >= chars.Length && chars.Length >= c_kos_text_min_kingdom_name)
 		{
 			retVal = false;
 		}
@@ -3652,7 +3645,7 @@ public class Common : MonoBehaviour
 	}
 	#endregion
 
-	public static IEnumerator KingDomPreTextureLoad()
+	public static IEnumerator KingdomPreTextureLoad()
 	{		
 		yield return null;
 	}
@@ -3718,9 +3711,9 @@ public class Common : MonoBehaviour
 		return false;
 	}
 
-	public static bool isOmmitBoosts(int code)
+	public static bool isOmitBoosts(int code)
 	{
-		List<int> ommitItemCodes = new List<int>()
+		List<int> omitItemCodes = new List<int>()
 		{
 			10101014,
 			10101015,
@@ -3742,7 +3735,7 @@ public class Common : MonoBehaviour
 			10101066,
 		};
 
-		foreach (var omit in ommitItemCodes)
+		foreach (var omit in omitItemCodes)
 		{
 			if (omit == code)
 			{
@@ -4046,9 +4039,7 @@ public class Common : MonoBehaviour
 
 	public static string GetTroopTierName(int troopCode)
 	{
-		string tierName = "T" + (troopCode % 10);
-
-		return tierName;
+		return "T" + (troopCode % 10);
 	}
 
 	public static string GetTroopTypeName(int troopCode)
@@ -4128,10 +4119,10 @@ public class Common : MonoBehaviour
 
 	public static string GetUnitName(int troopCode)
 	{
-		JSONObject retVal = ScriptManager.sInstance.GetUnit(troopCode);
-		string trooType = retVal["Name_code"].Str;
+		JSONObject unit = ScriptManager.sInstance.GetUnit(troopCode);
+		string nameKey = unit["Name_code"].Str;
 		
-		return Localization.Get(trooType);
+		return Localization.Get(nameKey);
 	}
 
 	#region 유닛 정보(팝업) 처리 관련
@@ -4237,9 +4228,7 @@ public class Common : MonoBehaviour
 
 	public static string GetTrapTierName(int trapCode)
 	{
-		string tierName = "T" + (trapCode % 10);
-		
-		return tierName;
+		return "T" + (trapCode % 10);
 	}
 
 	public static string GetTrapTypeName(int trapCode)
@@ -4349,7 +4338,7 @@ public class Common : MonoBehaviour
 	}
 
 	//테스트 서버가 아니면 appsflayer 서버로 보냄
-	public static bool IsAppsFlayer()
+	public static bool IsAppsFlyer()
 	{
 		// All three must hold: a release build, not a game master, and connected to the RELEASE
 		// server.
