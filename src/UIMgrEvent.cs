@@ -390,7 +390,7 @@ public class UIMgrEvent : UIMgrRoot
                 }
                 else
                 {
-                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[96]) as GameObject;
+                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_POINT]) as GameObject;
                     UILabel lblInfo = Common.FindChildObject(goInfobox, "lblCondition").GetComponent<UILabel>();
                     UILabel lblReward = Common.FindChildObject(goInfobox, "lblPoint").GetComponent<UILabel>();
 
@@ -431,7 +431,7 @@ public class UIMgrEvent : UIMgrRoot
                     }
                 }
                 else if (eventCode == (int)Common.EVENT_CODE.tower) {
-                    GameObject panel = Instantiate(KOSResources.sKOSResources.gameObjects[107]) as GameObject;
+                    GameObject panel = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_RULER]) as GameObject;
                     if (mTowerInfo != null) {
 						List<Tower> tower = new List<Tower> ();
 
@@ -1210,7 +1210,7 @@ public class UIMgrEvent : UIMgrRoot
                 if (jent[1].Int == (int)Common.EVENT_CODE.weekly)
                     continue;
 
-                GameObject go = Instantiate(KOSResources.sKOSResources.gameObjects[78]) as GameObject;
+                GameObject go = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]) as GameObject;
                 go.transform.SetParent(grid.transform, false);
 
                 go.GetComponent<ControlItemEvent>().SetData(jent);
@@ -1218,7 +1218,7 @@ public class UIMgrEvent : UIMgrRoot
             }
 
 			{
-				GameObject go_wk = Instantiate(KOSResources.sKOSResources.gameObjects[78]) as GameObject;
+				GameObject go_wk = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]) as GameObject;
 				go_wk.transform.SetParent(grid.transform, false);
 
 
@@ -1246,7 +1246,7 @@ public class UIMgrEvent : UIMgrRoot
 						// still set.
 						id = -1;
 						// 50 is the kind that CallbackGetEventInfo routes to the weekly screen.
-						kind = 50;
+						kind = (int)Common.EVENT_CODE.weekly;
 						inProgress = 99;
 						start = 0;
 						end = 0;
@@ -1260,7 +1260,7 @@ public class UIMgrEvent : UIMgrRoot
 					{
 
 						id = jArr[0].Long;
-						kind = 50;
+						kind = (int)Common.EVENT_CODE.weekly;
 
 						Common.WEEKLY_EVENT_TYPE wtype = (Common.WEEKLY_EVENT_TYPE)jArr[0].Int;
 
@@ -1424,7 +1424,7 @@ public class UIMgrEvent : UIMgrRoot
 
             int event_kind = (int)mCurrentEventInfo[0].Array[1].Int;
             // Kind 50 opens the weekly screen instead of contentInfo.
-            if (event_kind != 50)
+            if (event_kind != (int)Common.EVENT_CODE.weekly)
             {
                 ChangePanel(contentInfo, true);
             }
