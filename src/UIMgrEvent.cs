@@ -133,7 +133,7 @@ public class UIMgrEvent : UIMgrRoot
             // mCurrentEventInfo[0] is the event row (0 id, 1 code) and [1] is the personal [point,
             // reward level] pair.
             JSONArray eventInfo = mCurrentEventInfo[0].Array;
-            int eventCode = (int)eventInfo[1].Int;
+            int eventCode = eventInfo[1].Int;
 
             JSONArray personal = mCurrentEventInfo[1].Array;
             int point = personal[0].Int;
@@ -163,7 +163,7 @@ public class UIMgrEvent : UIMgrRoot
                         // the points, and field 7 is the ruler UID compared with the player's.
                         if (sanctuary.Length >= 16)
                         {
-                            p = (int)sanctuary[15].Int;
+                            p = sanctuary[15].Int;
                             string uid = sanctuary[7].Str;
                             if (uid == GameData.sGameData.GetMyUID().ToString())
                             {
@@ -207,10 +207,10 @@ public class UIMgrEvent : UIMgrRoot
 						}
 						// Field 13 is the tie-break type, field 1 the level, field 15 the points
 						// and field 7 the ruler UID.
-						t.type = (int)towerData[13].Int;
-						t.lv = (int)towerData [1].Int;
+						t.type = towerData[13].Int;
+						t.lv = towerData [1].Int;
 
-						t.point = (int)towerData [15].Int;
+						t.point = towerData [15].Int;
 						t.ruler = towerData [7].Str;
 
 						tower.Add(t);
@@ -398,8 +398,8 @@ public class UIMgrEvent : UIMgrRoot
                     // Each key is an ability id as text; its value holds Count and Point.
                     int kind = int.Parse(cur.Key);
                     JSONObject val = cur.Value.Obj;
-                    int count = (int)val["Count"].Int;
-                    int reward = (int)val["Point"].Int;
+                    int count = val["Count"].Int;
+                    int reward = val["Point"].Int;
 
                     JSONObject ability = ScriptManager.sInstance.GetAbility(kind);
                     lblInfo.text = Localization.Get(ability["Name_code"].Str);
@@ -416,7 +416,7 @@ public class UIMgrEvent : UIMgrRoot
                     if (mSanctuaryInfo != null) {
 						GameObject goTemp = (GameObject)Instantiate(goItemEventSanctuary);
 						for (int i = 0; i < mSanctuaryInfo.Length; ++i) {
-							JSONArray data = (JSONArray)mSanctuaryInfo [i].Array;
+							JSONArray data = mSanctuaryInfo [i].Array;
 							GameObject rul = Common.FindChildObject (goTemp, new string[] { i.ToString(), "lblRulerName" });
 							if (data.Length >= 16) {
 								// The ruler label is field 10, prefixed with field 12 in brackets
@@ -471,7 +471,7 @@ public class UIMgrEvent : UIMgrRoot
 
 			UITable tbl = Common.FindChildObject(contentPrizelist, new string[] { "Scroll View", "Table" }).GetComponent<UITable>();
 			JSONArray eventInfo = mCurrentEventInfo[0].Array;
-			int eventCode = (int)eventInfo[1].Int;
+			int eventCode = eventInfo[1].Int;
 
 			JSONArray personal = mCurrentEventInfo[1].Array;
 			int point = personal[0].Int;
@@ -542,8 +542,8 @@ public class UIMgrEvent : UIMgrRoot
 				// point-tier rewards must fill their slots contiguously.
 				for (int j = 1; j <= 5; j++)
 				{
-					int re = (int)rew["Reward_" + j].Int;
-					int c = (int)rew["Count_" + j].Int;
+					int re = rew["Reward_" + j].Int;
+					int c = rew["Count_" + j].Int;
 					
 					if (re == 0)
 						break;
@@ -657,8 +657,8 @@ public class UIMgrEvent : UIMgrRoot
                             // allowed.
                             for (int j = 10; j >= 1; j--)
 							{
-								int re = (int)rew["Reward_" + j].Int;
-								int c = (int)rew["Count_" + j].Int;
+								int re = rew["Reward_" + j].Int;
+								int c = rew["Count_" + j].Int;
 								
 								if (re == 0){
                                     continue;
@@ -744,8 +744,8 @@ public class UIMgrEvent : UIMgrRoot
 					
 					for (int j = 10; j >= 1; j--)
 					{
-						int re = (int)rew["Reward_" + j].Int;
-						int c = (int)rew["Count_" + j].Int;
+						int re = rew["Reward_" + j].Int;
+						int c = rew["Count_" + j].Int;
 						
 						if (re == 0){
                             continue;
@@ -811,7 +811,7 @@ public class UIMgrEvent : UIMgrRoot
         gEvent.GetComponent<ControlItemEvent>().SetData(mCurrentEventInfo[0].Array);
 
         JSONArray eventInfo = mCurrentEventInfo[0].Array;
-        int eventCode = (int)eventInfo[1].Int;
+        int eventCode = eventInfo[1].Int;
 
         JSONArray personal = mCurrentEventInfo[1].Array;
         int point = personal[0].Int;
@@ -855,7 +855,7 @@ public class UIMgrEvent : UIMgrRoot
                     JSONArray jarr = mCurrentEventRankingInfo[i].Array[1].Array;
 
 					bool rank_exist = false;
-                    for (int j = (int)jarr.Length - 1; j >= 0; j--)
+                    for (int j = jarr.Length - 1; j >= 0; j--)
                     {
 						rank_exist = true;
 						GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
@@ -878,9 +878,9 @@ public class UIMgrEvent : UIMgrRoot
                         // more fields add 3, a bracketed prefix shown when non-empty, and 4, a
                         // mark id.
                         JSONArray ranking = jarr[j].Array;
-                        int rank = (int)ranking[2].Int;
+                        int rank = ranking[2].Int;
                         string name = ranking[0].Str;
-                        int score = (int)ranking[1].Int;
+                        int score = ranking[1].Int;
 
                         if (ranking.Length >= 5)
                         {
@@ -964,7 +964,7 @@ public class UIMgrEvent : UIMgrRoot
                 JSONArray jarr = mCurrentEventRankingInfo[i].Array[1].Array;
 
 				bool rank_exist = false;
-                for (int j = (int)jarr.Length - 1; j >= 0; j--)
+                for (int j = jarr.Length - 1; j >= 0; j--)
                 {
 					rank_exist = true;
 					GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
@@ -982,9 +982,9 @@ public class UIMgrEvent : UIMgrRoot
                     goRanking.GetComponent<UIWidget>().rightAnchor.absolute = -5;
                     
                     JSONArray ranking = jarr[j].Array;
-                    int rank = (int)ranking[2].Int;
+                    int rank = ranking[2].Int;
                     string name = ranking[0].Str;
-                    int score = (int)ranking[1].Int;
+                    int score = ranking[1].Int;
 
                     if (ranking.Length >= 5)
                     {
@@ -1058,7 +1058,7 @@ public class UIMgrEvent : UIMgrRoot
 			lblLevel0.text = Localization.Get("2168");
 			obj_noranking = Common.FindChildObject (panelRankingHead [0], "lblNoRanking").gameObject;
 			NGUITools.DestroyChildren(gridRanks.transform);
-			for (int i = (int)mCurrentEventRankingInfo.Length - 1; i >= 0; i--)
+			for (int i = mCurrentEventRankingInfo.Length - 1; i >= 0; i--)
             {
 				GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
 				UILabel lblRanking = Common.FindChildObject(goRanking, "lblRanking").GetComponent<UILabel>();
@@ -1075,9 +1075,9 @@ public class UIMgrEvent : UIMgrRoot
                 goRanking.GetComponent<UIWidget>().rightAnchor.absolute = -5;
 
                 JSONArray jarr = mCurrentEventRankingInfo[i].Array;
-                int rank = (int)jarr[2].Int;
+                int rank = jarr[2].Int;
                 string name = jarr[0].Str;
-                int score = (int)jarr[1].Int;
+                int score = jarr[1].Int;
 
                 if (jarr.Length >= 5)
                 {
@@ -1422,7 +1422,7 @@ public class UIMgrEvent : UIMgrRoot
             mSanctuaryInfo = json[2].Array;
             mTowerInfo = json[3].Array;
 
-            int event_kind = (int)mCurrentEventInfo[0].Array[1].Int;
+            int event_kind = mCurrentEventInfo[0].Array[1].Int;
             // Kind 50 opens the weekly screen instead of contentInfo.
             if (event_kind != (int)Common.EVENT_CODE.weekly)
             {
