@@ -53,7 +53,7 @@ public class UIMgrEvent : UIMgrRoot
 
     UITexture eventIcon;
 
-    static Network.ActionCallback bak;
+    static Network.ActionCallback sCallbackWeeklyCollect;
 
     /// <summary>
     /// Per-tower values taken from mTowerInfo for sorting and display. The second tower pass fills
@@ -542,13 +542,13 @@ public class UIMgrEvent : UIMgrRoot
 				// point-tier rewards must fill their slots contiguously.
 				for (int j = 1; j <= 5; j++)
 				{
-					int re = rew["Reward_" + j].Int;
-					int c = rew["Count_" + j].Int;
+					int rewardCode = rew["Reward_" + j].Int;
+					int rewardCount = rew["Count_" + j].Int;
 					
-					if (re == 0)
+					if (rewardCode == 0)
 						break;
 					
-					JSONObject item = ScriptManager.sInstance.GetItem(re);
+					JSONObject item = ScriptManager.sInstance.GetItem(rewardCode);
 					
 					GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
 					prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
@@ -562,9 +562,9 @@ public class UIMgrEvent : UIMgrRoot
 					
 					UISprite iconPic = Common.FindChildObject(prefab, "icon").GetComponent<UISprite>();
 					
-					iconPic.spriteName = "icon_" + re;
+					iconPic.spriteName = "icon_" + rewardCode;
 					name.text += Localization.Get(item["Name_Code"].Str);
-					no.text = Common.ConvertCommaNumber(c);
+					no.text = Common.ConvertCommaNumber(rewardCount);
 					prefab.transform.SetParent(table.transform, false);
 				}
 				
@@ -657,17 +657,17 @@ public class UIMgrEvent : UIMgrRoot
                             // allowed.
                             for (int j = 10; j >= 1; j--)
 							{
-								int re = rew["Reward_" + j].Int;
-								int c = rew["Count_" + j].Int;
+								int rewardCode = rew["Reward_" + j].Int;
+								int rewardCount = rew["Count_" + j].Int;
 								
-								if (re == 0){
+								if (rewardCode == 0){
                                     continue;
                                 }
 
                                 if (eventCode == (int)Common.EVENT_CODE.tower)
 								{
 								
-									JSONObject item = ScriptManager.sInstance.GetAbility(re);
+									JSONObject item = ScriptManager.sInstance.GetAbility(rewardCode);
 									
 									GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
 									prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
@@ -688,7 +688,7 @@ public class UIMgrEvent : UIMgrRoot
 									}
 									iconPic.spriteName = item["Asset"].Str;
 									name.text = Localization.Get(item["Name_code"].Str) + " (" + Localization.Get("581") + ")";	// 所有者
-									no.text = "+ " + Common.ConvertCommaNumber(c) + "%";
+									no.text = "+ " + Common.ConvertCommaNumber(rewardCount) + "%";
 									prefab.transform.SetParent(table.gameObject.transform, false);
 								}
 							}
@@ -744,14 +744,14 @@ public class UIMgrEvent : UIMgrRoot
 					
 					for (int j = 10; j >= 1; j--)
 					{
-						int re = rew["Reward_" + j].Int;
-						int c = rew["Count_" + j].Int;
+						int rewardCode = rew["Reward_" + j].Int;
+						int rewardCount = rew["Count_" + j].Int;
 						
-						if (re == 0){
+						if (rewardCode == 0){
                             continue;
                         }
 
-						JSONObject item = ScriptManager.sInstance.GetItem(re);
+						JSONObject item = ScriptManager.sInstance.GetItem(rewardCode);
 						
 						GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
 						prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
@@ -764,9 +764,9 @@ public class UIMgrEvent : UIMgrRoot
 						UILabel no = Common.FindChildObject(prefab, "lblValue").GetComponent<UILabel>();
 						
 						UISprite iconPic = Common.FindChildObject(prefab, "icon").GetComponent<UISprite>();
-						iconPic.spriteName = "icon_" + re;
+						iconPic.spriteName = "icon_" + rewardCode;
 						name.text = Localization.Get(item["Name_Code"].Str);
-						no.text = Common.ConvertCommaNumber(c);
+						no.text = Common.ConvertCommaNumber(rewardCount);
 						prefab.transform.SetParent(table.gameObject.transform, false);
 					}
 					
@@ -1228,7 +1228,7 @@ public class UIMgrEvent : UIMgrRoot
                 {
 					long curTime = GameData.sGameData.GetDBTimestamp();
 					JSONArray jArr = j[1].Array;
-					JSONArray json1 = new JSONArray();
+					JSONArray eventRow = new JSONArray();
 					long id;
 					int kind;
 					int inProgress;
@@ -1252,7 +1252,7 @@ public class UIMgrEvent : UIMgrRoot
 						end = 0;
 						jTime = 0;
 
-						go_wk.GetComponent<ControlItemEvent>().Func = OnClickWeeklyEventItem_NotDeclaired;
+						go_wk.GetComponent<ControlItemEvent>().Func = OnClickWeeklyEventItem_NotDeclared;
 
 						go_wk.SetActive(false);
 					}
@@ -1267,11 +1267,11 @@ public class UIMgrEvent : UIMgrRoot
 						// Subtracting DateTimes ignores their Kind, so the parsed clock time is
 						// counted in seconds as if it were UTC. These seconds are compared with
 						// GetDBTimestamp below.
-						TimeSpan eSpan = DateTime.Parse(jArr[10].Str) - UNIX_EPOCH;
-						start = (long)eSpan.TotalSeconds;
+						TimeSpan startSpan = DateTime.Parse(jArr[10].Str) - UNIX_EPOCH;
+						start = (long)startSpan.TotalSeconds;
 
-						TimeSpan sSpan = DateTime.Parse(jArr[11].Str) - UNIX_EPOCH;
-						end = (long)sSpan.TotalSeconds;
+						TimeSpan endSpan = DateTime.Parse(jArr[11].Str) - UNIX_EPOCH;
+						end = (long)endSpan.TotalSeconds;
                         // jTime is the same start time as start.
                         jTime = (long)(DateTime.Parse(jArr[10].Str) - UNIX_EPOCH).TotalSeconds;
 
@@ -1311,19 +1311,19 @@ public class UIMgrEvent : UIMgrRoot
 
 					// Positional row passed to SetData: id, kind, state, start, end, empire code,
 					// time, an empty array and 0.
-					json1.Add(id);
-					json1.Add(kind);
-					json1.Add(inProgress);
-					json1.Add(start);
-					json1.Add(end);
-					json1.Add(empireType);
+					eventRow.Add(id);
+					eventRow.Add(kind);
+					eventRow.Add(inProgress);
+					eventRow.Add(start);
+					eventRow.Add(end);
+					eventRow.Add(empireType);
 
-					json1.Add(jTime);
+					eventRow.Add(jTime);
 
-					json1.Add(new JSONArray());
-                    json1.Add(0);
+					eventRow.Add(new JSONArray());
+                    eventRow.Add(0);
 
-                    go_wk.GetComponent<ControlItemEvent>().SetData(json1);
+                    go_wk.GetComponent<ControlItemEvent>().SetData(eventRow);
                 }
                 , null, true, true, false);
             }
@@ -1356,7 +1356,7 @@ public class UIMgrEvent : UIMgrRoot
         www.Dispose();
     }
 
-    public void OnClickWeeklyEventItem_NotDeclaired(JSONArray data)
+    public void OnClickWeeklyEventItem_NotDeclared(JSONArray data)
     {
         UIMgrMenu.Instance.AddInfoErrorPopUp(Localization.Get("2165"), Localization.Get("285"));
     }
@@ -1375,19 +1375,19 @@ public class UIMgrEvent : UIMgrRoot
             else
             {
 
-                JSONArray nevent_info = new JSONArray();
+                JSONArray eventInfo = new JSONArray();
 
-                nevent_info.Add(json);
+                eventInfo.Add(json);
 
                 JSONArray personalPoint = new JSONArray();
                 // No personal record comes with this request, so point and reward level are both
                 // 0.
                 personalPoint.Add(0);
                 personalPoint.Add(0);
-                nevent_info.Add(personalPoint);
+                eventInfo.Add(personalPoint);
 
 
-                mCurrentEventInfo = nevent_info;
+                mCurrentEventInfo = eventInfo;
                 ChangePanel(contentInfo, true);
             }
         }
@@ -1398,7 +1398,7 @@ public class UIMgrEvent : UIMgrRoot
     {
         // The callback is created once and stored in a static field shared by every instance. It
         // must not capture instance state; it uses only UIMgrMenu.Instance.
-        Network.sNetwork.Send("getCurrentWeeklyEvent", new JSONObject(), bak ?? (bak = (JSONArray j) =>
+        Network.sNetwork.Send("getCurrentWeeklyEvent", new JSONObject(), sCallbackWeeklyCollect ?? (sCallbackWeeklyCollect = (JSONArray j) =>
         {
             if (j[1].Array.Length == 0)
             {
