@@ -179,7 +179,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 	/// </summary>
 	public GameObject invenfunc()
 	{
-		GameObject go = GameObject.Instantiate (KOSResources.sKOSResources.gameObjects [109]);
+		GameObject go = GameObject.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_INVEN_SLOT_2]);
 
 		// Set delegate for each item
 		const int ITEM_COUNT = 3;
@@ -559,7 +559,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 	/// series key or an event key. The sprite and the label both send the same click.
 	/// </summary>
 	private GameObject CreateCraftPanelButton(Transform panel, Transform parent, string buttonName, string buttonFunc, string title, UIAtlas iconAtlas, string iconSprite, string period = null) {
-		GameObject obj = GameObject.Instantiate (KOSResources.sKOSResources.gameObjects [89]);
+		GameObject obj = GameObject.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BTN_EQUIPMENT_SERIES]);
 		Transform objT = obj.transform;
 		objT.SetParent (parent, false);
 		Transform tfSprite = objT.FindChild ("Sprite");
@@ -898,7 +898,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 		if( itemNum == 0 )
 		{
-			UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, 261.ToString(), string.Empty, null, CallbackConfirmExpandMaterialInventorySlot );
+			UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, ((int)Common.ABILITY_CODE.EXPAND_MATERIAL_INVENTORY_SLOT).ToString(), string.Empty, null, CallbackConfirmExpandMaterialInventorySlot );
 		}
 		else
 		{
