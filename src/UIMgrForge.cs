@@ -815,12 +815,10 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 	public JSONArray GetItemJsonArray( long itemID )
 	{
-		JSONArray result;
 		for (int i = 0; i < mItems.Length; i++) {
 			JSONArray item = mItems [i].Array;
 			if (item [0].Long == itemID) {
-				result = item;
-				return result;
+				return item;
 			}
 		}
 
@@ -1293,8 +1291,8 @@ public class UIMgrForge : UIMgrBuildingRoot
 		}
 
 		JSONObject obj = new JSONObject ();
-		obj.Add ("eventKey", (int)eventDialog.eventKey);
-		obj.Add ("itemCount", (int)eventDialog.GetAmountToConsume(isPlural));
+		obj.Add ("eventKey", eventDialog.eventKey);
+		obj.Add ("itemCount", eventDialog.GetAmountToConsume(isPlural));
 		Network.sNetwork.Send("storeWeeklyEventItem", obj, CallbackConsumeEventItems);
 	}
 
@@ -1318,7 +1316,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 	private void TradeEventItem()
 	{
 		JSONObject obj = new JSONObject ();
-		obj.Add ("eventKey", (int)eventDialog.eventKey);
+		obj.Add ("eventKey", eventDialog.eventKey);
 		Network.sNetwork.Send ("tradeWeeklyEventItem", obj, CallbackTradeEventItem);
 	}
 
@@ -1369,7 +1367,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 		panelTradeResult.SetActive (true);
 
 		JSONObject obj2 = new JSONObject();
-		obj2.Add("eventKey", (int)eventDialog.eventKey);
+		obj2.Add("eventKey", eventDialog.eventKey);
 		Network.sNetwork.Send("getWeeklyEventItem", obj2, CallbackOpenEventDialog);
 	}
 
