@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The forge's inventory grid row (gameObjects[109]): draws the rows of inven its cells point at
-/// into the PanelEquipment cells, which UIMgrForge.invenfunc names "0".."2".
+/// The forge's inventory grid row (GAME_OBJECT.PANEL_INVEN_SLOT_2): draws the rows of inven its cells point at
+/// into the PanelEquipment cells, which UIMgrForge.CreateInvenSlotRow names "0".."2".
 /// </summary>
 public class ItemInvenSlotCell : UIReuseScrollViewCell
 {

@@ -35,9 +35,9 @@ public class UIForgeComposeDialog
 		Common.FindChildObject(mPanel, "panelEquipment").GetComponent<PanelEquipment>().SetData(item);
 	}
 
-	public void SetDiscomposeMode(bool flag)
+	public void SetDiscomposeMode(bool isDiscompose)
 	{
-		isDiscomposeMode = flag;
+		isDiscomposeMode = isDiscompose;
 	}
 
 	/// <summary>

@@ -74,7 +74,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 		ChangePanel (panelMain, true);
 
-		Common.InitResueGridData (invenfunc, new GameObject[] {
+		Common.InitResueGridData (CreateInvenSlotRow, new GameObject[] {
 			inventories [0].gridObj, inventories [1].gridObj, inventories [2].gridObj
 		});
 
@@ -177,7 +177,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 	/// Builds one reusable grid row. Cells are renamed "0".."2", and each passes its own cell
 	/// object to OnClickItemInInven.
 	/// </summary>
-	public GameObject invenfunc()
+	public GameObject CreateInvenSlotRow()
 	{
 		GameObject go = GameObject.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_INVEN_SLOT_2]);
 
@@ -457,7 +457,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 				if (equipmentInfo [1].Int == (int)Common.CRAFT_COL_KEY.COMPOSE_ITEM) {
 					JSONArray compose = equipmentInfo [3].Array;
 					int eventKey = compose [2].Int;
-					if (!IsEventEquimetCraft (eventKey))
+					if (!IsEventEquipmentCraft (eventKey))
 						continue;
 
 					int applyType = compose [17].Int;
@@ -689,11 +689,11 @@ public class UIMgrForge : UIMgrBuildingRoot
 			long id = item[0].Long;
 			int code = item[1].Int;
 			int amount = item[2].Int;
-			int qty = item[4].Int;
+			int grade = item[4].Int;
 
 			bool isExist = false;
 			// Outside the event tab, entries with field 4 above 5 are never shown.
-			if (!isEvent && qty > 5)
+			if (!isEvent && grade > 5)
 				continue;
 
 			if (isOrb && item[3].Int == 2)
@@ -704,7 +704,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 			for(int k=0; k<anchorItems.Length; k++)
 			{
 				JSONArray anchorItem = anchorItems[k].Array;
-				if (anchorItem[1].Int == code && anchorItem[4].Int == qty )
+				if (anchorItem[1].Int == code && anchorItem[4].Int == grade )
 				{
 					isExist = true;
 					break;
@@ -722,31 +722,31 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 			// Row layout: [id, code, summed amount, 1, field 4]. Other code indexes rows by these
 			// positions.
-			JSONArray anchorItem2 = new JSONArray();
-			anchorItem2.Add ((double)id);
-			anchorItem2.Add ((double)code);
-			anchorItem2.Add ((double)amount);
-			anchorItem2.Add ((double)1);
-			anchorItem2.Add ((double)qty);
+			JSONArray mergedItem = new JSONArray();
+			mergedItem.Add ((double)id);
+			mergedItem.Add ((double)code);
+			mergedItem.Add ((double)amount);
+			mergedItem.Add ((double)1);
+			mergedItem.Add ((double)grade);
 
 			int sum = amount;
 			for(int j = i+1; j < mItems.Length; j++)
 			{
-				JSONArray item2 = mItems[j].Array;
+				JSONArray sameItem = mItems[j].Array;
 
-				if (item2[1].Int == code && item2[4].Int == qty) {
-					if ( !isOrb || item2[3].Int == 1 )
-						sum += item2[2].Int;
+				if (sameItem[1].Int == code && sameItem[4].Int == grade) {
+					if ( !isOrb || sameItem[3].Int == 1 )
+						sum += sameItem[2].Int;
 				}
 			}
-			anchorItem2[2].Int = sum;
-			anchorItems.Add(anchorItem2);
+			mergedItem[2].Int = sum;
+			anchorItems.Add(mergedItem);
 		}
 		// Sorts in descending order of field 4, so the highest grade comes first.
 		anchorItems.GetList().Sort(ItemCompare);
 
 		// Fills 60 rows of three cells each, so detail indexes run from 0 to 179. Three matches
-		// the three cells that invenfunc builds per row.
+		// the three cells that CreateInvenSlotRow builds per row.
 		for (int i = 1; i <= 60; i++)
 		{
 			ItemCellData cellData = new ItemCellData();
@@ -1051,7 +1051,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 		});
 	}
 
-	public GameObject CreateEqupimentCraftScrollItem()
+	public GameObject CreateEquipmentCraftScrollItem()
 	{
 		return GameObject.Instantiate (panelEquipprefab);
 	}
@@ -1176,8 +1176,8 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 	public static long GetSilver()
 	{
-		JSONArray kindomInfo = GameData.sGameData.kingdomData[1].Array;
-		JSONArray capitalInfo = kindomInfo [2].Array;
+		JSONArray kingdomInfo = GameData.sGameData.kingdomData[1].Array;
+		JSONArray capitalInfo = kingdomInfo [2].Array;
 		return (long) capitalInfo [5].Number;
 	}
 
@@ -1213,10 +1213,10 @@ public class UIMgrForge : UIMgrBuildingRoot
 		}
 	}
 
-	public void SetDiscomposeModeOfDialog(bool flag)
+	public void SetDiscomposeModeOfDialog(bool isDiscompose)
 	{
 		if (composeDialog != null) {
-			composeDialog.SetDiscomposeMode (flag);
+			composeDialog.SetDiscomposeMode (isDiscompose);
 		}
 	}
 
@@ -1263,13 +1263,13 @@ public class UIMgrForge : UIMgrBuildingRoot
 		}
 
 		JSONArray eventItem = json [1].Array;
-		int key = eventItem [4].Int;
-		eventDialog.UpdateInterfaces (eventItem [2].Int, eventItem [3].Int, key, eventItem[5].Int, eventItem [6].Str);
+		int stored = eventItem [4].Int;
+		eventDialog.UpdateInterfaces (eventItem [2].Int, eventItem [3].Int, stored, eventItem[5].Int, eventItem [6].Str);
 
 		// When the stored count reaches needAmount, the trade happens without asking. Each
 		// successful trade re-fetches the event state, so trading repeats while the count still
 		// reaches needAmount.
-		if (key >= eventDialog.needAmount) {
+		if (stored >= eventDialog.needAmount) {
 			TradeEventItem ();
 		}
 	}
@@ -1308,7 +1308,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 		}
 
 		JSONArray eventItem = json [1].Array;
-		int key = eventItem [4].Int;
+		int stored = eventItem [4].Int;
 
 		CallbackOpenEventDialog (json);
 	}
@@ -1374,7 +1374,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 	/// <summary>
 	/// An event has equipment to craft when some equipment's Series equals the event key as text.
 	/// </summary>
-	private bool IsEventEquimetCraft(int eventKey) {
+	private bool IsEventEquipmentCraft(int eventKey) {
 		JSONObject equipments = ScriptManager.sInstance.GetEquipments ();
 
 		foreach (KeyValuePair< string, JSONValue > pair in equipments) {
@@ -1390,16 +1390,16 @@ public class UIMgrForge : UIMgrBuildingRoot
 	/// is built.
 	/// </summary>
 	private void EquipmentCraftNone() {
-		GameObject tf = Common.FindChildObject (panelEquipmentSeries, new string[] {
+		GameObject grid = Common.FindChildObject (panelEquipmentSeries, new string[] {
 			"panelDetail",
 			"Grid"
 		});
 		GameObject lblNoCraft = Common.FindChildObject (panelEquipmentSeries, "lblNoCraft");
 
-		if( lblNoCraft == null || tf == null )
+		if( lblNoCraft == null || grid == null )
 			return;
 
-		if( tf.transform.childCount <= 0 ) {
+		if( grid.transform.childCount <= 0 ) {
 			lblNoCraft.SetActive(true);
 		}
 		else {
