@@ -176,7 +176,7 @@ public class UIMgrItem : UIMgrRoot
 		JSONObject param = new JSONObject();
 
         // Inventory 2 is the one CallbackGetInventory stores into mMyInventory[2].
-        param.Add("invenCode", 2);
+        param.Add("invenCode", (int)Common.INVEN_CODE.consumable);
 
         Network.sNetwork.Send("getInventory", param, delegate (JSONArray data)
         {
@@ -598,17 +598,17 @@ public class UIMgrItem : UIMgrRoot
 
         switch(itemCode)
         {
-            case 10101157:
+            case (int)Common.ITEM_ICON_ID.GOLD_TESTAMENT:
                 panelItem = Common.FindChildObject(Content2, "panelItems");
                 ncate = 2;
                 break;
 
-            case 10101158:
+            case (int)Common.ITEM_ICON_ID.ADVANCED_BUILD:
                 panelItem = Common.FindChildObject(Content2, "panelItems");
                 ncate = 2;
                 break;
 
-            case 10101156:
+            case (int)Common.ITEM_ICON_ID.BOOKMARK:
                 panelItem = Common.FindChildObject(Content5, "panelItems");
                 ncate = 5;
                 break;
@@ -791,7 +791,7 @@ public class UIMgrItem : UIMgrRoot
 		{
 			JSONArray items = (JSONArray)json[1].Array;
 			
-			GameData.sGameData.mMyInventory[2] = items;
+			GameData.sGameData.mMyInventory[(int)Common.INVEN_CODE.consumable] = items;
 
             // If itemPanelJump is set the shop opens, and RoutineRequestShopItem clears the flag.
             if (UIMgrMenu.Instance.itemPanelJump)

@@ -154,7 +154,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 					iconJob.spriteName = "icon_work_"+jobInfo.workerCode;
 
 					// HOSPITAL
-					if (mWorkerCode == 40100118)
+					if (mWorkerCode == (int)Common.BUILDING_CODE.HOSPITAL)
 					{
 						iconJob.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_3);
 						iconJob.spriteName = "hospital_icon_normal";
@@ -253,7 +253,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 				lblSlider.finishTime = jobInfo.finishTimeStamp;
 				bar.value = 1.0f - ( RemainTime / (float)jobInfo.totalTime);
 
-				if (mAbilityCode == 10)
+				if (mAbilityCode == (int)Common.CONSUMABLE.ACCELERATER_JOB_10)
 				{
 					ItemShopButtonUpdate(GameData.sGameData.IsVIPActive(), RemainTimeAddFreeTime);
 				}
@@ -304,7 +304,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 	{
 		JSONObject package = new JSONObject ();
 		// 以下、必要なパラメータを引数に応じて追加
-		package.Add("invenCode", 2);
+		package.Add("invenCode", (int)Common.INVEN_CODE.consumable);
 		
 		Network.sNetwork.Send("getInventory",package,CallbackGetInventory,null,true);
 	}
@@ -324,7 +324,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 		Common.DeleteGridChild(Content1);
 
 		// VIP
-		if( GameData.sGameData.IsVIPActive() && mAbilityCode == 10){
+		if( GameData.sGameData.IsVIPActive() && mAbilityCode == (int)Common.CONSUMABLE.ACCELERATER_JOB_10){
 			GameObject item = GameObject.Instantiate(item_Info) as GameObject;
 			item.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 			item.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
@@ -408,7 +408,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 			JSONArray result = json [1].Array;
 
 			// Slot 2 matches the invenCode sent in RequestMyItem.
-			GameData.sGameData.mMyInventory [2] = result;
+			GameData.sGameData.mMyInventory [(int)Common.INVEN_CODE.consumable] = result;
 			// The list is built on the next frame from the stored inventory. MyUpdateItem takes
 			// its counts from GameData, not from its argument.
 			StartCoroutine(RoutineRequestMyItem());
