@@ -67,7 +67,7 @@ public class UIMgrItem : UIMgrRoot
         // without itemPanelJump, the code is used directly as a goTab index.
         if (GameData.sGameData.mCurrentPositionCode >= 10)
         {
-            RequestCasleInfo(delegate ()
+            RequestCastleInfo(delegate ()
             {
                 JSONObject itemData = ScriptManager.sInstance.GetItem(GameData.sGameData.mCurrentPositionCode);
 
@@ -92,7 +92,7 @@ public class UIMgrItem : UIMgrRoot
         }
         else if (UIMgrMenu.Instance.itemPanelJump)
         {
-            RequestCasleInfo(delegate ()
+            RequestCastleInfo(delegate ()
             {
 
                 // CallbackGetInventory already starts the My or Shop rebuild coroutine, which
@@ -114,7 +114,7 @@ public class UIMgrItem : UIMgrRoot
         }
         else
         {
-            RequestCasleInfo(delegate ()
+            RequestCastleInfo(delegate ()
             {
                 RequestGetInventory(delegate ()
                 {
@@ -129,8 +129,8 @@ public class UIMgrItem : UIMgrRoot
 
     private void OnEnable()
     {
-        UILocalize ground = Common.FindChildObject(Common.FindChildObject(UIMgrMenu.Instance.panelTopBar, "labelTitle"), "Label").GetComponent<UILocalize>();
-        ground.SetKey("92");
+        UILocalize title = Common.FindChildObject(Common.FindChildObject(UIMgrMenu.Instance.panelTopBar, "labelTitle"), "Label").GetComponent<UILocalize>();
+        title.SetKey("92");
     }
 
     void OnDestroy()
@@ -142,7 +142,7 @@ public class UIMgrItem : UIMgrRoot
 	/// The new row is anchored to this object's left and right edges with zero offset, so it spans
 	/// the full width.
 	/// </summary>
-	public GameObject Func()
+	public GameObject CreateItemRow()
 	{
 		GameObject item = Instantiate(item_Info) as GameObject;
 
@@ -156,7 +156,7 @@ public class UIMgrItem : UIMgrRoot
 		return item;
 	}
 
-	private void RequestCasleInfo(System.Action func)
+	private void RequestCastleInfo(System.Action func)
 	{
 		JSONObject param = new JSONObject();
 
@@ -265,7 +265,7 @@ public class UIMgrItem : UIMgrRoot
 
     public void CallBackGetAlliancePoint(JSONArray json)
     {
-        int resultCode = (int)json[0].Int;
+        int resultCode = json[0].Int;
 
         // Only a result code of 0 updates and shows the alliance points.
         if (resultCode == 0)
@@ -376,12 +376,12 @@ public class UIMgrItem : UIMgrRoot
 				int numConsum = GameData.sGameData.GetNumConsumables(itemCode);
 				if(numConsum > 0)
 				{
-					GameObject itemObj = Func();
-					ControlItemitemShop material_iteminfo = itemObj.GetComponent<ControlItemitemShop>();
-					material_iteminfo.Setitem( itemCode, 2, numConsum, 0);
+					GameObject itemObj = CreateItemRow();
+					ControlItemitemShop itemShop = itemObj.GetComponent<ControlItemitemShop>();
+					itemShop.Setitem( itemCode, 2, numConsum, 0);
 					
 					if(category == 4){
-						material_iteminfo.myItemBtnLabel.SetKey("4007");
+						itemShop.myItemBtnLabel.SetKey("4007");
 					}
 					
 					Common.AddTableChild(parentObj, itemObj);
@@ -517,17 +517,17 @@ public class UIMgrItem : UIMgrRoot
 				}
 
 				int numConsum = GameData.sGameData.GetNumConsumables(itemCode);
-				GameObject itemObj = Func();
+				GameObject itemObj = CreateItemRow();
 				
 				// The row is named by its item code, so PanelScroll can find it as
 				// "UITable/<code>".
 				itemObj.name = itemsArray[category][i]["Code"].ToString();
-				ControlItemitemShop material_iteminfo = itemObj.GetComponent<ControlItemitemShop>();
+				ControlItemitemShop itemShop = itemObj.GetComponent<ControlItemitemShop>();
 
-				material_iteminfo.Setitem(itemCode, 3, numConsum, 0);
+				itemShop.Setitem(itemCode, 3, numConsum, 0);
 				
 				if(category == 4){
-					material_iteminfo.btnLabel.SetKey("4007");
+					itemShop.btnLabel.SetKey("4007");
 				}
 				
 				Common.AddTableChild(parentObj, itemObj);
@@ -587,10 +587,10 @@ public class UIMgrItem : UIMgrRoot
 
         GameObject panelItem = null;
         GameObject item = null;
-        int ncate = 0;
-        float len = 0f;
+        int category = 0;
+        float offset = 0f;
       
-        float hei = 300.0f;
+        float rowHeight = 300.0f;
 
         string strItemCode = string.Empty;
 
@@ -600,17 +600,17 @@ public class UIMgrItem : UIMgrRoot
         {
             case (int)Common.ITEM_ICON_ID.GOLD_TESTAMENT:
                 panelItem = Common.FindChildObject(Content2, "panelItems");
-                ncate = 2;
+                category = 2;
                 break;
 
             case (int)Common.ITEM_ICON_ID.ADVANCED_BUILD:
                 panelItem = Common.FindChildObject(Content2, "panelItems");
-                ncate = 2;
+                category = 2;
                 break;
 
             case (int)Common.ITEM_ICON_ID.BOOKMARK:
                 panelItem = Common.FindChildObject(Content5, "panelItems");
-                ncate = 5;
+                category = 5;
                 break;
 
             default:
@@ -619,26 +619,26 @@ public class UIMgrItem : UIMgrRoot
 
         item = Common.FindChildObject(panelItem, "UITable/" + strItemCode);
 
-        ControlItemitemShop ccc;
+        ControlItemitemShop itemShop;
         // If the row lookup throws, the icon code stays set and LateUpdate tries again next frame.
         try
         {
-            ccc = item.GetComponent<ControlItemitemShop>();
+            itemShop = item.GetComponent<ControlItemitemShop>();
         }
         catch
         {
             return;
         }
 
-        JSONObject DDD = ccc.GetItemData();
+        JSONObject itemData = itemShop.GetItemData();
 
-        int num = mItemsArray[ncate].IndexOf(DDD);
+        int rowIndex = mItemsArray[category].IndexOf(itemData);
 
-        hei = item.GetComponent<UIWidget>().height;
+        rowHeight = item.GetComponent<UIWidget>().height;
 
         // The offset is the row's index times its height. For example, index 3 with height 150
         // scrolls by 450.
-        len = num * hei;
+        offset = rowIndex * rowHeight;
 
         // Reset before scrolling so each request scrolls only once.
         UIMgrMenu.Instance.SetItemIconCode(0);
@@ -646,7 +646,7 @@ public class UIMgrItem : UIMgrRoot
         if (panelItem != null)
         {
 
-            Vector3 pos = new Vector3(0, len, 0);
+            Vector3 pos = new Vector3(0, offset, 0);
             // The 13 passed to Begin is replaced by a strength of 8.
             SpringPanel.Begin(panelItem, pos, 13).strength = 8;
         }
@@ -705,8 +705,8 @@ public class UIMgrItem : UIMgrRoot
 			}
 
 			// After relayout, each list is set to vertical-only scrolling.
-			UIScrollView cc = Common.FindChildObject(content, "panelItems").GetComponent<UIScrollView>();
-			cc.movement = UIScrollView.Movement.Vertical;
+			UIScrollView scrollView = Common.FindChildObject(content, "panelItems").GetComponent<UIScrollView>();
+			scrollView.movement = UIScrollView.Movement.Vertical;
 		}
     }
 
@@ -789,7 +789,7 @@ public class UIMgrItem : UIMgrRoot
 		// On any nonzero result nothing is stored and no list is rebuilt.
 		if (nResultCode == 0)
 		{
-			JSONArray items = (JSONArray)json[1].Array;
+			JSONArray items = json[1].Array;
 			
 			GameData.sGameData.mMyInventory[(int)Common.INVEN_CODE.consumable] = items;
 
