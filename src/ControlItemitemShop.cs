@@ -32,7 +32,7 @@ public class ControlItemitemShop : MonoBehaviour
 	JSONArray mParam;
 
 	/// <summary>
-	/// The item's table row (the instance ScriptManager holds), or null before Setitem.
+	/// The item's table row (the instance ScriptManager holds), or null before SetItem.
 	/// </summary>
 	public JSONObject GetItemData()
 	{
@@ -42,7 +42,7 @@ public class ControlItemitemShop : MonoBehaviour
 	/// <summary>
 	/// mode: 1 use on the job of workerCode, 2 owned list, 3 shop, 4 use. count is the number owned.
 	/// </summary>
-	public void Setitem(int code, int mode, int count, int workerCode, JSONArray param = null)
+	public void SetItem(int code, int mode, int count, int workerCode, JSONArray param = null)
 	{
 		JSONObject item = ScriptManager.sInstance.GetItem(code);
 		mItemData = item;

@@ -378,7 +378,7 @@ public class UIMgrItem : UIMgrRoot
 				{
 					GameObject itemObj = CreateItemRow();
 					ControlItemitemShop itemShop = itemObj.GetComponent<ControlItemitemShop>();
-					itemShop.Setitem( itemCode, 2, numConsum, 0);
+					itemShop.SetItem( itemCode, 2, numConsum, 0);
 					
 					if(category == 4){
 						itemShop.myItemBtnLabel.SetKey("4007");
@@ -524,7 +524,7 @@ public class UIMgrItem : UIMgrRoot
 				itemObj.name = itemsArray[category][i]["Code"].ToString();
 				ControlItemitemShop itemShop = itemObj.GetComponent<ControlItemitemShop>();
 
-				itemShop.Setitem(itemCode, 3, numConsum, 0);
+				itemShop.SetItem(itemCode, 3, numConsum, 0);
 				
 				if(category == 4){
 					itemShop.btnLabel.SetKey("4007");

@@ -216,9 +216,9 @@ public class UIMgrItemForUse : UIPopUpRoot
 
 
 		// Slider
-		JSONObject object2 = ScriptManager.sInstance.GetVIP(vipLv+1);
+		JSONObject nextVipData = ScriptManager.sInstance.GetVIP(vipLv+1);
 		// max
-		if( object2 == null){
+		if( nextVipData == null){
 			bar.value = 1f;
 			barIcon.value = 1f;
 			lblSlider.maxValue = (int)vipExp;
@@ -226,9 +226,9 @@ public class UIMgrItemForUse : UIPopUpRoot
 		}else{
 			// Progress is measured between this level's threshold and the next one in field "215".
 			// For example, thresholds 1000 and 3000 with 1800 exp give 800/2000 = 0.4.
-			JSONObject object1 = ScriptManager.sInstance.GetVIP(vipLv);
-			long reqVIPExp = object2["215"].Long - object1["215"].Long;
-			long nowVIPExp = vipExp - object1["215"].Long;
+			JSONObject vipData = ScriptManager.sInstance.GetVIP(vipLv);
+			long reqVIPExp = nextVipData["215"].Long - vipData["215"].Long;
+			long nowVIPExp = vipExp - vipData["215"].Long;
 			bar.value = (float)nowVIPExp / (float)reqVIPExp;
 			barIcon.value = (float)nowVIPExp / (float)reqVIPExp;
 			lblSlider.maxValue = (int)reqVIPExp;
@@ -331,10 +331,10 @@ public class UIMgrItemForUse : UIPopUpRoot
 			item.GetComponent<UIWidget>().leftAnchor.absolute = 20;
 			item.GetComponent<UIWidget>().rightAnchor.absolute = -20;
 			
-			ControlItemitemShop cs1 = item.GetComponent<ControlItemitemShop>();
-			cs1.SetVipFree(mWorkerCode,GameData.sGameData.IsVIPActive(),RemainTimeAddFreeTime);
+			ControlItemitemShop vipFreeRow = item.GetComponent<ControlItemitemShop>();
+			vipFreeRow.SetVipFree(mWorkerCode,GameData.sGameData.IsVIPActive(),RemainTimeAddFreeTime);
 			Common.AddGridChild(Content1, item);
-			itemShopList.Add(cs1);
+			itemShopList.Add(vipFreeRow);
 		}
 		JSONObject itemJson = ScriptManager.sInstance.GetItems();
 
@@ -353,7 +353,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 			
 			parentPanel = Content1;
 			
-			int Num = GameData.sGameData.GetNumConsumables(code);
+			int numOwned = GameData.sGameData.GetNumConsumables(code);
 			
 			GameObject item = GameObject.Instantiate(item_Info) as GameObject;
 			item.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
@@ -361,24 +361,24 @@ public class UIMgrItemForUse : UIPopUpRoot
 			item.GetComponent<UIWidget>().leftAnchor.absolute = 20;
 			item.GetComponent<UIWidget>().rightAnchor.absolute = -20;
 
-			ControlItemitemShop cs = item.GetComponent<ControlItemitemShop>();
-			itemShopList.Add(cs);
+			ControlItemitemShop itemShop = item.GetComponent<ControlItemitemShop>();
+			itemShopList.Add(itemShop);
 			
 			// Worker code 0 uses mode 4. Worker code -1 uses mode 1 and passes 0 as the worker
 			// code.
 			if (
 				mWorkerCode == 0){
-				cs.Setitem(code,4,Num,mWorkerCode,mParam3);
+				itemShop.SetItem(code,4,numOwned,mWorkerCode,mParam3);
 			}else if(mWorkerCode == -1){
-				cs.Setitem(code,1,Num,0,mParam3);
+				itemShop.SetItem(code,1,numOwned,0,mParam3);
 			}else{
-				cs.Setitem(code,1,Num,mWorkerCode,mParam3);
+				itemShop.SetItem(code,1,numOwned,mWorkerCode,mParam3);
 			}
 
 			// ExTutorial
 			if ( !isTut && code == 10101016) {
-				GameObject trans = Common.FindTransform(item.transform, new string[]{"panelResource","btnUse"}).gameObject;
-				if ( trans != null ) trans.AddComponent<UIMgrTutorialChange>();
+				GameObject btnUse = Common.FindTransform(item.transform, new string[]{"panelResource","btnUse"}).gameObject;
+				if ( btnUse != null ) btnUse.AddComponent<UIMgrTutorialChange>();
 
 				// 先頭だけ
 				isTut = true;
