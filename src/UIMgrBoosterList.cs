@@ -52,42 +52,42 @@ public class UIMgrBoosterList : UIPopUpRoot
 
     private void RefreshList(int index)
     {
-        int[] array;
+        int[] abilityList;
         if (index == 0)
         {
-            array = this.mAbilityList1;
+            abilityList = this.mAbilityList1;
         }
         else
         {
-            array = this.mAbilityList2;
+            abilityList = this.mAbilityList2;
         }
 
         // Clearing old rows first keeps a tab switch from stacking both lists in the grid.
         NGUITools.DestroyChildren(grid.transform);
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < abilityList.Length; i++)
         {
-            int num = array[i];
+            int abilityCode = abilityList[i];
             // Code 419 never gets a row.
-            if (num == 419)
+            if (abilityCode == (int)Common.ABILITY_CODE.SF_POWER)
             {
                 continue;
             }
 
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(KOSResources.sKOSResources.gameObjects[102]);
+            GameObject row = UnityEngine.Object.Instantiate<GameObject>(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_BOOSTER]);
             // Only the entry at array index 0 gets the tutorial hook; if that entry is skipped, no
             // row gets it.
             if (i == 0)
             {
-                gameObject.AddComponent<UIMgrTutorialChange>();
+                row.AddComponent<UIMgrTutorialChange>();
             }
 
-            this.AnchorSetting(gameObject, this.goScrollView, 20, -20);
-            ControlItemBooster component = gameObject.GetComponent<ControlItemBooster>();
-            component.SetData(num);
+            this.AnchorSetting(row, this.goScrollView, 20, -20);
+            ControlItemBooster booster = row.GetComponent<ControlItemBooster>();
+            booster.SetData(abilityCode);
             EventDelegate eventDelegate = new EventDelegate();
-            eventDelegate.SetEx(this, "OnClickBuff", gameObject);
-            EventDelegate.Add(gameObject.GetComponent<UIButton>().onClick, eventDelegate);
-            gameObject.transform.SetParent(this.grid.transform, false);
+            eventDelegate.SetEx(this, "OnClickBuff", row);
+            EventDelegate.Add(row.GetComponent<UIButton>().onClick, eventDelegate);
+            row.transform.SetParent(this.grid.transform, false);
         }
 
         // Re-enabling the grid makes it lay out the rows added above.
@@ -96,13 +96,13 @@ public class UIMgrBoosterList : UIPopUpRoot
 
     private void OnClickBuff(GameObject go)
     {
-        ControlItemBooster component = go.GetComponent<ControlItemBooster>();
-        int num = component.mAbilityCode;
+        ControlItemBooster booster = go.GetComponent<ControlItemBooster>();
+        int abilityCode = booster.mAbilityCode;
         UIMgrTutorial.sInstance.Check(base.gameObject.name, "onClickBuff");
         string key;
-        if (this.canUseBoost((Common.ABILITY_CODE)num, out key))
+        if (this.canUseBoost((Common.ABILITY_CODE)abilityCode, out key))
         {
-            UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, num.ToString(), "-1", null, new PopUpManager.Callback(this.CallbackConfirmBuyItem));
+            UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, abilityCode.ToString(), "-1", null, new PopUpManager.Callback(this.CallbackConfirmBuyItem));
         }
         else
         {
@@ -120,10 +120,10 @@ public class UIMgrBoosterList : UIPopUpRoot
         if (code == Common.ABILITY_CODE.KINGDOM_SHIELD)
         {
             Debug.Log("mCastleData = " + this.mCastleData);
-            JSONArray array = this.mCastleData[2].Array;
-            int @int = array[2].Int;
-            int int2 = array[3].Int;
-            int sourceLayerTileId = MonoSingleton<TiledManager>.Instance.getSourceLayerTileId(3, @int, int2);
+            JSONArray castleInfo = this.mCastleData[2].Array;
+            int tileX = castleInfo[2].Int;
+            int tileY = castleInfo[3].Int;
+            int sourceLayerTileId = MonoSingleton<TiledManager>.Instance.getSourceLayerTileId(3, tileX, tileY);
             // Any nonzero tile on layer 3 at the castle blocks the shield; key names the refusal
             // message.
             if (sourceLayerTileId > 0)
@@ -138,8 +138,8 @@ public class UIMgrBoosterList : UIPopUpRoot
 
     private void CallbackConfirmDuplicated(JSONArray data)
     {
-        int @int = data[0].Int;
-        UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, @int.ToString(), "-1", null, new PopUpManager.Callback(this.CallbackConfirmBuyItem));
+        int abilityCode = data[0].Int;
+        UIMgrMenu.Instance.AddPopUp(Common.UI_ID.ITEM_FOR_USE, abilityCode.ToString(), "-1", null, new PopUpManager.Callback(this.CallbackConfirmBuyItem));
     }
 
     private void CallbackConfirmBuyItem(JSONArray data)
@@ -170,12 +170,12 @@ public class UIMgrBoosterList : UIPopUpRoot
     /// </summary>
     private void AnchorSetting(GameObject settingTarget, GameObject anchorTarget, int leftAbsolute = 0, int rightAbsolute = 0)
     {
-        UIWidget component = settingTarget.GetComponent<UIWidget>();
-        component.leftAnchor.target = anchorTarget.transform;
-        component.leftAnchor.relative = 0f;
-        component.leftAnchor.absolute = leftAbsolute;
-        component.rightAnchor.target = anchorTarget.transform;
-        component.rightAnchor.relative = 1f;
-        component.rightAnchor.absolute = rightAbsolute;
+        UIWidget widget = settingTarget.GetComponent<UIWidget>();
+        widget.leftAnchor.target = anchorTarget.transform;
+        widget.leftAnchor.relative = 0f;
+        widget.leftAnchor.absolute = leftAbsolute;
+        widget.rightAnchor.target = anchorTarget.transform;
+        widget.rightAnchor.relative = 1f;
+        widget.rightAnchor.absolute = rightAbsolute;
     }
 }
