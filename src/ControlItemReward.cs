@@ -66,7 +66,7 @@ public class ControlItemReward : MonoBehaviour {
 					strReward += "/";
 
 				strReward += Localization.Get(itemData["Name_Code"].Str);
-				strReward += " " + Common.ConvertCommaNumber((long)count);
+				strReward += " " + Common.ConvertCommaNumber(count);
 			}
 			UIMgrMenu.Instance.ShowAlarm(Localization.Get("2096") + "\n" + strReward);
 

@@ -52,7 +52,7 @@ public class ControlItemitemShop : MonoBehaviour
 
 		icon.spriteName = item["Asset"].Str;
 		lblName.text = Localization.Get(item["Name_Code"].Str);
-		lblCount.text = Common.ConvertCommaNumber((long)count);
+		lblCount.text = Common.ConvertCommaNumber(count);
 
 		// The shop buys; the other lists use what is owned and buy what is not.
 		bool buy = mode == 3 || count == 0;

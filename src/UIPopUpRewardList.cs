@@ -34,7 +34,7 @@ public class UIPopUpRewardList : UIPopUpRoot
 
     public void CallbackGetRewardList(JSONArray json)
     {
-        int result = (int)json[0].Int;
+        int result = json[0].Int;
 
         // Any non-zero result leaves the current list as it is.
         if (result == 0)
@@ -87,7 +87,7 @@ public class UIPopUpRewardList : UIPopUpRoot
 
     public void CallbackClaimAllReward(JSONArray json)
     {
-        int result = (int)json[0].Int;
+        int result = json[0].Int;
 
         if (result == 0)
         {
