@@ -49,7 +49,7 @@ public class EventData
         get { return (Data[4].Long); }
     }
     
-    public int EnpireCode
+    public int EmpireCode
     {
         get { return (Data[5].Int); }
     }
@@ -232,7 +232,7 @@ public class ControlItemEvent : MonoBehaviour {
          * 2: Int  / EventState
          * 3: Long / StartTime
          * 4: Long / EndTime
-         * 5: Int  / EnpireCode
+         * 5: Int  / EmpireCode
          * 6: Long / RegistTime
          * 7: Str  / IconAssetPath
          * 8: Str  / BannerAssetPath
