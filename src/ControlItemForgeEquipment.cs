@@ -4,7 +4,7 @@ using Boomlagoon.JSON;
 /// <summary>
 /// A craftable equipment row of the forge's list (UIMgrForge.panelEquipprefab): the equipment at
 /// the grade chosen with the grade buttons. Its craft button checks the needs first.
-/// Server command named by no file: craftEquipment {equipmentCode, grade}, answered into
+/// Server command: craftEquipment {equipmentCode, grade}, answered into
 /// UIMgrForge.CallbackCraftEquipment.
 /// </summary>
 public class ControlItemForgeEquipment : MonoBehaviour
