@@ -1366,9 +1366,9 @@ public class UIMgrForge : UIMgrBuildingRoot
 		title.text = Common.ConvertLocal ("2698", Localization.Get (obj [name_key].Str), _qty.ToString ());
 		panelTradeResult.SetActive (true);
 
-		JSONObject obj2 = new JSONObject();
-		obj2.Add("eventKey", eventDialog.eventKey);
-		Network.sNetwork.Send("getWeeklyEventItem", obj2, CallbackOpenEventDialog);
+		JSONObject request = new JSONObject();
+		request.Add("eventKey", eventDialog.eventKey);
+		Network.sNetwork.Send("getWeeklyEventItem", request, CallbackOpenEventDialog);
 	}
 
 	/// <summary>

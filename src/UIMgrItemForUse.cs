@@ -272,22 +272,22 @@ public class UIMgrItemForUse : UIPopUpRoot
 		}
 	}
 
-	void ItemShopButtonUpdate(bool isVipActive, long t)
+	void ItemShopButtonUpdate(bool isVipActive, long remain)
 	{
 		for (int i = 0; i < itemShopList.Count; i++)
 		{
 			ControlItemitemShop item = itemShopList[i];
 			if (item.isVipFreeTime)
 			{
-				item.UIUpdateVipFree(isVipActive, t);
+				item.UIUpdateVipFree(isVipActive, remain);
 			}
 			else
 			{
 				// While VIP is active, ordinary items are disabled once the remaining time fits
-				// within the free time (t is 0).
+				// within the free time (remain is 0).
 				if (isVipActive)
 				{
-					if (0 >= t) item.ctrlResourceItem.BtnDisabled();
+					if (0 >= remain) item.ctrlResourceItem.BtnDisabled();
 					else item.ctrlResourceItem.BtnEnabled();
 				}
 				else
