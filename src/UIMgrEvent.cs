@@ -53,7 +53,7 @@ public class UIMgrEvent : UIMgrRoot
 
     UITexture eventIcon;
 
-    static Network.ActionCallback bak;
+    static Network.ActionCallback sCallbackWeeklyCollect;
 
     /// <summary>
     /// Per-tower values taken from mTowerInfo for sorting and display. The second tower pass fills
@@ -133,7 +133,7 @@ public class UIMgrEvent : UIMgrRoot
             // mCurrentEventInfo[0] is the event row (0 id, 1 code) and [1] is the personal [point,
             // reward level] pair.
             JSONArray eventInfo = mCurrentEventInfo[0].Array;
-            int eventCode = (int)eventInfo[1].Int;
+            int eventCode = eventInfo[1].Int;
 
             JSONArray personal = mCurrentEventInfo[1].Array;
             int point = personal[0].Int;
@@ -163,7 +163,7 @@ public class UIMgrEvent : UIMgrRoot
                         // the points, and field 7 is the ruler UID compared with the player's.
                         if (sanctuary.Length >= 16)
                         {
-                            p = (int)sanctuary[15].Int;
+                            p = sanctuary[15].Int;
                             string uid = sanctuary[7].Str;
                             if (uid == GameData.sGameData.GetMyUID().ToString())
                             {
@@ -207,10 +207,10 @@ public class UIMgrEvent : UIMgrRoot
 						}
 						// Field 13 is the tie-break type, field 1 the level, field 15 the points
 						// and field 7 the ruler UID.
-						t.type = (int)towerData[13].Int;
-						t.lv = (int)towerData [1].Int;
+						t.type = towerData[13].Int;
+						t.lv = towerData [1].Int;
 
-						t.point = (int)towerData [15].Int;
+						t.point = towerData [15].Int;
 						t.ruler = towerData [7].Str;
 
 						tower.Add(t);
@@ -390,7 +390,7 @@ public class UIMgrEvent : UIMgrRoot
                 }
                 else
                 {
-                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[96]) as GameObject;
+                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_POINT]) as GameObject;
                     UILabel lblInfo = Common.FindChildObject(goInfobox, "lblCondition").GetComponent<UILabel>();
                     UILabel lblReward = Common.FindChildObject(goInfobox, "lblPoint").GetComponent<UILabel>();
 
@@ -398,8 +398,8 @@ public class UIMgrEvent : UIMgrRoot
                     // Each key is an ability id as text; its value holds Count and Point.
                     int kind = int.Parse(cur.Key);
                     JSONObject val = cur.Value.Obj;
-                    int count = (int)val["Count"].Int;
-                    int reward = (int)val["Point"].Int;
+                    int count = val["Count"].Int;
+                    int reward = val["Point"].Int;
 
                     JSONObject ability = ScriptManager.sInstance.GetAbility(kind);
                     lblInfo.text = Localization.Get(ability["Name_code"].Str);
@@ -416,7 +416,7 @@ public class UIMgrEvent : UIMgrRoot
                     if (mSanctuaryInfo != null) {
 						GameObject goTemp = (GameObject)Instantiate(goItemEventSanctuary);
 						for (int i = 0; i < mSanctuaryInfo.Length; ++i) {
-							JSONArray data = (JSONArray)mSanctuaryInfo [i].Array;
+							JSONArray data = mSanctuaryInfo [i].Array;
 							GameObject rul = Common.FindChildObject (goTemp, new string[] { i.ToString(), "lblRulerName" });
 							if (data.Length >= 16) {
 								// The ruler label is field 10, prefixed with field 12 in brackets
@@ -431,7 +431,7 @@ public class UIMgrEvent : UIMgrRoot
                     }
                 }
                 else if (eventCode == (int)Common.EVENT_CODE.tower) {
-                    GameObject panel = Instantiate(KOSResources.sKOSResources.gameObjects[107]) as GameObject;
+                    GameObject panel = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_RULER]) as GameObject;
                     if (mTowerInfo != null) {
 						List<Tower> tower = new List<Tower> ();
 
@@ -471,7 +471,7 @@ public class UIMgrEvent : UIMgrRoot
 
 			UITable tbl = Common.FindChildObject(contentPrizelist, new string[] { "Scroll View", "Table" }).GetComponent<UITable>();
 			JSONArray eventInfo = mCurrentEventInfo[0].Array;
-			int eventCode = (int)eventInfo[1].Int;
+			int eventCode = eventInfo[1].Int;
 
 			JSONArray personal = mCurrentEventInfo[1].Array;
 			int point = personal[0].Int;
@@ -542,13 +542,13 @@ public class UIMgrEvent : UIMgrRoot
 				// point-tier rewards must fill their slots contiguously.
 				for (int j = 1; j <= 5; j++)
 				{
-					int re = (int)rew["Reward_" + j].Int;
-					int c = (int)rew["Count_" + j].Int;
+					int rewardCode = rew["Reward_" + j].Int;
+					int rewardCount = rew["Count_" + j].Int;
 					
-					if (re == 0)
+					if (rewardCode == 0)
 						break;
 					
-					JSONObject item = ScriptManager.sInstance.GetItem(re);
+					JSONObject item = ScriptManager.sInstance.GetItem(rewardCode);
 					
 					GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
 					prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
@@ -562,9 +562,9 @@ public class UIMgrEvent : UIMgrRoot
 					
 					UISprite iconPic = Common.FindChildObject(prefab, "icon").GetComponent<UISprite>();
 					
-					iconPic.spriteName = "icon_" + re;
+					iconPic.spriteName = "icon_" + rewardCode;
 					name.text += Localization.Get(item["Name_Code"].Str);
-					no.text = Common.ConvertCommaNumber(c);
+					no.text = Common.ConvertCommaNumber(rewardCount);
 					prefab.transform.SetParent(table.transform, false);
 				}
 				
@@ -657,17 +657,17 @@ public class UIMgrEvent : UIMgrRoot
                             // allowed.
                             for (int j = 10; j >= 1; j--)
 							{
-								int re = (int)rew["Reward_" + j].Int;
-								int c = (int)rew["Count_" + j].Int;
+								int rewardCode = rew["Reward_" + j].Int;
+								int rewardCount = rew["Count_" + j].Int;
 								
-								if (re == 0){
+								if (rewardCode == 0){
                                     continue;
                                 }
 
                                 if (eventCode == (int)Common.EVENT_CODE.tower)
 								{
 								
-									JSONObject item = ScriptManager.sInstance.GetAbility(re);
+									JSONObject item = ScriptManager.sInstance.GetAbility(rewardCode);
 									
 									GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
 									prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
@@ -688,7 +688,7 @@ public class UIMgrEvent : UIMgrRoot
 									}
 									iconPic.spriteName = item["Asset"].Str;
 									name.text = Localization.Get(item["Name_code"].Str) + " (" + Localization.Get("581") + ")";	// 所有者
-									no.text = "+ " + Common.ConvertCommaNumber(c) + "%";
+									no.text = "+ " + Common.ConvertCommaNumber(rewardCount) + "%";
 									prefab.transform.SetParent(table.gameObject.transform, false);
 								}
 							}
@@ -744,14 +744,14 @@ public class UIMgrEvent : UIMgrRoot
 					
 					for (int j = 10; j >= 1; j--)
 					{
-						int re = (int)rew["Reward_" + j].Int;
-						int c = (int)rew["Count_" + j].Int;
+						int rewardCode = rew["Reward_" + j].Int;
+						int rewardCount = rew["Count_" + j].Int;
 						
-						if (re == 0){
+						if (rewardCode == 0){
                             continue;
                         }
 
-						JSONObject item = ScriptManager.sInstance.GetItem(re);
+						JSONObject item = ScriptManager.sInstance.GetItem(rewardCode);
 						
 						GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
 						prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
@@ -764,9 +764,9 @@ public class UIMgrEvent : UIMgrRoot
 						UILabel no = Common.FindChildObject(prefab, "lblValue").GetComponent<UILabel>();
 						
 						UISprite iconPic = Common.FindChildObject(prefab, "icon").GetComponent<UISprite>();
-						iconPic.spriteName = "icon_" + re;
+						iconPic.spriteName = "icon_" + rewardCode;
 						name.text = Localization.Get(item["Name_Code"].Str);
-						no.text = Common.ConvertCommaNumber(c);
+						no.text = Common.ConvertCommaNumber(rewardCount);
 						prefab.transform.SetParent(table.gameObject.transform, false);
 					}
 					
@@ -811,7 +811,7 @@ public class UIMgrEvent : UIMgrRoot
         gEvent.GetComponent<ControlItemEvent>().SetData(mCurrentEventInfo[0].Array);
 
         JSONArray eventInfo = mCurrentEventInfo[0].Array;
-        int eventCode = (int)eventInfo[1].Int;
+        int eventCode = eventInfo[1].Int;
 
         JSONArray personal = mCurrentEventInfo[1].Array;
         int point = personal[0].Int;
@@ -855,7 +855,7 @@ public class UIMgrEvent : UIMgrRoot
                     JSONArray jarr = mCurrentEventRankingInfo[i].Array[1].Array;
 
 					bool rank_exist = false;
-                    for (int j = (int)jarr.Length - 1; j >= 0; j--)
+                    for (int j = jarr.Length - 1; j >= 0; j--)
                     {
 						rank_exist = true;
 						GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
@@ -878,9 +878,9 @@ public class UIMgrEvent : UIMgrRoot
                         // more fields add 3, a bracketed prefix shown when non-empty, and 4, a
                         // mark id.
                         JSONArray ranking = jarr[j].Array;
-                        int rank = (int)ranking[2].Int;
+                        int rank = ranking[2].Int;
                         string name = ranking[0].Str;
-                        int score = (int)ranking[1].Int;
+                        int score = ranking[1].Int;
 
                         if (ranking.Length >= 5)
                         {
@@ -964,7 +964,7 @@ public class UIMgrEvent : UIMgrRoot
                 JSONArray jarr = mCurrentEventRankingInfo[i].Array[1].Array;
 
 				bool rank_exist = false;
-                for (int j = (int)jarr.Length - 1; j >= 0; j--)
+                for (int j = jarr.Length - 1; j >= 0; j--)
                 {
 					rank_exist = true;
 					GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
@@ -982,9 +982,9 @@ public class UIMgrEvent : UIMgrRoot
                     goRanking.GetComponent<UIWidget>().rightAnchor.absolute = -5;
                     
                     JSONArray ranking = jarr[j].Array;
-                    int rank = (int)ranking[2].Int;
+                    int rank = ranking[2].Int;
                     string name = ranking[0].Str;
-                    int score = (int)ranking[1].Int;
+                    int score = ranking[1].Int;
 
                     if (ranking.Length >= 5)
                     {
@@ -1058,7 +1058,7 @@ public class UIMgrEvent : UIMgrRoot
 			lblLevel0.text = Localization.Get("2168");
 			obj_noranking = Common.FindChildObject (panelRankingHead [0], "lblNoRanking").gameObject;
 			NGUITools.DestroyChildren(gridRanks.transform);
-			for (int i = (int)mCurrentEventRankingInfo.Length - 1; i >= 0; i--)
+			for (int i = mCurrentEventRankingInfo.Length - 1; i >= 0; i--)
             {
 				GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
 				UILabel lblRanking = Common.FindChildObject(goRanking, "lblRanking").GetComponent<UILabel>();
@@ -1075,9 +1075,9 @@ public class UIMgrEvent : UIMgrRoot
                 goRanking.GetComponent<UIWidget>().rightAnchor.absolute = -5;
 
                 JSONArray jarr = mCurrentEventRankingInfo[i].Array;
-                int rank = (int)jarr[2].Int;
+                int rank = jarr[2].Int;
                 string name = jarr[0].Str;
-                int score = (int)jarr[1].Int;
+                int score = jarr[1].Int;
 
                 if (jarr.Length >= 5)
                 {
@@ -1210,7 +1210,7 @@ public class UIMgrEvent : UIMgrRoot
                 if (jent[1].Int == (int)Common.EVENT_CODE.weekly)
                     continue;
 
-                GameObject go = Instantiate(KOSResources.sKOSResources.gameObjects[78]) as GameObject;
+                GameObject go = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]) as GameObject;
                 go.transform.SetParent(grid.transform, false);
 
                 go.GetComponent<ControlItemEvent>().SetData(jent);
@@ -1218,7 +1218,7 @@ public class UIMgrEvent : UIMgrRoot
             }
 
 			{
-				GameObject go_wk = Instantiate(KOSResources.sKOSResources.gameObjects[78]) as GameObject;
+				GameObject go_wk = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]) as GameObject;
 				go_wk.transform.SetParent(grid.transform, false);
 
 
@@ -1228,7 +1228,7 @@ public class UIMgrEvent : UIMgrRoot
                 {
 					long curTime = GameData.sGameData.GetDBTimestamp();
 					JSONArray jArr = j[1].Array;
-					JSONArray json1 = new JSONArray();
+					JSONArray eventRow = new JSONArray();
 					long id;
 					int kind;
 					int inProgress;
@@ -1246,13 +1246,13 @@ public class UIMgrEvent : UIMgrRoot
 						// still set.
 						id = -1;
 						// 50 is the kind that CallbackGetEventInfo routes to the weekly screen.
-						kind = 50;
+						kind = (int)Common.EVENT_CODE.weekly;
 						inProgress = 99;
 						start = 0;
 						end = 0;
 						jTime = 0;
 
-						go_wk.GetComponent<ControlItemEvent>().Func = OnClickWeeklyEventItem_NotDeclaired;
+						go_wk.GetComponent<ControlItemEvent>().Func = OnClickWeeklyEventItem_NotDeclared;
 
 						go_wk.SetActive(false);
 					}
@@ -1260,18 +1260,18 @@ public class UIMgrEvent : UIMgrRoot
 					{
 
 						id = jArr[0].Long;
-						kind = 50;
+						kind = (int)Common.EVENT_CODE.weekly;
 
 						Common.WEEKLY_EVENT_TYPE wtype = (Common.WEEKLY_EVENT_TYPE)jArr[0].Int;
 
 						// Subtracting DateTimes ignores their Kind, so the parsed clock time is
 						// counted in seconds as if it were UTC. These seconds are compared with
 						// GetDBTimestamp below.
-						TimeSpan eSpan = DateTime.Parse(jArr[10].Str) - UNIX_EPOCH;
-						start = (long)eSpan.TotalSeconds;
+						TimeSpan startSpan = DateTime.Parse(jArr[10].Str) - UNIX_EPOCH;
+						start = (long)startSpan.TotalSeconds;
 
-						TimeSpan sSpan = DateTime.Parse(jArr[11].Str) - UNIX_EPOCH;
-						end = (long)sSpan.TotalSeconds;
+						TimeSpan endSpan = DateTime.Parse(jArr[11].Str) - UNIX_EPOCH;
+						end = (long)endSpan.TotalSeconds;
                         // jTime is the same start time as start.
                         jTime = (long)(DateTime.Parse(jArr[10].Str) - UNIX_EPOCH).TotalSeconds;
 
@@ -1311,19 +1311,19 @@ public class UIMgrEvent : UIMgrRoot
 
 					// Positional row passed to SetData: id, kind, state, start, end, empire code,
 					// time, an empty array and 0.
-					json1.Add(id);
-					json1.Add(kind);
-					json1.Add(inProgress);
-					json1.Add(start);
-					json1.Add(end);
-					json1.Add(empireType);
+					eventRow.Add(id);
+					eventRow.Add(kind);
+					eventRow.Add(inProgress);
+					eventRow.Add(start);
+					eventRow.Add(end);
+					eventRow.Add(empireType);
 
-					json1.Add(jTime);
+					eventRow.Add(jTime);
 
-					json1.Add(new JSONArray());
-                    json1.Add(0);
+					eventRow.Add(new JSONArray());
+                    eventRow.Add(0);
 
-                    go_wk.GetComponent<ControlItemEvent>().SetData(json1);
+                    go_wk.GetComponent<ControlItemEvent>().SetData(eventRow);
                 }
                 , null, true, true, false);
             }
@@ -1356,7 +1356,7 @@ public class UIMgrEvent : UIMgrRoot
         www.Dispose();
     }
 
-    public void OnClickWeeklyEventItem_NotDeclaired(JSONArray data)
+    public void OnClickWeeklyEventItem_NotDeclared(JSONArray data)
     {
         UIMgrMenu.Instance.AddInfoErrorPopUp(Localization.Get("2165"), Localization.Get("285"));
     }
@@ -1375,19 +1375,19 @@ public class UIMgrEvent : UIMgrRoot
             else
             {
 
-                JSONArray nevent_info = new JSONArray();
+                JSONArray eventInfo = new JSONArray();
 
-                nevent_info.Add(json);
+                eventInfo.Add(json);
 
                 JSONArray personalPoint = new JSONArray();
                 // No personal record comes with this request, so point and reward level are both
                 // 0.
                 personalPoint.Add(0);
                 personalPoint.Add(0);
-                nevent_info.Add(personalPoint);
+                eventInfo.Add(personalPoint);
 
 
-                mCurrentEventInfo = nevent_info;
+                mCurrentEventInfo = eventInfo;
                 ChangePanel(contentInfo, true);
             }
         }
@@ -1398,7 +1398,7 @@ public class UIMgrEvent : UIMgrRoot
     {
         // The callback is created once and stored in a static field shared by every instance. It
         // must not capture instance state; it uses only UIMgrMenu.Instance.
-        Network.sNetwork.Send("getCurrentWeeklyEvent", new JSONObject(), bak ?? (bak = (JSONArray j) =>
+        Network.sNetwork.Send("getCurrentWeeklyEvent", new JSONObject(), sCallbackWeeklyCollect ?? (sCallbackWeeklyCollect = (JSONArray j) =>
         {
             if (j[1].Array.Length == 0)
             {
@@ -1422,9 +1422,9 @@ public class UIMgrEvent : UIMgrRoot
             mSanctuaryInfo = json[2].Array;
             mTowerInfo = json[3].Array;
 
-            int event_kind = (int)mCurrentEventInfo[0].Array[1].Int;
+            int event_kind = mCurrentEventInfo[0].Array[1].Int;
             // Kind 50 opens the weekly screen instead of contentInfo.
-            if (event_kind != 50)
+            if (event_kind != (int)Common.EVENT_CODE.weekly)
             {
                 ChangePanel(contentInfo, true);
             }

@@ -154,7 +154,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 					iconJob.spriteName = "icon_work_"+jobInfo.workerCode;
 
 					// HOSPITAL
-					if (mWorkerCode == 40100118)
+					if (mWorkerCode == (int)Common.BUILDING_CODE.HOSPITAL)
 					{
 						iconJob.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_3);
 						iconJob.spriteName = "hospital_icon_normal";
@@ -216,9 +216,9 @@ public class UIMgrItemForUse : UIPopUpRoot
 
 
 		// Slider
-		JSONObject object2 = ScriptManager.sInstance.GetVIP(vipLv+1);
+		JSONObject nextVipData = ScriptManager.sInstance.GetVIP(vipLv+1);
 		// max
-		if( object2 == null){
+		if( nextVipData == null){
 			bar.value = 1f;
 			barIcon.value = 1f;
 			lblSlider.maxValue = (int)vipExp;
@@ -226,9 +226,9 @@ public class UIMgrItemForUse : UIPopUpRoot
 		}else{
 			// Progress is measured between this level's threshold and the next one in field "215".
 			// For example, thresholds 1000 and 3000 with 1800 exp give 800/2000 = 0.4.
-			JSONObject object1 = ScriptManager.sInstance.GetVIP(vipLv);
-			long reqVIPExp = object2["215"].Long - object1["215"].Long;
-			long nowVIPExp = vipExp - object1["215"].Long;
+			JSONObject vipData = ScriptManager.sInstance.GetVIP(vipLv);
+			long reqVIPExp = nextVipData["215"].Long - vipData["215"].Long;
+			long nowVIPExp = vipExp - vipData["215"].Long;
 			bar.value = (float)nowVIPExp / (float)reqVIPExp;
 			barIcon.value = (float)nowVIPExp / (float)reqVIPExp;
 			lblSlider.maxValue = (int)reqVIPExp;
@@ -253,7 +253,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 				lblSlider.finishTime = jobInfo.finishTimeStamp;
 				bar.value = 1.0f - ( RemainTime / (float)jobInfo.totalTime);
 
-				if (mAbilityCode == 10)
+				if (mAbilityCode == (int)Common.CONSUMABLE.ACCELERATER_JOB_10)
 				{
 					ItemShopButtonUpdate(GameData.sGameData.IsVIPActive(), RemainTimeAddFreeTime);
 				}
@@ -272,22 +272,22 @@ public class UIMgrItemForUse : UIPopUpRoot
 		}
 	}
 
-	void ItemShopButtonUpdate(bool isVipActive, long t)
+	void ItemShopButtonUpdate(bool isVipActive, long remain)
 	{
 		for (int i = 0; i < itemShopList.Count; i++)
 		{
 			ControlItemitemShop item = itemShopList[i];
 			if (item.isVipFreeTime)
 			{
-				item.UIUpdateVipFree(isVipActive, t);
+				item.UIUpdateVipFree(isVipActive, remain);
 			}
 			else
 			{
 				// While VIP is active, ordinary items are disabled once the remaining time fits
-				// within the free time (t is 0).
+				// within the free time (remain is 0).
 				if (isVipActive)
 				{
-					if (0 >= t) item.ctrlResourceItem.BtnDisabled();
+					if (0 >= remain) item.ctrlResourceItem.BtnDisabled();
 					else item.ctrlResourceItem.BtnEnabled();
 				}
 				else
@@ -304,7 +304,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 	{
 		JSONObject package = new JSONObject ();
 		// 以下、必要なパラメータを引数に応じて追加
-		package.Add("invenCode", 2);
+		package.Add("invenCode", (int)Common.INVEN_CODE.consumable);
 		
 		Network.sNetwork.Send("getInventory",package,CallbackGetInventory,null,true);
 	}
@@ -324,17 +324,17 @@ public class UIMgrItemForUse : UIPopUpRoot
 		Common.DeleteGridChild(Content1);
 
 		// VIP
-		if( GameData.sGameData.IsVIPActive() && mAbilityCode == 10){
+		if( GameData.sGameData.IsVIPActive() && mAbilityCode == (int)Common.CONSUMABLE.ACCELERATER_JOB_10){
 			GameObject item = GameObject.Instantiate(item_Info) as GameObject;
 			item.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 			item.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
 			item.GetComponent<UIWidget>().leftAnchor.absolute = 20;
 			item.GetComponent<UIWidget>().rightAnchor.absolute = -20;
 			
-			ControlItemitemShop cs1 = item.GetComponent<ControlItemitemShop>();
-			cs1.SetVipFree(mWorkerCode,GameData.sGameData.IsVIPActive(),RemainTimeAddFreeTime);
+			ControlItemitemShop vipFreeRow = item.GetComponent<ControlItemitemShop>();
+			vipFreeRow.SetVipFree(mWorkerCode,GameData.sGameData.IsVIPActive(),RemainTimeAddFreeTime);
 			Common.AddGridChild(Content1, item);
-			itemShopList.Add(cs1);
+			itemShopList.Add(vipFreeRow);
 		}
 		JSONObject itemJson = ScriptManager.sInstance.GetItems();
 
@@ -353,7 +353,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 			
 			parentPanel = Content1;
 			
-			int Num = GameData.sGameData.GetNumConsumables(code);
+			int numOwned = GameData.sGameData.GetNumConsumables(code);
 			
 			GameObject item = GameObject.Instantiate(item_Info) as GameObject;
 			item.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
@@ -361,24 +361,24 @@ public class UIMgrItemForUse : UIPopUpRoot
 			item.GetComponent<UIWidget>().leftAnchor.absolute = 20;
 			item.GetComponent<UIWidget>().rightAnchor.absolute = -20;
 
-			ControlItemitemShop cs = item.GetComponent<ControlItemitemShop>();
-			itemShopList.Add(cs);
+			ControlItemitemShop itemShop = item.GetComponent<ControlItemitemShop>();
+			itemShopList.Add(itemShop);
 			
 			// Worker code 0 uses mode 4. Worker code -1 uses mode 1 and passes 0 as the worker
 			// code.
 			if (
 				mWorkerCode == 0){
-				cs.Setitem(code,4,Num,mWorkerCode,mParam3);
+				itemShop.SetItem(code,4,numOwned,mWorkerCode,mParam3);
 			}else if(mWorkerCode == -1){
-				cs.Setitem(code,1,Num,0,mParam3);
+				itemShop.SetItem(code,1,numOwned,0,mParam3);
 			}else{
-				cs.Setitem(code,1,Num,mWorkerCode,mParam3);
+				itemShop.SetItem(code,1,numOwned,mWorkerCode,mParam3);
 			}
 
 			// ExTutorial
 			if ( !isTut && code == 10101016) {
-				GameObject trans = Common.FindTransform(item.transform, new string[]{"panelResource","btnUse"}).gameObject;
-				if ( trans != null ) trans.AddComponent<UIMgrTutorialChange>();
+				GameObject btnUse = Common.FindTransform(item.transform, new string[]{"panelResource","btnUse"}).gameObject;
+				if ( btnUse != null ) btnUse.AddComponent<UIMgrTutorialChange>();
 
 				// 先頭だけ
 				isTut = true;
@@ -408,7 +408,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 			JSONArray result = json [1].Array;
 
 			// Slot 2 matches the invenCode sent in RequestMyItem.
-			GameData.sGameData.mMyInventory [2] = result;
+			GameData.sGameData.mMyInventory [(int)Common.INVEN_CODE.consumable] = result;
 			// The list is built on the next frame from the stored inventory. MyUpdateItem takes
 			// its counts from GameData, not from its argument.
 			StartCoroutine(RoutineRequestMyItem());
