@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The building screens (notes 4): academy research, storage, watchtower, resource buildings, empty and locked plots,
+/// The building screens: academy research, storage, watchtower, resource buildings, empty and locked plots,
 /// presets, and the build requests of the building screens.
 /// </summary>
 public class BuildingTests : GameTest
@@ -49,7 +49,7 @@ public class BuildingTests : GameTest
 		Click("UIMgrAcademy.OnClickSkillIcon", name);
 	}
 
-	// --- academy (A1-A13) ---
+	// --- academy ---
 
 	[Fact]
 	public void AcademyListsTheResearchGroupsWithTheirProgressAndTheRunningResearchToSpeedUp()
@@ -181,7 +181,7 @@ public class BuildingTests : GameTest
 		NoErrors();
 	}
 
-	// --- storage (G1) ---
+	// --- storage ---
 
 	[Fact]
 	public void StorageShowsTheStockAndTheCapOfItsLevel()
@@ -194,7 +194,7 @@ public class BuildingTests : GameTest
 		NoErrors();
 	}
 
-	// --- watchtower (H1-H4, I1) ---
+	// --- watchtower ---
 
 	const string MARCH = "[77,5555,9001,0,0,1,1,1,100,200,300,400,1700000000,1700000900,500,false,\"Kingdom77\",0,0,\"Enemy\",0,[[50100101,300],[50100102,200]],\"ABC\"]";
 
@@ -286,7 +286,7 @@ public class BuildingTests : GameTest
 		NoErrors();
 	}
 
-	// --- resource building (C1, C2) ---
+	// --- resource building ---
 
 	[Fact]
 	public void FarmShowsItsProductionAndGainOpensTheResourceShop()
@@ -351,7 +351,7 @@ public class BuildingTests : GameTest
 		NoErrors();
 	}
 
-	// --- empty and locked plots (D1, F1) and the build request ---
+	// --- empty and locked plots and the build request ---
 
 	[Fact]
 	public void EmptyPlotBuildsTheChosenResourceBuilding()
@@ -433,7 +433,7 @@ public class BuildingTests : GameTest
 		NoErrors();
 	}
 
-	// --- presets (K1, K2, K5) ---
+	// --- presets ---
 
 	static void OpenPreset(string info = "[0,[[1,\"[[50100101,2500]]\"]],[[50100101,300,0],[50100201,0,0]]]")
 	{
