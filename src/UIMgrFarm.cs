@@ -72,7 +72,7 @@ public class UIMgrFarm : UIMgrBuildingRoot
 
 		JSONObject buildingScript = ScriptManager.sInstance.GetBuilding (mKingdomGround.BuildingCode, mKingdomGround.BuildingLevel);
 
-		GameObject goPrefab1 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [7]);
+		GameObject goPrefab1 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
 		RectTransform rt = goPrefab1.GetComponent<RectTransform> ();
 		goPrefab1.transform.SetParent (grid.transform, false);
 		goPrefab1.GetComponent<UIWidget> ().leftAnchor.target = panelInfo.gameObject.transform;
@@ -93,7 +93,7 @@ public class UIMgrFarm : UIMgrBuildingRoot
 			label_favoriteContent1.text = string.Format ("{0:#,0.#}", buildingScript ["Reward_value_2"].Number * boosterRate);
 		}
 
-		GameObject goPrefab2 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [7]);
+		GameObject goPrefab2 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
 		RectTransform rt2 = goPrefab2.GetComponent<RectTransform> ();
 		goPrefab2.transform.SetParent (grid.transform, false);
 		goPrefab2.GetComponent<UIWidget> ().leftAnchor.target = panelInfo.gameObject.transform;
@@ -109,7 +109,7 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		// This row shows the script value without the booster.
 		label_favoriteContent2.text = Common.ConvertCommaNumber (buildingScript ["Reward_value_3"].Long);
 			
-		GameObject goPrefab3 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [7]);
+		GameObject goPrefab3 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
 		RectTransform rt3 = goPrefab3.GetComponent<RectTransform> ();
 		goPrefab3.transform.SetParent (grid.transform, false);
 
@@ -130,8 +130,8 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		}
 
 		// Only these two codes get a fourth row, showing GetTotalConsume in red.
-		if (mKingdomGround.BuildingCode == 40100202 || mKingdomGround.BuildingCode == 40100203) {
-			GameObject goPrefab4 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [7]);
+		if (mKingdomGround.BuildingCode == (int)Common.BUILDING_CODE.FARM || mKingdomGround.BuildingCode == (int)Common.BUILDING_CODE.WELL) {
+			GameObject goPrefab4 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
 			RectTransform rt4 = goPrefab4.GetComponent<RectTransform> ();
 			goPrefab4.transform.SetParent (grid.transform, false);
 			goPrefab4.GetComponent<UIWidget> ().leftAnchor.target = panelInfo.gameObject.transform;
@@ -162,7 +162,7 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		}
 
 		// In CBT, the gain button for this code is disabled and shows its lock.
-		if (Common.isCBT () && mKingdomGround.BuildingCode == 40100208) {
+		if (Common.isCBT () && mKingdomGround.BuildingCode == (int)Common.BUILDING_CODE.GOLDMINE) {
 			GameObject goGainButton = Common.FindChildObject (panel1, "panelBtn", "btnGain");
 			UIButton btnGain = goGainButton.GetComponent<UIButton> ();
 			btnGain.enabled = false;

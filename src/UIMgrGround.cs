@@ -41,7 +41,7 @@ public class UIMgrGround : UIMgrBuildingRoot
     {
         // Only the farm choice is reported to the tutorial.
         UIMgrTutorial.sInstance.Check(gameObject.name, "panelFarm");
-        mKingdomGround.BuildingCode = 40100202;
+        mKingdomGround.BuildingCode = (int)Common.BUILDING_CODE.FARM;
         // The building code is set before UpdateBuilding so the update uses the new choice.
         UpdateBuilding();
         // Restores the previous selection's frame. Choosing the same panel again resets it and
@@ -61,7 +61,7 @@ public class UIMgrGround : UIMgrBuildingRoot
     }
     public void OnClickWood()
     {
-        mKingdomGround.BuildingCode = 40100204;
+        mKingdomGround.BuildingCode = (int)Common.BUILDING_CODE.LUMBERCAMP;
         UpdateBuilding();
         if (currentBuilding != null)
         {
@@ -76,7 +76,7 @@ public class UIMgrGround : UIMgrBuildingRoot
     }
     public void OnClickStone()
     {
-        mKingdomGround.BuildingCode = 40100205;
+        mKingdomGround.BuildingCode = (int)Common.BUILDING_CODE.QUARRY;
         UpdateBuilding();
         if (currentBuilding != null)
         {
@@ -91,7 +91,7 @@ public class UIMgrGround : UIMgrBuildingRoot
     }
     public void OnClickIron()
     {
-        mKingdomGround.BuildingCode = 40100206;
+        mKingdomGround.BuildingCode = (int)Common.BUILDING_CODE.IRONMINE;
         UpdateBuilding();
         if (currentBuilding != null)
         {
@@ -106,7 +106,7 @@ public class UIMgrGround : UIMgrBuildingRoot
     }
     public void OnClickWater()
     {
-        mKingdomGround.BuildingCode = 40100203;
+        mKingdomGround.BuildingCode = (int)Common.BUILDING_CODE.WELL;
         UpdateBuilding();
         if (currentBuilding != null)
         {
@@ -121,7 +121,7 @@ public class UIMgrGround : UIMgrBuildingRoot
     }
     public void OnClickSilver()
     {
-        mKingdomGround.BuildingCode = 40100207;
+        mKingdomGround.BuildingCode = (int)Common.BUILDING_CODE.SILVERMINE;
         UpdateBuilding();
         if (currentBuilding != null)
         {
@@ -136,7 +136,7 @@ public class UIMgrGround : UIMgrBuildingRoot
     }
     public void OnClickGoldMine()
     {
-        mKingdomGround.BuildingCode = 40100208;
+        mKingdomGround.BuildingCode = (int)Common.BUILDING_CODE.GOLDMINE;
         UpdateBuilding();
         if (currentBuilding != null)
         {

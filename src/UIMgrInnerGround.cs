@@ -138,7 +138,7 @@ public class UIMgrInnerGround : UIMgrBuildingRoot
 
 			uiTop.GoUpgrade();
 		}
-		else if(mKingdomGround.BuildingCode == 40100201)
+		else if(mKingdomGround.BuildingCode == (int)Common.BUILDING_CODE.GROUND)
 		{
 			uiTop.GoNone();
 		}

@@ -49,7 +49,7 @@ public class UIMgrStorage : UIMgrBuildingRoot
 		UILabel silver	        = Common.FindChildObject(go, new string[] { "5", "itemLabel" }).GetComponent<UILabel>();
 		silver.text	=  Common.ConvertCommaNumber(GameData.sGameData.GetResource( Common.RES_IDX.SILVER) );
 
-		JSONObject data		= ScriptManager.sInstance.GetBuilding(40100104, mKingdomGround.BuildingLevel);
+		JSONObject data		= ScriptManager.sInstance.GetBuilding((int)Common.BUILDING_CODE.STORAGE, mKingdomGround.BuildingLevel);
 		long		 maxValue	= data["Reward_value_2"].Long;
 		go	= Common.FindChildObject(panel1, new string[] { "panelDetail", "Table", "content2", "Table" });
 		

@@ -15,22 +15,22 @@ public class UIMgrWTItem : MonoBehaviour
 		string name;
 		string num;
 
-		if ( troopCode == 50100100 )
+		if ( troopCode == (int)Common.TROOP_TYPE.INFANTRY )
 		{
 			name = Localization.Get ( "298" );
 			num = Common.GetAboutTroop( troopNum );
 		}
-		else if ( troopCode == 50100200 )
+		else if ( troopCode == (int)Common.TROOP_TYPE.ARCHERY )
 		{
 			name = Localization.Get ( "299" );
 			num = Common.GetAboutTroop( troopNum );
 		}
-		else if ( troopCode == 50100300 )
+		else if ( troopCode == (int)Common.TROOP_TYPE.CAVALRY )
 		{
 			name = Localization.Get ( "300" );
 			num = Common.GetAboutTroop( troopNum );
 		}
-		else if ( troopCode == 50100400 )
+		else if ( troopCode == (int)Common.TROOP_TYPE.ASSASSIN )
 		{
 			name = Localization.Get ( "301" );
 			num = Common.GetAboutTroop( troopNum );
