@@ -165,10 +165,10 @@ public class ControlItemStealRoyalBook : MonoBehaviour {
 		UIMgrMenu.Instance.AddConfirmPopUp (
 			Localization.Get("285"),
 			Common.ConvertLocal("2534",new string[]{mData[3].Str}),
-			CallbackConfirmBrun,
+			CallbackConfirmBurn,
 			null);
 	}
-	void CallbackConfirmBrun(JSONArray data){
+	void CallbackConfirmBurn(JSONArray data){
 		// The animation starts on confirmation, before the server replies.
 		UIMgrTreasureHouse.Instance.PlayBurnAnimation ();
 		JSONObject d = new JSONObject();

@@ -127,7 +127,7 @@ public class ControlItemTrap : MonoBehaviour {
 	/// addValue is added to the owned count before capping, so owned 10 with addValue 5 shows 15.
 	/// With no matching entry, the label shows addValue alone.
 	/// </summary>
-	public void RefrashNoUsedTrapValue(int addValue = 0)
+	public void RefreshNoUsedTrapValue(int addValue = 0)
 	{
 			GameObject goNum = Common.FindChildObject (gameObject, new string[]{"panelName", "lblNum"});
 			JSONArray traps = GameData.sGameData.GetTraps();
