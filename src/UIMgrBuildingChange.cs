@@ -27,11 +27,11 @@ public class UIMgrBuildingChange : MonoBehaviour
 	/// </summary>
 	public void SetEnable(bool Enable)
 	{
-		if ((bool)box)
+		if (box)
 		{
 			box.enabled = Enable;
 		}
-		if ((bool)Render)
+		if (Render)
 		{
 			Render.enabled = Enable;
 		}

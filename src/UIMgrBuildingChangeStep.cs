@@ -9,7 +9,7 @@ public class UIMgrBuildingChangeStep : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)inst)
+		if (inst)
 		{
 			Destroy(inst.gameObject);
 		}
@@ -23,7 +23,7 @@ public class UIMgrBuildingChangeStep : MonoBehaviour
 	/// </summary>
 	public void ShowInfo()
 	{
-		if ((bool)Target && !Target.activeSelf)
+		if (Target && !Target.activeSelf)
 		{
 			Source.SetActive(false);
 			Target.SetActive(true);
