@@ -151,15 +151,15 @@ public class Troopsplace : MonoBehaviour
             NGUITools.DestroyChildren(LastPos[nIndex].transform);
         }
 
-        int nTemp = LastPos[nIndex].transform.childCount;
+        int nPlaced = LastPos[nIndex].transform.childCount;
 
-        if (nTemp == nCount)
+        if (nPlaced == nCount)
         {
             return;
         }
-        else if (nTemp < nCount)
+        else if (nPlaced < nCount)
         {
-            nCount = nCount - nTemp;
+            nCount = nCount - nPlaced;
 
             GameObject troopPrefab = troops_list[nIndex].gameObject;
 
@@ -170,8 +170,8 @@ public class Troopsplace : MonoBehaviour
                 float x, y;
                 // Six units per row. x is an int remainder, and y is int division, so it floors.
                 // Example with size -20: slot 1 is at (24, 12) and slot 7 is at (-16, 36).
-                x = (nTemp + i) % 6;
-                y = (nTemp + i) / 6;
+                x = (nPlaced + i) % 6;
+                y = (nPlaced + i) / 6;
                 Vector3 vPosition;
                 vPosition = Vector3.left * x * size * 1.2f;
                 vPosition.x += y * (size * 2.0f);
@@ -183,7 +183,7 @@ public class Troopsplace : MonoBehaviour
 
                 ty.GetComponent<MgrTroops>().SendMessage("SetDir", MgrTroops.ATTACKDIR.ATTACK_FR);
                 // Each later slot sorts further back: slot n gets -n.
-                ty.GetComponent<tk2dSprite>().SortingOrder = -i + -nTemp;
+                ty.GetComponent<tk2dSprite>().SortingOrder = -i + -nPlaced;
 
                 tk2dUIItem item = ty.GetComponent<tk2dUIItem>();
                 item.sendMessageTarget = gameObject;
@@ -197,7 +197,7 @@ public class Troopsplace : MonoBehaviour
             List<GameObject> destroyList = new List<GameObject>();
             // Removes the newest slots down to nCount. Destroy is deferred to the end of the
             // frame, so childCount still counts them until then.
-            for (int i = nTemp - 1; i >= nCount; i--)
+            for (int i = nPlaced - 1; i >= nCount; i--)
             {
                 destroyList.Add(LastPos[nIndex].transform.GetChild(i).gameObject);
             }

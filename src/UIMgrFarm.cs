@@ -80,17 +80,17 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		goPrefab1.GetComponent<UIWidget> ().rightAnchor.target = panelInfo.gameObject.transform;
 		goPrefab1.GetComponent<UIWidget> ().rightAnchor.absolute = 0;
 
-		UILabel label_favoriteTitle1 = Common.FindChildObject (goPrefab1, "labelFarm").GetComponent<UILabel>();
-		label_favoriteTitle1.text = Localization.Get("726");
+		UILabel lblTitle1 = Common.FindChildObject (goPrefab1, "labelFarm").GetComponent<UILabel>();
+		lblTitle1.text = Localization.Get("726");
 
-		UILabel label_favoriteContent1 = Common.FindChildObject (goPrefab1, "FarmAmount").GetComponent<UILabel>();
+		UILabel lblAmount1 = Common.FindChildObject (goPrefab1, "FarmAmount").GetComponent<UILabel>();
 
 		// Both branches give the same number when the rate is 1. Example: Reward_value_2 1200 at
 		// rate 1.5 shows "1,800", and "#,0.#" turns 1234.56 into "1,234.6".
 		if (boosterRate == 1.0d) {
-			label_favoriteContent1.text = string.Format ("{0:#,0.#}", buildingScript ["Reward_value_2"].Number);
+			lblAmount1.text = string.Format ("{0:#,0.#}", buildingScript ["Reward_value_2"].Number);
 		} else {
-			label_favoriteContent1.text = string.Format ("{0:#,0.#}", buildingScript ["Reward_value_2"].Number * boosterRate);
+			lblAmount1.text = string.Format ("{0:#,0.#}", buildingScript ["Reward_value_2"].Number * boosterRate);
 		}
 
 		GameObject goPrefab2 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
@@ -101,13 +101,13 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		goPrefab2.GetComponent<UIWidget> ().rightAnchor.target = panelInfo.gameObject.transform;
 		goPrefab2.GetComponent<UIWidget> ().rightAnchor.absolute = 0;
 
-		UILabel label_favoriteTitle2 = Common.FindChildObject (goPrefab2, "labelFarm").GetComponent<UILabel>();
-		label_favoriteTitle2.text = Localization.Get("727");
+		UILabel lblTitle2 = Common.FindChildObject (goPrefab2, "labelFarm").GetComponent<UILabel>();
+		lblTitle2.text = Localization.Get("727");
 
-		UILabel label_favoriteContent2 = Common.FindChildObject (goPrefab2, "FarmAmount").GetComponent<UILabel>();
+		UILabel lblAmount2 = Common.FindChildObject (goPrefab2, "FarmAmount").GetComponent<UILabel>();
 
 		// This row shows the script value without the booster.
-		label_favoriteContent2.text = Common.ConvertCommaNumber (buildingScript ["Reward_value_3"].Long);
+		lblAmount2.text = Common.ConvertCommaNumber (buildingScript ["Reward_value_3"].Long);
 			
 		GameObject goPrefab3 = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
 		RectTransform rt3 = goPrefab3.GetComponent<RectTransform> ();
@@ -118,15 +118,15 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		goPrefab3.GetComponent<UIWidget> ().rightAnchor.target = panelInfo.gameObject.transform;
 		goPrefab3.GetComponent<UIWidget> ().rightAnchor.absolute = 0;
 
-		UILabel label_favoriteTitle3 = Common.FindChildObject (goPrefab3, "labelFarm").GetComponent<UILabel>();
-		label_favoriteTitle3.text = Localization.Get("728");
+		UILabel lblTitle3 = Common.FindChildObject (goPrefab3, "labelFarm").GetComponent<UILabel>();
+		lblTitle3.text = Localization.Get("728");
 
-		UILabel label_favoriteContent3 = Common.FindChildObject (goPrefab3, "FarmAmount").GetComponent<UILabel>();
+		UILabel lblAmount3 = Common.FindChildObject (goPrefab3, "FarmAmount").GetComponent<UILabel>();
 		if (boosterRate == 1.0d) {
 			// Total production for this building type, boosted by the same rate as the first row.
-			label_favoriteContent3.text = Common.ConvertCommaNumber (GameData.sGameData.GetTotalProduction ((Common.BUILDING_CODE)mKingdomGround.BuildingCode));
+			lblAmount3.text = Common.ConvertCommaNumber (GameData.sGameData.GetTotalProduction ((Common.BUILDING_CODE)mKingdomGround.BuildingCode));
 		} else {
-			label_favoriteContent3.text = Common.ConvertCommaNumber (GameData.sGameData.GetTotalProduction ((Common.BUILDING_CODE)mKingdomGround.BuildingCode) * boosterRate);
+			lblAmount3.text = Common.ConvertCommaNumber (GameData.sGameData.GetTotalProduction ((Common.BUILDING_CODE)mKingdomGround.BuildingCode) * boosterRate);
 		}
 
 		// Only these two codes get a fourth row, showing GetTotalConsume in red.
@@ -139,12 +139,12 @@ public class UIMgrFarm : UIMgrBuildingRoot
 			goPrefab4.GetComponent<UIWidget> ().rightAnchor.target = panelInfo.gameObject.transform;
 			goPrefab4.GetComponent<UIWidget> ().rightAnchor.absolute = 0;
 
-			UILabel label_favoriteTitle4 = Common.FindChildObject (goPrefab4, "labelFarm").GetComponent<UILabel>();
-			label_favoriteTitle4.text = Localization.Get("2157");
+			UILabel lblTitle4 = Common.FindChildObject (goPrefab4, "labelFarm").GetComponent<UILabel>();
+			lblTitle4.text = Localization.Get("2157");
 
-			UILabel label_favoriteContent4 = Common.FindChildObject (goPrefab4, "FarmAmount").GetComponent<UILabel>();
-			label_favoriteContent4.text = Common.ConvertCommaNumber (GameData.sGameData.GetTotalConsume ())  ;	
-			label_favoriteContent4.color = new Color32(195, 29, 0, 255);	
+			UILabel lblAmount4 = Common.FindChildObject (goPrefab4, "FarmAmount").GetComponent<UILabel>();
+			lblAmount4.text = Common.ConvertCommaNumber (GameData.sGameData.GetTotalConsume ())  ;	
+			lblAmount4.color = new Color32(195, 29, 0, 255);	
 		}
 
 		// The grid is enabled only after all rows are parented, so it lays out every row.

@@ -24,9 +24,9 @@ public class UIMgrLockGround : UIMgrBuildingRoot
 	#region ui callback
 	protected override void CallbackBuild(JSONArray json)
 	{
-		int i = (int)json[0].Number;
+		int result = (int)json[0].Number;
 
-		if (i == 0)
+		if (result == 0)
 		{
 			// if build success, refresh building
 
@@ -75,11 +75,11 @@ public class UIMgrLockGround : UIMgrBuildingRoot
 
 			UIMgrMenu.Instance.ClosePanel();
 		}
-		else if (i == 2)
+		else if (result == 2)
 		{
 			UIMgrMenu.Instance.ShowNoGold();
 		}
-		else if (i == 3)
+		else if (result == 3)
 		{
 			UIMgrMenu.Instance.ShowPanelUpgradeError();
 		}

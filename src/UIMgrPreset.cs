@@ -205,17 +205,17 @@ public class UIMgrPreset : UIMgrBuildingRoot
                     if (troopID != labelSlider.param)
                         continue;
 
-                    int star = troop[1].Int;
+                    int share = troop[1].Int;
 
                     // Stored values are hundredths of a percent, with 10000 as 100%. Anything
                     // larger is treated as 0.
-                    if (10000 < star)
-                        star = 0;
+                    if (10000 < share)
+                        share = 0;
 
                     // Converts to the slider's 0..1 range. For example, 2550 becomes 0.255.
-                    numSoldiers = star / 10000f;
+                    numSoldiers = share / 10000f;
 
-                    mCurrentPresetValue[i] = star;
+                    mCurrentPresetValue[i] = share;
 
                     break;
                 }
@@ -331,7 +331,7 @@ public class UIMgrPreset : UIMgrBuildingRoot
 
         GameObject  panel       = Common.FindChildObject(preset, "panel");
         UILabel     numSoldiers = Common.FindChildObject(panel, "lblTroops").GetComponent<UILabel>();
-        numSoldiers.text = Common.ConvertRateNumber((float)numTroops / MAX_PERCENTAGE, true, false) + " / 100.00%";
+        numSoldiers.text = Common.ConvertRateNumber(numTroops / MAX_PERCENTAGE, true, false) + " / 100.00%";
         UILocalize label    = Common.FindChildObject(panel, "lblAvailable").GetComponent<UILocalize>();
         UISprite   mark     = Common.FindChildObject(preset, "panel", "sprMark").GetComponent<UISprite>();
         if (0f < numTroops)
@@ -515,13 +515,13 @@ public class UIMgrPreset : UIMgrBuildingRoot
                     if (troopID != labelSlider.param)
                         continue;
 
-                    int star = troop[1].Int;
+                    int share = troop[1].Int;
 
                     // Same rule as when loading a preset: values above 10000 count as 0.
-                    if (10000 < star)
-                        star = 0; ;
+                    if (10000 < share)
+                        share = 0; ;
 
-                    mCurrentPresetValue[i] = star;
+                    mCurrentPresetValue[i] = share;
 
                     break;
                 }

@@ -599,10 +599,10 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
 			Debug.Log( json );
 
 			// The popup expects the payload wrapped in an array.
-			JSONArray aa = new JSONArray();
-			aa.Add( json );
+			JSONArray popupData = new JSONArray();
+			popupData.Add( json );
 
-            UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_WT_TROOPS_DETAIL, string.Empty, string.Empty, aa, null);
+            UIMgrMenu.Instance.AddPopUp(Common.UI_ID.POPUP_WT_TROOPS_DETAIL, string.Empty, string.Empty, popupData, null);
         }
 	}
 

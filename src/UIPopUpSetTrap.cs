@@ -138,23 +138,23 @@ public class UIPopUpSetTrap : UIPopUpRoot
 
 	public void OnInputTrap()
 	{
-		string lblBreakTroops = lblSliderSetTrap.GetComponent<UILabel>().text;
-		if( lblBreakTroops == string.Empty)
-			lblBreakTroops = "0";
+		string strTrapCount = lblSliderSetTrap.GetComponent<UILabel>().text;
+		if( strTrapCount == string.Empty)
+			strTrapCount = "0";
 		
 		// After commas are removed, the text must be digits only, or int.Parse throws.
-		lblBreakTroops = lblBreakTroops.Replace(",",string.Empty);
-		int inputValue = int.Parse(lblBreakTroops);
+		strTrapCount = strTrapCount.Replace(",",string.Empty);
+		int inputValue = int.Parse(strTrapCount);
 		// Values above the maximum are replaced by the maximum in both the label and the input
 		// field.
 		if (inputValue > mMaxSetTrap)
 		{
-			lblBreakTroops = lblSliderSetTrap.maxValue.ToString();
+			strTrapCount = lblSliderSetTrap.maxValue.ToString();
 			
-			lblSliderSetTrap.GetComponent<UILabel>().text = lblBreakTroops;
+			lblSliderSetTrap.GetComponent<UILabel>().text = strTrapCount;
 			
 			UIInput ipNum = Common.FindChildObject(gameObject,"sprFrame","mid","panelCount").GetComponent<UIInput>();
-			ipNum.value = lblBreakTroops;
+			ipNum.value = strTrapCount;
 		}
 		
 		progressBarTrap.value = (float)inputValue / (float)lblSliderSetTrap.maxValue;
