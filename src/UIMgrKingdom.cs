@@ -66,11 +66,11 @@ public class UIMgrKingdom : MonoBehaviour
 
 	public int GetNumBuilding(Common.BUILDING_CODE buildingCode)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (KingdomGround ground in dicGrounds.Values)
 			if (ground.BuildingCode == (int)buildingCode)
-				num++;
-		return num;
+				count++;
+		return count;
 	}
 
 	/// <summary>
