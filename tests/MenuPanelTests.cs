@@ -25,7 +25,7 @@ public class MenuPanelTests : GameTest
 
 	static string Param(string popup) { return Shown(popup).GetComponent<UIPopUpRoot>().mParam; }
 
-	// --- HUD buttons: panels open, stack and close (J9/J10) ---
+	// --- HUD buttons: panels open, stack and close ---
 
 	[Fact]
 	public void GoldButtonOpensTheGoldShopPopupAndBackIsBlockedWhileAPopupShows()
@@ -124,7 +124,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J14 bookmark the current tile ---
+	// --- Bookmark the current tile ---
 
 	[Fact]
 	public void BookmarkTheCurrentTileSendsEditBookmarkAndClosesTheEditPopup()
@@ -159,7 +159,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J16 tile info popup per tile type ---
+	// --- Tile info popup per tile type ---
 
 	[Fact]
 	public void BanditCampingSanctuaryAndTowerTilesOpenTheirPopups()
@@ -207,7 +207,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J18 scout ---
+	// --- Scout ---
 
 	static void ScoutWithResult(string result)
 	{
@@ -261,7 +261,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J19 march popups ---
+	// --- March popups ---
 
 	[Fact]
 	public void BanditAttackOpensTheMarchPopupInAttackMode()
@@ -308,7 +308,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J20 chat ticker ---
+	// --- Chat ticker ---
 
 	[Fact]
 	public void ChatPushShowsOnTheTickerAndInTheOpenChatAndAPrivateOneCountsUnread()
@@ -335,7 +335,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J5, J27 alliance join and badges ---
+	// --- Alliance join and badges ---
 
 	[Fact]
 	public void AllianceJoinPushStoresTheAllianceAndJoinsItsChat()
@@ -368,7 +368,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J29 weekly event info ---
+	// --- Weekly event info ---
 
 	[Fact]
 	public void WeeklyCollectEventOpensTheEventInformationPopupAndAnotherTypeNothing()
@@ -388,7 +388,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- J31 popup helpers, notes-7 job 37 UIPopUpRoot: a text-only popup shows the key it was opened with ---
+	// --- Popup helpers; UIPopUpRoot: a text-only popup shows the key it was opened with ---
 
 	[Fact]
 	public void BuildingWithTooLittleFoodShowsTheUpgradeErrorUntilClosed()
@@ -419,7 +419,7 @@ public class MenuPanelTests : GameTest
 		NoErrors();
 	}
 
-	// --- notes-7 jobs 35/36 UIPopupPanel and UIPopupPanelManager (the level-up popup) ---
+	// --- UIPopupPanel and UIPopupPanelManager (the level-up popup) ---
 
 	[Fact]
 	public void ShogunLevelUpPushPlaysTheLevelUpPopupOneLevelUp()

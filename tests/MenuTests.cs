@@ -25,7 +25,6 @@ public class MenuTests : GameTest
 		Wait(1f);
 	}
 
-	// J1
 	[Fact]
 	public void LoginCreatesTheMenuLoadsTheKingdomAndWiresThePushes()
 	{
@@ -39,7 +38,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J2
 	[Fact]
 	public void EnterKingdomFillsTheTopBar()
 	{
@@ -73,7 +71,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J3
 	[Fact]
 	public void TheKingdomSceneShowsTheKingdomMenu()
 	{
@@ -85,7 +82,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J4
 	[Fact]
 	public void TheRefreshCountsMyMarchesAndFlagsAnAttackOnMe()
 	{
@@ -103,7 +99,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J6
 	[Fact]
 	public void ThePingGoesOutEveryTenSecondsAndItsReplyKeepsTheConnection()
 	{
@@ -119,7 +114,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J7
 	[Fact]
 	public void AReopenedSocketReloadsTheKingdomAndJoinsAgain()
 	{
@@ -136,7 +130,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J8
 	[Fact]
 	public void TheTaskBarShowsTheJobsAndFinishesOneForFree()
 	{
@@ -155,7 +148,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J9
 	[Fact]
 	public void PanelsStackAndBackAndCloseAllUnwindThem()
 	{
@@ -181,7 +173,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J10
 	[Fact]
 	public void EachHudButtonOpensItsPanel()
 	{
@@ -206,7 +197,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J12
 	[Fact]
 	public void TheWorldMapButtonSwitchesToTheMapAndBack()
 	{
@@ -223,7 +213,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J13
 	[Fact]
 	public void LogoutGoesBackToTheTitleAndForgetsTheAccount()
 	{
@@ -240,7 +229,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J15
 	[Fact]
 	public void TheCoordinateSearchCentresTheMapAndRefusesOneOutsideIt()
 	{
@@ -267,7 +255,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J21
 	[Fact]
 	public void MailPushesSetTheMailBadge()
 	{
@@ -284,7 +271,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J22
 	[Fact]
 	public void AQuestClaimShowsTheAlarmBannerForFiveSeconds()
 	{
@@ -296,7 +282,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J23
 	[Fact]
 	public void ShogunPushesMoveTheLevelAndTheExpBar()
 	{
@@ -312,7 +297,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J24
 	[Fact]
 	public void KingdomValuePushesRewriteTheTopBar()
 	{
@@ -327,7 +311,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J25
 	[Fact]
 	public void JobPushesReachTheTaskBar()
 	{
@@ -339,7 +322,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J26
 	[Fact]
 	public void ABattleFinishPutsTheMusicBack()
 	{
@@ -352,7 +334,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J28
 	[Fact]
 	public void ABoosterBuffLightsTheBoosterButton()
 	{
@@ -366,7 +347,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J30
 	[Fact]
 	public void TheVIPLabelShowsTheLevelWhiteWhileActive()
 	{
@@ -386,7 +366,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J32
 	[Fact]
 	public void ADisabledMenuIgnoresTheWorldMapButton()
 	{
@@ -398,7 +377,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// notes 7, job 38
 	[Fact]
 	public void TheIndicatorShowsWhileARequestWaits()
 	{
@@ -409,7 +387,6 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// notes 7, job 39
 	[Fact]
 	public void TheTopMenuButtonStepsTheTaskBarOpenAndShut()
 	{
@@ -424,7 +401,7 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	// J20: the chat panel shows its tab's room from the chat log, then each pushed line
+	// The chat panel shows its tab's room from the chat log, then each pushed line
 	[Fact]
 	public void TheChatPanelListsTheKeptLinesOfItsTab()
 	{
