@@ -30,13 +30,13 @@ public partial class UIMgrMenu : MonoBehaviour
         else
             panelKingdomMenu.SetActive(false);
 
-        int rallyünterCount = 0;
+        int attackCount = 0;
         int i = 0;
         int nCount = 0;
 
         // Counts marches that have a worker code. Working marches count but skip the type check.
         // Finished ones are excluded. Example: one working, one finished and one attack on the way
-        // give nCount 2 and rallyünterCount 1.
+        // give nCount 2 and attackCount 1.
         for (; i < mMyMarchList.Count; ++i)
         {
             CommonData.MarchInfo mMarchInfo = mMyMarchList[i];
@@ -54,14 +54,14 @@ public partial class UIMgrMenu : MonoBehaviour
                 if (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == mMarchInfo.mMarchType ||
                     Common.MARCH_TYPE.MARCH_TYPE_RALLY == mMarchInfo.mMarchType)
                 {
-                    ++rallyünterCount;
+                    ++attackCount;
                 }
 
                 ++nCount;
             }
         }
 
-        if (0 < rallyünterCount)
+        if (0 < attackCount)
         {
             if (false == Common.isCBT() && Common.isBtlMonitor)
                 btnBattleMonitor.SetActive(true);

@@ -814,7 +814,7 @@ public partial class UIMgrMenu : MonoBehaviour
         // old value here; the level-up popup shows only when the pushed level is higher than it.
         if (GameData.sGameData.GetMyShogunLevel() < LV)
         {
-            requestPoupLevelup(Common.ConvertLocal("3188", new string[] { LV.ToString() }), Instance.gameObject, null);
+            requestPopupLevelup(Common.ConvertLocal("3188", new string[] { LV.ToString() }), Instance.gameObject, null);
         }
 
         GameData.sGameData.UpdateShogunLevel(exp, LV, status, heroPoint);
@@ -860,12 +860,12 @@ public partial class UIMgrMenu : MonoBehaviour
 	/// before the first yield, so any later start exits at once and the running loop picks up the
 	/// new text. Three queued alarms keep the panel up for about 15 seconds.
 	/// </summary>
-	private System.Collections.IEnumerator ColutineShowAlarm()
+	private System.Collections.IEnumerator CoroutineShowAlarm()
 	{
-		if (isColutineShowAlarm)
+		if (isCoroutineShowAlarm)
 			yield break;
 		panelAlarm.SetActive(true);
-		isColutineShowAlarm = true;
+		isCoroutineShowAlarm = true;
 		
 		while (alarms.Count > 0)
 		{
@@ -878,7 +878,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		}
 		
 		panelAlarm.SetActive(false);
-		isColutineShowAlarm = false;
+		isCoroutineShowAlarm = false;
 	}
 	
 	public void ShowAlarm(string txt)
@@ -887,6 +887,6 @@ public partial class UIMgrMenu : MonoBehaviour
 		Debug.Log("Alarm = " + txt);
 		// This always starts a coroutine. If one is already draining the queue, the new one ends
 		// at once.
-		StartCoroutine(ColutineShowAlarm());
+		StartCoroutine(CoroutineShowAlarm());
 	}
 }

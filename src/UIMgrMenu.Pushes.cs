@@ -183,7 +183,7 @@ public partial class UIMgrMenu : MonoBehaviour
 			resShow.SetActive(false);
 	}
 
-	public void requestPoupLevelup(string text, GameObject parent, PopUpManager.Callback cb)
+	public void requestPopupLevelup(string text, GameObject parent, PopUpManager.Callback cb)
 	{
 		_lvupPopupManager.Request(text, parent, cb);
 	}

@@ -151,7 +151,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
 	private LevelupPopupManager _lvupPopupManager;
 	public bool taskOpened;
-	private bool isColutineShowAlarm;
+	private bool isCoroutineShowAlarm;
 
 	private GameObject spriteObj;
 	private GUIStyle style;
