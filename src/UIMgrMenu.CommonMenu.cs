@@ -85,10 +85,8 @@ public partial class UIMgrMenu : MonoBehaviour
             {
                 bool isNormal = true;
 
-                // nPrevState holds the state to switch to, and nNewState holds the state now
-                // playing.
-                SoundManager.STATE nPrevState = SoundManager.STATE.NORMAL;
-                SoundManager.STATE nNewState = SoundManager.sInstance.GetState();
+                SoundManager.STATE nextState = SoundManager.STATE.NORMAL;
+                SoundManager.STATE currentState = SoundManager.sInstance.GetState();
 
                 // Marches are inspected only on the world map. Elsewhere isNormal stays true and
                 // the result is NORMAL.
@@ -104,7 +102,7 @@ public partial class UIMgrMenu : MonoBehaviour
                             (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == march.mMarchType || Common.MARCH_TYPE.MARCH_TYPE_RALLY == march.mMarchType))
                         {
                             isNormal = false;
-                            nPrevState = SoundManager.STATE.ALLIANCE_ATTACK;
+                            nextState = SoundManager.STATE.ALLIANCE_ATTACK;
                             break;
                         }
                     }
@@ -112,7 +110,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
                     // Second pass, only if the first found nothing: marches still gathering at a
                     // rally point also count, and select ATTACK.
-                    if (SoundManager.STATE.ALLIANCE_ATTACK != nPrevState)
+                    if (SoundManager.STATE.ALLIANCE_ATTACK != nextState)
                     {
                         for (int i2 = 0; i2 < nMyMarchCount; i2 += 1)
                         {
@@ -122,7 +120,7 @@ public partial class UIMgrMenu : MonoBehaviour
                                 (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == march.mMarchType || Common.MARCH_TYPE.MARCH_TYPE_RALLY == march.mMarchType))
                             {
                                 isNormal = false;
-                                nPrevState = SoundManager.STATE.ATTACK;
+                                nextState = SoundManager.STATE.ATTACK;
                                 break;
                             }
                         }
@@ -130,12 +128,12 @@ public partial class UIMgrMenu : MonoBehaviour
                 }
 
                 if (isNormal)
-                    nPrevState = SoundManager.STATE.NORMAL;
+                    nextState = SoundManager.STATE.NORMAL;
 
                 // Compared first, so the once-per-second refresh does not request the state that
                 // is already playing.
-                if (nPrevState != nNewState)
-                    SoundManager.sInstance.ChangeState(nPrevState, false);
+                if (nextState != currentState)
+                    SoundManager.sInstance.ChangeState(nextState, false);
             }
         }
         else

@@ -421,22 +421,22 @@ public partial class UIMgrMenu : MonoBehaviour
 		GameData.sGameData.mCurrentPositionCode = buildingPositionCode;
 		GameData.sGameData.mCurrentParam = param;
 		
-		// mPanelList2 keeps one instance per UI id, and mPanelList holds the hidden panels behind
+		// mPanelsById keeps one instance per UI id, and mPanelList holds the hidden panels behind
 		// the current one. A cached panel found in the hidden list is brought back and the current
 		// panel is pushed behind it. A cached panel not in that list is left as it is.
-		if (mPanelList2.ContainsKey(id) == true)
+		if (mPanelsById.ContainsKey(id) == true)
 		{
-			GameObject task = mPanelList2[id];
-			if (mPanelList.Contains(task))
+			GameObject panel = mPanelsById[id];
+			if (mPanelList.Contains(panel))
 			{
-				mPanelList.Remove(task);
+				mPanelList.Remove(panel);
 				if (mCurrentPanel != null)
 				{
 					mCurrentPanel.SetActive(false);
 					mPanelList.Add(mCurrentPanel);
 					mCurrentPanel = null;
 				}
-				mCurrentPanel = task;
+				mCurrentPanel = panel;
 				mCurrentPanel.SetActive(true);
 			}
 		}
@@ -463,7 +463,7 @@ public partial class UIMgrMenu : MonoBehaviour
 			// Passing false keeps the prefab's local layout under this menu rather than its world
 			// position.
 			mCurrentPanel.transform.SetParent(gameObject.transform, false);
-			mPanelList2.Add(id, mCurrentPanel);
+			mPanelsById.Add(id, mCurrentPanel);
 		}
 		
 		if (mCurrentScene == CURRENT_SCENE.KINGDOM)
@@ -492,26 +492,26 @@ public partial class UIMgrMenu : MonoBehaviour
 			
 		// This holds a building code as an int. It stays 0 for ids that are not listed, and then
 		// the building lookup is skipped.
-		int buildingPositionCode = 0;
+		int buildingCode = 0;
 		switch (id)
 		{
-		case Common.UI_ID.CASTLE:			buildingPositionCode = (int)Common.BUILDING_CODE.CASTLE; 			break;
-		case Common.UI_ID.ACADEMY:			buildingPositionCode = (int)Common.BUILDING_CODE.ACADEMY;			break;
-		case Common.UI_ID.BANK:				buildingPositionCode = (int)Common.BUILDING_CODE.BANK;				break;
-		case Common.UI_ID.STORAGE:			buildingPositionCode = (int)Common.BUILDING_CODE.STORAGE;			break;
-		case Common.UI_ID.TREASURE:			buildingPositionCode = (int)Common.BUILDING_CODE.TREASURE_HOUSE;	break;
-		case Common.UI_ID.FORGE:			buildingPositionCode = (int)Common.BUILDING_CODE.WORKSHOP;			break;
-		case Common.UI_ID.WATCHTOWER:		buildingPositionCode = (int)Common.BUILDING_CODE.WATCHTOWER;		break;
-		case Common.UI_ID.MARKET:			buildingPositionCode = (int)Common.BUILDING_CODE.MARKET;			break;
-		case Common.UI_ID.HALLOFWAR:		buildingPositionCode = (int)Common.BUILDING_CODE.HALLOFWAR;		break;
-		case Common.UI_ID.ARMORY:			buildingPositionCode = (int)Common.BUILDING_CODE.ARMORY;			break;
-		case Common.UI_ID.WALL:				buildingPositionCode = (int)Common.BUILDING_CODE.WALL;				break;
-		case Common.UI_ID.PANEL_HOSPITAL:	buildingPositionCode = (int)Common.BUILDING_CODE.HOSPITAL;				break;
+		case Common.UI_ID.CASTLE:			buildingCode = (int)Common.BUILDING_CODE.CASTLE; 			break;
+		case Common.UI_ID.ACADEMY:			buildingCode = (int)Common.BUILDING_CODE.ACADEMY;			break;
+		case Common.UI_ID.BANK:				buildingCode = (int)Common.BUILDING_CODE.BANK;				break;
+		case Common.UI_ID.STORAGE:			buildingCode = (int)Common.BUILDING_CODE.STORAGE;			break;
+		case Common.UI_ID.TREASURE:			buildingCode = (int)Common.BUILDING_CODE.TREASURE_HOUSE;	break;
+		case Common.UI_ID.FORGE:			buildingCode = (int)Common.BUILDING_CODE.WORKSHOP;			break;
+		case Common.UI_ID.WATCHTOWER:		buildingCode = (int)Common.BUILDING_CODE.WATCHTOWER;		break;
+		case Common.UI_ID.MARKET:			buildingCode = (int)Common.BUILDING_CODE.MARKET;			break;
+		case Common.UI_ID.HALLOFWAR:		buildingCode = (int)Common.BUILDING_CODE.HALLOFWAR;		break;
+		case Common.UI_ID.ARMORY:			buildingCode = (int)Common.BUILDING_CODE.ARMORY;			break;
+		case Common.UI_ID.WALL:				buildingCode = (int)Common.BUILDING_CODE.WALL;				break;
+		case Common.UI_ID.PANEL_HOSPITAL:	buildingCode = (int)Common.BUILDING_CODE.HOSPITAL;				break;
 		}
 		
-		if (buildingPositionCode != 0)
+		if (buildingCode != 0)
 		{
-			KingdomGround kingdomGround = UIMgrKingdom.Instance.FindBuilding((Common.BUILDING_CODE)buildingPositionCode);
+			KingdomGround kingdomGround = UIMgrKingdom.Instance.FindBuilding((Common.BUILDING_CODE)buildingCode);
 			// If the building does not exist, this returns before any popup is closed.
 			if (null == kingdomGround)
 			{
@@ -530,12 +530,12 @@ public partial class UIMgrMenu : MonoBehaviour
 		GameData.sGameData.mCurrentPositionCode = positionCode;
 		GameData.sGameData.mCurrentParam = param;
 		
-		if (mPanelList2.ContainsKey(id) == true)
+		if (mPanelsById.ContainsKey(id) == true)
 		{
-			GameObject task = mPanelList2[id];
-			if (mPanelList.Contains(task))
+			GameObject panel = mPanelsById[id];
+			if (mPanelList.Contains(panel))
 			{
-				mPanelList.Remove(task);
+				mPanelList.Remove(panel);
 				if (mCurrentPanel != null)
 				{
 					// When isHide is false, the previous panel stays visible underneath but is
@@ -544,7 +544,7 @@ public partial class UIMgrMenu : MonoBehaviour
 					mPanelList.Add(mCurrentPanel);
 					mCurrentPanel = null;
 				}
-				mCurrentPanel = task;
+				mCurrentPanel = panel;
 				mCurrentPanel.SetActive(true);
 			}
 		}
@@ -573,7 +573,7 @@ public partial class UIMgrMenu : MonoBehaviour
 				mCurrentPanel = GameObject.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]) as GameObject;
 			}
 			mCurrentPanel.transform.SetParent(gameObject.transform, false);
-			mPanelList2.Add(id, mCurrentPanel);
+			mPanelsById.Add(id, mCurrentPanel);
 		}
 		
 		if (mCurrentScene == CURRENT_SCENE.KINGDOM)

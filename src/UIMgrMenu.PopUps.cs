@@ -35,11 +35,11 @@ public partial class UIMgrMenu : MonoBehaviour
 				}
 			}
 
-			chatlog = lstChatLog0;
+			chatlog = lstGlobalChatLog;
 		}
 		else if (roomN == "a")
 		{
-			chatlog = lstChatLog1;
+			chatlog = lstAllianceChatLog;
 		}
 		else
 		{
@@ -177,12 +177,12 @@ public partial class UIMgrMenu : MonoBehaviour
 	/// </summary>
 	public void clearAllianceChatLog()
 	{
-		foreach (var item in lstChatLog1)
+		foreach (var item in lstAllianceChatLog)
 		{
 			GameObject.Destroy(item);
 		}
 
-		lstChatLog1.Clear();
+		lstAllianceChatLog.Clear();
 	}
 
 	public void OnClickBack()
@@ -261,9 +261,9 @@ public partial class UIMgrMenu : MonoBehaviour
 			return;
 		}
 
-        // mPanelList2 tracks every open panel. mPanelList holds only the hidden panels under the
+        // mPanelsById tracks every open panel. mPanelList holds only the hidden panels under the
         // current one.
-        mPanelList2.Remove(mCurrentPanel);
+        mPanelsById.Remove(mCurrentPanel);
 
 		Destroy(mCurrentPanel);
 		mCurrentPanel = null;
@@ -323,7 +323,7 @@ public partial class UIMgrMenu : MonoBehaviour
 				break;
 			}
 
-            mPanelList2.Remove(mCurrentPanel);
+            mPanelsById.Remove(mCurrentPanel);
 
 			Destroy(mCurrentPanel);
 			mCurrentPanel = null;
@@ -677,8 +677,8 @@ public partial class UIMgrMenu : MonoBehaviour
 					// updated.
 					if(UIMgrTutorial.sInstance && UIMgrTutorial.sInstance.isON && gridTask.transform.childCount == 0)
 					{
-						GameObject wpGo = UIMgrTutorial.sInstance.GetItemTask();
-						if(null != wpGo)
+						GameObject itemTask = UIMgrTutorial.sInstance.GetItemTask();
+						if(null != itemTask)
 						{
 							return;
 						}
@@ -834,14 +834,14 @@ public partial class UIMgrMenu : MonoBehaviour
 							return;
 						}
 
-						GameObject FreeButton = Common.FindChildObject(childTrs.gameObject, "btnFree");
+						GameObject btnFree = Common.FindChildObject(childTrs.gameObject, "btnFree");
 						if (jobinfo.finishTimeStamp - GameData.sGameData.GetDBTimestamp() <= freetime)
 						{
-							FreeButton.SetActive(true);
+							btnFree.SetActive(true);
 						}
 						else
 						{
-							FreeButton.SetActive(false);
+							btnFree.SetActive(false);
 						}
 					}
 				}

@@ -114,7 +114,7 @@ public partial class UIMgrMenu : MonoBehaviour
 	/// <summary>
 	/// Keyed by UI id, alongside the plain mPanelList.
 	/// </summary>
-	private LastDictionary<Common.UI_ID, GameObject> mPanelList2 = new LastDictionary<Common.UI_ID, GameObject>();
+	private LastDictionary<Common.UI_ID, GameObject> mPanelsById = new LastDictionary<Common.UI_ID, GameObject>();
 	private List<string> mAlarms = new List<string>();
 
 	public GameObject getResPrefab;
@@ -161,8 +161,8 @@ public partial class UIMgrMenu : MonoBehaviour
 	public string mCurrentName = string.Empty;
 	private bool mEnable = true;
 
-	private List<GameObject> lstChatLog0 = new List<GameObject>();
-	private List<GameObject> lstChatLog1 = new List<GameObject>();
+	private List<GameObject> lstGlobalChatLog = new List<GameObject>();
+	private List<GameObject> lstAllianceChatLog = new List<GameObject>();
 	public List<CommonData.MarchInfo> mMyMarchList = new List<CommonData.MarchInfo>();
 	/// <summary>
 	/// Keyed by a long id, while mMyMarchList holds this player's marches as a list.
