@@ -169,8 +169,7 @@ public partial class UIMgrMenu : MonoBehaviour
             arrayJSON.Add(0);
             arrayJSON.Add(0);
             
-            JSONArray params_ = new JSONArray();
-            arrayJSON.Add(params_);
+            arrayJSON.Add(new JSONArray());
             
 			GameData.sGameData.currentTileDetailInfo = arrayJSON;
 			mCurrentUID = uid;
@@ -596,49 +595,41 @@ public partial class UIMgrMenu : MonoBehaviour
 		string msg = e.data.GetField("c").str;
 		int level = e.data.GetField("s").Int;
 		string receiver = e.data.GetField("r").str;
-		string otheraname = string.Empty;
+		string targetName = string.Empty;
 		int cmnd = e.data.GetField("ci").Int;
 		// When "o" is missing, the message text is used as the target name.
-		if(e.data.GetField("o") == null)	otheraname = msg;
-		else		otheraname = e.data.GetField("o").str;
-		long uid = e.data.GetField("i").Long;
+		if(e.data.GetField("o") == null)	targetName = msg;
+		else		targetName = e.data.GetField("o").str;
+		long kingdomID = e.data.GetField("i").Long;
 		string allianceTag = string.Empty;
 		if(e.data.GetField("l") != null){
 			allianceTag = e.data.GetField("l").str;
 		}
 		
 		Common.CHAT_TYPE chatType = CHAT_TYPE.OTHERS;
-		if (uid == GameData.sGameData.GetMyKingdomID())
+		if (kingdomID == GameData.sGameData.GetMyKingdomID())
 			chatType = CHAT_TYPE.MINE;
 		
-		long dummyID = uid;
-		string dummyName = name;
-        int dummybLevel = level;
-        string dummyAllianceTag = allianceTag;
-        string dummyReceiver = receiver; 
-		string dummySource = msg; 
-		string dummyTargetName =  otheraname;
-		long dummydbTimestamp =  GameData.sGameData.GetDBTimestamp();
-		int dummyCmnd =  cmnd;
+		long dbTimestamp =  GameData.sGameData.GetDBTimestamp();
 		
 		Debug.Log("ちゃっとじゅしん1：" + e);
-		Debug.Log("ちゃっとじゅしん2：" + dummySource);
+		Debug.Log("ちゃっとじゅしん2：" + msg);
 		
-		string tmp1 = dummyName;
+		string senderName = name;
         // The block check uses the name after the first "]", so "[ABC]Bob" is checked as "Bob". A
         // "]" at index 0 is not stripped.
-        if (tmp1.IndexOf("]") > 0)
+        if (senderName.IndexOf("]") > 0)
         {
-            tmp1 = tmp1.Substring(tmp1.IndexOf("]") + 1);
+            senderName = senderName.Substring(senderName.IndexOf("]") + 1);
         }
 
         // A blocked sender is dropped before the message is logged or counted.
-        if (GameData.sGameData.IsBlockUser(tmp1))
+        if (GameData.sGameData.IsBlockUser(senderName))
         {
             return;
         }
 
-		Common.CHAT_LOG_DATA chatData = GameData.sGameData.AddChatLog(dummyReceiver, dummyName, dummybLevel, dummySource, chatType, dummyAllianceTag, dummyTargetName, dummyID, dummydbTimestamp, dummyCmnd);
+		Common.CHAT_LOG_DATA chatData = GameData.sGameData.AddChatLog(receiver, name, level, msg, chatType, allianceTag, targetName, kingdomID, dbTimestamp, cmnd);
 		
 		int newChat = 0;
 		// Receivers starting with "c#" count toward slot 3 and per-group totals, and "p#" toward
