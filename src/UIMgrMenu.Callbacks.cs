@@ -43,7 +43,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 {
                     // Worker 40100103 and codes 5000 to 5999 are skipped in both branches, so they
                     // never get a row or a count.
-                    if(job.workerCode == 40100103)
+                    if(job.workerCode == (int)Common.BUILDING_CODE.BANK)
                         continue;
 
                     if (job.workerCode >= 5000 && job.workerCode < 6000)
@@ -119,7 +119,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 }
                 else
                 {
-                    if (job.workerCode == 40100103)
+                    if (job.workerCode == (int)Common.BUILDING_CODE.BANK)
                         continue;
 
                     if (job.workerCode >= 5000 && job.workerCode < 6000)
@@ -127,7 +127,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
                     normal++;
 
-                    GameObject g = (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[10]);
+                    GameObject g = (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PROGRESS_BAR_TASK]);
                     g.transform.SetParent(detailInfo.transform, false);
 
                     bool	canAccelerated = false;
@@ -152,11 +152,11 @@ public partial class UIMgrMenu : MonoBehaviour
                         canAccelerated = true;
                         isMoveableWork = true;
                         break;
-                    case 50100100:
-                    case 50100200:
-                    case 50100300:
-                    case 50100400:
-                    case 2000:
+                    case (int)Common.TROOP_TYPE.INFANTRY:
+                    case (int)Common.TROOP_TYPE.ARCHERY:
+                    case (int)Common.TROOP_TYPE.CAVALRY:
+                    case (int)Common.TROOP_TYPE.ASSASSIN:
+                    case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
                         canAccelerated = true;
                         isMoveableWork = true;
                         break;

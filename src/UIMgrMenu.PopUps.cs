@@ -667,7 +667,7 @@ public partial class UIMgrMenu : MonoBehaviour
 						// これははずす、表示対象外
 						continue;
 					}
-					else if (job.workerCode == 40100103)
+					else if (job.workerCode == (int)Common.BUILDING_CODE.BANK)
 					{
 						// これははずす、表示対象外
 						continue;
@@ -707,7 +707,7 @@ public partial class UIMgrMenu : MonoBehaviour
 						// これははずす、表示対象外
 						continue;
 					}
-					else if (job.workerCode == 40100103)
+					else if (job.workerCode == (int)Common.BUILDING_CODE.BANK)
 					{
 						// これははずす、表示対象外
 						continue;
@@ -918,20 +918,20 @@ public partial class UIMgrMenu : MonoBehaviour
 		// free finish and speed-up.
 		switch (shogunCode)
 		{
-			case 40100102:
-			case 40100105:
-			case 40100117:
-			case 40100118:
+			case (int)Common.BUILDING_CODE.ACADEMY:
+			case (int)Common.BUILDING_CODE.TREASURE_HOUSE:
+			case (int)Common.BUILDING_CODE.WALL:
+			case (int)Common.BUILDING_CODE.HOSPITAL:
 			{
 				usedSpeedUpItem = true;
 				usedFreeTime = true;
 			}
 				break;
 
-			case 50100100:
-			case 50100200:
-			case 50100300:
-			case 50100400:
+			case (int)Common.TROOP_TYPE.INFANTRY:
+			case (int)Common.TROOP_TYPE.ARCHERY:
+			case (int)Common.TROOP_TYPE.CAVALRY:
+			case (int)Common.TROOP_TYPE.ASSASSIN:
 			{
 				usedSpeedUpItem = true;
 				usedFreeTime = true;
@@ -939,7 +939,7 @@ public partial class UIMgrMenu : MonoBehaviour
 				break;
 
 			case 1000:
-			case 2000:
+			case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			{
 				usedSpeedUpItem = true;
 				usedFreeTime = true;
