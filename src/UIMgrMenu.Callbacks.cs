@@ -418,7 +418,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
             // A march found locally under the id at index 6 means the tile is being worked, which
             // selects the in-work popup.
-            m = (CommonData.MarchInfo)Instance.GetMarchInfo(marchID);
+            m = Instance.GetMarchInfo(marchID);
 
             if (m == null)
             {
@@ -799,7 +799,7 @@ public partial class UIMgrMenu : MonoBehaviour
     
     public void OnClickWeeklyEventQuest_RewardsPopup()
     {
-        GameObject obj =(GameObject) AddPopUp(Common.UI_ID.POPUP_WEEKLY_EVENT_QUEST_REWARDS, string.Empty, string.Empty);
+        GameObject obj = AddPopUp(Common.UI_ID.POPUP_WEEKLY_EVENT_QUEST_REWARDS, string.Empty, string.Empty);
     }
 
 
@@ -966,7 +966,7 @@ public partial class UIMgrMenu : MonoBehaviour
         // Otherwise the push is dropped.
         if (UIMgrBattleMonitor.sInstance != null)
         {
-            CommonData.MarchInfo m = (CommonData.MarchInfo)Instance.GetMarchInfo(marchID);
+            CommonData.MarchInfo m = Instance.GetMarchInfo(marchID);
             if (m != null)
                 m.mBattleResult = obj;
         }       
@@ -994,14 +994,14 @@ public partial class UIMgrMenu : MonoBehaviour
     public void    CallbackGoldUpdate(SocketIOEvent e)
     {
         JSONObject2 obj = e.data.GetField("data");
-        long    value = (long)obj.Long;
+        long    value = obj.Long;
 
         RefreshGold(value);
     }
     
     public void CallbackPowerUpdate(SocketIOEvent e)
     {
-        long    value = (long)e.data.GetField("data").Long;
+        long    value = e.data.GetField("data").Long;
         RefreshPower(value);
     }
 

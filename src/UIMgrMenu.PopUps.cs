@@ -909,7 +909,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		}
 
 		ShougunCard card = go.GetComponent<ShougunCard>();
-		int shogunCode = (int)card.shogunCode;
+		int shogunCode = card.shogunCode;
 
 		bool usedSpeedUpItem = false;
 		bool usedFreeTime = false;
