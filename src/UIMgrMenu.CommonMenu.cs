@@ -379,7 +379,7 @@ public partial class UIMgrMenu : MonoBehaviour
         RefreshNumNewAlliance();
 
         // Tasks are refreshed every frame unless the type is KINGDOM_TYPE or noTask is set.
-        if(Common.EMPIRE_TYPE.KINGDOM_TYPE != UIMgrTopMenu.Instance.GetType() && noTask == false)
+        if(Common.EMPIRE_TYPE.KINGDOM_TYPE != UIMgrTopMenu.Instance.GetTopType() && noTask == false)
             RefreshTasks();
     }
 

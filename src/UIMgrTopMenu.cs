@@ -14,7 +14,7 @@ public class UIMgrTopMenu : MonoBehaviour
 	public GameObject panelTask;
 	public GameObject barSprite;
 	public UIWidget content;
-	int fHeight;
+	int mBaseHeight;
 	
 	TOP_TYPE type	     = TOP_TYPE.CIRCLE;
 	TOP_TYPE before_type = TOP_TYPE.CIRCLE;
@@ -34,7 +34,7 @@ public class UIMgrTopMenu : MonoBehaviour
 							    new State(Bar)
 		};	
 	
-		fHeight = content.height;
+		mBaseHeight = content.height;
 	}
 
 	void OnEnable()
@@ -88,14 +88,14 @@ public class UIMgrTopMenu : MonoBehaviour
 		stateFun[(int)type]();
 	}
 	
-	public TOP_TYPE GetType()
+	public TOP_TYPE GetTopType()
 	{
 		return type;
 	}
 	
 	public void SetHeight(int height)
 	{
-		content.height = fHeight + height;
+		content.height = mBaseHeight + height;
 	}
 	
 	void Circle()

@@ -392,10 +392,10 @@ public class MenuTests : GameTest
 	{
 		Enter();
 		Click("UIMgrTopMenu.ButtonType");
-		Assert.Equal(UIMgrTopMenu.TOP_TYPE.BAR, UIMgrTopMenu.Instance.GetType());
+		Assert.Equal(UIMgrTopMenu.TOP_TYPE.BAR, UIMgrTopMenu.Instance.GetTopType());
 		Assert.Equal(2, Menu.detailInfo.transform.childCount);
 		Click("UIMgrTopMenu.ButtonType");
-		Assert.Equal(UIMgrTopMenu.TOP_TYPE.CIRCLE, UIMgrTopMenu.Instance.GetType());
+		Assert.Equal(UIMgrTopMenu.TOP_TYPE.CIRCLE, UIMgrTopMenu.Instance.GetTopType());
 		Assert.Equal(0, Menu.detailInfo.transform.childCount);
 		Assert.Equal(2, Menu.gridTask.transform.childCount);
 		NoErrors();
