@@ -114,7 +114,7 @@ public class UIMgrTitle : MonoBehaviour
 		UIMgrLogin.Instance.panelLogin3.SetActive(true);
 		UIMgrLogin.Instance.panelReIssuePasswd.SetActive(false);
 		UIMgrLogin.Instance.lblResult2.text = Localization.Get("3132");
-		UIMgrLogin.Instance.lblResult2.color = (Color)new Color32(255,255,255,255);
+		UIMgrLogin.Instance.lblResult2.color = new Color32(255,255,255,255);
 		UIMgrLogin.Instance.lblResult3.text = "";
 	}
 	
@@ -249,7 +249,7 @@ public class UIMgrTitle : MonoBehaviour
 		UIMgrLogin.Instance.panelLogin3.SetActive(true);
 		UIMgrLogin.Instance.panelReIssuePasswd.SetActive(false);
 		UIMgrLogin.Instance.lblResult2.text = Localization.Get("3132");
-		UIMgrLogin.Instance.lblResult2.color = (Color)new Color32(255,255,255,255);
+		UIMgrLogin.Instance.lblResult2.color = new Color32(255,255,255,255);
 		UIMgrLogin.Instance.lblResult3.text = "";
 	}
 	
@@ -260,7 +260,7 @@ public class UIMgrTitle : MonoBehaviour
 		UIMgrLogin.Instance.panelLogin3.SetActive(true);
 		UIMgrLogin.Instance.panelReIssuePasswd.SetActive(false);
 		UIMgrLogin.Instance.lblResult2.text = Localization.Get("22");
-		UIMgrLogin.Instance.lblResult2.color = (Color)new Color32(195,29,0,255);
+		UIMgrLogin.Instance.lblResult2.color = new Color32(195,29,0,255);
 	}
 	
 	public void OnClickHelp()
@@ -368,7 +368,7 @@ public class UIMgrTitle : MonoBehaviour
 				PlayerPrefs.Save();
 				
 				UIMgrLogin.Instance.lblResult2.text = Localization.Get("4688");
-				UIMgrLogin.Instance.lblResult2.color = (Color)new Color32(195,29,0,255);
+				UIMgrLogin.Instance.lblResult2.color = new Color32(195,29,0,255);
 			}
 			else {
 				OnClickBackToTitle();
@@ -377,7 +377,7 @@ public class UIMgrTitle : MonoBehaviour
 		else if(result == 3) {
 			if (UIMgrLogin.Instance!= null && UIMgrLogin.Instance.panelLogin2 != null && UIMgrLogin.Instance.panelLogin2.activeSelf){
 				UIMgrLogin.Instance.lblResult2.text = Localization.Get("4689");
-				UIMgrLogin.Instance.lblResult2.color = (Color)new Color32(195,29,0,255);
+				UIMgrLogin.Instance.lblResult2.color = new Color32(195,29,0,255);
 			}
 			else {
 				OnClickBackToTitle();
@@ -400,11 +400,11 @@ public class UIMgrTitle : MonoBehaviour
 			GameData.sGameData.isTemporary = false;
 
 			int 	siteCode = PlayerPrefs.GetInt("kos_cbt_site_code_1", 0);
-			string 	uid      = PlayerPrefs.GetString("kos_cbt_site_uid_1", string.Empty);
+			string 	siteUID  = PlayerPrefs.GetString("kos_cbt_site_uid_1", string.Empty);
 			string 	passwd   = PlayerPrefs.GetString("kos_cbt_site_passwd_1", string.Empty);
 			
 			GameData.sGameData.siteCode = (Common.SITE_CODE)siteCode;
-			GameData.sGameData.siteUID  = uid;
+			GameData.sGameData.siteUID  = siteUID;
 			GameData.sGameData.passwd   = passwd;
 
 			JSONObject jsonParam = new JSONObject();
