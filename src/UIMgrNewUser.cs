@@ -440,11 +440,11 @@ public class UIMgrNewUser : UIMgrRoot
 				panelShogunList = Common.FindChildObject(this.currentPanel, "panelShoguns", "panelShogunList");
 				uiCenter = Common.FindChildObject(this.currentPanel, "panelShoguns", "panelShogunList").GetComponent<UICenterOnChild>();
 
-				float posX = uiCenter.springStrength;
+				float strength = uiCenter.springStrength;
 				// Strength is set to 20 only for the Arrow call and put back immediately after it.
 				uiCenter.springStrength = 20.0f;
 				uiCenter.Arrow(-1);
-				uiCenter.springStrength = posX;
+				uiCenter.springStrength = strength;
 			}
 		}
 		else if(go.name == "iconArrowR")
@@ -454,10 +454,10 @@ public class UIMgrNewUser : UIMgrRoot
 				panelShogunList = Common.FindChildObject(this.currentPanel, "panelShoguns", "panelShogunList");
 				uiCenter = Common.FindChildObject(this.currentPanel, "panelShoguns", "panelShogunList").GetComponent<UICenterOnChild>();
 
-				float posX = uiCenter.springStrength;
+				float strength = uiCenter.springStrength;
 				uiCenter.springStrength = 20.0f;
 				uiCenter.Arrow(1);
-				uiCenter.springStrength = posX;
+				uiCenter.springStrength = strength;
 			}
 		}
 	}
@@ -489,7 +489,7 @@ public class UIMgrNewUser : UIMgrRoot
 			// Boomlagoon stores numbers as double, hence the casts.
 			jsonParam.Add("siteCode", (double)0);
 			jsonParam.Add("empireCode", (double)GameData.sGameData.mMyEmpireCode);
-			jsonParam.Add("kingdomName", (string)this.mSelectKingdomName);
+			jsonParam.Add("kingdomName", this.mSelectKingdomName);
 			jsonParam.Add("shogunCode", (double)code);
 			jsonParam.Add("countryCode", this.selectCountry.mCurrentNationCode);
 			jsonParam.Add("nationCode" , Localization.language);
@@ -564,7 +564,7 @@ public class UIMgrNewUser : UIMgrRoot
 
 	public void CallbackLogin(JSONArray json)
 	{
-		// Reply layout: [0] result, [1] site code, [2] site uid, [3] user name, [4] empire code,
+		// Reply layout: [0] result, [1] site code, [2] site uid, [3] user name, [4] uid,
 		// [5] password, [6] DB timestamp, [7] new flag, [9] campaign empire code.
 		int result = (int)json[0].Number;
 		if( result == 0 )
@@ -572,7 +572,7 @@ public class UIMgrNewUser : UIMgrRoot
 			int siteCode = (int)json[1].Number;
 			string siteUid = json[2].Str;
 			string userName = json[3].Str;
-			int myEmpireCode = (int)json[4].Number;
+			int uid = (int)json[4].Number;
 			string passwd = json[5].Str;
 			int isNew = 0;
 			int campaignEmpireCode = 1;
@@ -588,16 +588,16 @@ public class UIMgrNewUser : UIMgrRoot
 			GameData.sGameData.mLoginResult = json;
 			GameData.sGameData.loggedIn = true;
 
-			var hs = Helpshift.HelpshiftSdk.getInstance();
-			hs.setUserIdentifier(myEmpireCode.ToString());
+			var helpshift = Helpshift.HelpshiftSdk.getInstance();
+			helpshift.setUserIdentifier(uid.ToString());
 
 			GameData.sGameData.UpdateDBTimestamp( json[6].Long );
 
 			GameData.sGameData.siteCode = (Common.SITE_CODE)siteCode;
 			GameData.sGameData.siteUID = siteUid;
 			GameData.sGameData.passwd = passwd;
-			// The stored empire code is the campaign one; the code at index 4 only identifies the
-			// user to Helpshift.
+			// The stored empire code is the campaign one; the uid at index 4 only identifies the
+			// user to Helpshift and the tracking SDK.
 			GameData.sGameData.mMyEmpireCode = campaignEmpireCode;
 
 			// Only returning accounts save credentials to PlayerPrefs and skip the tutorial; new
@@ -615,7 +615,7 @@ public class UIMgrNewUser : UIMgrRoot
 				UIMgrTutorial.sInstance.isON = true;
 			}
 
-			AppsFlyerStartUp.instance.Initialize( myEmpireCode.ToString() );
+			AppsFlyerStartUp.instance.Initialize( uid.ToString() );
 			JSONObject param = new JSONObject ();
 			LoginWrapper.AddSNSJsonParam (param, string.Empty, GameData.sGameData.helpshiftId, PlatformCode.Helpshift, true);
 			Network.sNetwork.Send("registerPlatformToken", param, CallbackRegisterHelpshiftGuid);
