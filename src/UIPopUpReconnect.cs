@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class UIPopUpReconnect : MonoBehaviour {
 
 	public UIProgressBar 		barLoading;
-	private float 				max_time = 0.8f;
+	private float 				mMaxProgress = 0.8f;
 
 	public float totalTime = 4f;
 
@@ -37,37 +37,37 @@ public class UIPopUpReconnect : MonoBehaviour {
 	public void OnFinishNetworkConnect()
 	{
 		// Each of the two connection steps raises the cap on the progress bar by 0.1.
-		max_time = max_time + 0.1f;
+		mMaxProgress = mMaxProgress + 0.1f;
 	}
 	
 	public void OnFinishLogin()
 	{
-		max_time = max_time + 0.1f;
+		mMaxProgress = mMaxProgress + 0.1f;
 	}
 
 	private IEnumerator LoadingCheck(float time)
 	{
 		float t = 0;
-		float src = 0;
+		float startValue = 0;
 		
 	    // A totalTime of 0 skips the loop and finishes the reconnect at once.
 	    while (time != 0)
 		{
-			if(max_time < 0.8f)
+			if(mMaxProgress < 0.8f)
 			{
 				t += Time.deltaTime/ time;
-				t = Mathf.Min(t, max_time);
+				t = Mathf.Min(t, mMaxProgress);
 				barLoading.value = t;
-				src = barLoading.value;
+				startValue = barLoading.value;
 			}
 			else
 			{
-				// t grows by deltaTime/time and stops at max_time; with totalTime 4 it reaches the
+				// t grows by deltaTime/time and stops at mMaxProgress; with totalTime 4 it reaches the
 				// 0.8 cap after 3.2 seconds. The bar fills only once both steps have raised the
 				// cap to about 1.0, and then the loop ends.
 				t += Time.deltaTime/ time;
-				t = Mathf.Min(t, max_time);
-				barLoading.value = Mathf.Lerp(src, 1, t);
+				t = Mathf.Min(t, mMaxProgress);
+				barLoading.value = Mathf.Lerp(startValue, 1, t);
 				if(barLoading.value == 1)
 				{
 					break;
