@@ -245,8 +245,8 @@ public partial class UIMgrMenu : MonoBehaviour
                     slider.value = 1.0f - (float)(job.finishTimeStamp - GameData.sGameData.GetDBTimestamp()) /
                                           job.totalTime;
 
-                    UILabel label2 = Common.FindChildObject(slider.gameObject, "lblTask").GetComponent<UILabel>();
-                    label2.text = Common.ConvertTaskToString(job.workerCode, job.jobCode, job.value);
+                    UILabel lblTask = Common.FindChildObject(slider.gameObject, "lblTask").GetComponent<UILabel>();
+                    lblTask.text = Common.ConvertTaskToString(job.workerCode, job.jobCode, job.value);
 
                 }
             }
@@ -627,7 +627,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 long        kid = j[0].Long;
                 string		userID = j[1].Str;
                 int			code = j[2].Int;
-                string		value1 = j[3].Str;
+                string		roomID = j[3].Str;
                 string		msg = j[4].Str;
                 string		tag = j[5].Str;
                 string		race = j[6].Str;
@@ -635,7 +635,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 int         lang = j[8].Int;
 
                 Common.CHAT_LOG_DATA	data;
-                data = GameData.sGameData.AddChatLog(value1,
+                data = GameData.sGameData.AddChatLog(roomID,
                                                  userID,
                                                  code,
                                                  msg,

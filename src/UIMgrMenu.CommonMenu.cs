@@ -39,20 +39,20 @@ public partial class UIMgrMenu : MonoBehaviour
         // give nCount 2 and attackCount 1.
         for (; i < mMyMarchList.Count; ++i)
         {
-            CommonData.MarchInfo mMarchInfo = mMyMarchList[i];
+            CommonData.MarchInfo marchInfo = mMyMarchList[i];
 
-            if (0 < mMarchInfo.mWorkerCode)
+            if (0 < marchInfo.mWorkerCode)
             {
-                if (Common.MARCH_STATE.WORK == mMarchInfo.mMarchState)
+                if (Common.MARCH_STATE.WORK == marchInfo.mMarchState)
                 {
                     ++nCount;
                     continue;
                 }
-                else if (Common.MARCH_STATE.FINISH == mMarchInfo.mMarchState)
+                else if (Common.MARCH_STATE.FINISH == marchInfo.mMarchState)
                     continue;
 
-                if (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == mMarchInfo.mMarchType ||
-                    Common.MARCH_TYPE.MARCH_TYPE_RALLY == mMarchInfo.mMarchType)
+                if (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == marchInfo.mMarchType ||
+                    Common.MARCH_TYPE.MARCH_TYPE_RALLY == marchInfo.mMarchType)
                 {
                     ++attackCount;
                 }
@@ -954,19 +954,19 @@ public partial class UIMgrMenu : MonoBehaviour
 
     public void OnClickFavoriteCheckBox()
     {
-        GameObject bCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
-        GameObject bCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
+        GameObject goCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
+        GameObject goCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
         // The favorite and target checks are kept mutually exclusive, and exactly one is active.
-        bCheckFavorite.SetActive(true);
-        bCheckTarget.SetActive(false);
+        goCheckFavorite.SetActive(true);
+        goCheckTarget.SetActive(false);
     }
 
     public void OnClickTargetCheckBox()
     {
-        GameObject bCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
-        GameObject bCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
-        bCheckFavorite.SetActive(false);
-        bCheckTarget.SetActive(true);
+        GameObject goCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
+        GameObject goCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
+        goCheckFavorite.SetActive(false);
+        goCheckTarget.SetActive(true);
     }
 
     public void OnClickConfirmEditFavorite()
@@ -974,13 +974,13 @@ public partial class UIMgrMenu : MonoBehaviour
         GameObject bg = Common.FindChildObject(panelEditFavorite, "sprFrame");
         UILabel displayName = Common.FindChildObject(bg, "Name", "Label").GetComponent<UILabel>();
 
-        GameObject bCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
-        GameObject bCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
+        GameObject goCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
+        GameObject goCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
 
         int type = 0;
         // The favorite check gives DEFAULT. Anything else, including the target check, gives
         // MARCH.
-        if (bCheckFavorite.activeSelf)
+        if (goCheckFavorite.activeSelf)
             type = (int)Bookmark.TYPE.DEFAULT;
         else
             type = (int)Bookmark.TYPE.MARCH;
