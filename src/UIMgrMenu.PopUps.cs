@@ -234,20 +234,20 @@ public partial class UIMgrMenu : MonoBehaviour
 			}
 		}
 
-		GameObject btnBack1 = Common.FindChildObject(panelTopBar, "btnBack");
+		GameObject btnBack = Common.FindChildObject(panelTopBar, "btnBack");
 		// A new delegate with the same target, method and parameter is built to match the one
 		// AddBack registered. This makes the handler act on one press only.
-		EventDelegate delegate1 = new EventDelegate();
-        delegate1.SetEx(this, "OnClickAddBack", btnBack1);
-		btnBack1.GetComponent<UIButton>().onClick.Remove(delegate1);
+		EventDelegate backDelegate = new EventDelegate();
+        backDelegate.SetEx(this, "OnClickAddBack", btnBack);
+		btnBack.GetComponent<UIButton>().onClick.Remove(backDelegate);
 	}
 	public void AddBack()
 	{
-		GameObject btnBack1 = Common.FindChildObject(panelTopBar, "btnBack");
-		EventDelegate delegate1 = new EventDelegate();
-        delegate1.SetEx(this, "OnClickAddBack", btnBack1);
+		GameObject btnBack = Common.FindChildObject(panelTopBar, "btnBack");
+		EventDelegate backDelegate = new EventDelegate();
+        backDelegate.SetEx(this, "OnClickAddBack", btnBack);
 		// Each call adds another handler, so call it once per OnClickAddBack press.
-		EventDelegate.Add(btnBack1.GetComponent<UIButton>().onClick, delegate1);
+		EventDelegate.Add(btnBack.GetComponent<UIButton>().onClick, backDelegate);
 	}
 	public void OnClickInventory()
 	{

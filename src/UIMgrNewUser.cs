@@ -166,10 +166,10 @@ public class UIMgrNewUser : UIMgrRoot
 
 		localizeTerm.SetKey("4695");
 
-		string getLanguage = Localization.language;
+		string language = Localization.language;
 		// The two extra labels are shown only for English on the terms tab; the privacy tab always
 		// hides them.
-		if(getLanguage != "en")
+		if(language != "en")
 		{
 			lblTerm1.gameObject.SetActive(false);
 			lblTerm2.gameObject.SetActive(false);
