@@ -169,8 +169,7 @@ public partial class UIMgrMenu : MonoBehaviour
             arrayJSON.Add(0);
             arrayJSON.Add(0);
             
-            JSONArray params_ = new JSONArray();
-            arrayJSON.Add(params_);
+            arrayJSON.Add(new JSONArray());
             
 			GameData.sGameData.currentTileDetailInfo = arrayJSON;
 			mCurrentUID = uid;
@@ -421,22 +420,22 @@ public partial class UIMgrMenu : MonoBehaviour
 		GameData.sGameData.mCurrentPositionCode = buildingPositionCode;
 		GameData.sGameData.mCurrentParam = param;
 		
-		// mPanelList2 keeps one instance per UI id, and mPanelList holds the hidden panels behind
+		// mPanelsById keeps one instance per UI id, and mPanelList holds the hidden panels behind
 		// the current one. A cached panel found in the hidden list is brought back and the current
 		// panel is pushed behind it. A cached panel not in that list is left as it is.
-		if (mPanelList2.ContainsKey(id) == true)
+		if (mPanelsById.ContainsKey(id) == true)
 		{
-			GameObject task = mPanelList2[id];
-			if (mPanelList.Contains(task))
+			GameObject panel = mPanelsById[id];
+			if (mPanelList.Contains(panel))
 			{
-				mPanelList.Remove(task);
+				mPanelList.Remove(panel);
 				if (mCurrentPanel != null)
 				{
 					mCurrentPanel.SetActive(false);
 					mPanelList.Add(mCurrentPanel);
 					mCurrentPanel = null;
 				}
-				mCurrentPanel = task;
+				mCurrentPanel = panel;
 				mCurrentPanel.SetActive(true);
 			}
 		}
@@ -463,7 +462,7 @@ public partial class UIMgrMenu : MonoBehaviour
 			// Passing false keeps the prefab's local layout under this menu rather than its world
 			// position.
 			mCurrentPanel.transform.SetParent(gameObject.transform, false);
-			mPanelList2.Add(id, mCurrentPanel);
+			mPanelsById.Add(id, mCurrentPanel);
 		}
 		
 		if (mCurrentScene == CURRENT_SCENE.KINGDOM)
@@ -492,26 +491,26 @@ public partial class UIMgrMenu : MonoBehaviour
 			
 		// This holds a building code as an int. It stays 0 for ids that are not listed, and then
 		// the building lookup is skipped.
-		int buildingPositionCode = 0;
+		int buildingCode = 0;
 		switch (id)
 		{
-		case Common.UI_ID.CASTLE:			buildingPositionCode = (int)Common.BUILDING_CODE.CASTLE; 			break;
-		case Common.UI_ID.ACADEMY:			buildingPositionCode = (int)Common.BUILDING_CODE.ACADEMY;			break;
-		case Common.UI_ID.BANK:				buildingPositionCode = (int)Common.BUILDING_CODE.BANK;				break;
-		case Common.UI_ID.STORAGE:			buildingPositionCode = (int)Common.BUILDING_CODE.STORAGE;			break;
-		case Common.UI_ID.TREASURE:			buildingPositionCode = (int)Common.BUILDING_CODE.TREASURE_HOUSE;	break;
-		case Common.UI_ID.FORGE:			buildingPositionCode = (int)Common.BUILDING_CODE.WORKSHOP;			break;
-		case Common.UI_ID.WATCHTOWER:		buildingPositionCode = (int)Common.BUILDING_CODE.WATCHTOWER;		break;
-		case Common.UI_ID.MARKET:			buildingPositionCode = (int)Common.BUILDING_CODE.MARKET;			break;
-		case Common.UI_ID.HALLOFWAR:		buildingPositionCode = (int)Common.BUILDING_CODE.HALLOFWAR;		break;
-		case Common.UI_ID.ARMORY:			buildingPositionCode = (int)Common.BUILDING_CODE.ARMORY;			break;
-		case Common.UI_ID.WALL:				buildingPositionCode = (int)Common.BUILDING_CODE.WALL;				break;
-		case Common.UI_ID.PANEL_HOSPITAL:	buildingPositionCode = (int)Common.BUILDING_CODE.HOSPITAL;				break;
+		case Common.UI_ID.CASTLE:			buildingCode = (int)Common.BUILDING_CODE.CASTLE; 			break;
+		case Common.UI_ID.ACADEMY:			buildingCode = (int)Common.BUILDING_CODE.ACADEMY;			break;
+		case Common.UI_ID.BANK:				buildingCode = (int)Common.BUILDING_CODE.BANK;				break;
+		case Common.UI_ID.STORAGE:			buildingCode = (int)Common.BUILDING_CODE.STORAGE;			break;
+		case Common.UI_ID.TREASURE:			buildingCode = (int)Common.BUILDING_CODE.TREASURE_HOUSE;	break;
+		case Common.UI_ID.FORGE:			buildingCode = (int)Common.BUILDING_CODE.WORKSHOP;			break;
+		case Common.UI_ID.WATCHTOWER:		buildingCode = (int)Common.BUILDING_CODE.WATCHTOWER;		break;
+		case Common.UI_ID.MARKET:			buildingCode = (int)Common.BUILDING_CODE.MARKET;			break;
+		case Common.UI_ID.HALLOFWAR:		buildingCode = (int)Common.BUILDING_CODE.HALLOFWAR;		break;
+		case Common.UI_ID.ARMORY:			buildingCode = (int)Common.BUILDING_CODE.ARMORY;			break;
+		case Common.UI_ID.WALL:				buildingCode = (int)Common.BUILDING_CODE.WALL;				break;
+		case Common.UI_ID.PANEL_HOSPITAL:	buildingCode = (int)Common.BUILDING_CODE.HOSPITAL;				break;
 		}
 		
-		if (buildingPositionCode != 0)
+		if (buildingCode != 0)
 		{
-			KingdomGround kingdomGround = UIMgrKingdom.Instance.FindBuilding((Common.BUILDING_CODE)buildingPositionCode);
+			KingdomGround kingdomGround = UIMgrKingdom.Instance.FindBuilding((Common.BUILDING_CODE)buildingCode);
 			// If the building does not exist, this returns before any popup is closed.
 			if (null == kingdomGround)
 			{
@@ -530,12 +529,12 @@ public partial class UIMgrMenu : MonoBehaviour
 		GameData.sGameData.mCurrentPositionCode = positionCode;
 		GameData.sGameData.mCurrentParam = param;
 		
-		if (mPanelList2.ContainsKey(id) == true)
+		if (mPanelsById.ContainsKey(id) == true)
 		{
-			GameObject task = mPanelList2[id];
-			if (mPanelList.Contains(task))
+			GameObject panel = mPanelsById[id];
+			if (mPanelList.Contains(panel))
 			{
-				mPanelList.Remove(task);
+				mPanelList.Remove(panel);
 				if (mCurrentPanel != null)
 				{
 					// When isHide is false, the previous panel stays visible underneath but is
@@ -544,7 +543,7 @@ public partial class UIMgrMenu : MonoBehaviour
 					mPanelList.Add(mCurrentPanel);
 					mCurrentPanel = null;
 				}
-				mCurrentPanel = task;
+				mCurrentPanel = panel;
 				mCurrentPanel.SetActive(true);
 			}
 		}
@@ -573,7 +572,7 @@ public partial class UIMgrMenu : MonoBehaviour
 				mCurrentPanel = GameObject.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]) as GameObject;
 			}
 			mCurrentPanel.transform.SetParent(gameObject.transform, false);
-			mPanelList2.Add(id, mCurrentPanel);
+			mPanelsById.Add(id, mCurrentPanel);
 		}
 		
 		if (mCurrentScene == CURRENT_SCENE.KINGDOM)
@@ -596,49 +595,41 @@ public partial class UIMgrMenu : MonoBehaviour
 		string msg = e.data.GetField("c").str;
 		int level = e.data.GetField("s").Int;
 		string receiver = e.data.GetField("r").str;
-		string otheraname = string.Empty;
+		string targetName = string.Empty;
 		int cmnd = e.data.GetField("ci").Int;
 		// When "o" is missing, the message text is used as the target name.
-		if(e.data.GetField("o") == null)	otheraname = msg;
-		else		otheraname = e.data.GetField("o").str;
-		long uid = e.data.GetField("i").Long;
+		if(e.data.GetField("o") == null)	targetName = msg;
+		else		targetName = e.data.GetField("o").str;
+		long kingdomID = e.data.GetField("i").Long;
 		string allianceTag = string.Empty;
 		if(e.data.GetField("l") != null){
 			allianceTag = e.data.GetField("l").str;
 		}
 		
 		Common.CHAT_TYPE chatType = CHAT_TYPE.OTHERS;
-		if (uid == GameData.sGameData.GetMyKingdomID())
+		if (kingdomID == GameData.sGameData.GetMyKingdomID())
 			chatType = CHAT_TYPE.MINE;
 		
-		long dummyID = uid;
-		string dummyName = name;
-        int dummybLevel = level;
-        string dummyAllianceTag = allianceTag;
-        string dummyReceiver = receiver; 
-		string dummySource = msg; 
-		string dummyTargetName =  otheraname;
-		long dummydbTimestamp =  GameData.sGameData.GetDBTimestamp();
-		int dummyCmnd =  cmnd;
+		long dbTimestamp =  GameData.sGameData.GetDBTimestamp();
 		
 		Debug.Log("ちゃっとじゅしん1：" + e);
-		Debug.Log("ちゃっとじゅしん2：" + dummySource);
+		Debug.Log("ちゃっとじゅしん2：" + msg);
 		
-		string tmp1 = dummyName;
+		string senderName = name;
         // The block check uses the name after the first "]", so "[ABC]Bob" is checked as "Bob". A
         // "]" at index 0 is not stripped.
-        if (tmp1.IndexOf("]") > 0)
+        if (senderName.IndexOf("]") > 0)
         {
-            tmp1 = tmp1.Substring(tmp1.IndexOf("]") + 1);
+            senderName = senderName.Substring(senderName.IndexOf("]") + 1);
         }
 
         // A blocked sender is dropped before the message is logged or counted.
-        if (GameData.sGameData.IsBlockUser(tmp1))
+        if (GameData.sGameData.IsBlockUser(senderName))
         {
             return;
         }
 
-		Common.CHAT_LOG_DATA chatData = GameData.sGameData.AddChatLog(dummyReceiver, dummyName, dummybLevel, dummySource, chatType, dummyAllianceTag, dummyTargetName, dummyID, dummydbTimestamp, dummyCmnd);
+		Common.CHAT_LOG_DATA chatData = GameData.sGameData.AddChatLog(receiver, name, level, msg, chatType, allianceTag, targetName, kingdomID, dbTimestamp, cmnd);
 		
 		int newChat = 0;
 		// Receivers starting with "c#" count toward slot 3 and per-group totals, and "p#" toward
@@ -814,7 +805,7 @@ public partial class UIMgrMenu : MonoBehaviour
         // old value here; the level-up popup shows only when the pushed level is higher than it.
         if (GameData.sGameData.GetMyShogunLevel() < LV)
         {
-            requestPoupLevelup(Common.ConvertLocal("3188", new string[] { LV.ToString() }), Instance.gameObject, null);
+            requestPopupLevelup(Common.ConvertLocal("3188", new string[] { LV.ToString() }), Instance.gameObject, null);
         }
 
         GameData.sGameData.UpdateShogunLevel(exp, LV, status, heroPoint);
@@ -860,12 +851,12 @@ public partial class UIMgrMenu : MonoBehaviour
 	/// before the first yield, so any later start exits at once and the running loop picks up the
 	/// new text. Three queued alarms keep the panel up for about 15 seconds.
 	/// </summary>
-	private System.Collections.IEnumerator ColutineShowAlarm()
+	private System.Collections.IEnumerator CoroutineShowAlarm()
 	{
-		if (isColutineShowAlarm)
+		if (isCoroutineShowAlarm)
 			yield break;
 		panelAlarm.SetActive(true);
-		isColutineShowAlarm = true;
+		isCoroutineShowAlarm = true;
 		
 		while (alarms.Count > 0)
 		{
@@ -878,7 +869,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		}
 		
 		panelAlarm.SetActive(false);
-		isColutineShowAlarm = false;
+		isCoroutineShowAlarm = false;
 	}
 	
 	public void ShowAlarm(string txt)
@@ -887,6 +878,6 @@ public partial class UIMgrMenu : MonoBehaviour
 		Debug.Log("Alarm = " + txt);
 		// This always starts a coroutine. If one is already draining the queue, the new one ends
 		// at once.
-		StartCoroutine(ColutineShowAlarm());
+		StartCoroutine(CoroutineShowAlarm());
 	}
 }

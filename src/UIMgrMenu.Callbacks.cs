@@ -43,7 +43,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 {
                     // Worker 40100103 and codes 5000 to 5999 are skipped in both branches, so they
                     // never get a row or a count.
-                    if(job.workerCode == 40100103)
+                    if(job.workerCode == (int)Common.BUILDING_CODE.BANK)
                         continue;
 
                     if (job.workerCode >= 5000 && job.workerCode < 6000)
@@ -119,7 +119,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 }
                 else
                 {
-                    if (job.workerCode == 40100103)
+                    if (job.workerCode == (int)Common.BUILDING_CODE.BANK)
                         continue;
 
                     if (job.workerCode >= 5000 && job.workerCode < 6000)
@@ -127,7 +127,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
                     normal++;
 
-                    GameObject g = (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[10]);
+                    GameObject g = (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PROGRESS_BAR_TASK]);
                     g.transform.SetParent(detailInfo.transform, false);
 
                     bool	canAccelerated = false;
@@ -152,11 +152,11 @@ public partial class UIMgrMenu : MonoBehaviour
                         canAccelerated = true;
                         isMoveableWork = true;
                         break;
-                    case 50100100:
-                    case 50100200:
-                    case 50100300:
-                    case 50100400:
-                    case 2000:
+                    case (int)Common.TROOP_TYPE.INFANTRY:
+                    case (int)Common.TROOP_TYPE.ARCHERY:
+                    case (int)Common.TROOP_TYPE.CAVALRY:
+                    case (int)Common.TROOP_TYPE.ASSASSIN:
+                    case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
                         canAccelerated = true;
                         isMoveableWork = true;
                         break;
@@ -245,8 +245,8 @@ public partial class UIMgrMenu : MonoBehaviour
                     slider.value = 1.0f - (float)(job.finishTimeStamp - GameData.sGameData.GetDBTimestamp()) /
                                           job.totalTime;
 
-                    UILabel label2 = Common.FindChildObject(slider.gameObject, "lblTask").GetComponent<UILabel>();
-                    label2.text = Common.ConvertTaskToString(job.workerCode, job.jobCode, job.value);
+                    UILabel lblTask = Common.FindChildObject(slider.gameObject, "lblTask").GetComponent<UILabel>();
+                    lblTask.text = Common.ConvertTaskToString(job.workerCode, job.jobCode, job.value);
 
                 }
             }
@@ -418,7 +418,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
             // A march found locally under the id at index 6 means the tile is being worked, which
             // selects the in-work popup.
-            m = (CommonData.MarchInfo)Instance.GetMarchInfo(marchID);
+            m = Instance.GetMarchInfo(marchID);
 
             if (m == null)
             {
@@ -627,7 +627,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 long        kid = j[0].Long;
                 string		userID = j[1].Str;
                 int			code = j[2].Int;
-                string		value1 = j[3].Str;
+                string		roomID = j[3].Str;
                 string		msg = j[4].Str;
                 string		tag = j[5].Str;
                 string		race = j[6].Str;
@@ -635,7 +635,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 int         lang = j[8].Int;
 
                 Common.CHAT_LOG_DATA	data;
-                data = GameData.sGameData.AddChatLog(value1,
+                data = GameData.sGameData.AddChatLog(roomID,
                                                  userID,
                                                  code,
                                                  msg,
@@ -799,7 +799,7 @@ public partial class UIMgrMenu : MonoBehaviour
     
     public void OnClickWeeklyEventQuest_RewardsPopup()
     {
-        GameObject obj =(GameObject) AddPopUp(Common.UI_ID.POPUP_WEEKLY_EVENT_QUEST_REWARDS, string.Empty, string.Empty);
+        GameObject obj = AddPopUp(Common.UI_ID.POPUP_WEEKLY_EVENT_QUEST_REWARDS, string.Empty, string.Empty);
     }
 
 
@@ -966,7 +966,7 @@ public partial class UIMgrMenu : MonoBehaviour
         // Otherwise the push is dropped.
         if (UIMgrBattleMonitor.sInstance != null)
         {
-            CommonData.MarchInfo m = (CommonData.MarchInfo)Instance.GetMarchInfo(marchID);
+            CommonData.MarchInfo m = Instance.GetMarchInfo(marchID);
             if (m != null)
                 m.mBattleResult = obj;
         }       
@@ -994,14 +994,14 @@ public partial class UIMgrMenu : MonoBehaviour
     public void    CallbackGoldUpdate(SocketIOEvent e)
     {
         JSONObject2 obj = e.data.GetField("data");
-        long    value = (long)obj.Long;
+        long    value = obj.Long;
 
         RefreshGold(value);
     }
     
     public void CallbackPowerUpdate(SocketIOEvent e)
     {
-        long    value = (long)e.data.GetField("data").Long;
+        long    value = e.data.GetField("data").Long;
         RefreshPower(value);
     }
 

@@ -35,11 +35,11 @@ public partial class UIMgrMenu : MonoBehaviour
 				}
 			}
 
-			chatlog = lstChatLog0;
+			chatlog = lstGlobalChatLog;
 		}
 		else if (roomN == "a")
 		{
-			chatlog = lstChatLog1;
+			chatlog = lstAllianceChatLog;
 		}
 		else
 		{
@@ -177,12 +177,12 @@ public partial class UIMgrMenu : MonoBehaviour
 	/// </summary>
 	public void clearAllianceChatLog()
 	{
-		foreach (var item in lstChatLog1)
+		foreach (var item in lstAllianceChatLog)
 		{
 			GameObject.Destroy(item);
 		}
 
-		lstChatLog1.Clear();
+		lstAllianceChatLog.Clear();
 	}
 
 	public void OnClickBack()
@@ -234,20 +234,20 @@ public partial class UIMgrMenu : MonoBehaviour
 			}
 		}
 
-		GameObject btnBack1 = Common.FindChildObject(panelTopBar, "btnBack");
+		GameObject btnBack = Common.FindChildObject(panelTopBar, "btnBack");
 		// A new delegate with the same target, method and parameter is built to match the one
 		// AddBack registered. This makes the handler act on one press only.
-		EventDelegate delegate1 = new EventDelegate();
-        delegate1.SetEx(this, "OnClickAddBack", btnBack1);
-		btnBack1.GetComponent<UIButton>().onClick.Remove(delegate1);
+		EventDelegate backDelegate = new EventDelegate();
+        backDelegate.SetEx(this, "OnClickAddBack", btnBack);
+		btnBack.GetComponent<UIButton>().onClick.Remove(backDelegate);
 	}
 	public void AddBack()
 	{
-		GameObject btnBack1 = Common.FindChildObject(panelTopBar, "btnBack");
-		EventDelegate delegate1 = new EventDelegate();
-        delegate1.SetEx(this, "OnClickAddBack", btnBack1);
+		GameObject btnBack = Common.FindChildObject(panelTopBar, "btnBack");
+		EventDelegate backDelegate = new EventDelegate();
+        backDelegate.SetEx(this, "OnClickAddBack", btnBack);
 		// Each call adds another handler, so call it once per OnClickAddBack press.
-		EventDelegate.Add(btnBack1.GetComponent<UIButton>().onClick, delegate1);
+		EventDelegate.Add(btnBack.GetComponent<UIButton>().onClick, backDelegate);
 	}
 	public void OnClickInventory()
 	{
@@ -261,9 +261,9 @@ public partial class UIMgrMenu : MonoBehaviour
 			return;
 		}
 
-        // mPanelList2 tracks every open panel. mPanelList holds only the hidden panels under the
+        // mPanelsById tracks every open panel. mPanelList holds only the hidden panels under the
         // current one.
-        mPanelList2.Remove(mCurrentPanel);
+        mPanelsById.Remove(mCurrentPanel);
 
 		Destroy(mCurrentPanel);
 		mCurrentPanel = null;
@@ -323,7 +323,7 @@ public partial class UIMgrMenu : MonoBehaviour
 				break;
 			}
 
-            mPanelList2.Remove(mCurrentPanel);
+            mPanelsById.Remove(mCurrentPanel);
 
 			Destroy(mCurrentPanel);
 			mCurrentPanel = null;
@@ -667,7 +667,7 @@ public partial class UIMgrMenu : MonoBehaviour
 						// これははずす、表示対象外
 						continue;
 					}
-					else if (job.workerCode == 40100103)
+					else if (job.workerCode == (int)Common.BUILDING_CODE.BANK)
 					{
 						// これははずす、表示対象外
 						continue;
@@ -677,8 +677,8 @@ public partial class UIMgrMenu : MonoBehaviour
 					// updated.
 					if(UIMgrTutorial.sInstance && UIMgrTutorial.sInstance.isON && gridTask.transform.childCount == 0)
 					{
-						GameObject wpGo = UIMgrTutorial.sInstance.GetItemTask();
-						if(null != wpGo)
+						GameObject itemTask = UIMgrTutorial.sInstance.GetItemTask();
+						if(null != itemTask)
 						{
 							return;
 						}
@@ -707,7 +707,7 @@ public partial class UIMgrMenu : MonoBehaviour
 						// これははずす、表示対象外
 						continue;
 					}
-					else if (job.workerCode == 40100103)
+					else if (job.workerCode == (int)Common.BUILDING_CODE.BANK)
 					{
 						// これははずす、表示対象外
 						continue;
@@ -834,14 +834,14 @@ public partial class UIMgrMenu : MonoBehaviour
 							return;
 						}
 
-						GameObject FreeButton = Common.FindChildObject(childTrs.gameObject, "btnFree");
+						GameObject btnFree = Common.FindChildObject(childTrs.gameObject, "btnFree");
 						if (jobinfo.finishTimeStamp - GameData.sGameData.GetDBTimestamp() <= freetime)
 						{
-							FreeButton.SetActive(true);
+							btnFree.SetActive(true);
 						}
 						else
 						{
-							FreeButton.SetActive(false);
+							btnFree.SetActive(false);
 						}
 					}
 				}
@@ -909,7 +909,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		}
 
 		ShougunCard card = go.GetComponent<ShougunCard>();
-		int shogunCode = (int)card.shogunCode;
+		int shogunCode = card.shogunCode;
 
 		bool usedSpeedUpItem = false;
 		bool usedFreeTime = false;
@@ -918,20 +918,20 @@ public partial class UIMgrMenu : MonoBehaviour
 		// free finish and speed-up.
 		switch (shogunCode)
 		{
-			case 40100102:
-			case 40100105:
-			case 40100117:
-			case 40100118:
+			case (int)Common.BUILDING_CODE.ACADEMY:
+			case (int)Common.BUILDING_CODE.TREASURE_HOUSE:
+			case (int)Common.BUILDING_CODE.WALL:
+			case (int)Common.BUILDING_CODE.HOSPITAL:
 			{
 				usedSpeedUpItem = true;
 				usedFreeTime = true;
 			}
 				break;
 
-			case 50100100:
-			case 50100200:
-			case 50100300:
-			case 50100400:
+			case (int)Common.TROOP_TYPE.INFANTRY:
+			case (int)Common.TROOP_TYPE.ARCHERY:
+			case (int)Common.TROOP_TYPE.CAVALRY:
+			case (int)Common.TROOP_TYPE.ASSASSIN:
 			{
 				usedSpeedUpItem = true;
 				usedFreeTime = true;
@@ -939,7 +939,7 @@ public partial class UIMgrMenu : MonoBehaviour
 				break;
 
 			case 1000:
-			case 2000:
+			case (int)Const.WORKER_CODE.CRAFT_EQUIPMENT:
 			{
 				usedSpeedUpItem = true;
 				usedFreeTime = true;

@@ -30,38 +30,38 @@ public partial class UIMgrMenu : MonoBehaviour
         else
             panelKingdomMenu.SetActive(false);
 
-        int rallyünterCount = 0;
+        int attackCount = 0;
         int i = 0;
         int nCount = 0;
 
         // Counts marches that have a worker code. Working marches count but skip the type check.
         // Finished ones are excluded. Example: one working, one finished and one attack on the way
-        // give nCount 2 and rallyünterCount 1.
+        // give nCount 2 and attackCount 1.
         for (; i < mMyMarchList.Count; ++i)
         {
-            CommonData.MarchInfo mMarchInfo = mMyMarchList[i];
+            CommonData.MarchInfo marchInfo = mMyMarchList[i];
 
-            if (0 < mMarchInfo.mWorkerCode)
+            if (0 < marchInfo.mWorkerCode)
             {
-                if (Common.MARCH_STATE.WORK == mMarchInfo.mMarchState)
+                if (Common.MARCH_STATE.WORK == marchInfo.mMarchState)
                 {
                     ++nCount;
                     continue;
                 }
-                else if (Common.MARCH_STATE.FINISH == mMarchInfo.mMarchState)
+                else if (Common.MARCH_STATE.FINISH == marchInfo.mMarchState)
                     continue;
 
-                if (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == mMarchInfo.mMarchType ||
-                    Common.MARCH_TYPE.MARCH_TYPE_RALLY == mMarchInfo.mMarchType)
+                if (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == marchInfo.mMarchType ||
+                    Common.MARCH_TYPE.MARCH_TYPE_RALLY == marchInfo.mMarchType)
                 {
-                    ++rallyünterCount;
+                    ++attackCount;
                 }
 
                 ++nCount;
             }
         }
 
-        if (0 < rallyünterCount)
+        if (0 < attackCount)
         {
             if (false == Common.isCBT() && Common.isBtlMonitor)
                 btnBattleMonitor.SetActive(true);
@@ -85,10 +85,8 @@ public partial class UIMgrMenu : MonoBehaviour
             {
                 bool isNormal = true;
 
-                // nPrevState holds the state to switch to, and nNewState holds the state now
-                // playing.
-                SoundManager.STATE nPrevState = SoundManager.STATE.NORMAL;
-                SoundManager.STATE nNewState = SoundManager.sInstance.GetState();
+                SoundManager.STATE nextState = SoundManager.STATE.NORMAL;
+                SoundManager.STATE currentState = SoundManager.sInstance.GetState();
 
                 // Marches are inspected only on the world map. Elsewhere isNormal stays true and
                 // the result is NORMAL.
@@ -104,7 +102,7 @@ public partial class UIMgrMenu : MonoBehaviour
                             (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == march.mMarchType || Common.MARCH_TYPE.MARCH_TYPE_RALLY == march.mMarchType))
                         {
                             isNormal = false;
-                            nPrevState = SoundManager.STATE.ALLIANCE_ATTACK;
+                            nextState = SoundManager.STATE.ALLIANCE_ATTACK;
                             break;
                         }
                     }
@@ -112,7 +110,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
                     // Second pass, only if the first found nothing: marches still gathering at a
                     // rally point also count, and select ATTACK.
-                    if (SoundManager.STATE.ALLIANCE_ATTACK != nPrevState)
+                    if (SoundManager.STATE.ALLIANCE_ATTACK != nextState)
                     {
                         for (int i2 = 0; i2 < nMyMarchCount; i2 += 1)
                         {
@@ -122,7 +120,7 @@ public partial class UIMgrMenu : MonoBehaviour
                                 (Common.MARCH_TYPE.MARCH_TYPE_ATTACK == march.mMarchType || Common.MARCH_TYPE.MARCH_TYPE_RALLY == march.mMarchType))
                             {
                                 isNormal = false;
-                                nPrevState = SoundManager.STATE.ATTACK;
+                                nextState = SoundManager.STATE.ATTACK;
                                 break;
                             }
                         }
@@ -130,12 +128,12 @@ public partial class UIMgrMenu : MonoBehaviour
                 }
 
                 if (isNormal)
-                    nPrevState = SoundManager.STATE.NORMAL;
+                    nextState = SoundManager.STATE.NORMAL;
 
                 // Compared first, so the once-per-second refresh does not request the state that
                 // is already playing.
-                if (nPrevState != nNewState)
-                    SoundManager.sInstance.ChangeState(nPrevState, false);
+                if (nextState != currentState)
+                    SoundManager.sInstance.ChangeState(nextState, false);
             }
         }
         else
@@ -381,7 +379,7 @@ public partial class UIMgrMenu : MonoBehaviour
         RefreshNumNewAlliance();
 
         // Tasks are refreshed every frame unless the type is KINGDOM_TYPE or noTask is set.
-        if(Common.EMPIRE_TYPE.KINGDOM_TYPE != UIMgrTopMenu.Instance.GetType() && noTask == false)
+        if(Common.EMPIRE_TYPE.KINGDOM_TYPE != UIMgrTopMenu.Instance.GetTopType() && noTask == false)
             RefreshTasks();
     }
 
@@ -956,19 +954,19 @@ public partial class UIMgrMenu : MonoBehaviour
 
     public void OnClickFavoriteCheckBox()
     {
-        GameObject bCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
-        GameObject bCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
+        GameObject goCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
+        GameObject goCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
         // The favorite and target checks are kept mutually exclusive, and exactly one is active.
-        bCheckFavorite.SetActive(true);
-        bCheckTarget.SetActive(false);
+        goCheckFavorite.SetActive(true);
+        goCheckTarget.SetActive(false);
     }
 
     public void OnClickTargetCheckBox()
     {
-        GameObject bCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
-        GameObject bCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
-        bCheckFavorite.SetActive(false);
-        bCheckTarget.SetActive(true);
+        GameObject goCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
+        GameObject goCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
+        goCheckFavorite.SetActive(false);
+        goCheckTarget.SetActive(true);
     }
 
     public void OnClickConfirmEditFavorite()
@@ -976,13 +974,13 @@ public partial class UIMgrMenu : MonoBehaviour
         GameObject bg = Common.FindChildObject(panelEditFavorite, "sprFrame");
         UILabel displayName = Common.FindChildObject(bg, "Name", "Label").GetComponent<UILabel>();
 
-        GameObject bCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
-        GameObject bCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
+        GameObject goCheckFavorite = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnFavorite", "check");
+        GameObject goCheckTarget = Common.FindChildObject(panelEditFavorite, "sprFrame", "Container", "btnTarget", "check");
 
         int type = 0;
         // The favorite check gives DEFAULT. Anything else, including the target check, gives
         // MARCH.
-        if (bCheckFavorite.activeSelf)
+        if (goCheckFavorite.activeSelf)
             type = (int)Bookmark.TYPE.DEFAULT;
         else
             type = (int)Bookmark.TYPE.MARCH;
