@@ -456,7 +456,7 @@ public class Common : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The top menu type under which the menu does not refresh its task bar (UIMgrTopMenu.GetType()).
+	/// The top menu type under which the menu does not refresh its task bar (UIMgrTopMenu.GetTopType()).
 	/// </summary>
 	public static class EMPIRE_TYPE
 	{
@@ -2385,10 +2385,10 @@ public class Common : MonoBehaviour
 
 	/// <summary>
 	/// Requests repositioning of the first UIReuseGrid with NotRestrict false and resets the first
-	/// scroll view. UpdateResueGridNotReset sets NotRestrict true and leaves the scroll position
+	/// scroll view. UpdateReuseGridNotReset sets NotRestrict true and leaves the scroll position
 	/// alone.
 	/// </summary>
-	public static void UpdateResueGrid(params GameObject[] go)
+	public static void UpdateReuseGrid(params GameObject[] go)
 	{
 		foreach (GameObject tObject in go)
 		{
@@ -2405,7 +2405,7 @@ public class Common : MonoBehaviour
 		}
 	}
 
-	public static void UpdateResueGridNotReset(params GameObject[] go)
+	public static void UpdateReuseGridNotReset(params GameObject[] go)
 	{
 		
 		foreach (GameObject tObject in go)
@@ -2420,7 +2420,7 @@ public class Common : MonoBehaviour
 	}
 	
 	//맨뒤에 아이템을 추가한다.(데이터는 제대로 인식, 재조정은 개발자가 스스로 해줘야 한다.)
-	public static void AddResueGridChild(GameObject go, params IReuseCellData[] child)
+	public static void AddReuseGridChild(GameObject go, params IReuseCellData[] child)
 	{
 		UIReuseGrid[] tempUIReuseGrid = go.GetComponentsInChildren<UIReuseGrid>(true);
 		if (tempUIReuseGrid.Length > 0)
@@ -2432,7 +2432,7 @@ public class Common : MonoBehaviour
 		}
 	}
 
-	public static void InsertResueGridChild(GameObject go, int index, params IReuseCellData[] child)
+	public static void InsertReuseGridChild(GameObject go, int index, params IReuseCellData[] child)
 	{
 		UIReuseGrid[] tempUIReuseGrid = go.GetComponentsInChildren<UIReuseGrid>(true);
 		if (tempUIReuseGrid.Length > 0)
@@ -2445,7 +2445,7 @@ public class Common : MonoBehaviour
 	}
 	
 	//자식을 모두 지운다.
-	public static void DeleteResueGridChild(params GameObject[] go)
+	public static void DeleteReuseGridChild(params GameObject[] go)
 	{
 		foreach (GameObject tObject in go)
 		{
@@ -2458,7 +2458,7 @@ public class Common : MonoBehaviour
 	}
 
 	//notresetgrid
-	public static void DeleteResueNotresetGridChild(params GameObject[] go)
+	public static void DeleteReuseNotresetGridChild(params GameObject[] go)
 	{
 		foreach (GameObject tObject in go)
 		{
@@ -2471,7 +2471,7 @@ public class Common : MonoBehaviour
 	}
 	
 	//데이터 추가 후 리스트를 만든다.
-	public static void InitResueGridData(UIReuseGrid.Func func, params GameObject[] go)
+	public static void InitReuseGridData(UIReuseGrid.Func func, params GameObject[] go)
 	{
 		foreach (GameObject tObject in go)
 		{
@@ -3432,7 +3432,7 @@ public class Common : MonoBehaviour
 	/// Ten to the power of the decimal digit count: 345 gives 1000 and 0 gives 10. A minus sign
 	/// counts as a digit, so -5 gives 100.
 	/// </summary>
-	public static long GetAbount(long value)
+	public static long GetAboutAmount(long value)
 	{
 		string str	 = value + string.Empty;
 

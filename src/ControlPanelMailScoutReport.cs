@@ -132,7 +132,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 				// Below level 4 the amount is approximate with a "~ " prefix. From level 4 it is
 				// exact.
 				if (scout_level < 4) {
-					lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAbount(resourceDatas[i].Long));
+					lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAboutAmount(resourceDatas[i].Long));
 				}
 				else {
 					lblAmount.text = Common.ConvertResource(resourceDatas[i].Long);
@@ -162,7 +162,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 					// The icon part is hidden because these rows show a count, not an item.
 					item_trap_CCI.gameObject.SetActive(false);
 					item_trap_lblItemName.text = Localization.Get("1044"); //中鏢數
-					item_trap_lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAbount(trapDatas));
+					item_trap_lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAboutAmount(trapDatas));
 					item_trap_cnt.transform.SetParent(tblTraps.gameObject.transform, false);
 				}
 				else {
@@ -200,7 +200,7 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 					
 					item_troo_CCI.gameObject.SetActive(false);
 					item_troo_lblItemName.text = Localization.Get("317"); //軍勵數
-					item_troo_lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAbount(troopsDatas));
+					item_troo_lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAboutAmount(troopsDatas));
 					item_troo_cnt.transform.SetParent(tblTroops.gameObject.transform, false);
 				}
 				else {

@@ -151,10 +151,10 @@ public class GameData : MonoBehaviour
 	/// </summary>
 	public long GetDBTimestamp()
 	{
-		return GetDBTimestampMiliSec() / 1000;
+		return GetDBTimestampMilliSec() / 1000;
 	}
 
-	public long GetDBTimestampMiliSec()
+	public long GetDBTimestampMilliSec()
 	{
 		return mDBTimestamp * 1000 + (long)((Time.realtimeSinceStartup - mDBTimeAt) * 1000);
 	}
@@ -165,7 +165,7 @@ public class GameData : MonoBehaviour
 
 	public long GetMyUID()					{ return mLoginResult[4].Long; }
 	public long GetMyKingdomID()			{ return kingdomInfo[8].Long; }
-	public string GetMyKindomName()			{ return kingdomInfo[13].Str; }
+	public string GetMyKingdomName()			{ return kingdomInfo[13].Str; }
 	public string GetMyName()				{ return kingdomInfo[13].Str; }	// the player goes by the kingdom's name
 	public int GetMyEmpireCode()			{ return mMyEmpireCode; }
 	public int GetKingdomEmpireCode()		{ return mKingdomEmpireCode; }

@@ -429,7 +429,7 @@ public class MgrTroops : MonoBehaviour
 
             curState = MOTION.MOVEATTACK;
             // Whole seconds. MOVE treats startTime + 2 as the arrival second.
-            long startTime = GameData.sGameData.GetDBTimestampMiliSec() / 1000;
+            long startTime = GameData.sGameData.GetDBTimestampMilliSec() / 1000;
             vStartPos = this.transform.position;
 
             float deltaX = 0;
@@ -468,7 +468,7 @@ public class MgrTroops : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.0f);
-            curTime = GameData.sGameData.GetDBTimestampMiliSec();
+            curTime = GameData.sGameData.GetDBTimestampMilliSec();
             //현재시간에서 뺀다
             long progressTime = curTime - (startTime * 1000);
 

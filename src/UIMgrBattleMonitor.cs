@@ -528,7 +528,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 
 		// Fraction elapsed. E.g. start 100, finish 160 and now 130000 ms gives 1 - 30000 / 60 /
 		// 1000 = 0.5.
-		barTime.value = 1.0f - ((float)(currentMarchInfo.mMyMarchFinishTime * 1000 - GameData.sGameData.GetDBTimestampMiliSec()) / (float)marchDuration / 1000f);
+		barTime.value = 1.0f - ((float)(currentMarchInfo.mMyMarchFinishTime * 1000 - GameData.sGameData.GetDBTimestampMilliSec()) / (float)marchDuration / 1000f);
 
 		lbNumTroops.text = Common.ConvertCommaNumber(currentMarchInfo.mMyMarchNumTroops);
 

@@ -78,7 +78,7 @@ public class UIMgrEmpire : MonoBehaviour
 		IsCreatedMap = true;
 	}
 
-	public void GetCurrentTile2(out int x, out int y)
+	public void GetCurrentTile(out int x, out int y)
 	{
 		x = mCenterX;
 		y = mCenterY;

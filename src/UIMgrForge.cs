@@ -74,7 +74,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 		ChangePanel (panelMain, true);
 
-		Common.InitResueGridData (CreateInvenSlotRow, new GameObject[] {
+		Common.InitReuseGridData (CreateInvenSlotRow, new GameObject[] {
 			inventories [0].gridObj, inventories [1].gridObj, inventories [2].gridObj
 		});
 
@@ -612,7 +612,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 	void ResetInventory(Inventory inventory)
 	{
-		Common.UpdateResueGrid (new GameObject[] { inventory.gridObj });
+		Common.UpdateReuseGrid (new GameObject[] { inventory.gridObj });
 	}
 
 	void RefreshCurrentInventory(bool isAfterComposition = false)
@@ -637,7 +637,7 @@ public class UIMgrForge : UIMgrBuildingRoot
 		bool isOrb = false, isEvent = false;
 
 		GameObject gridObj = inventory.gridObj;
-		Common.DeleteResueNotresetGridChild(new GameObject[] { gridObj });
+		Common.DeleteReuseNotresetGridChild(new GameObject[] { gridObj });
 
 		int listIndex = 0;
 
@@ -760,9 +760,9 @@ public class UIMgrForge : UIMgrBuildingRoot
 				listIndex++;
 			}
 
-			Common.AddResueGridChild(gridObj, new IReuseCellData[] { cellData });
+			Common.AddReuseGridChild(gridObj, new IReuseCellData[] { cellData });
 		}
-		Common.UpdateResueGridNotReset(new GameObject[] { gridObj });
+		Common.UpdateReuseGridNotReset(new GameObject[] { gridObj });
 
 		// From here on mItems holds the merged rows, so lookups by id only find the first id of
 		// each merged group.

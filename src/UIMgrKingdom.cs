@@ -42,7 +42,7 @@ public class UIMgrKingdom : MonoBehaviour
 			return;
 
 		RefreshBuildings(GameData.sGameData.kingdomData[2].Array, true);
-		UIMgrMenu.Instance.InitKindgom();
+		UIMgrMenu.Instance.InitKingdomScene();
 	}
 
 	/// <summary>

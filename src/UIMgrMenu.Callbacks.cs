@@ -729,7 +729,7 @@ public partial class UIMgrMenu : MonoBehaviour
             }
             else
             {
-                InitKindgom();
+                InitKingdomScene();
             }
 
             // mInit is set only after a successful reply.

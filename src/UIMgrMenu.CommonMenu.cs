@@ -246,7 +246,7 @@ public partial class UIMgrMenu : MonoBehaviour
         }
     }
 
-    public void InitKindgom()
+    public void InitKingdomScene()
     {
         mCurrentScene = CURRENT_SCENE.KINGDOM;
 
@@ -355,7 +355,7 @@ public partial class UIMgrMenu : MonoBehaviour
         {
             int x = 0;
             int y = 0;
-            UIMgrEmpire.Instance.GetCurrentTile2(out x, out y);
+            UIMgrEmpire.Instance.GetCurrentTile(out x, out y);
             lblX.text = x.ToString();
             lblY.text = y.ToString();
         }
@@ -569,7 +569,7 @@ public partial class UIMgrMenu : MonoBehaviour
                 if (Common.MARCH_TYPE.MARCH_TYPE_RALLY == marchInfo.mMarchType &&
                     Common.MARCH_STATE.MARCH_TO_RALLY == marchInfo.mMarchState &&
                     marchInfo.mAllianceID == GameData.sGameData.GetMyAllianceID() &&
-                    marchInfo.toTileOwnerName == GameData.sGameData.GetMyKindomName())
+                    marchInfo.toTileOwnerName == GameData.sGameData.GetMyKingdomName())
                 {
                     myRallyPoint = true;
                 }
@@ -1016,7 +1016,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
         int x = 0;
         int y = 0;
-        UIMgrEmpire.Instance.GetCurrentTile2(out x, out y);
+        UIMgrEmpire.Instance.GetCurrentTile(out x, out y);
         UIInput lblX = Common.FindTransform(bg.transform, "lblX").gameObject.GetComponent<UIInput>();
         lblX.value = x.ToString();
         UIInput lblY = Common.FindTransform(bg.transform, "lblY").gameObject.GetComponent<UIInput>();

@@ -55,7 +55,7 @@ public class UIMgrQuest : UIMgrRoot
 	{
 		normalAndVipQuestListItems[0] = normalQuestRows.Select((row, i) => new UIQuestListItem(row, i)).ToArray();
 		normalAndVipQuestListItems[1] = vipQuestRows.Select((row, i) => new UIQuestListItem(row, normalQuestRows.Length + i)).ToArray();
-		Common.InitResueGridData(() => (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_QUEST]), kingdomQuestsScrollParent.gameObject);
+		Common.InitReuseGridData(() => (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_QUEST]), kingdomQuestsScrollParent.gameObject);
 		RefreshQuest();
 	}
 
@@ -87,13 +87,13 @@ public class UIMgrQuest : UIMgrRoot
 			return;
 		mReplyTime = GameData.sGameData.GetDBTimestamp();
 
-		Common.DeleteResueGridChild(kingdomQuestsScrollParent.gameObject);
+		Common.DeleteReuseGridChild(kingdomQuestsScrollParent.gameObject);
 		foreach (JSONValue row in json[3].Array)
 		{
 			string letter = row.Array[2].Str;
-			Common.AddResueGridChild(kingdomQuestsScrollParent.gameObject, new ItemCellQuestData { quest = row.Array[0].Array, reward = row.Array[1].Array, alphabet = letter == string.Empty ? '\0' : letter[0] });
+			Common.AddReuseGridChild(kingdomQuestsScrollParent.gameObject, new ItemCellQuestData { quest = row.Array[0].Array, reward = row.Array[1].Array, alphabet = letter == string.Empty ? '\0' : letter[0] });
 		}
-		Common.UpdateResueGrid(kingdomQuestsScrollParent.gameObject);
+		Common.UpdateReuseGrid(kingdomQuestsScrollParent.gameObject);
 
 		for (int v = 0; v < 2; ++v)
 		{

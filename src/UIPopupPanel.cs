@@ -228,7 +228,7 @@ public class UIPopupPanel : MonoBehaviourObject
 			{
 				if (root.gameObject.layer == this.gameObject.layer)
 				{
-					Utility.SetParentSaveChildLocalTranform(root.transform, this.transform);
+					Utility.SetParentSaveChildLocalTransform(root.transform, this.transform);
 					break;
 				}
 			}

@@ -15,7 +15,7 @@ public static class Utility
 	/// <summary>
 	/// Moves child under parent keeping its local position, rotation and scale.
 	/// </summary>
-	public static void SetParentSaveChildLocalTranform(Transform parent, Transform child)
+	public static void SetParentSaveChildLocalTransform(Transform parent, Transform child)
 	{
 		Vector3 position = child.localPosition;
 		Quaternion rotation = child.localRotation;

@@ -71,7 +71,7 @@ public class BattleTroopTests : GameTest
 		Click("UIMgrBattleMonitor.OnClickMove");
 		Assert.Null(Shown("panelBattleMonitor"));
 		int x, y;
-		UIMgrEmpire.Instance.GetCurrentTile2(out x, out y);
+		UIMgrEmpire.Instance.GetCurrentTile(out x, out y);
 		Assert.Equal((320, 400), (x, y));
 		NoErrors();
 	}
@@ -154,7 +154,7 @@ public class BattleTroopTests : GameTest
 	[Fact]
 	public void ReadyToMarchListsMyTroopsAndATroopsIconShowsItsAbilities()
 	{
-		JSONArray ek = JSONArray.Parse(EK.Replace("[555,300,400,1,", "[555,300,400,101,"));
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply.Replace("[555,300,400,1,", "[555,300,400,101,"));
 		ek[13] = JSONArray.Parse("[[50100101,1200,0],[50100301,0,0],[50100201,30,0]]");
 		Enter(ek.ToString());
 		Click("UIMgrMenu.OnClickEmpireMap");

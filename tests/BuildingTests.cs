@@ -17,7 +17,7 @@ public class BuildingTests : GameTest
 	/// </summary>
 	static void EnterWith(string buildings, string jobs = null)
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse(buildings);
 		if (jobs != null)
 			ek[4] = JSONArray.Parse(jobs);
@@ -115,7 +115,7 @@ public class BuildingTests : GameTest
 	[Fact]
 	public void InstantResearchWithoutEnoughGoldOffersTheGoldShop()
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[2,40100102,3]]");
 		ek[1].Array[5] = 0;
 		Enter(ek.ToString());
@@ -200,7 +200,7 @@ public class BuildingTests : GameTest
 
 	static void OpenWatchTower(string boosters, string march = MARCH)
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[13,40100113,1]]");
 		ek[3] = JSONObject.Parse(boosters);
 		Enter(ek.ToString());
@@ -386,7 +386,7 @@ public class BuildingTests : GameTest
 	[Fact]
 	public void BuildWithoutTheResourcesShowsTheUpgradeErrorAndNoGoldOffersTheShop()
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[213,40100210,0]]");
 		ek[1].Array[2].Array[0] = 100;
 		Enter(ek.ToString());

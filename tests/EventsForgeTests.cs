@@ -18,7 +18,7 @@ public class EventsForgeTests : GameTest
 	/// </summary>
 	static void OpenForge(string jobs = "[]", int vip = 3, string materials = MATERIALS)
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[1].Array[9] = vip;
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[106,40100112,3]]");
 		ek[4] = JSONArray.Parse(jobs);
@@ -489,7 +489,7 @@ public class EventsForgeTests : GameTest
 	/// </summary>
 	static UIPopUpRewardList OpenRewards(string list)
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[24] = 1;
 		Enter(ek.ToString());
 		Reply("getRewardList", "[0," + list + "]");

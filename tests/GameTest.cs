@@ -18,7 +18,7 @@ public abstract class GameTest
 	// The enterKingdom reply: level 5, power 123,456, gold 2,500, VIP 3 until a day after login, shogun 1 (level 5,
 	// exp 1200), a research job (10 min left) and a castle upgrade (5 min left, within the VIP free time 7 min), my
 	// kingdom 9001 on tile (300, 400) of empire 1.
-	protected const string EK = "[0,[5,10,[120000,80000,60000,40000,20000,1500],123456,20,2500,0,0,9001,3,1200,1700086400,0,\"Kingdom77\"],"
+	protected const string EnterKingdomReply = "[0,[5,10,[120000,80000,60000,40000,20000,1500],123456,20,2500,0,0,9001,3,1200,1700086400,0,\"Kingdom77\"],"
 		+ "[[1,40100101,5],[2,40100102,3]],{},[[40100102,30101001,0,2,1700000600,600],[1000,40100101,0,1,1700000300,300]],"
 		+ "[],[1,5,1200,0,3,10,10,0],[],null,0,[],[],[555,300,400,1,0,\"Kingdom77\",5,1],[],[],[],[],[],[],[],[],[],[],"
 		+ "[0,0,0,0],0,0,[],0]";
@@ -26,7 +26,7 @@ public abstract class GameTest
 	/// <summary>
 	/// Logs in through the title (login, then the Loading scene) with that enterKingdom reply and waits a second.
 	/// </summary>
-	protected static void Enter(string enterKingdom = EK)
+	protected static void Enter(string enterKingdom = EnterKingdomReply)
 	{
 		Reply("enterKingdom", enterKingdom);
 		Reply("login", "[0,1,\"a@b.c\",\"nick\",77,\"pw\",1700000000,0,0,1]");

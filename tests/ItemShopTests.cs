@@ -12,8 +12,8 @@ public class ItemShopTests : GameTest
 	// The inventory reply (invenCode 2): rows [id, itemCode, count].
 	const string INVENTORY = "[0,[[1,10101001,3],[2,10101002,1]]]";
 
-	// EK with VIP 3 at 2,100 points (level 3 starts at 1,500, level 4 at 3,000).
-	static readonly string VIP_EK = EK.Replace("9001,3,1200,", "9001,3,2100,");
+	// EnterKingdomReply with VIP 3 at 2,100 points (level 3 starts at 1,500, level 4 at 3,000).
+	static readonly string VIP_EK = EnterKingdomReply.Replace("9001,3,1200,", "9001,3,2100,");
 
 	/// <summary>
 	/// Enters and opens the speed-up popup of the academy's research job from the task bar.
@@ -69,7 +69,7 @@ public class ItemShopTests : GameTest
 	[Fact]
 	public void TheShopBuysForGoldAndAsksForGoldWhenShort()
 	{
-		Enter(EK.Replace(",20,2500,", ",20,150,"));
+		Enter(EnterKingdomReply.Replace(",20,2500,", ",20,150,"));
 		OpenItems();
 		Click("UIMgrItem.OnClickRequestShopItem");
 		Wait(0.5f);
@@ -439,7 +439,7 @@ public class ItemShopTests : GameTest
 	}
 
 	// enterKingdom with my alliance 31 (Wolves, tag WF, leader uid 77)
-	static readonly string ALLY_EK = EK.Replace("[1,5,1200,0,3,10,10,0],[],null,", "[1,5,1200,0,3,10,10,0],[],[31,\"Wolves\",\"WF\",77],");
+	static readonly string ALLY_EK = EnterKingdomReply.Replace("[1,5,1200,0,3,10,10,0],[],null,", "[1,5,1200,0,3,10,10,0],[],[31,\"Wolves\",\"WF\",77],");
 
 	static void OpenAlliance(string shop = "[0,1050]")
 	{

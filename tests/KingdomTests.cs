@@ -13,7 +13,7 @@ public class KingdomTests : GameTest
 	[Fact]
 	public void TapOnABuildingOrAPlotOpensItsScreen()
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[4,40100104,2],[5,0,0],[203,0,0]]");
 		Enter(ek.ToString());
 		Click("UIMgrKingdom.OnClickGround", "ground4");
@@ -32,7 +32,7 @@ public class KingdomTests : GameTest
 	[Fact]
 	public void CastleBurnsWhileTheFireBuffLasts()
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[16] = JSONArray.Parse("[[1,435,2,0,0,1700090000]]");
 		Enter(ek.ToString());
 		GameObject fire = UIMgrKingdom.Instance.transform.Find("fire").gameObject;

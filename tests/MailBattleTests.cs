@@ -37,7 +37,7 @@ public class MailBattleTests : GameTest
 	/// </summary>
 	static void OpenSetTrap()
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[112,40100117,3]]");
 		ek[19] = JSONArray.Parse("[[50200101,30]]");
 		Enter(ek.ToString());
@@ -51,7 +51,7 @@ public class MailBattleTests : GameTest
 	/// </summary>
 	static void OpenTreasureHouse(long release)
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[105,40100105,3]]");
 		Enter(ek.ToString());
 		Reply("getStealRoyalBookList", "[0,[" + BOOK.Replace("RELEASE", release.ToString()) + "]]");

@@ -351,7 +351,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void AllianceInvitesOnEntryAndByPushShowTheAllianceBadge()
 	{
-		Enter(EK.Replace(",[],0]", ",[],3]"));
+		Enter(EnterKingdomReply.Replace(",[],0]", ",[],3]"));
 		Assert.Equal("3", Label("panelMenu(Clone)/panelCommonMenu/panelNewAlliance/lblNewAlliance"));
 		Push("alliance.invite.request", "{}");
 		Assert.Equal("4", Label("panelMenu(Clone)/panelCommonMenu/panelNewAlliance/lblNewAlliance"));
@@ -393,7 +393,7 @@ public class MenuPanelTests : GameTest
 	[Fact]
 	public void BuildingWithTooLittleFoodShowsTheUpgradeErrorUntilClosed()
 	{
-		JSONArray ek = JSONArray.Parse(EK);
+		JSONArray ek = JSONArray.Parse(EnterKingdomReply);
 		ek[2] = JSONArray.Parse("[[1,40100101,5],[213,40100210,0]]");
 		ek[1].Array[2].Array[0] = 100;
 		Enter(ek.ToString());

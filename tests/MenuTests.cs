@@ -56,7 +56,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void AnEnterKingdomReplyWithoutTheInviteCountStillFillsTheTopBar()
 	{
-		Enter(EK.Substring(0, EK.Length - 3) + "]");
+		Enter(EnterKingdomReply.Substring(0, EnterKingdomReply.Length - 3) + "]");
 		Assert.Equal("123,456", Label("panelTopMenu/labelPower"));
 		Assert.Contains("\"id\":9001", Sent("join.kingdom"));
 		NoErrors();
@@ -176,7 +176,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void EachHudButtonOpensItsPanel()
 	{
-		Enter(EK.Replace("[2,40100102,3]]", "[2,40100102,3],[3,40100116,1]]").Replace("5,1],[],[],[],[],[]", "5,1],[],[],[],[],[[1]]"));
+		Enter(EnterKingdomReply.Replace("[2,40100102,3]]", "[2,40100102,3],[3,40100116,1]]").Replace("5,1],[],[],[],[],[]", "5,1],[],[],[],[],[[1]]"));
 		string[] buttons = { "OnClickPower:Shogun/panelProfile", "OnClickShogun:Shogun/panelShogun", "OnClickArmory:panelArmory",
 			"OnClickMeal:panelResourceShop", "OnClickSilver:panelResourceShop", "OnClickVIP:panelVIP", "OnClickMail:panelMail",
 			"OnClicSetting:panelSetting", "OnClickCollection:panelCollection", "OnClickAlliance:panelAlliance",
@@ -242,7 +242,7 @@ public class MenuTests : GameTest
 		Assert.True(Shown(Menu.panelEmpireSearch));
 		Assert.Equal("1234", Live<UIPopUpInfo>().mParam);
 		int x, y;
-		Live<UIMgrEmpire>().GetCurrentTile2(out x, out y);
+		Live<UIMgrEmpire>().GetCurrentTile(out x, out y);
 		Assert.Equal(300, x);
 		Click("UIPopUpRoot.OnClose");
 		Input("UIMgrMenu.panelEmpireSearch/sprFrame/lblX", "120");
@@ -361,7 +361,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void AnExpiredVIPIsShownBlack()
 	{
-		Enter(EK.Replace("1700086400", "1699990000"));
+		Enter(EnterKingdomReply.Replace("1700086400", "1699990000"));
 		Assert.Equal(new Color(0, 0, 0, 1), Menu.lblVIPLevel.color);
 		NoErrors();
 	}

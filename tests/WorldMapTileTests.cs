@@ -20,7 +20,7 @@ public class WorldMapTileTests : GameTest
 	// With a hall of war (40100115) in my kingdom, rallies are open.
 	static void OnTheMap(bool hallOfWar, params string[] tiles)
 	{
-		string ek = EK.Replace("[555,300,400,1,", "[555,300,400,101,");
+		string ek = EnterKingdomReply.Replace("[555,300,400,1,", "[555,300,400,101,");
 		Enter(hallOfWar ? ek.Replace("[2,40100102,3]]", "[2,40100102,3],[3,40100115,1]]") : ek);
 		Click("UIMgrMenu.OnClickEmpireMap");
 		Wait(1);
