@@ -23,7 +23,7 @@ public class ControlItemGoldPackage : MonoBehaviour
 
 	void OnClick()
 	{
-		GameObject detail = (GameObject)Instantiate(UIMgrGoldShop.sInstance.goPanelGoldShopDetail);
+		GameObject detail = Instantiate(UIMgrGoldShop.sInstance.goPanelGoldShopDetail);
 		detail.transform.SetParent(UIMgrGoldShop.sInstance.transform, false);
 		detail.GetComponent<ControlPanelGoldShopDetail>().Init(mIndex);
 		UIMgrGoldShop.sInstance.IsBackGround = true;

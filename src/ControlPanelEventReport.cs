@@ -106,7 +106,7 @@ public class ControlPanelEventReport : MonoBehaviour {
             panelEventPointReward.GetComponent<UIWidget>().height += 100;
             // 아이콘표시
             JSONObject itemData = ScriptManager.sInstance.GetItem(itemCode);
-            GameObject itemObject = Instantiate(goItemEventPointRewardEach) as GameObject;
+            GameObject itemObject = Instantiate(goItemEventPointRewardEach);
             ControlItemConsumable iconView = Common.FindChildObject(itemObject, "panelConsumableItem").GetComponent<ControlItemConsumable>();
             iconView.SetCode(itemCode,false,0);
 

@@ -36,7 +36,7 @@ public class ControlPanelGoldShopDetail : MonoBehaviour {
             GameObject go = UIMgrGoldShop.sInstance.PackageObjList[i];
             GoldPackageData data = go.GetComponent<ControlItemGoldPackage>().mData;
 
-            GameObject obj = GameObject.Instantiate(UIMgrGoldShop.sInstance.goItemGoldShopDetail) as GameObject;
+            GameObject obj = GameObject.Instantiate(UIMgrGoldShop.sInstance.goItemGoldShopDetail);
             obj.transform.SetParent(grid.gameObject.transform, false);
             obj.GetComponent<ControlItemGoldShopDetail>().Init(data,i);
 

@@ -42,7 +42,7 @@ public static class PopUpManager
 
 	public static GameObject AddPopUp(Common.UI_ID id, string param1, string param2)
 	{
-		GameObject popup = Object.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]) as GameObject;
+		GameObject popup = Object.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]);
 		AddCustomPopUp(popup, true);
 		if (param1 != string.Empty)
 			popup.GetComponent<UIPopUpRoot>().SetParam(param1, param2, null);

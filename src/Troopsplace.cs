@@ -179,7 +179,7 @@ public class Troopsplace : MonoBehaviour
                 vPosition.y += y * (-size * 2.0f);
                 vPosition.y *= 0.6f;
 
-                GameObject ty = Instantiate(troopPrefab, vPosition, Quaternion.identity) as GameObject;
+                GameObject ty = Instantiate(troopPrefab, vPosition, Quaternion.identity);
 
                 ty.GetComponent<MgrTroops>().SendMessage("SetDir", MgrTroops.ATTACKDIR.ATTACK_FR);
                 // Each later slot sorts further back: slot n gets -n.

@@ -67,7 +67,7 @@ public class UIMgrAlliance : UIMgrRoot
 		NGUITools.DestroyChildren(gridShop.transform);
 		foreach (KeyValuePair<string, JSONValue> row in ScriptManager.sInstance.GetAllianceShops())
 		{
-			GameObject item = (GameObject)Instantiate(goShopItem);
+			GameObject item = Instantiate(goShopItem);
 			item.name = row.Key;
 			item.transform.SetParent(gridShop.transform, false);
 			item.GetComponent<ControlItemConsumable>().SetCode(int.Parse(row.Key));

@@ -150,7 +150,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 			for (int i = 0; i < articleList.Length; ++i)
 			{
 				JSONArray		articleData = articleList[i].Array;
-				GameObject		item = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_MESSAGE]) as GameObject;
+				GameObject		item = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_MESSAGE]);
 				ControlItemMessage		controlMessage = item.GetComponent<ControlItemMessage>();
 				controlMessage.SetData(articleData);
 
@@ -304,7 +304,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 				GameObject	goClass = panelClassList[shogunAbility["Type"].Int - 1];
 				GameObject	panelList = Common.FindChildObject(goClass, "panelList");
 
-				GameObject	memberItem	= GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_ALLIANCE_MEMBER]) as GameObject;
+				GameObject	memberItem	= GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_ALLIANCE_MEMBER]);
 
 				memberItem.GetComponent<UIWidget>().leftAnchor.target = transform;
 				memberItem.GetComponent<UIWidget>().rightAnchor.target = transform;
@@ -398,7 +398,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 				GameObject	goClass = panelPowerList;
 				GameObject	panelList = goClass;
 	
-				GameObject	memberItem	= GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_ALLIANCE_MEMBER]) as GameObject;
+				GameObject	memberItem	= GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_ALLIANCE_MEMBER]);
 
 				memberItem.GetComponent<UIWidget>().leftAnchor.target = transform;
 				memberItem.GetComponent<UIWidget>().rightAnchor.target = transform;
@@ -488,7 +488,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 					int			shogun_ability	= member[5].Int;
 					if (member_rank == i)
 					{
-						GameObject	memberItem	= GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_ALLIANCE_MEMBER]) as GameObject;
+						GameObject	memberItem	= GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_ALLIANCE_MEMBER]);
 
 						memberItem.GetComponent<UIWidget>().leftAnchor.target = transform;
 						memberItem.GetComponent<UIWidget>().rightAnchor.target = transform;
@@ -718,7 +718,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 
 				int			textKey = textKeys[i];
 
-				GameObject	obj = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_PROFILE]) as GameObject;
+				GameObject	obj = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)KOSResources.GameObjectType.ITEM_PROFILE]);
 				obj.name = i.ToString();
 				RectTransform	rTransform = obj.GetComponent<RectTransform>();
 				

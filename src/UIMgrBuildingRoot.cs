@@ -28,7 +28,7 @@ public class UIMgrBuildingRoot : UIMgrRoot
 		if (isGround && mKingdomGround != null)
 			mKingdomGround = (KingdomGround)Instantiate(mKingdomGround, transform);
 
-		uiTop = ((GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_BUILDING_TOP])).GetComponent<UIMgrBuildingTop>();
+		uiTop = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_BUILDING_TOP]).GetComponent<UIMgrBuildingTop>();
 		uiTop.transform.SetParent(transform, false);
 		uiTop.SetData(mKingdomGround);
 		Wire(uiTop.panelHome, "btnUpgrade", "OnClickUpgrade");
@@ -36,7 +36,7 @@ public class UIMgrBuildingRoot : UIMgrRoot
 		Wire(uiTop.panelUpgrade, "btnUpgrade", "OnClickBuild");
 		Wire(uiTop.panelUpgrade, "btnUpgradeNow", "OnClickBuildNow");
 
-		uiNeedUpgrade = ((GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_NEED])).GetComponent<UIMgrNeedUpgrade>();
+		uiNeedUpgrade = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_NEED]).GetComponent<UIMgrNeedUpgrade>();
 		uiNeedUpgrade.transform.SetParent(transform, false);
 		uiNeedUpgrade.gameObject.SetActive(false);
 		if (isGround)
@@ -130,7 +130,7 @@ public class UIMgrBuildingRoot : UIMgrRoot
 	{
 		if (uiInformation == null)
 		{
-			uiInformation = ((GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_DETAIL])).GetComponent<UIMgrBuildingInformation>();
+			uiInformation = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PANEL_DETAIL]).GetComponent<UIMgrBuildingInformation>();
 			uiInformation.transform.SetParent(transform, false);
 		}
 		uiInformation.SetBuildingData(mKingdomGround.BuildingCode, mKingdomGround.BuildingLevel);

@@ -77,7 +77,7 @@ public class UIMgrChat : UIMgrRoot
 		if (!data.roomID.StartsWith(ROOMS[mTab]) || mTab == 0 && int.TryParse(data.roomID.Substring(2), out empireCode) && empireCode != GameData.sGameData.GetMyEmpireCode())
 			return;
 
-		GameObject item = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.PREFAB_IDX.CHAT_ITEM]) as GameObject;
+		GameObject item = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.PREFAB_IDX.CHAT_ITEM]);
 		item.transform.SetParent(gridChat.transform, false);
 		item.GetComponent<UILabel>().text = data.name + ": " + data.chat;
 		gridChat.Reposition();

@@ -386,11 +386,11 @@ public class UIMgrEvent : UIMgrRoot
             {
                 if (eventCode == (int)Common.EVENT_CODE.weekly)
                 {
-                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[116]) as GameObject;
+                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[116]);
                 }
                 else
                 {
-                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_POINT]) as GameObject;
+                    GameObject goInfobox = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_POINT]);
                     UILabel lblInfo = Common.FindChildObject(goInfobox, "lblCondition").GetComponent<UILabel>();
                     UILabel lblReward = Common.FindChildObject(goInfobox, "lblPoint").GetComponent<UILabel>();
 
@@ -414,7 +414,7 @@ public class UIMgrEvent : UIMgrRoot
             {
                 if (eventCode == (int)Common.EVENT_CODE.sanctuary) {
                     if (mSanctuaryInfo != null) {
-						GameObject goTemp = (GameObject)Instantiate(goItemEventSanctuary);
+						GameObject goTemp = Instantiate(goItemEventSanctuary);
 						for (int i = 0; i < mSanctuaryInfo.Length; ++i) {
 							JSONArray data = mSanctuaryInfo [i].Array;
 							GameObject rul = Common.FindChildObject (goTemp, new string[] { i.ToString(), "lblRulerName" });
@@ -431,7 +431,7 @@ public class UIMgrEvent : UIMgrRoot
                     }
                 }
                 else if (eventCode == (int)Common.EVENT_CODE.tower) {
-                    GameObject panel = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_RULER]) as GameObject;
+                    GameObject panel = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT_RULER]);
                     if (mTowerInfo != null) {
 						List<Tower> tower = new List<Tower> ();
 
@@ -512,7 +512,7 @@ public class UIMgrEvent : UIMgrRoot
 					break;
 				
 				// Left and right anchors at 0 stretch each row to this manager's width.
-				GameObject go = (GameObject)Instantiate(goPrefab[0]);
+				GameObject go = Instantiate(goPrefab[0]);
 				go.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
 				go.GetComponent<UIWidget>().leftAnchor.absolute = 0;
 				go.GetComponent<UIWidget>().rightAnchor.target = base.gameObject.transform;
@@ -550,7 +550,7 @@ public class UIMgrEvent : UIMgrRoot
 					
 					JSONObject item = ScriptManager.sInstance.GetItem(rewardCode);
 					
-					GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
+					GameObject prefab = Instantiate(goPrefab[1]);
 					prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
 					prefab.GetComponent<UIWidget>().leftAnchor.absolute = 0;
 					prefab.GetComponent<UIWidget>().rightAnchor.target = base.gameObject.transform;
@@ -611,7 +611,7 @@ public class UIMgrEvent : UIMgrRoot
 							if (rew == null)
 								break;
 							
-							GameObject go = (GameObject)Instantiate(goPrefab[0]);
+							GameObject go = Instantiate(goPrefab[0]);
 							go.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
 							go.GetComponent<UIWidget>().leftAnchor.absolute = 0;
 							go.GetComponent<UIWidget>().rightAnchor.target = base.gameObject.transform;
@@ -669,7 +669,7 @@ public class UIMgrEvent : UIMgrRoot
 								
 									JSONObject item = ScriptManager.sInstance.GetAbility(rewardCode);
 									
-									GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
+									GameObject prefab = Instantiate(goPrefab[1]);
 									prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
 									prefab.GetComponent<UIWidget>().leftAnchor.absolute = 0;
 									prefab.GetComponent<UIWidget>().rightAnchor.target = base.gameObject.transform;
@@ -729,7 +729,7 @@ public class UIMgrEvent : UIMgrRoot
 					if (rew == null)
 						break;
 					
-					GameObject go = (GameObject)Instantiate(goPrefab[0]);
+					GameObject go = Instantiate(goPrefab[0]);
 					go.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
 					go.GetComponent<UIWidget>().leftAnchor.absolute = 0;
 					go.GetComponent<UIWidget>().rightAnchor.target = base.gameObject.transform;
@@ -753,7 +753,7 @@ public class UIMgrEvent : UIMgrRoot
 
 						JSONObject item = ScriptManager.sInstance.GetItem(rewardCode);
 						
-						GameObject prefab = (GameObject)Instantiate(goPrefab[1]);
+						GameObject prefab = Instantiate(goPrefab[1]);
 						prefab.GetComponent<UIWidget>().leftAnchor.target = base.gameObject.transform;
 						prefab.GetComponent<UIWidget>().leftAnchor.absolute = 0;
 						prefab.GetComponent<UIWidget>().rightAnchor.target = base.gameObject.transform;
@@ -858,7 +858,7 @@ public class UIMgrEvent : UIMgrRoot
                     for (int j = jarr.Length - 1; j >= 0; j--)
                     {
 						rank_exist = true;
-						GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
+						GameObject goRanking = Instantiate(goItemEventRanking);
 
 						UILabel lblRanking = Common.FindChildObject(goRanking, "lblRanking").GetComponent<UILabel>();
 						UISprite sprRanking = Common.FindChildObject(goRanking, "Sprite").GetComponent<UISprite>();
@@ -967,7 +967,7 @@ public class UIMgrEvent : UIMgrRoot
                 for (int j = jarr.Length - 1; j >= 0; j--)
                 {
 					rank_exist = true;
-					GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
+					GameObject goRanking = Instantiate(goItemEventRanking);
 					UILabel lblRanking = Common.FindChildObject(goRanking, "lblRanking").GetComponent<UILabel>();
 					UISprite sprRanking = Common.FindChildObject(goRanking, "Sprite").GetComponent<UISprite>();
 
@@ -1060,7 +1060,7 @@ public class UIMgrEvent : UIMgrRoot
 			NGUITools.DestroyChildren(gridRanks.transform);
 			for (int i = mCurrentEventRankingInfo.Length - 1; i >= 0; i--)
             {
-				GameObject goRanking = Instantiate(goItemEventRanking) as GameObject;
+				GameObject goRanking = Instantiate(goItemEventRanking);
 				UILabel lblRanking = Common.FindChildObject(goRanking, "lblRanking").GetComponent<UILabel>();
 				UISprite sprRanking = Common.FindChildObject(goRanking, "Sprite").GetComponent<UISprite>();
 
@@ -1210,7 +1210,7 @@ public class UIMgrEvent : UIMgrRoot
                 if (jent[1].Int == (int)Common.EVENT_CODE.weekly)
                     continue;
 
-                GameObject go = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]) as GameObject;
+                GameObject go = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]);
                 go.transform.SetParent(grid.transform, false);
 
                 go.GetComponent<ControlItemEvent>().SetData(jent);
@@ -1218,7 +1218,7 @@ public class UIMgrEvent : UIMgrRoot
             }
 
 			{
-				GameObject go_wk = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]) as GameObject;
+				GameObject go_wk = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]);
 				go_wk.transform.SetParent(grid.transform, false);
 
 

@@ -134,7 +134,7 @@ public class UIMgrFavorite : UIMgrRoot
 		for (int i = 0; i < GameData.sGameData.bookmarkList.Length; i++) 
 		{
 			JSONArray all = GameData.sGameData.bookmarkList [i].Array;
-			GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);			
+			GameObject goPrefab = UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);			
 			PanelFavoriteItem favoriteItem = goPrefab.GetComponent<PanelFavoriteItem> ();
 			favoriteItem.SetFavorite (all);
 			goPrefab.transform.SetParent (grid.transform, false);
@@ -175,7 +175,7 @@ public class UIMgrFavorite : UIMgrRoot
 			// Rows whose element 5 is neither 0 nor 1 appear only under All.
 			if (favorite [5].Int == 0) 
 			{
-				GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);				
+				GameObject goPrefab = UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);				
 				PanelFavoriteItem favoriteItem = goPrefab.GetComponent<PanelFavoriteItem> ();
 				favoriteItem.SetFavorite (favorite);
 				goPrefab.transform.SetParent (grid.transform, false);
@@ -214,7 +214,7 @@ public class UIMgrFavorite : UIMgrRoot
 			JSONArray target = GameData.sGameData.bookmarkList [i].Array;
 			if (target [5].Int == 1) 
 			{
-				GameObject goPrefab = (GameObject)UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);				
+				GameObject goPrefab = UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.PANEL_FAVORITE_ITEM]);				
 				PanelFavoriteItem targetItem = goPrefab.GetComponent<PanelFavoriteItem> ();
 				targetItem.SetFavorite (target);
 				goPrefab.transform.SetParent (grid.transform, false);

@@ -215,7 +215,7 @@ public class UIMgrGoldShop : UIPopUpRoot
         }
 
         // 新規にバナー作成
-        GameObject obj = (GameObject)Instantiate(goBannerScrollView);
+        GameObject obj = Instantiate(goBannerScrollView);
         obj.transform.SetParent(widgetBanner.transform, false);
         bannerScrollView = obj.GetComponent<UIScrollView>();
         bannerGrid = Common.FindChildObject(obj, "Grid").GetComponent<UIGrid>();
@@ -248,7 +248,7 @@ public class UIMgrGoldShop : UIPopUpRoot
             packCont.befEnabled = packCont.enabled;
             if (!packCont.enabled) continue;
 
-            var obj = (GameObject)Instantiate(goItemGoldPackage);
+            var obj = Instantiate(goItemGoldPackage);
             obj.transform.SetParent(grid.gameObject.transform, false);
 
             var control = obj.GetComponent<ControlItemGoldPackage>();
@@ -280,7 +280,7 @@ public class UIMgrGoldShop : UIPopUpRoot
         var recommendItemSorted = recommendItems.OrderBy(item => item.mData.Recommend_Order).ToList();
         foreach (var item in recommendItemSorted)
         {
-            var obj = (GameObject)Instantiate(goItemPackBanner);
+            var obj = Instantiate(goItemPackBanner);
             obj.transform.SetParent(bannerGrid.transform, false);
             obj.GetComponent<itemPackBanner>().Init(item);
             bannerObjList.Add(obj);

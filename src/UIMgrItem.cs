@@ -144,7 +144,7 @@ public class UIMgrItem : UIMgrRoot
 	/// </summary>
 	public GameObject CreateItemRow()
 	{
-		GameObject item = Instantiate(item_Info) as GameObject;
+		GameObject item = Instantiate(item_Info);
 
 		item.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 		item.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;

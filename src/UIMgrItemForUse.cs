@@ -325,7 +325,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 
 		// VIP
 		if( GameData.sGameData.IsVIPActive() && mAbilityCode == (int)Common.CONSUMABLE.ACCELERATER_JOB_10){
-			GameObject item = GameObject.Instantiate(item_Info) as GameObject;
+			GameObject item = GameObject.Instantiate(item_Info);
 			item.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 			item.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
 			item.GetComponent<UIWidget>().leftAnchor.absolute = 20;
@@ -355,7 +355,7 @@ public class UIMgrItemForUse : UIPopUpRoot
 			
 			int numOwned = GameData.sGameData.GetNumConsumables(code);
 			
-			GameObject item = GameObject.Instantiate(item_Info) as GameObject;
+			GameObject item = GameObject.Instantiate(item_Info);
 			item.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
 			item.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
 			item.GetComponent<UIWidget>().leftAnchor.absolute = 20;

@@ -57,7 +57,7 @@ public partial class UIMgrMenu : MonoBehaviour
                     if (big > 5)   continue;
                     if (goItemInst == false) continue;
 
-                    GameObject g = (GameObject)Instantiate(goItemTask);
+                    GameObject g = Instantiate(goItemTask);
                     g.transform.SetParent(gridTask.transform, false);
 
 
@@ -127,7 +127,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
                     normal++;
 
-                    GameObject g = (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PROGRESS_BAR_TASK]);
+                    GameObject g = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PROGRESS_BAR_TASK]);
                     g.transform.SetParent(detailInfo.transform, false);
 
                     bool	canAccelerated = false;

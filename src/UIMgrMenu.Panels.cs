@@ -458,7 +458,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		{
 			// The new instance is registered under its id, so later opens reuse it instead of
 			// creating another.
-			mCurrentPanel = GameObject.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]) as GameObject;
+			mCurrentPanel = GameObject.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]);
 			// Passing false keeps the prefab's local layout under this menu rather than its world
 			// position.
 			mCurrentPanel.transform.SetParent(gameObject.transform, false);
@@ -569,7 +569,7 @@ public partial class UIMgrMenu : MonoBehaviour
 			} else if( id == Common.UI_ID.SHOGUN ) {
 				mCurrentPanel = (GameObject)Instantiate(Resources.Load("Shogun/panelShogun"));
 			} else {
-				mCurrentPanel = GameObject.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]) as GameObject;
+				mCurrentPanel = GameObject.Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]);
 			}
 			mCurrentPanel.transform.SetParent(gameObject.transform, false);
 			mPanelsById.Add(id, mCurrentPanel);

@@ -62,7 +62,7 @@ public partial class UIMgrMenu : MonoBehaviour
 		float gap = ((chatlog.Count > 0) ? -30 : 10);
 		// The instance has no parent yet, so this position is also its local position.
 		// SetParent(..., false) below keeps it, which makes gap the local y inside the chat panel.
-		goItem = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.PREFAB_IDX.CHAT_ITEM], new Vector3(0, gap, 0), new Quaternion()) as GameObject;
+		goItem = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.PREFAB_IDX.CHAT_ITEM], new Vector3(0, gap, 0), new Quaternion());
 
 		// 新しくチャットを事始める
 		UIWidget widget = goItem.GetComponent<UIWidget>();
@@ -352,7 +352,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
 	public GameObject AddPopUp(Common.UI_ID id, string param1 = "", string param2 = "", JSONArray param3 = null, PopUpManager.Callback func = null)
 	{
-		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]) as GameObject;
+		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)id]);
 
 		popup.transform.SetParent(this.gameObject.transform, false);
 		PopUpManager.AddCustomPopUp(popup, true);
@@ -393,7 +393,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
 	public void AddCustomPopUp(string title, string desc, UIPopUpConfirm.OKCallback cbOK, JSONArray data)
 	{
-		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_CONFIRM]) as GameObject;
+		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_CONFIRM]);
 		popup.transform.SetParent(this.gameObject.transform, false);
 		PopUpManager.AddCustomPopUp(popup, true);
 
@@ -405,7 +405,7 @@ public partial class UIMgrMenu : MonoBehaviour
 	public void AddAlliancePopUp1(UIPopUpAllianceTutorial.OKCallback cbOK)
 	{
 
-		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_TUTORIAL_PANEL2]) as GameObject;
+		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_TUTORIAL_PANEL2]);
 		popup.transform.SetParent(this.gameObject.transform, false);
 		PopUpManager.AddCustomPopUp(popup, true);
 
@@ -415,7 +415,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
 	public void AddAlliancePopUp2(UIPopUpAllianceTutorial.OKCallback cbOK, UIPopUpAllianceTutorial.OKCallback cbCancel)
 	{
-		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_TUTORIAL_PANEL3]) as GameObject;
+		GameObject popup = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.POPUP_TUTORIAL_PANEL3]);
 		popup.transform.SetParent(this.gameObject.transform, false);
 		PopUpManager.AddCustomPopUp(popup, true);
 

@@ -322,7 +322,7 @@ public partial class UIMgrMenu : MonoBehaviour
 
 		// Instantiated from the shared UI object table and hidden at once, so it exists before
 		// anything needs to show it.
-		goBurning = (GameObject)Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.PANEL_BURNING]);
+		goBurning = Instantiate(KOSResources.sKOSResources.uiObjects[(int)Common.UI_ID.PANEL_BURNING]);
 		goBurning.SetActive(false);
 		// Passing false keeps the prefab's local position and scale under this UI root instead of
 		// its world placement.

@@ -55,7 +55,7 @@ public class UIMgrQuest : UIMgrRoot
 	{
 		normalAndVipQuestListItems[0] = normalQuestRows.Select((row, i) => new UIQuestListItem(row, i)).ToArray();
 		normalAndVipQuestListItems[1] = vipQuestRows.Select((row, i) => new UIQuestListItem(row, normalQuestRows.Length + i)).ToArray();
-		Common.InitReuseGridData(() => (GameObject)Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_QUEST]), kingdomQuestsScrollParent.gameObject);
+		Common.InitReuseGridData(() => Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_QUEST]), kingdomQuestsScrollParent.gameObject);
 		RefreshQuest();
 	}
 

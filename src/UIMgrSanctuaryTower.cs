@@ -106,7 +106,7 @@ public class UIMgrSanctuaryTower : UIMgrRoot {
 			long	kingdomId	= GameData.sGameData.GetMyKingdomID();
 			JSONObject2	troops		= currentMarchInfo.mTroops;
 			
-			goAFPanel	= (GameObject)Instantiate(goPanelTroopsSupport);
+			goAFPanel	= Instantiate(goPanelTroopsSupport);
 			goAFTroopTable	= Common.FindChildObject(goAFPanel, "Table");
 			UILabel	lLabel	= Common.FindChildObject(goAFTroopTable, new string[]{"Sprite", "Label"}).GetComponent<UILabel>();
 			lLabel.text	= Common.ConvertLocal("369", new string[]{afRulerName});
@@ -132,7 +132,7 @@ public class UIMgrSanctuaryTower : UIMgrRoot {
 				if(count == 0)
 					continue;
 				
-				GameObject goItem	= (GameObject)Instantiate(goItemList);
+				GameObject goItem	= Instantiate(goItemList);
 				UILocalize	lTroopName	= Common.FindChildObject(goItem, "labelTitle").GetComponent<UILocalize>();
 				UILabel		lItemCount	= Common.FindChildObject(goItem, "labelValue").GetComponent<UILabel>();
 				

@@ -28,7 +28,7 @@ public class UIMgrSelectCountry : MonoBehaviour
 
 			for (var i = 0; i < Common.nationCodes.Length; i++)
 			{
-				var 	go 			= Instantiate (goFlag) as GameObject;
+				var 	go 			= Instantiate (goFlag);
 				go.transform.SetParent(grid.transform, false);
 				var     item_flag = go.GetComponent<ItemFlag>();
 				var		evt		= new EventDelegate();

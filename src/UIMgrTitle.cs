@@ -152,7 +152,7 @@ public class UIMgrTitle : MonoBehaviour
 		ResourceRequest req = Resources.LoadAsync("Shogun/panelNewUser", typeof(GameObject));
 		yield return req;
 		GameObject template = req.asset as GameObject;
-		GameObject go       = (GameObject)Instantiate(template);
+		GameObject go       = Instantiate(template);
 		go.transform.SetParent(gameObject.transform, false);	
 		
 		yield return StartCoroutine(UIMgrTutorial.sInstance.LoadResource());
@@ -175,7 +175,7 @@ public class UIMgrTitle : MonoBehaviour
 	void CallbackConfirmLogin(JSONArray data)
 	{
 		if(UIMgrLogin.Instance == null) {			
-			GameObject go       = (GameObject)Instantiate(Resources.Load("panelLogin") as GameObject);
+			GameObject go       = Instantiate(Resources.Load("panelLogin") as GameObject);
 			go.transform.SetParent(transform, false);	
 		}
 		
@@ -200,7 +200,7 @@ public class UIMgrTitle : MonoBehaviour
 	{
 		UIMgrTutorial.sInstance.isON = true;
 		
-		GameObject go       = (GameObject)Instantiate(Resources.Load("Shogun/panelNewUser") as GameObject);
+		GameObject go       = Instantiate(Resources.Load("Shogun/panelNewUser") as GameObject);
 		go.transform.SetParent(gameObject.transform, false);
 		
 		go = null;

@@ -47,7 +47,7 @@ public class UIMgrTreasureHouse : UIMgrRoot
 		NGUITools.DestroyChildren(gridBook.transform);
 		foreach (JSONValue row in json[1].Array)
 		{
-			GameObject item = (GameObject)Instantiate(goBookItem);
+			GameObject item = Instantiate(goBookItem);
 			item.transform.SetParent(gridBook.transform, false);
 			item.GetComponent<ControlItemStealRoyalBook>().SetData(row.Array);
 		}

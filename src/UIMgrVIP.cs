@@ -38,7 +38,7 @@ public class UIMgrVIP : UIMgrRoot {
         panelVipsInfo = new GameObject[10];
         goPrevButton = TopInfo[0];
         for (int i = 1; i <= 10; i++) {
-            GameObject goVipInfo = (GameObject)GameObject.Instantiate(goPanelVIPInfo);
+            GameObject goVipInfo = GameObject.Instantiate(goPanelVIPInfo);
 
             UIScrollView[] uiScrollViewList = goVipInfo.GetComponentsInChildren<UIScrollView>(true);
 
@@ -509,7 +509,7 @@ public class UIMgrVIP : UIMgrRoot {
                 continue;
             }
 
-            GameObject AbilityInfo = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]) as GameObject;
+            GameObject AbilityInfo = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]);
             UILabel Label = Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
 
             GameObject goBack = Common.FindChildObject(AbilityInfo, "bg");

@@ -235,7 +235,7 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
             Int64 marchID = 0;
             marchID = marchInfo.mMarchID;
 
-            GameObject go = Instantiate(goPrefab[0]) as GameObject;
+            GameObject go = Instantiate(goPrefab[0]);
             // The row name is the march ID. Update, OnClickLocation and OnClickTroopInfo parse it
             // back with long.Parse.
             go.name = marchID.ToString();            

@@ -14,7 +14,7 @@ public class UIPopUpItemGain : UIPopUpRoot
 	{
 		for (int i = 0; i < mParam3.Length; i++)
 		{
-			GameObject go = Instantiate(goItem) as GameObject;
+			GameObject go = Instantiate(goItem);
 			go.GetComponent<PanelEquipment>().SetData(mParam3[i].Array);
 			go.transform.SetParent(grid.transform, false);
 		}

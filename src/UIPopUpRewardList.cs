@@ -65,7 +65,7 @@ public class UIPopUpRewardList : UIPopUpRoot
             for (int i = 0; i < rewardList.Length; i++)
             {
                 JSONArray item = rewardList[i].Array;
-                GameObject goItem = (GameObject)Instantiate(goRewardItem);
+                GameObject goItem = Instantiate(goRewardItem);
                 ControlItemReward itemReward = goItem.GetComponent<ControlItemReward>();
                 itemReward.SetData(item);
 

@@ -18,7 +18,7 @@ public class UIPopUpSelectAllianceMark : UIPopUpRoot
 		{
 			string assetCode = string.Format("m_{0:D4}",i);
 
-			GameObject goControlAllianceMarkItem = (GameObject)GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ICON_ALLIANCE_MARK]);
+			GameObject goControlAllianceMarkItem = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ICON_ALLIANCE_MARK]);
 			
 			goControlAllianceMarkItem.transform.SetParent(tblMarks.transform,false);
 

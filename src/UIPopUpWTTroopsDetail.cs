@@ -51,7 +51,7 @@ public class UIPopUpWTTroopsDetail : UIPopUpRoot {
 	}
 	
 	private void AddHead1(string name) {
-		GameObject obj = (GameObject)Instantiate(_goHead1);
+		GameObject obj = Instantiate(_goHead1);
 		// Parenting with worldPositionStays false keeps the prefab's local layout under the table.
 		obj.transform.SetParent(_tbl.transform, false);
 
@@ -66,7 +66,7 @@ public class UIPopUpWTTroopsDetail : UIPopUpRoot {
 	}
 	
 	private void AddHead2() {
-		GameObject obj = (GameObject)Instantiate(_goHead2);
+		GameObject obj = Instantiate(_goHead2);
 		obj.transform.SetParent(_tbl.transform, false);
 		
 		UIWidget widget = obj.GetComponent<UIWidget>();
@@ -77,7 +77,7 @@ public class UIPopUpWTTroopsDetail : UIPopUpRoot {
 	}
 	
 	private void AddItem(JSONArray troop) {
-		GameObject obj = (GameObject)Instantiate(_goItem1);
+		GameObject obj = Instantiate(_goItem1);
 		obj.transform.SetParent(_tbl.transform, false);
 		
 		UIWidget widget = obj.GetComponent<UIWidget>();
