@@ -107,10 +107,10 @@ public class ControlItemTrap : MonoBehaviour {
 
 					if(trap[1].Int > maxCount)
 					{
-						goNum.GetComponent<UILabel> ().text = Localization.Get("2625")+" "+Common.ConvertCommaNumber((long)maxCount);
+						goNum.GetComponent<UILabel> ().text = Localization.Get("2625")+" "+Common.ConvertCommaNumber(maxCount);
 					}else
 					{
-						goNum.GetComponent<UILabel> ().text = Localization.Get("2625")+" "+Common.ConvertCommaNumber((long)trap[1].Int);
+						goNum.GetComponent<UILabel> ().text = Localization.Get("2625")+" "+Common.ConvertCommaNumber(trap[1].Int);
 					}
 				}
 			}
@@ -149,7 +149,7 @@ public class ControlItemTrap : MonoBehaviour {
 					}
 				}
 			} 
-		goNum.GetComponent<UILabel> ().text = Localization.Get("2625")+" "+Common.ConvertCommaNumber((long)value);
+		goNum.GetComponent<UILabel> ().text = Localization.Get("2625")+" "+Common.ConvertCommaNumber(value);
 	}
 
 
@@ -175,7 +175,7 @@ public class ControlItemTrap : MonoBehaviour {
 	public void SetAmount( int amount )
 	{
 		UILabel num = Common.FindChildObject(gameObject,  new string[]{"panelAmount","Label"}).GetComponent<UILabel>();
-		num.text = Common.ConvertCommaNumber((long)amount);
+		num.text = Common.ConvertCommaNumber(amount);
 	}
 
 	public void ShowAmount( bool isShow )

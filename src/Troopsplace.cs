@@ -96,7 +96,7 @@ public class Troopsplace : MonoBehaviour
 
         for (int i = 0; i < nCount; i++)
         {
-            PersonMover mover = (PersonMover)Instantiate(troops_list[((int)nType) - 1]);
+            PersonMover mover = Instantiate(troops_list[((int)nType) - 1]);
             mover.walkFlag = true;
             mover.JOB = nType;
             mover.Speed = 80;

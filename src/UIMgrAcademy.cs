@@ -690,7 +690,7 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 				{
 					UIMgrMenu.Instance.AddConfirmPopUp(Localization.Get("285"), Common.ConvertLocal("4481", new string[]
 					{
-						Common.ConvertCommaNumber((long)researchInstantGold)
+						Common.ConvertCommaNumber(researchInstantGold)
 					}), new UIPopUpConfirm.OKCallback(this.CallbackConfirmInstantResearch), null);
 				}
 			}

@@ -763,57 +763,57 @@ public class UIMgrBattleMonitor : UIMgrRoot
 				break;
 			case QUICK_MENU.castle:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.CASTLE, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.CASTLE, null);
 				}
 				break;
 			case QUICK_MENU.armory:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.ARMORY, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.ARMORY, null);
 				}
 				break;
 			case QUICK_MENU.forge:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.WORKSHOP, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.WORKSHOP, null);
 				}
 				break;
 			case QUICK_MENU.wall:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.WALL, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.WALL, null);
 				}
 				break;
 			case QUICK_MENU.barrack_1:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_INFANTRY, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_INFANTRY, null);
 				}
 				break;
 			case QUICK_MENU.barrack_2:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_ARCHERY, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_ARCHERY, null);
 				}
 				break;
 			case QUICK_MENU.barrack_3:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_CAVALRY, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_CAVALRY, null);
 				}
 				break;
 			case QUICK_MENU.barrack_4:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_ASSASSIN, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.BARRACK_ASSASSIN, null);
 				}
 				break;
 			case QUICK_MENU.academy:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.ACADEMY, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.ACADEMY, null);
 				}
 				break;
 			case QUICK_MENU.shogun:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.UI_ID.SHOGUN, 0, (JSONArray)null, true);
+					UIMgrMenu.Instance.OpenPanel(Common.UI_ID.SHOGUN, 0, null, true);
 				}
 				break;
 			case QUICK_MENU.treasure_house:
 				{
-					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.TREASURE_HOUSE, (JSONArray)null);
+					UIMgrMenu.Instance.OpenPanel(Common.BUILDING_CODE.TREASURE_HOUSE, null);
 				}
 				break;
 		}		
@@ -822,7 +822,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 	public void OnClickCastle()
 	{
 		UIMgrMenu.Instance.OnClickBack();
-		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.CASTLE, 100, (JSONArray)null, true);
+		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.CASTLE, 100, null, true);
 	}
 
 	public void OnClickArmory()
@@ -840,7 +840,7 @@ public class UIMgrBattleMonitor : UIMgrRoot
 	public void OnClickWall()
 	{
 		UIMgrMenu.Instance.OnClickBack();
-		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.WALL, 112, (JSONArray)null, true);
+		UIMgrMenu.Instance.OpenPanel(Common.UI_ID.WALL, 112, null, true);
 	}
 
 	public void OnClickEditQuickSlot(GameObject go)

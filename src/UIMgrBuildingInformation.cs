@@ -212,11 +212,11 @@ public class UIMgrBuildingInformation : MonoBehaviour
 
 			// The current level's row is yellow, every other row is white. The value cells in the
 			// row reuse this color.
-			Color32 color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+			Color32 color = new Color32(255,255,255,255);
 			if(i == mLevel)
-				color = new Color32((byte)255,(byte)240,(byte)0,(byte)255);
+				color = new Color32(255,240,0,255);
 			else
-				color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+				color = new Color32(255,255,255,255);
 			labelLevel.color = color;
 			labelLevel.text = i.ToString();
 
@@ -379,11 +379,11 @@ public class UIMgrBuildingInformation : MonoBehaviour
 			UITable tblValueSub = Common.FindChildObject(itemInformation, "Table").GetComponent<UITable>();
 			UILabel labelLevel = Common.FindChildObject(itemInformation, new string[]{"Table", "lblLevel"}).GetComponent<UILabel>();
 
-			Color32 color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+			Color32 color = new Color32(255,255,255,255);
 			if(i == mLevel)
-				color = new Color32((byte)255,(byte)240,(byte)0,(byte)255);
+				color = new Color32(255,240,0,255);
 			else
-				color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+				color = new Color32(255,255,255,255);
 			labelLevel.color = color;
 			labelLevel.text = i.ToString();
 
@@ -500,11 +500,11 @@ public class UIMgrBuildingInformation : MonoBehaviour
 			UITable tblValueSub = Common.FindChildObject(itemInformation, "Table").GetComponent<UITable>();
 			UILabel labelLevel = Common.FindChildObject(itemInformation, new string[]{"Table", "lblLevel"}).GetComponent<UILabel>();
 
-			Color32 color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+			Color32 color = new Color32(255,255,255,255);
 			if(i == mLevel)
-				color = new Color32((byte)255,(byte)240,(byte)0,(byte)255);
+				color = new Color32(255,240,0,255);
 			else
-				color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+				color = new Color32(255,255,255,255);
 			
 			labelLevel.color = color;
 			labelLevel.text = i.ToString();
@@ -631,13 +631,13 @@ public class UIMgrBuildingInformation : MonoBehaviour
 			UITable tblValueSub = Common.FindChildObject(itemInformation, "Table").GetComponent<UITable>();
 			UILabel labelLevel = Common.FindChildObject(itemInformation, new string[]{"Table", "lblLevel"}).GetComponent<UILabel>();
 			
-			Color32 color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+			Color32 color = new Color32(255,255,255,255);
 			if(i == mLevel)
 			{
-				color = new Color32((byte)255,(byte)240,(byte)0,(byte)255);
+				color = new Color32(255,240,0,255);
 			}
 			else
-				color = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+				color = new Color32(255,255,255,255);
 			
 			labelLevel.color = color;
 			labelLevel.text = i.ToString();

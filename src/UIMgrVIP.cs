@@ -422,7 +422,7 @@ public class UIMgrVIP : UIMgrRoot {
                     continue;
 
                 GameObject AbilityInfo = GameObject.Instantiate(
-                    KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]) as GameObject;
+                    KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]);
                 UILabel Label = Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
                 GameObject goBack = Common.FindChildObject(AbilityInfo, "bg");
                 GameObject goBack2 = Common.FindChildObject(AbilityInfo, "bg2");

@@ -75,7 +75,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 				// instead.
 				if (GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_29) != 0)
 				{
-					lblValue.text = Common.ConvertCommaNumber((long)totalNum);
+					lblValue.text = Common.ConvertCommaNumber(totalNum);
 				}
 				else
 				{
@@ -99,7 +99,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 					
 					if (GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_29) != 0)
 					{
-						lblItemValue.text = Common.ConvertCommaNumber((long)item[1].Int);
+						lblItemValue.text = Common.ConvertCommaNumber(item[1].Int);
 					}
 					else
 					{
@@ -249,7 +249,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 		// is shown.
 		if (GameData.sGameData.mMaxScoutAbilityCode >= (int)Common.ABILITY_CODE.WT_24)
 		{
-			lblValue.text = Common.ConvertCommaNumber((long)numTotal);
+			lblValue.text = Common.ConvertCommaNumber(numTotal);
 		}
 		else
 		{
@@ -300,7 +300,7 @@ public class UIPopUpScoutTroops : UIPopUpRoot
 			
 			if (GameData.sGameData.mMaxScoutAbilityCode >= (int)Common.ABILITY_CODE.WT_24)
 			{
-				lblItemValue.text = Common.ConvertCommaNumber((long)item[1].Int);
+				lblItemValue.text = Common.ConvertCommaNumber(item[1].Int);
 			}
 			else
 			{

@@ -354,7 +354,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 						// wounded column.
 						if(troopType == 2) {
 							Common.FindChildObject(go2, "lblTitle").GetComponent<UILabel>().text = Localization.Get("3423");
-							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber((long)(troop1[1].Int - troop2[1].Int));
+							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(troop1[1].Int - troop2[1].Int);
 							
 							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().color = new Color(127.0f / temp3, 127.0f / temp3, 127.0f / temp3);
 							Common.FindChildObject(go2, "item4").SetActive(false);
