@@ -284,33 +284,33 @@ public class UIMgrEvent : UIMgrRoot
 			
 			float fill = 0;
             int prevPoint = 0;
-            // Sanctuary and tower have no case in this switch, so good stays null, the loop stops
+            // Sanctuary and tower have no case in this switch, so tier stays null, the loop stops
             // at i = 1 and the bar stays at 0. For other events the loop ends at the first missing
             // tier.
             for (int i = 1; i <= 5; i++)
             {
-                Boomlagoon.JSON.JSONObject good = null;
+                Boomlagoon.JSON.JSONObject tier = null;
 
                 switch ((Common.EVENT_CODE)eventCode)
                 {
                     case Common.EVENT_CODE.personal:
-                        good = ScriptManager.sInstance.GetEventReward11(i);
+                        tier = ScriptManager.sInstance.GetEventReward11(i);
                         break;
                     case Common.EVENT_CODE.bandit:
-                        good = ScriptManager.sInstance.GetEventReward21(i);
+                        tier = ScriptManager.sInstance.GetEventReward21(i);
                         break;
                     case Common.EVENT_CODE.alliance:
-                        good = ScriptManager.sInstance.GetEventReward51(i);
+                        tier = ScriptManager.sInstance.GetEventReward51(i);
                         break;
                     case Common.EVENT_CODE.empire:
-                        good = ScriptManager.sInstance.GetEventReward61(i);
+                        tier = ScriptManager.sInstance.GetEventReward61(i);
                         break;
                     case Common.EVENT_CODE.timelimit:
-                        good = ScriptManager.sInstance.GetEventReward71(i);
+                        tier = ScriptManager.sInstance.GetEventReward71(i);
                         break;
                 }
 
-                if (good == null)
+                if (tier == null)
                     break;
 
 
@@ -321,18 +321,18 @@ public class UIMgrEvent : UIMgrRoot
                 if (i <= rewardLevel)
                     fill += 0.2f;
                 else if (i == rewardLevel + 1)
-                    fill += ((float)point - prevPoint) / ((float)good["Point"].Int - prevPoint) / 5.0f;
+                    fill += ((float)point - prevPoint) / ((float)tier["Point"].Int - prevPoint) / 5.0f;
 
-                prevPoint = good["Point"].Int;
+                prevPoint = tier["Point"].Int;
 
                 GameObject go = Common.FindChildObject(gPointTimebar, "itemPoint" + i);
 
                 UILabel lblPointLimit = Common.FindChildObject(go, "Label").GetComponent<UILabel>();
-                lblPointLimit.text = Common.ConvertCommaNumber(good["Point"].Int) + " pt";
+                lblPointLimit.text = Common.ConvertCommaNumber(tier["Point"].Int) + " pt";
 
-                if (totalreward < good["Point"].Int)
+                if (totalreward < tier["Point"].Int)
                 {
-                    totalreward = good["Point"].Int;
+                    totalreward = tier["Point"].Int;
                 }
             }
 
@@ -414,20 +414,20 @@ public class UIMgrEvent : UIMgrRoot
             {
                 if (eventCode == (int)Common.EVENT_CODE.sanctuary) {
                     if (mSanctuaryInfo != null) {
-						GameObject goTemp = Instantiate(goItemEventSanctuary);
+						GameObject goSanctuary = Instantiate(goItemEventSanctuary);
 						for (int i = 0; i < mSanctuaryInfo.Length; ++i) {
 							JSONArray data = mSanctuaryInfo [i].Array;
-							GameObject rul = Common.FindChildObject (goTemp, new string[] { i.ToString(), "lblRulerName" });
+							GameObject goRulerName = Common.FindChildObject (goSanctuary, new string[] { i.ToString(), "lblRulerName" });
 							if (data.Length >= 16) {
 								// The ruler label is field 10, prefixed with field 12 in brackets
 								// when that is non-empty.
 								if (data [12].Str == String.Empty) {
-									rul.GetComponent<UILabel> ().text = data [10].Str;
+									goRulerName.GetComponent<UILabel> ().text = data [10].Str;
 								} else
-									rul.GetComponent<UILabel> ().text = "[ " + data [12].Str + " ]" + data [10].Str;
+									goRulerName.GetComponent<UILabel> ().text = "[ " + data [12].Str + " ]" + data [10].Str;
 							}
 						}
-						goTemp.transform.SetParent(gridContentInfo.transform, false);
+						goSanctuary.transform.SetParent(gridContentInfo.transform, false);
                     }
                 }
                 else if (eventCode == (int)Common.EVENT_CODE.tower) {
@@ -816,7 +816,7 @@ public class UIMgrEvent : UIMgrRoot
         JSONArray personal = mCurrentEventInfo[1].Array;
         int point = personal[0].Int;
         int rewardLevel = personal[1].Int;
-		GameObject obj_noranking = null;
+		GameObject goNoRanking = null;
 
 		foreach (Transform child in tblRanking.transform) {
 			// Only cloned ranking rows are removed: Unity appends "(Clone)" to instantiated names,
@@ -848,16 +848,16 @@ public class UIMgrEvent : UIMgrRoot
                     // The three heads used here are keyed 1904, 1905 and 1906.
                     lblLevel.text = Localization.Get((1904 + i).ToString());
 
-					obj_noranking = Common.FindChildObject (panelRankingHead [i], "lblNoRanking").gameObject;
+					goNoRanking = Common.FindChildObject (panelRankingHead [i], "lblNoRanking").gameObject;
 
                     // For sanctuary and tower, each ranking group is an array whose element 1
                     // holds the rows; other events use a flat row list, as in the last branch.
                     JSONArray jarr = mCurrentEventRankingInfo[i].Array[1].Array;
 
-					bool rank_exist = false;
+					bool hasRanking = false;
                     for (int j = jarr.Length - 1; j >= 0; j--)
                     {
-						rank_exist = true;
+						hasRanking = true;
 						GameObject goRanking = Instantiate(goItemEventRanking);
 
 						UILabel lblRanking = Common.FindChildObject(goRanking, "lblRanking").GetComponent<UILabel>();
@@ -937,11 +937,11 @@ public class UIMgrEvent : UIMgrRoot
 
                     }
 
-					if (obj_noranking != null) {
-						if (rank_exist) {
-							obj_noranking.SetActive (false);
+					if (goNoRanking != null) {
+						if (hasRanking) {
+							goNoRanking.SetActive (false);
 						} else {
-							obj_noranking.SetActive (true);
+							goNoRanking.SetActive (true);
 						}
 					}
                 }
@@ -959,14 +959,14 @@ public class UIMgrEvent : UIMgrRoot
 				// % 4 + 1 the level. Example: i = 6 gives key 1905 and Lv.3.
 				lblLevel.text = Localization.Get((1904 + Mathf.FloorToInt (i / 4)).ToString());
                 lblLevel.text += " " + Localization.Get("2498") + " Lv." + (i % 4 + 1);
-				obj_noranking = Common.FindChildObject (panelRankingHead [i], "lblNoRanking").gameObject;
+				goNoRanking = Common.FindChildObject (panelRankingHead [i], "lblNoRanking").gameObject;
 
                 JSONArray jarr = mCurrentEventRankingInfo[i].Array[1].Array;
 
-				bool rank_exist = false;
+				bool hasRanking = false;
                 for (int j = jarr.Length - 1; j >= 0; j--)
                 {
-					rank_exist = true;
+					hasRanking = true;
 					GameObject goRanking = Instantiate(goItemEventRanking);
 					UILabel lblRanking = Common.FindChildObject(goRanking, "lblRanking").GetComponent<UILabel>();
 					UISprite sprRanking = Common.FindChildObject(goRanking, "Sprite").GetComponent<UISprite>();
@@ -1034,11 +1034,11 @@ public class UIMgrEvent : UIMgrRoot
                 }
 
 
-				if (obj_noranking != null) {
-					if (rank_exist) {
-						obj_noranking.SetActive (false);
+				if (goNoRanking != null) {
+					if (hasRanking) {
+						goNoRanking.SetActive (false);
 					} else {
-						obj_noranking.SetActive (true);
+						goNoRanking.SetActive (true);
 					}
 				}
 			}
@@ -1056,7 +1056,7 @@ public class UIMgrEvent : UIMgrRoot
 			UIGrid gridRanks = gridRanking [0];
 			UILabel lblLevel0 = Common.FindChildObject(panelRankingHead[0], "Label").GetComponent<UILabel>();
 			lblLevel0.text = Localization.Get("2168");
-			obj_noranking = Common.FindChildObject (panelRankingHead [0], "lblNoRanking").gameObject;
+			goNoRanking = Common.FindChildObject (panelRankingHead [0], "lblNoRanking").gameObject;
 			NGUITools.DestroyChildren(gridRanks.transform);
 			for (int i = mCurrentEventRankingInfo.Length - 1; i >= 0; i--)
             {
@@ -1128,12 +1128,12 @@ public class UIMgrEvent : UIMgrRoot
 			gridRanks.GetComponent<UIGrid> ().enabled = true;
 			// The no-ranking label shows only when the list is empty.
 			if (mCurrentEventRankingInfo.Length == 0) {
-				if (obj_noranking != null) {
-					obj_noranking.SetActive (true);
+				if (goNoRanking != null) {
+					goNoRanking.SetActive (true);
 				}
 			} else
-				if (obj_noranking != null) {
-					obj_noranking.SetActive (false);
+				if (goNoRanking != null) {
+					goNoRanking.SetActive (false);
 				}
         }
 		
@@ -1203,17 +1203,17 @@ public class UIMgrEvent : UIMgrRoot
             }
             for (int i = 0; i < jarr.Length; i++)
             {
-                JSONArray jent = jarr[i].Array;
+                JSONArray eventInfo = jarr[i].Array;
 
                 // Weekly entries from the list are skipped; a single weekly item is appended after
                 // the loop and filled from its own request.
-                if (jent[1].Int == (int)Common.EVENT_CODE.weekly)
+                if (eventInfo[1].Int == (int)Common.EVENT_CODE.weekly)
                     continue;
 
                 GameObject go = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_EVENT]);
                 go.transform.SetParent(grid.transform, false);
 
-                go.GetComponent<ControlItemEvent>().SetData(jent);
+                go.GetComponent<ControlItemEvent>().SetData(eventInfo);
                 go.GetComponent<ControlItemEvent>().Func = this.OnClickEventItem;
             }
 
@@ -1227,7 +1227,7 @@ public class UIMgrEvent : UIMgrRoot
                 Network.sNetwork.Send("getCurrentWeeklyEvent", new JSONObject(), (JSONArray j) =>
                 {
 					long curTime = GameData.sGameData.GetDBTimestamp();
-					JSONArray jArr = j[1].Array;
+					JSONArray weeklyEvent = j[1].Array;
 					JSONArray eventRow = new JSONArray();
 					long id;
 					int kind;
@@ -1240,7 +1240,7 @@ public class UIMgrEvent : UIMgrRoot
                     
 
 					// 종료된경우
-					if (jArr.Length == 0) 
+					if (weeklyEvent.Length == 0) 
 					{
 						// An empty reply hides the weekly item, but its data and click handler are
 						// still set.
@@ -1259,24 +1259,24 @@ public class UIMgrEvent : UIMgrRoot
 					else 
 					{
 
-						id = jArr[0].Long;
+						id = weeklyEvent[0].Long;
 						kind = (int)Common.EVENT_CODE.weekly;
 
-						Common.WEEKLY_EVENT_TYPE wtype = (Common.WEEKLY_EVENT_TYPE)jArr[0].Int;
+						Common.WEEKLY_EVENT_TYPE wtype = (Common.WEEKLY_EVENT_TYPE)weeklyEvent[0].Int;
 
 						// Subtracting DateTimes ignores their Kind, so the parsed clock time is
 						// counted in seconds as if it were UTC. These seconds are compared with
 						// GetDBTimestamp below.
-						TimeSpan startSpan = DateTime.Parse(jArr[10].Str) - UNIX_EPOCH;
+						TimeSpan startSpan = DateTime.Parse(weeklyEvent[10].Str) - UNIX_EPOCH;
 						start = (long)startSpan.TotalSeconds;
 
-						TimeSpan endSpan = DateTime.Parse(jArr[11].Str) - UNIX_EPOCH;
+						TimeSpan endSpan = DateTime.Parse(weeklyEvent[11].Str) - UNIX_EPOCH;
 						end = (long)endSpan.TotalSeconds;
                         // jTime is the same start time as start.
-                        jTime = (long)(DateTime.Parse(jArr[10].Str) - UNIX_EPOCH).TotalSeconds;
+                        jTime = (long)(DateTime.Parse(weeklyEvent[10].Str) - UNIX_EPOCH).TotalSeconds;
 
 						//이벤트명
-						string nameStr = jArr [12 + (int)Common.GetKosLanguage()].Str;
+						string nameStr = weeklyEvent [12 + (int)Common.GetKosLanguage()].Str;
 						go_wk.transform.FindChild ("lblEventName").GetComponent<UILabel> ().text = nameStr;
 
 						// Boundaries: now <= start is waiting (1), start < now < end is running
@@ -1296,11 +1296,11 @@ public class UIMgrEvent : UIMgrRoot
 							inProgress = 1;
 						}
 
-						StartCoroutine(SetWeeklyEventIcon(go_wk, LoadAssetManager.Instance.getCDNAddress() + ScriptManager.sInstance.GetEventItemTrade(jArr[2].Int, 1) ["EventIconAsset"].Str));
+						StartCoroutine(SetWeeklyEventIcon(go_wk, LoadAssetManager.Instance.getCDNAddress() + ScriptManager.sInstance.GetEventItemTrade(weeklyEvent[2].Int, 1) ["EventIconAsset"].Str));
 
 						// Type 2 in field 1 opens the collect screen; any other value opens the
 						// quest view.
-						if (jArr [1].Int == 2) {
+						if (weeklyEvent [1].Int == 2) {
 							go_wk.GetComponent<ControlItemEvent>().Func = OnClickWeeklyEventItem_Collect;
                         }
                         else
