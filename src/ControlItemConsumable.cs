@@ -74,14 +74,14 @@ public class ControlItemConsumable : MonoBehaviour
         }
 		
 		if (Common.FindTransform( gameObject.transform, "lblAmount1" ) != null) {
-			UILabel lbl1 = Common.FindTransform( gameObject.transform, "lblAmount1" ).gameObject.GetComponent<UILabel>();
-			lbl1.text = countStr;
+			UILabel lblAmount = Common.FindTransform( gameObject.transform, "lblAmount1" ).gameObject.GetComponent<UILabel>();
+			lblAmount.text = countStr;
 		}		
 		
-		GameObject obj = Common.FindChildObject( gameObject, "panelName", "Label" );
-		if( obj != null )
+		GameObject goName = Common.FindChildObject( gameObject, "panelName", "Label" );
+		if( goName != null )
 		{
-			obj.GetComponent<UILabel>().text = Localization.Get( ( mData["Name_Code"] ?? mData["Name_code"] ).Str );
+			goName.GetComponent<UILabel>().text = Localization.Get( ( mData["Name_Code"] ?? mData["Name_code"] ).Str );
 		}
 
 		// A zero or negative amount leaves the amount panel as it already was.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ControlItemNew : MonoBehaviour 
 {
-	private GameObject gObj = null;
+	private GameObject goBadge = null;
 	private UILabel    lblNum = null;
 
 	#region Custom Function
@@ -13,9 +13,9 @@ public class ControlItemNew : MonoBehaviour
 	/// </summary>
 	public void SetNum(int num)
 	{
-		if (gObj == null)
+		if (goBadge == null)
 		{
-			gObj = this.gameObject;
+			goBadge = this.gameObject;
 		}
 
 		if (lblNum == null)
@@ -25,7 +25,7 @@ public class ControlItemNew : MonoBehaviour
 
 		if (num > 0)
 		{
-			gObj.SetActive(true);
+			goBadge.SetActive(true);
 			
 			if (99 < num)
 			{
@@ -38,7 +38,7 @@ public class ControlItemNew : MonoBehaviour
 		}
 		else
 		{
-			gObj.SetActive(false);
+			goBadge.SetActive(false);
 		}
 	}
 	#endregion

@@ -34,7 +34,7 @@ public class ControlPanelOrb : MonoBehaviour
         mOrbCode = orbCode;
         mOrbLevel = orbLevel;
 		
-		UISprite spr_icon = Common.FindChildObject(itemOrb.gameObject, "icon").GetComponent<UISprite>();
+		UISprite sprIcon = Common.FindChildObject(itemOrb.gameObject, "icon").GetComponent<UISprite>();
 		
 		
         // Orb code 0 is an empty slot with no abilities. Slot 0 shows one placeholder and every
@@ -43,22 +43,22 @@ public class ControlPanelOrb : MonoBehaviour
         {
 			// The atlas is set in both branches because the same icon sprite shows either a
 			// placeholder or an orb.
-			spr_icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_2);
+			sprIcon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_2);
             if (slot == 0)
             {
-                spr_icon.spriteName = "iconOoparts";
+                sprIcon.spriteName = "iconOoparts";
                 lblName.text = Localization.Get("2575");
             }
             else
             {
-                spr_icon.spriteName = "iconOrb";
+                sprIcon.spriteName = "iconOrb";
                 lblName.text = Localization.Get("2434");
             }
             lblAbility.text = string.Empty;
         }
         else
         {
-			spr_icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_RESEARCH);
+			sprIcon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_RESEARCH);
             itemOrb.SetCode(orbCode, mOrbLevel, 0);
             JSONObject data = ScriptManager.sInstance.GetOrb(orbCode, mOrbLevel);
             // "[90ff00]...[-]" is NGUI colour markup around the level text.

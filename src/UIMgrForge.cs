@@ -1333,25 +1333,25 @@ public class UIMgrForge : UIMgrBuildingRoot
 
 		// Reply order is code, grade, quantity.
 		JSONArray item = json [1].Array;
-		int _code = item [0].Int;
-		int _qty = item [2].Int;
-		int _grade = item [1].Int;
+		int code = item [0].Int;
+		int qty = item [2].Int;
+		int grade = item [1].Int;
 
 		JSONObject obj = new JSONObject();
 		string name_key = "Name_code";
-		Common.INVEN_CODE inven = Common.GetInvenCode( _code );
+		Common.INVEN_CODE inven = Common.GetInvenCode( code );
 		switch( inven ) {
 		case Common.INVEN_CODE.material:
-			obj = ScriptManager.sInstance.GetMaterial (_code);
+			obj = ScriptManager.sInstance.GetMaterial (code);
 			break;
 		case Common.INVEN_CODE.orb:
-			obj = ScriptManager.sInstance.GetOrb (_code, 1);
+			obj = ScriptManager.sInstance.GetOrb (code, 1);
 			break;
 		case Common.INVEN_CODE.equipment:
-			obj = ScriptManager.sInstance.GetEquipment(_code, _grade);
+			obj = ScriptManager.sInstance.GetEquipment(code, grade);
 			break;
 		case Common.INVEN_CODE.consumable:
-			obj = ScriptManager.sInstance.GetItem (_code);
+			obj = ScriptManager.sInstance.GetItem (code);
 			// The consumable table spells its name column differently from the other tables.
 			name_key = "Name_Code";
 			break;
@@ -1360,10 +1360,10 @@ public class UIMgrForge : UIMgrBuildingRoot
 		UISprite itemFrameSpr = Common.FindChildObject (panelTradeResult, new string[]{ "panelEquipment", "panelName" }).GetComponent<UISprite> ();
 
 		PanelEquipment newEquipment = Common.FindChildObject (panelTradeResult, "panelEquipment").GetComponent<PanelEquipment>();
-		newEquipment.SetCode( _code, _grade, _qty );
+		newEquipment.SetCode( code, grade, qty );
 
 		UILabel title = Common.FindChildObject (panelTradeResult, new string[] { "sprFrame", "frameSkillInfo", "label" }).GetComponent<UILabel> ();
-		title.text = Common.ConvertLocal ("2698", Localization.Get (obj [name_key].Str), _qty.ToString ());
+		title.text = Common.ConvertLocal ("2698", Localization.Get (obj [name_key].Str), qty.ToString ());
 		panelTradeResult.SetActive (true);
 
 		JSONObject request = new JSONObject();

@@ -340,12 +340,12 @@ public class UIMgrItemForUse : UIPopUpRoot
 
 		// An item is listed only if its first ability matches, its category is non-zero and it is
 		// marked buyable.
-		IEnumerable<KeyValuePair<string, JSONValue>> Filter = itemJson.Where(item => item.Value.Obj["Ability_1"].Int == mAbilityCode && item.Value.Obj["Category"].Int != 0 && item.Value.Obj["IsBuy"].Int == 1);
-		IEnumerator<KeyValuePair<string, JSONValue>> Filter_enum = Filter.GetEnumerator();
+		IEnumerable<KeyValuePair<string, JSONValue>> listedItems = itemJson.Where(item => item.Value.Obj["Ability_1"].Int == mAbilityCode && item.Value.Obj["Category"].Int != 0 && item.Value.Obj["IsBuy"].Int == 1);
+		IEnumerator<KeyValuePair<string, JSONValue>> listedItemsEnum = listedItems.GetEnumerator();
 		bool isTut = false;
-		while (Filter_enum.MoveNext())
+		while (listedItemsEnum.MoveNext())
 		{
-			KeyValuePair<string, JSONValue> target = Filter_enum.Current;
+			KeyValuePair<string, JSONValue> target = listedItemsEnum.Current;
 			int code = int.Parse(target.Key);
 			Debug.Log("code="+code);
 			
