@@ -19,7 +19,7 @@ public class ControlItemMessage : MonoBehaviour {
     /// from data; everything else is redrawn from the existing mData, so SetData must have run
     /// first.
     /// </summary>
-    public void SetDataLikeBad(Boomlagoon.JSON.JSONArray data)
+    public void SetDataLikeBoo(Boomlagoon.JSON.JSONArray data)
     {
         mData[7] = data[7];
         mData[8] = data[8];
@@ -74,11 +74,11 @@ public class ControlItemMessage : MonoBehaviour {
         GameObject btnReport = Common.FindChildObject(gameObject, "btnReport");
         GameObject btnDelete = Common.FindChildObject(gameObject, "btnDelete");
 
-        string tempTag = mData[9].Str;
+        string articleTag = mData[9].Str;
 
         // The tag must be non-empty. A tag starting with 'e' hides both buttons whoever wrote the
         // post.
-        if (tempTag[0] == 'e' ) //entry out
+        if (articleTag[0] == 'e' ) //entry out
         {
             btnDelete.SetActive(false);
             btnReport.SetActive(false);
@@ -146,9 +146,9 @@ public class ControlItemMessage : MonoBehaviour {
 		GameObject btnReport = Common.FindChildObject(gameObject, "btnReport");
 		GameObject btnDelete = Common.FindChildObject(gameObject, "btnDelete");
 
-		string tempTag = data [9].Str;
+		string articleTag = data [9].Str;
 
-		if (tempTag [0] == 'e') //entry out
+		if (articleTag [0] == 'e') //entry out
 		{
 			btnDelete.SetActive (false);
 			btnReport.SetActive (false);
@@ -181,7 +181,7 @@ public class ControlItemMessage : MonoBehaviour {
 	}
 	void CallbackCloseBoardPop(Boomlagoon.JSON.JSONArray data) {
         // 팝업창으로 값을 설정했으니, 변경된 값으로 새로 그려라.
-		SetDataLikeBad (data);
+		SetDataLikeBoo (data);
 	}
 
 	public void OnClickDelete() {

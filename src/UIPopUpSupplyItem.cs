@@ -67,7 +67,7 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 		// For example, a cost of 100 with 3 items shows 300 points in the confirmation.
 		int alliancePoint = jsonAllianceShop["Cost"].Int * itemCount;
 
-		UIMgrMenu.Instance.AddConfirmPopUp(Localization.Get("285"), Common.ConvertLocal("2103", lblName.text, itemCount.ToString(), Common.ConvertCommaNumber(alliancePoint)), CallbackConfirmSup);
+		UIMgrMenu.Instance.AddConfirmPopUp(Localization.Get("285"), Common.ConvertLocal("2103", lblName.text, itemCount.ToString(), Common.ConvertCommaNumber(alliancePoint)), CallbackConfirmSupply);
 	}
 
 	public void OnChangeBar()
@@ -89,7 +89,7 @@ public class UIPopUpSupplyItem : UIPopUpRoot
 		lblSupport.text = ("M "+ Common.ConvertCommaNumber(alliancePoint));
 	}
 
-	public void CallbackConfirmSup(JSONArray data)
+	public void CallbackConfirmSupply(JSONArray data)
 	{
 		// The count is read again here because the label can change while the confirmation is
 		// open.
