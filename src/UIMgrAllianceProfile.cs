@@ -475,7 +475,7 @@ public class UIMgrAllianceProfile : UIMgrRoot
 				GameObject	panelList = Common.FindChildObject(go, "panelList");
 				NGUITools.DestroyChildren(panelList.transform);
 
-				int			num = 0;
+				int			memberCount = 0;
 
 				for (int j = 0; j < members.Length; ++j)
 				{
@@ -557,13 +557,13 @@ public class UIMgrAllianceProfile : UIMgrRoot
 
 						memberItem.transform.SetParent(panelList.transform, false);
 						
-						++num;
+						++memberCount;
 					}
 					
 					panelList.GetComponent<UIGrid>().enabled = true;
 				}
 
-				lblNum.text = "(" + num + ")";
+				lblNum.text = "(" + memberCount + ")";
 			}
 		}
 	}
@@ -731,10 +731,10 @@ public class UIMgrAllianceProfile : UIMgrRoot
 				
 				ItemProfile	itemProfile = obj.GetComponent<ItemProfile>();
 
-				int			getIndex = i;
+				int			infoIndex = i;
 				if (i < 9)
 				{
-					getIndex--;
+					infoIndex--;
 				}
 
 				switch (i)
@@ -756,11 +756,11 @@ public class UIMgrAllianceProfile : UIMgrRoot
                 case 15:
                 case 17:
                 case 19:
-                    itemProfile.SetInfo(textKey, Common.ConvertSecToTimeString(info[getIndex].Long, Common.CONVERT_SEC_TYPE.TYPE1));
+                    itemProfile.SetInfo(textKey, Common.ConvertSecToTimeString(info[infoIndex].Long, Common.CONVERT_SEC_TYPE.TYPE1));
                     break;
 
 				default:
-					itemProfile.SetInfo(textKey, Common.ConvertCommaNumber(info[getIndex].Long));
+					itemProfile.SetInfo(textKey, Common.ConvertCommaNumber(info[infoIndex].Long));
 					break;
 				}
 			}
