@@ -299,11 +299,11 @@ public class UIMgrVIP : UIMgrRoot {
         {
             List<JSONObject> abilitys = new List<JSONObject>();
             JSONObject oVipData = ScriptManager.sInstance.GetVIP(i);
-            IEnumerator i_vipData = oVipData.GetEnumerator();
+            IEnumerator vipDataEnum = oVipData.GetEnumerator();
 
-            while(i_vipData.MoveNext())
+            while(vipDataEnum.MoveNext())
             {
-                KeyValuePair<string, JSONValue> data = (KeyValuePair<string, JSONValue>)i_vipData.Current;
+                KeyValuePair<string, JSONValue> data = (KeyValuePair<string, JSONValue>)vipDataEnum.Current;
                 if (data.Key == "Level")
                     continue;
 
@@ -421,11 +421,11 @@ public class UIMgrVIP : UIMgrRoot {
                 if (nParam <= 0)
                     continue;
 
-                GameObject AbilityInfo = GameObject.Instantiate(
+                GameObject goAbilityInfo = GameObject.Instantiate(
                     KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]);
-                UILabel Label = Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
-                GameObject goBack = Common.FindChildObject(AbilityInfo, "bg");
-                GameObject goBack2 = Common.FindChildObject(AbilityInfo, "bg2");
+                UILabel lblAbility = Common.FindChildObject(goAbilityInfo, "Label").GetComponent<UILabel>();
+                GameObject goBack = Common.FindChildObject(goAbilityInfo, "bg");
+                GameObject goBack2 = Common.FindChildObject(goAbilityInfo, "bg2");
 
                 // The 215 row always uses the second background, shown regardless of its position.
                 if (nCode == (int)Common.ABILITY_CODE.ADD_VIP_POINT)
@@ -446,13 +446,13 @@ public class UIMgrVIP : UIMgrRoot {
                     {
                         // The value is in seconds and shown in minutes: 5,400 becomes 90.
                         float minute = nParam / 60f;
-                        Label.text = strLocalName + " " + Common.ConvertCommaNumber(minute) +
+                        lblAbility.text = strLocalName + " " + Common.ConvertCommaNumber(minute) +
                             Localization.Get("3915");
                         break;
                     }
                     case 427:
                     {
-                        Label.text = strLocalName;
+                        lblAbility.text = strLocalName;
                         break;
                     }
                     default:
@@ -461,16 +461,16 @@ public class UIMgrVIP : UIMgrRoot {
                         // Abilities of Type 1 are shown as percentages.
                         if (staticAbility["Type"].Int == 1)
                         {
-                            Label.text = strLocalName + " +" + Common.ConvertCommaNumber(nParam) + "%";
+                            lblAbility.text = strLocalName + " +" + Common.ConvertCommaNumber(nParam) + "%";
                         }
                         else
                         {
-                            Label.text = strLocalName + " +" + Common.ConvertCommaNumber(nParam);
+                            lblAbility.text = strLocalName + " +" + Common.ConvertCommaNumber(nParam);
                         }
                         break;
                     }
                 }
-                    AbilityInfo.transform.SetParent(goContent.transform, false);
+                    goAbilityInfo.transform.SetParent(goContent.transform, false);
             }
             // Enabled after the rows are parented, so the grid positions them.
             goContent.GetComponent<UIGrid>().enabled = true;
@@ -492,10 +492,10 @@ public class UIMgrVIP : UIMgrRoot {
         NGUITools.DestroyChildren(goContent.transform);
         int rowCount = 0;
 
-        IEnumerator i_vipData = vipData.GetEnumerator();
+        IEnumerator vipDataEnum = vipData.GetEnumerator();
 
-        while(i_vipData.MoveNext()) {
-            KeyValuePair<string, JSONValue> data = (KeyValuePair<string, JSONValue>)i_vipData.Current;
+        while(vipDataEnum.MoveNext()) {
+            KeyValuePair<string, JSONValue> data = (KeyValuePair<string, JSONValue>)vipDataEnum.Current;
             string strCode = data.Key;
             if (strCode == "Level")
                 continue;
@@ -509,13 +509,13 @@ public class UIMgrVIP : UIMgrRoot {
                 continue;
             }
 
-            GameObject AbilityInfo = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]);
-            UILabel Label = Common.FindChildObject(AbilityInfo, "Label").GetComponent<UILabel>();
+            GameObject goAbilityInfo = GameObject.Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.ITEM_VIP_INFO]);
+            UILabel lblAbility = Common.FindChildObject(goAbilityInfo, "Label").GetComponent<UILabel>();
 
-            GameObject goBack = Common.FindChildObject(AbilityInfo, "bg");
+            GameObject goBack = Common.FindChildObject(goAbilityInfo, "bg");
             if (nCode == (int)Common.ABILITY_CODE.ADD_VIP_POINT)
             {
-                goBack = Common.FindChildObject(AbilityInfo, "bg2");
+                goBack = Common.FindChildObject(goAbilityInfo, "bg2");
             }
             if (rowCount % 2 == 0)
                 goBack.SetActive(true);
@@ -529,31 +529,31 @@ public class UIMgrVIP : UIMgrRoot {
             {
                 case (int)Common.ABILITY_CODE.FREE_TIME:
                 {
-                    Label.text = strName + " " + Common.ConvertCommaNumber(nParam) + Localization.Get("2116");
+                    lblAbility.text = strName + " " + Common.ConvertCommaNumber(nParam) + Localization.Get("2116");
                     break;
                 }
             }
 
 			if ( staticData["Name_code"].Int == 2466 )
 			{
-				Label.text = strName;
+				lblAbility.text = strName;
 			}
 			else if ( staticData["Name_code"].Int == 2054 )
 			{
 				// Integer division drops the remainder: 150 seconds shows as 2 minutes.
 				int min = nParam / 60;
 
-				Label.text = strName + " " + Common.ConvertCommaNumber(min) + Localization.Get("3915");
+				lblAbility.text = strName + " " + Common.ConvertCommaNumber(min) + Localization.Get("3915");
 			}
             else if (staticData["Type"].Int == 1)
             {
-                Label.text = strName + " +" + Common.ConvertCommaNumber(nParam) + "%";
+                lblAbility.text = strName + " +" + Common.ConvertCommaNumber(nParam) + "%";
             }
             else
             {
-                Label.text = strName + " " + Common.ConvertCommaNumber(nParam);
+                lblAbility.text = strName + " " + Common.ConvertCommaNumber(nParam);
             }
-            AbilityInfo.transform.SetParent(goContent.transform, false);
+            goAbilityInfo.transform.SetParent(goContent.transform, false);
         }
         goContent.GetComponent<UIGrid>().enabled = true;
     }
