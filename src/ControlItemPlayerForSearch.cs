@@ -17,19 +17,17 @@ public class ControlItemPlayerForSearch : MonoBehaviour {
 	public void SetData(Boomlagoon.JSON.JSONArray data)
 	{
 		mData = data;
-		Boomlagoon.JSON.JSONArray row = data;
 
-		String	userName		= row[1].Str;
-		long	power			= row[2].Long;
-		long	lastVisit		= row[3].Long;
-		int		shogunCode		= row[4].Int;
-		bool	isLeader		= row.Length > 5 && row[5].Boolean;
-		bool	isAlliance		= row.Length > 7 && row[7].Boolean;
+		String	userName		= data[1].Str;
+		long	power			= data[2].Long;
+		long	lastVisit		= data[3].Long;
+		int		shogunCode		= data[4].Int;
+		bool	isLeader		= data.Length > 5 && data[5].Boolean;
+		bool	isAlliance		= data.Length > 7 && data[7].Boolean;
 
-		GameObject goItem	= gameObject;
-		ShogunIconCard icon = Common.FindChildObject (goItem, "ShogunIconCard").GetComponent<ShogunIconCard> ();
+		ShogunIconCard icon = Common.FindChildObject (gameObject, "ShogunIconCard").GetComponent<ShogunIconCard> ();
 
-		GameObject goPanel	= Common.FindChildObject(goItem, "panel");
+		GameObject goPanel	= Common.FindChildObject(gameObject, "panel");
 
 		icon.SetShogunCode (shogunCode);
 
@@ -41,7 +39,7 @@ public class ControlItemPlayerForSearch : MonoBehaviour {
 		lblPower.text			= Common.ConvertCommaNumber(power);
 		lblLastVisit.text		= Common.ConvertLastVisitString(lastVisit);
 
-		GameObject goButtonAppoint	= Common.FindChildObject(goItem, new string[]{"panel", "btnAppoint"});
+		GameObject goButtonAppoint	= Common.FindChildObject(gameObject, new string[]{"panel", "btnAppoint"});
 
 		goButtonAppoint.SetActive(false);
 	}
