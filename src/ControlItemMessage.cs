@@ -19,7 +19,7 @@ public class ControlItemMessage : MonoBehaviour {
     /// from data; everything else is redrawn from the existing mData, so SetData must have run
     /// first.
     /// </summary>
-    public void SetDataLikeBoo(Boomlagoon.JSON.JSONArray data)
+    public void SetDataLikeBad(Boomlagoon.JSON.JSONArray data)
     {
         mData[7] = data[7];
         mData[8] = data[8];
@@ -181,7 +181,7 @@ public class ControlItemMessage : MonoBehaviour {
 	}
 	void CallbackCloseBoardPop(Boomlagoon.JSON.JSONArray data) {
         // 팝업창으로 값을 설정했으니, 변경된 값으로 새로 그려라.
-		SetDataLikeBoo (data);
+		SetDataLikeBad (data);
 	}
 
 	public void OnClickDelete() {
