@@ -57,55 +57,55 @@ public partial class UIMgrMenu : MonoBehaviour
                     if (big > 5)   continue;
                     if (goItemInst == false) continue;
 
-                    GameObject g = Instantiate(goItemTask);
-                    g.transform.SetParent(gridTask.transform, false);
+                    GameObject row = Instantiate(goItemTask);
+                    row.transform.SetParent(gridTask.transform, false);
 
 
-                    EventDelegate d = new EventDelegate();
-                    d.SetEx(this, "OnClickBigTask", g);
-                    EventDelegate.Add(g.GetComponent<UIButton>().onClick, d);
+                    EventDelegate clickDelegate = new EventDelegate();
+                    clickDelegate.SetEx(this, "OnClickBigTask", row);
+                    EventDelegate.Add(row.GetComponent<UIButton>().onClick, clickDelegate);
 
 
-                    UISprite _icon = Common.FindChildObject(g, "icon").GetComponent<UISprite>();
+                    UISprite icon = Common.FindChildObject(row, "icon").GetComponent<UISprite>();
                     if (job.workerCode >= 5000 && job.workerCode < 6000)
                     {
-                        _icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
+                        icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
                         
                         if (job.subCode == (int)MASTER_TASK.RECRUITMENT)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else if (job.subCode == (int)MASTER_TASK.DEV_JINABROS)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else if (job.subCode == (int)MASTER_TASK.MECA)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else if (job.subCode > 8)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_" + job.subCode;
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_" + job.subCode;
                     }
                     else if (job.workerCode == (int)WORKER_CODE.HOSPITAL)
                     {
                         if (KOSResources.sKOSResources != null)
                         {
-                            _icon.atlas      = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_3);
-                            _icon.spriteName = "hospital_icon_normal";
+                            icon.atlas      = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_3);
+                            icon.spriteName = "hospital_icon_normal";
                         }
                     }
                     else if (job.workerCode == 1000)
                     {
-                        _icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_ITEMS);
-                        _icon.spriteName = "icon_" + job.jobCode;
+                        icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_ITEMS);
+                        icon.spriteName = "icon_" + job.jobCode;
                     }
                     else
                     {
-                        _icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
-                        _icon.spriteName = "icon_work_" + job.workerCode;
+                        icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
+                        icon.spriteName = "icon_work_" + job.workerCode;
                     }
 
-                    ShougunCard	card = g.GetComponent<ShougunCard>();
+                    ShougunCard	card = row.GetComponent<ShougunCard>();
                     card.shogunCode = job.workerCode;
 
 
-                    UIProgressBar slider = g.GetComponent<UISlider>();
+                    UIProgressBar slider = row.GetComponent<UISlider>();
                     UILabelSlider label = Common.FindChildObject(slider.gameObject, "lblTime").GetComponent<UILabelSlider>();
                     label.maxValue = (int)job.totalTime;
                     label.forceUpdateEveryFrame = true;
@@ -127,8 +127,8 @@ public partial class UIMgrMenu : MonoBehaviour
 
                     normal++;
 
-                    GameObject g = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PROGRESS_BAR_TASK]);
-                    g.transform.SetParent(detailInfo.transform, false);
+                    GameObject row = Instantiate(KOSResources.sKOSResources.gameObjects[(int)Common.GAME_OBJECT.PROGRESS_BAR_TASK]);
+                    row.transform.SetParent(detailInfo.transform, false);
 
                     bool	canAccelerated = false;
                     bool	isMoveableWork = false;
@@ -162,66 +162,66 @@ public partial class UIMgrMenu : MonoBehaviour
                         break;
                     }
 
-                    UISprite _icon = Common.FindChildObject(g, "panelIcon", "icon").GetComponent<UISprite>();
+                    UISprite icon = Common.FindChildObject(row, "panelIcon", "icon").GetComponent<UISprite>();
                     if (job.workerCode >= 5000 && job.workerCode < 6000)
                     {
                         strBtnAccel = "311";
-                        _icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
+                        icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
 
                         if (job.subCode == (int)MASTER_TASK.RECRUITMENT)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else if (job.subCode == (int)MASTER_TASK.DEV_JINABROS)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else if (job.subCode == (int)MASTER_TASK.MECA)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else if (job.subCode > 8)
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_1";
                         else
-                            _icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_" + job.subCode;
+                            icon.spriteName = "icon_work_" + (int)WORKER_CODE.PMASTER_1 + "_" + job.subCode;
                     }
                     else if (job.workerCode == (int)WORKER_CODE.HOSPITAL)
                     {
                         if (KOSResources.sKOSResources != null)
                         {
-                            _icon.atlas      = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_3);
-                            _icon.spriteName = "hospital_icon_normal";
+                            icon.atlas      = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI_3);
+                            icon.spriteName = "hospital_icon_normal";
                         }
                     }
                     else if (job.workerCode == 1000)
                     {
-                        _icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_ITEMS);
-                        _icon.spriteName = "icon_" + job.jobCode;
+                        icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_ITEMS);
+                        icon.spriteName = "icon_" + job.jobCode;
                     }
                     else
                     {
-                        _icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
-                        _icon.spriteName = "icon_work_" + job.workerCode;
+                        icon.atlas = KOSResources.sKOSResources.GetAtlas(KOSResources.UI_ATLAS.AT_COMPACT_UI);
+                        icon.spriteName = "icon_work_" + job.workerCode;
                     }
 
-                    UIButton btn = Common.FindChildObject(g, "btnAccel").GetComponent<UIButton>();
+                    UIButton btn = Common.FindChildObject(row, "btnAccel").GetComponent<UIButton>();
                     Common.FindChildObject(btn.gameObject, "Text").GetComponent<UILocalize>().SetKey(strBtnAccel);
 
-                    EventDelegate	d;
+                    EventDelegate	clickDelegate;
                     if( canAccelerated == true )
                     {
                         btn.gameObject.SetActive(true);
 
-                        d = new EventDelegate();
-                        d.SetEx(this, "OnClickAccelTask", g );
-                        EventDelegate.Add(btn.onClick, d);
+                        clickDelegate = new EventDelegate();
+                        clickDelegate.SetEx(this, "OnClickAccelTask", row );
+                        EventDelegate.Add(btn.onClick, clickDelegate);
                     }
                     else
                     {
                         btn.gameObject.SetActive(false);
                     }
                         
-                    UIButton btnFree = Common.FindChildObject(g, "btnFree").GetComponent<UIButton>();
+                    UIButton btnFree = Common.FindChildObject(row, "btnFree").GetComponent<UIButton>();
                         
-                    // d is reused for the free button. Its listener is attached even when the
+                    // clickDelegate is reused for the free button. Its listener is attached even when the
                     // button ends up hidden below.
-                    d = new EventDelegate();
-                    d.SetEx(this, "OnClickFreeTask", g);
-                    EventDelegate.Add(btnFree.onClick, d);
+                    clickDelegate = new EventDelegate();
+                    clickDelegate.SetEx(this, "OnClickFreeTask", row);
+                    EventDelegate.Add(btnFree.onClick, clickDelegate);
                         
                     // The free button shows only when the remaining time is within the free window
                     // and the job is movable. For example, with freeTime 300 and 240 seconds left,
@@ -231,13 +231,13 @@ public partial class UIMgrMenu : MonoBehaviour
                     else
                         btnFree.gameObject.SetActive(false);
                     
-                    ShougunCard	card = g.GetComponent<ShougunCard>();
+                    ShougunCard	card = row.GetComponent<ShougunCard>();
                     card.shogunCode = job.workerCode;
 
                     // Detailed rows read UIProgressBar and a child named "Label", while compact
                     // rows use UISlider and "lblTime". Each prefab must keep its own names. Only
                     // compact rows set label.totalTime.
-                    UIProgressBar	slider = g.GetComponent<UIProgressBar>();
+                    UIProgressBar	slider = row.GetComponent<UIProgressBar>();
                     UILabelSlider label = Common.FindChildObject(slider.gameObject, "Label").GetComponent<UILabelSlider>();
                     label.maxValue = (int)job.totalTime;
                     label.forceUpdateEveryFrame = true;
@@ -830,12 +830,12 @@ public partial class UIMgrMenu : MonoBehaviour
             };
 
             bool bFindStarterPackageBuff = false;
-            for (int q = 0; q < GameData.sGameData.mBuffList.Length; ++q)
+            for (int i = 0; i < GameData.sGameData.mBuffList.Length; ++i)
             {                
-                JSONArray data = GameData.sGameData.mBuffList[q].Array;
-                for (int w = 0; w < boosterCode.Length; ++w)
+                JSONArray data = GameData.sGameData.mBuffList[i].Array;
+                for (int j = 0; j < boosterCode.Length; ++j)
                 {
-                    if (data[1].Int == boosterCode[w])
+                    if (data[1].Int == boosterCode[j])
                     {
                         btnBuff.GetComponent<UISprite>().spriteName = "btnBooster";
                         bFindStarterPackageBuff = true;
