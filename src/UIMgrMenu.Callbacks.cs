@@ -630,9 +630,9 @@ public partial class UIMgrMenu : MonoBehaviour
                 string		roomID = j[3].Str;
                 string		msg = j[4].Str;
                 string		tag = j[5].Str;
-                string		race = j[6].Str;
-                long		aid = j[7].Long;
-                int         lang = j[8].Int;
+                string		originChat = j[6].Str;
+                long		timestamp = j[7].Long;
+                int         chatID = j[8].Int;
 
                 Common.CHAT_LOG_DATA	data;
                 data = GameData.sGameData.AddChatLog(roomID,
@@ -641,10 +641,10 @@ public partial class UIMgrMenu : MonoBehaviour
                                                  msg,
                                                  type,
                                                  tag,
-                                                 race,
+                                                 originChat,
                                                  kid,
-                                                 aid,
-                                                 lang);
+                                                 timestamp,
+                                                 chatID);
 
                 OnChat(data);
             }
