@@ -176,7 +176,7 @@ public class GameData : MonoBehaviour
 	/// <summary>
 	/// This session's id, which the server uses to tell a second login of the same account.
 	/// </summary>
-	public string getUniqID()				{ return mUniqID; }
+	public string GetUniqID()				{ return mUniqID; }
 
 	public int GetMyVIPLevel()				{ return kingdomInfo[9].Int; }
 	public long GetMyVIPExp()				{ return kingdomInfo[10].Long; }
@@ -393,7 +393,7 @@ public class GameData : MonoBehaviour
 			return num;
 		}
 	}
-	public void setSanctuaryInfo(JSONArray sanctuary)		{ }
+	public void SetSanctuaryInfo(JSONArray sanctuary)		{ }
 	public void SetSupportList(JSONArray support)			{ }
 
 	/// <summary>

@@ -536,7 +536,7 @@ public partial class UIMgrMenu : MonoBehaviour
             obj.AddField("id", GameData.sGameData.GetMyKingdomID());
             obj.AddField("uid", GameData.sGameData.GetMyUID());
             obj.AddField("empireCode", GameData.sGameData.GetKingdomEmpireCode());
-            obj.AddField("uniqID", GameData.sGameData.getUniqID());
+            obj.AddField("uniqID", GameData.sGameData.GetUniqID());
             // The fields sent here match those that CallbackOpenConnection re-sends after a
             // reconnect.
             Network.sNetwork.mSocket.Emit("join.kingdom", obj);
@@ -699,7 +699,7 @@ public partial class UIMgrMenu : MonoBehaviour
             if (json.Length >= 27)
             {
                 JSONArray sancInfo = json[26].Array;
-                GameData.sGameData.setSanctuaryInfo(sancInfo);
+                GameData.sGameData.SetSanctuaryInfo(sancInfo);
             }
 
 
@@ -936,7 +936,7 @@ public partial class UIMgrMenu : MonoBehaviour
             obj.AddField("id", GameData.sGameData.GetMyKingdomID());
             obj.AddField("uid", GameData.sGameData.GetMyUID());
             obj.AddField("empireCode", GameData.sGameData.GetKingdomEmpireCode());
-            obj.AddField("uniqID", GameData.sGameData.getUniqID());
+            obj.AddField("uniqID", GameData.sGameData.GetUniqID());
             Network.sNetwork.mSocket.Emit("join.kingdom", obj);
         }
         
