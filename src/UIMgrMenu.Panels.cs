@@ -773,19 +773,19 @@ public partial class UIMgrMenu : MonoBehaviour
 	private void CallbackShogunUpdateLevel(SocketIO.SocketIOEvent e)
 	{
 		JSONObject2 param = e.data.GetField("data");
-		int LV = param[0].Int;
+		int level = param[0].Int;
 		int exp = param[1].Int;
 		int status = param[2].Int;
 		int heroPoint = param[3].Int;
 
         SoundManager.sInstance.Play(SoundManager.SFX.SHOGUN_LEVELUP, 0.0f);
 
-        labelLevel.text = LV.ToString();
+        labelLevel.text = level.ToString();
 
         // The bar shows progress between this level's threshold and the next. For example,
         // thresholds of 100 and 250 with exp 175 give (175-100)/150 = 0.5.
-        int currRequireExp = ScriptManager.sInstance.GetShogunExp(LV);
-        int levelUpRequireExp = ScriptManager.sInstance.GetShogunExp(LV + 1);
+        int currRequireExp = ScriptManager.sInstance.GetShogunExp(level);
+        int levelUpRequireExp = ScriptManager.sInstance.GetShogunExp(level + 1);
         // Exp is capped at the next threshold so the bar never goes past 1.
         if (exp > levelUpRequireExp)
             exp = levelUpRequireExp;
@@ -803,23 +803,23 @@ public partial class UIMgrMenu : MonoBehaviour
 
         // This check must run before UpdateShogunLevel, because the stored level still holds the
         // old value here; the level-up popup shows only when the pushed level is higher than it.
-        if (GameData.sGameData.GetMyShogunLevel() < LV)
+        if (GameData.sGameData.GetMyShogunLevel() < level)
         {
-            requestPopupLevelup(Common.ConvertLocal("3188", new string[] { LV.ToString() }), Instance.gameObject, null);
+            requestPopupLevelup(Common.ConvertLocal("3188", new string[] { level.ToString() }), Instance.gameObject, null);
         }
 
-        GameData.sGameData.UpdateShogunLevel(exp, LV, status, heroPoint);
+        GameData.sGameData.UpdateShogunLevel(exp, level, status, heroPoint);
 	}
 	
 	private void CallbackShogunUpdateExp(SocketIO.SocketIOEvent e)
 	{
 		JSONObject2 param = e.data.GetField("data");
-		int LV = param[0].Int;
+		int level = param[0].Int;
 		int exp = param[1].Int;
 
         // This uses the same bar math as a level push, but the level itself is left unchanged.
-        int currRequireExp = ScriptManager.sInstance.GetShogunExp(LV);
-        int levelUpRequireExp = ScriptManager.sInstance.GetShogunExp(LV + 1);
+        int currRequireExp = ScriptManager.sInstance.GetShogunExp(level);
+        int levelUpRequireExp = ScriptManager.sInstance.GetShogunExp(level + 1);
         if (exp > levelUpRequireExp)
             exp = levelUpRequireExp;
 
