@@ -3514,7 +3514,7 @@ public class Common : MonoBehaviour
 	#region 닉네임 텍스트 체크
 
 	//전각문자 1 반각오류 0
-	public static bool IsFullwidthKingdomName(string str)
+	public static bool IsFullwidthKingdomName(string kingdomName)
 	{
 		// The UTF-8 byte count equals the char count only for pure ASCII, so any non-ASCII
 		// character returns true. For example, "abc" is 3 bytes and 3 chars, giving false, while
@@ -3522,9 +3522,9 @@ public class Common : MonoBehaviour
 		bool retVal = false;
 
 		//문자수(UTF-8)
-		byte[] utf8Bytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(str);
+		byte[] utf8Bytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(kingdomName);
 		
-		if (utf8Bytes.Length == str.Length)
+		if (utf8Bytes.Length == kingdomName.Length)
 		{
 			retVal = false;
 		}
@@ -3537,13 +3537,13 @@ public class Common : MonoBehaviour
 	}
 
 	//문자수로 체크 정상범위 0 오류+- 1
-	public static bool IsLimitOverKingdomName(string str)
+	public static bool IsLimitOverKingdomName(string kingdomName)
 	{
 		// True when the length falls outside 3..13 inclusive. Length counts UTF-16 units, so a
 		// character outside the Basic Multilingual Plane counts twice.
 		bool retVal = false;
 
-		char[] chars = str.ToCharArray();
+		char[] chars = kingdomName.ToCharArray();
 		
 		if ( c_kos_text_max_kingdom_name >= chars.Length && chars.Length >= c_kos_text_min_kingdom_name)
 		{
@@ -3558,7 +3558,7 @@ public class Common : MonoBehaviour
 	}
 
 	//socket->c# delegate 
-	public static IEnumerator IsDuplicationKingdomName(string str)
+	public static IEnumerator IsDuplicationKingdomName(string kingdomName)
 	{		
 		// The result is the last value yielded: the first element of the server reply, or -1 if no
 		// reply came within 15 s. Callers read Current after the coroutine ends.
@@ -3568,7 +3568,7 @@ public class Common : MonoBehaviour
 		int ret = 0;
 
 		JSONObject jsonData = new JSONObject();
-		jsonData.Add("kingdomName", str);
+		jsonData.Add("kingdomName", kingdomName);
 		
 		Network.sNetwork.Send("checkKingdomName", jsonData,new Network.ActionCallback((JSONArray j) => {
 			ret = j[0].Int;

@@ -98,8 +98,8 @@ public class UIMgrNewUser : UIMgrRoot
 		if( uiCenter.centeredObject == null )
 			return;
 
-		ShougunCard pCard = uiCenter.centeredObject.GetComponent<ShougunCard>();
-		int code = pCard.param1;
+		ShougunCard card = uiCenter.centeredObject.GetComponent<ShougunCard>();
+		int code = card.param1;
 		// Runs only when the centered card changes. Card code c is the child named "s" + (c + 1),
 		// so code 0 is "s1". Other cards are dimmed to alpha 120 of 255.
 		if( mSelectedShogunCode != code )
@@ -149,11 +149,11 @@ public class UIMgrNewUser : UIMgrRoot
 
 	IEnumerator LoadSelectClassShogunImage(string loadName , UI2DSprite sprite)
 	{
-		IEnumerator tempCoroutine = LoadAssetManager.Instance.LoadSpriteAsync("shogun/" + loadName, loadName, true);
-		yield return StartCoroutine(tempCoroutine);
+		IEnumerator spriteLoad = LoadAssetManager.Instance.LoadSpriteAsync("shogun/" + loadName, loadName, true);
+		yield return StartCoroutine(spriteLoad);
 		// LoadSpriteAsync leaves the loaded sprite as its last Current, so it is read after the
 		// coroutine finishes.
-		sprite.sprite = (Sprite)tempCoroutine.Current;
+		sprite.sprite = (Sprite)spriteLoad.Current;
 	}
 
 	public void OnClickTerms()
@@ -227,7 +227,7 @@ public class UIMgrNewUser : UIMgrRoot
 	/// Locks the input and both buttons while checking and always unlocks input and Back at the
 	/// end. Next stays enabled only for a usable name, and the callback runs only on success.
 	/// </summary>
-	IEnumerator CanUseKingdomName(string str, System.Action callbackCanUseName = null)
+	IEnumerator CanUseKingdomName(string kingdomName, System.Action callbackCanUseName = null)
 	{
 		GameObject label = Common.FindChildObject(panelKingdomName, "panelLogin", "panelMain", "txtUseCheck");
 
@@ -240,7 +240,7 @@ public class UIMgrNewUser : UIMgrRoot
 		buttonBack.GetComponent<UIButton>().isEnabled = false;
 		
 		// Local format checks come first, so a rejected name skips the server round trip.
-		if( Common.IsFullwidthKingdomName(str) || Common.IsLimitOverKingdomName(str) )
+		if( Common.IsFullwidthKingdomName(kingdomName) || Common.IsLimitOverKingdomName(kingdomName) )
 		{
 			label.GetComponent<UILocalize>().SetKey("3482");
 			canUse = false;
@@ -248,19 +248,19 @@ public class UIMgrNewUser : UIMgrRoot
 		
 		if( canUse )
 		{
-			IEnumerator tempCoroutine = Common.IsDuplicationKingdomName(str);			
-			yield return StartCoroutine(tempCoroutine);
+			IEnumerator duplicateCheck = Common.IsDuplicationKingdomName(kingdomName);			
+			yield return StartCoroutine(duplicateCheck);
 
-			if( (int)tempCoroutine.Current == 0 && canUse != false )
+			if( (int)duplicateCheck.Current == 0 && canUse != false )
 			{
 				canUse = true;
 			}
-			else if( (int)tempCoroutine.Current == 1)
+			else if( (int)duplicateCheck.Current == 1)
 			{
 				canUse = false;
 				label.GetComponent<UILocalize>().SetKey("3480");
 			}
-			else if ((int)tempCoroutine.Current == 3)
+			else if ((int)duplicateCheck.Current == 3)
 			{
 				canUse = false;
 				label.GetComponent<UILocalize>().SetKey("3480");
@@ -474,8 +474,8 @@ public class UIMgrNewUser : UIMgrRoot
 		uiCenter = Common.FindChildObject(go, "panelShogunList").GetComponent<UICenterOnChild>();
 
 		// The commander sent is the card centered at confirm time.
-		ShougunCard pCard = uiCenter.centeredObject.GetComponent<ShougunCard>();
-		int code = pCard.param1;
+		ShougunCard card = uiCenter.centeredObject.GetComponent<ShougunCard>();
+		int code = card.param1;
 
 		if( !this.isAlreadySent )
 		{
