@@ -2247,14 +2247,14 @@ public class Common : MonoBehaviour
 	{
 		foreach (GameObject tObject in go)
 		{
-			Transform tempT = FindTransform(tObject.transform, "UITable");
-			if (tempT != null)
+			Transform tableTransform = FindTransform(tObject.transform, "UITable");
+			if (tableTransform != null)
 			{
-				UITable tempUITable = tempT.gameObject.GetComponent<UITable>();
+				UITable table = tableTransform.gameObject.GetComponent<UITable>();
 
-				if (tempUITable != null)
+				if (table != null)
 				{
-					tempUITable.Reposition();
+					table.Reposition();
 				}
 			}
 		}
@@ -2268,17 +2268,17 @@ public class Common : MonoBehaviour
 	{
 		foreach (GameObject tObject in go)
 		{
-			Transform tempT = FindTransform(tObject.transform, "UITable");
-			if (tempT != null)
+			Transform tableTransform = FindTransform(tObject.transform, "UITable");
+			if (tableTransform != null)
 			{
-				UITable tempUITable = tempT.gameObject.GetComponent<UITable>();
+				UITable table = tableTransform.gameObject.GetComponent<UITable>();
 				
-				if (tempUITable != null)
+				if (table != null)
 				{
-					if(tempUITable.Panel != null)
+					if(table.Panel != null)
 					{
-						UIScrollView tempUIScrollView = tempUITable.Panel.GetComponent<UIScrollView>();
-						tempUIScrollView.afterOnEnableResetPosition = true;
+						UIScrollView scrollView = table.Panel.GetComponent<UIScrollView>();
+						scrollView.afterOnEnableResetPosition = true;
 					}
 				}
 			}
@@ -2291,16 +2291,16 @@ public class Common : MonoBehaviour
 	/// </summary>
 	public static void AddTableChild(GameObject go, params GameObject[] child)
 	{
-		Transform tempT = FindTransform(go.transform, "UITable");
-		if (tempT != null)
+		Transform tableTransform = FindTransform(go.transform, "UITable");
+		if (tableTransform != null)
 		{
-			UITable tempUITable = tempT.gameObject.GetComponent<UITable>();
+			UITable table = tableTransform.gameObject.GetComponent<UITable>();
 			
-			if (tempUITable != null)
+			if (table != null)
 			{
 				for (int i = 0; i < child.Length; i++)
 				{
-					child[i].transform.SetParent(tempUITable.transform, false);
+					child[i].transform.SetParent(table.transform, false);
 				}
 			}
 		}
@@ -2310,8 +2310,8 @@ public class Common : MonoBehaviour
 	{
 		foreach (GameObject tObject in go)
 		{
-			Transform tempT = FindTransform(tObject.transform, "UITable");
-			NGUITools.DestroyChildren(tempT);
+			Transform tableTransform = FindTransform(tObject.transform, "UITable");
+			NGUITools.DestroyChildren(tableTransform);
 		}
 	}
 
@@ -2488,7 +2488,7 @@ public class Common : MonoBehaviour
 	{
 		// This is an instance method because the coroutine runs on this Common object, so call it
 		// through GetInstance(). If that object is disabled or destroyed, the coroutine stops.
-		StartCoroutine(DoActive_btn_post(go, isActive));
+		StartCoroutine(DoEnableBtn(go, isActive));
 	}
 
 	/// <summary>
@@ -2496,7 +2496,7 @@ public class Common : MonoBehaviour
 	/// re-runs OnDisable and OnEnable on its components. go must carry a Collider. The Unity null
 	/// checks skip destroyed objects.
 	/// </summary>
-	IEnumerator DoActive_btn_post(GameObject go, bool isActive)
+	IEnumerator DoEnableBtn(GameObject go, bool isActive)
 	{
 		if (go)
 		{
