@@ -30,23 +30,23 @@ public class UIMgrSelectCountry : MonoBehaviour
 			{
 				var 	go 			= Instantiate (goFlag);
 				go.transform.SetParent(grid.transform, false);
-				var     item_flag = go.GetComponent<ItemFlag>();
+				var     itemFlag = go.GetComponent<ItemFlag>();
 				var		evt		= new EventDelegate();
 				evt.SetEx (this, "OnClickNation", go);
-				item_flag.Init(Common.nationCodes[i], evt);
+				itemFlag.Init(Common.nationCodes[i], evt);
  
 				if(Common.nationCodes[i] == currentNationCode)
 				{
-					item_flag.Check();
+					itemFlag.Check();
 					// The current nation goes first both in the grid and in flagList, so it takes
 					// the first anchor slot.
-					item_flag.gameObject.transform.SetSiblingIndex(0);
+					itemFlag.gameObject.transform.SetSiblingIndex(0);
 					flagList.Insert(0, go);
-					mSelectItemFlag = item_flag;
+					mSelectItemFlag = itemFlag;
 				}
 				else
 				{
-					item_flag.UnCheck();
+					itemFlag.UnCheck();
 					flagList.Add(go);
 				}
 				go.name		= Common.nationCodes[i];
@@ -107,21 +107,21 @@ public class UIMgrSelectCountry : MonoBehaviour
 
 	protected virtual void ChangeNation(GameObject go)
 	{
-		var item_flag = go.GetComponent<ItemFlag>();
+		var itemFlag = go.GetComponent<ItemFlag>();
 		// Clicking the already selected nation changes no check marks.
 		if(null != mSelectItemFlag)
 		{
-			if(item_flag.Nation != mSelectItemFlag.Nation)
+			if(itemFlag.Nation != mSelectItemFlag.Nation)
 			{
-				item_flag.Check();
+				itemFlag.Check();
 				mSelectItemFlag.UnCheck();
 			}
 		}
 		else
 		{
-			item_flag.Check();
+			itemFlag.Check();
 		}
 
-		mSelectItemFlag = item_flag;
+		mSelectItemFlag = itemFlag;
 	}
 }
