@@ -23,7 +23,7 @@ public class UIMgrIndicator : MonoBehaviour
 		}
 	}
 
-	GameObject Indicator = null;
+	GameObject hiddenObject = null;
 
 	public List<cRequest> list = new List<cRequest>();
 
@@ -67,11 +67,11 @@ public class UIMgrIndicator : MonoBehaviour
 
 	public void IndicatorStart(GameObject obj = null, bool topBar = true, bool topMenu = false, bool notChangeTop = true, bool fadeOff = false)
 	{
-		Indicator = obj;
+		hiddenObject = obj;
 
-		if (Indicator)
+		if (hiddenObject)
 		{
-			Indicator.SetActive(false);
+			hiddenObject.SetActive(false);
 
 			bTopBar = topBar;
 			bTopMenu = topMenu;
@@ -135,11 +135,11 @@ public class UIMgrIndicator : MonoBehaviour
 
 	public void IndicatorEnd()
 	{
-		if (Indicator)
+		if (hiddenObject)
 		{
-			Indicator.SetActive(true);
+			hiddenObject.SetActive(true);
 
-			Indicator = null;
+			hiddenObject = null;
 			
 			if (UIMgrMenu.Instance && bnotChangeTop)
 			{
