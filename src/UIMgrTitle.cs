@@ -133,10 +133,10 @@ public class UIMgrTitle : MonoBehaviour
 	{ 
 		if( MonoSingleton<LoadingMovieManager>.Instance_noneCreate != null ) MonoSingleton<LoadingMovieManager>.Instance_noneCreate.endAllVfx();
 		
-		StartCoroutine( OnClickSignIn2() );
+		StartCoroutine( LoadNewUserPanel() );
 	}
 	
-	IEnumerator OnClickSignIn2() 
+	IEnumerator LoadNewUserPanel() 
 	{
 		UIButton	signInBtn	= Common.FindChildObject(panelTitle, new string[]{"panelLogin","btnSignIn"}).GetComponent<UIButton>();
 		UIButton	loginBtn	= Common.FindChildObject(panelTitle, new string[]{"panelLogin","btnLogin"}).GetComponent<UIButton>();
