@@ -2247,14 +2247,14 @@ public class Common : MonoBehaviour
 	{
 		foreach (GameObject tObject in go)
 		{
-			Transform tempT = FindTransform(tObject.transform, "UITable");
-			if (tempT != null)
+			Transform tableTransform = FindTransform(tObject.transform, "UITable");
+			if (tableTransform != null)
 			{
-				UITable tempUITable = tempT.gameObject.GetComponent<UITable>();
+				UITable table = tableTransform.gameObject.GetComponent<UITable>();
 
-				if (tempUITable != null)
+				if (table != null)
 				{
-					tempUITable.Reposition();
+					table.Reposition();
 				}
 			}
 		}
@@ -2268,17 +2268,17 @@ public class Common : MonoBehaviour
 	{
 		foreach (GameObject tObject in go)
 		{
-			Transform tempT = FindTransform(tObject.transform, "UITable");
-			if (tempT != null)
+			Transform tableTransform = FindTransform(tObject.transform, "UITable");
+			if (tableTransform != null)
 			{
-				UITable tempUITable = tempT.gameObject.GetComponent<UITable>();
+				UITable table = tableTransform.gameObject.GetComponent<UITable>();
 				
-				if (tempUITable != null)
+				if (table != null)
 				{
-					if(tempUITable.Panel != null)
+					if(table.Panel != null)
 					{
-						UIScrollView tempUIScrollView = tempUITable.Panel.GetComponent<UIScrollView>();
-						tempUIScrollView.afterOnEnableResetPosition = true;
+						UIScrollView scrollView = table.Panel.GetComponent<UIScrollView>();
+						scrollView.afterOnEnableResetPosition = true;
 					}
 				}
 			}
@@ -2291,16 +2291,16 @@ public class Common : MonoBehaviour
 	/// </summary>
 	public static void AddTableChild(GameObject go, params GameObject[] child)
 	{
-		Transform tempT = FindTransform(go.transform, "UITable");
-		if (tempT != null)
+		Transform tableTransform = FindTransform(go.transform, "UITable");
+		if (tableTransform != null)
 		{
-			UITable tempUITable = tempT.gameObject.GetComponent<UITable>();
+			UITable table = tableTransform.gameObject.GetComponent<UITable>();
 			
-			if (tempUITable != null)
+			if (table != null)
 			{
 				for (int i = 0; i < child.Length; i++)
 				{
-					child[i].transform.SetParent(tempUITable.transform, false);
+					child[i].transform.SetParent(table.transform, false);
 				}
 			}
 		}
@@ -2310,8 +2310,8 @@ public class Common : MonoBehaviour
 	{
 		foreach (GameObject tObject in go)
 		{
-			Transform tempT = FindTransform(tObject.transform, "UITable");
-			NGUITools.DestroyChildren(tempT);
+			Transform tableTransform = FindTransform(tObject.transform, "UITable");
+			NGUITools.DestroyChildren(tableTransform);
 		}
 	}
 
@@ -2488,7 +2488,7 @@ public class Common : MonoBehaviour
 	{
 		// This is an instance method because the coroutine runs on this Common object, so call it
 		// through GetInstance(). If that object is disabled or destroyed, the coroutine stops.
-		StartCoroutine(DoActive_btn_post(go, isActive));
+		StartCoroutine(DoEnableBtn(go, isActive));
 	}
 
 	/// <summary>
@@ -2496,7 +2496,7 @@ public class Common : MonoBehaviour
 	/// re-runs OnDisable and OnEnable on its components. go must carry a Collider. The Unity null
 	/// checks skip destroyed objects.
 	/// </summary>
-	IEnumerator DoActive_btn_post(GameObject go, bool isActive)
+	IEnumerator DoEnableBtn(GameObject go, bool isActive)
 	{
 		if (go)
 		{
@@ -3514,7 +3514,7 @@ public class Common : MonoBehaviour
 	#region 닉네임 텍스트 체크
 
 	//전각문자 1 반각오류 0
-	public static bool IsFullwidthKingdomName(string str)
+	public static bool IsFullwidthKingdomName(string kingdomName)
 	{
 		// The UTF-8 byte count equals the char count only for pure ASCII, so any non-ASCII
 		// character returns true. For example, "abc" is 3 bytes and 3 chars, giving false, while
@@ -3522,9 +3522,9 @@ public class Common : MonoBehaviour
 		bool retVal = false;
 
 		//문자수(UTF-8)
-		byte[] utf8Bytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(str);
+		byte[] utf8Bytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(kingdomName);
 		
-		if (utf8Bytes.Length == str.Length)
+		if (utf8Bytes.Length == kingdomName.Length)
 		{
 			retVal = false;
 		}
@@ -3537,13 +3537,13 @@ public class Common : MonoBehaviour
 	}
 
 	//문자수로 체크 정상범위 0 오류+- 1
-	public static bool IsLimitOverKingdomName(string str)
+	public static bool IsLimitOverKingdomName(string kingdomName)
 	{
 		// True when the length falls outside 3..13 inclusive. Length counts UTF-16 units, so a
 		// character outside the Basic Multilingual Plane counts twice.
 		bool retVal = false;
 
-		char[] chars = str.ToCharArray();
+		char[] chars = kingdomName.ToCharArray();
 		
 		if ( c_kos_text_max_kingdom_name >= chars.Length && chars.Length >= c_kos_text_min_kingdom_name)
 		{
@@ -3558,7 +3558,7 @@ public class Common : MonoBehaviour
 	}
 
 	//socket->c# delegate 
-	public static IEnumerator IsDuplicationKingdomName(string str)
+	public static IEnumerator IsDuplicationKingdomName(string kingdomName)
 	{		
 		// The result is the last value yielded: the first element of the server reply, or -1 if no
 		// reply came within 15 s. Callers read Current after the coroutine ends.
@@ -3568,7 +3568,7 @@ public class Common : MonoBehaviour
 		int ret = 0;
 
 		JSONObject jsonData = new JSONObject();
-		jsonData.Add("kingdomName", str);
+		jsonData.Add("kingdomName", kingdomName);
 		
 		Network.sNetwork.Send("checkKingdomName", jsonData,new Network.ActionCallback((JSONArray j) => {
 			ret = j[0].Int;
