@@ -187,38 +187,38 @@ public class ControlPanelMailScoutReport : MonoBehaviour
 				
 				//部隊
 				if (scout_level == 4) {
-					GameObject item_troo_cnt = GameObject.Instantiate(goItem);
+					GameObject item_troop_cnt = GameObject.Instantiate(goItem);
 					
-					item_troo_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
-					item_troo_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
-					item_troo_cnt.GetComponent<UIWidget>().leftAnchor.absolute = 0;
-					item_troo_cnt.GetComponent<UIWidget>().rightAnchor.absolute = 0;
+					item_troop_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
+					item_troop_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
+					item_troop_cnt.GetComponent<UIWidget>().leftAnchor.absolute = 0;
+					item_troop_cnt.GetComponent<UIWidget>().rightAnchor.absolute = 0;
 					
-					ControlItemConsumable item_troo_CCI = Common.FindChildObject(item_troo_cnt, "panelConsumableItem").GetComponent<ControlItemConsumable>();
-					UILabel item_troo_lblItemName = Common.FindChildObject(item_troo_cnt,"lblItemName").GetComponent<UILabel>();
-					UILabel item_troo_lblAmount = Common.FindChildObject(item_troo_cnt, "lblAmount").GetComponent<UILabel>();
+					ControlItemConsumable item_troop_CCI = Common.FindChildObject(item_troop_cnt, "panelConsumableItem").GetComponent<ControlItemConsumable>();
+					UILabel item_troop_lblItemName = Common.FindChildObject(item_troop_cnt,"lblItemName").GetComponent<UILabel>();
+					UILabel item_troop_lblAmount = Common.FindChildObject(item_troop_cnt, "lblAmount").GetComponent<UILabel>();
 					
-					item_troo_CCI.gameObject.SetActive(false);
-					item_troo_lblItemName.text = Localization.Get("317"); //軍勵數
-					item_troo_lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAboutAmount(troopsDatas));
-					item_troo_cnt.transform.SetParent(tblTroops.gameObject.transform, false);
+					item_troop_CCI.gameObject.SetActive(false);
+					item_troop_lblItemName.text = Localization.Get("317"); //軍勵數
+					item_troop_lblAmount.text = "~ " + Common.ConvertCommaNumber(Common.GetAboutAmount(troopsDatas));
+					item_troop_cnt.transform.SetParent(tblTroops.gameObject.transform, false);
 				}
 				else {
-					GameObject item_troo_cnt = GameObject.Instantiate(goItem);
+					GameObject item_troop_cnt = GameObject.Instantiate(goItem);
 					
-					item_troo_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
-					item_troo_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
-					item_troo_cnt.GetComponent<UIWidget>().leftAnchor.absolute = 0;
-					item_troo_cnt.GetComponent<UIWidget>().rightAnchor.absolute = 0;
+					item_troop_cnt.GetComponent<UIWidget>().leftAnchor.target = this.gameObject.transform;
+					item_troop_cnt.GetComponent<UIWidget>().rightAnchor.target = this.gameObject.transform;
+					item_troop_cnt.GetComponent<UIWidget>().leftAnchor.absolute = 0;
+					item_troop_cnt.GetComponent<UIWidget>().rightAnchor.absolute = 0;
 					
-					ControlItemConsumable item_troo_CCI = Common.FindChildObject(item_troo_cnt, "panelConsumableItem").GetComponent<ControlItemConsumable>();
-					UILabel item_troo_lblItemName = Common.FindChildObject(item_troo_cnt,"lblItemName").GetComponent<UILabel>();
-					UILabel item_troo_lblAmount = Common.FindChildObject(item_troo_cnt, "lblAmount").GetComponent<UILabel>();
+					ControlItemConsumable item_troop_CCI = Common.FindChildObject(item_troop_cnt, "panelConsumableItem").GetComponent<ControlItemConsumable>();
+					UILabel item_troop_lblItemName = Common.FindChildObject(item_troop_cnt,"lblItemName").GetComponent<UILabel>();
+					UILabel item_troop_lblAmount = Common.FindChildObject(item_troop_cnt, "lblAmount").GetComponent<UILabel>();
 					
-					item_troo_CCI.gameObject.SetActive(false);
-					item_troo_lblItemName.text = Localization.Get("317"); //軍勵數
-					item_troo_lblAmount.text = Common.ConvertCommaNumber(troopsDatas);
-					item_troo_cnt.transform.SetParent(tblTroops.gameObject.transform, false);
+					item_troop_CCI.gameObject.SetActive(false);
+					item_troop_lblItemName.text = Localization.Get("317"); //軍勵數
+					item_troop_lblAmount.text = Common.ConvertCommaNumber(troopsDatas);
+					item_troop_cnt.transform.SetParent(tblTroops.gameObject.transform, false);
 				}
 				panelTroops.SetActive(true);
 				tblTroops.Reposition();
