@@ -199,29 +199,29 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 					Debug.Log("prevMarchID " + prevMarchID);
 					if(oldTroopDetail[0].Long != prevMarchID) {
 						prevMarchID = oldTroopDetail[0].Long;
-						GameObject go1 = Instantiate(goHead1);
-						GameObject go2 = Instantiate(goHead2);
+						GameObject goMarchHead = Instantiate(goHead1);
+						GameObject goSecondHead = Instantiate(goHead2);
 						
-						go1.transform.SetParent(newUITable.transform, false);
-						go2.transform.SetParent(newUITable.transform, false);
+						goMarchHead.transform.SetParent(newUITable.transform, false);
+						goSecondHead.transform.SetParent(newUITable.transform, false);
 						
 						// Headers stretch to the popup width with 20 units of inset on each side.
 						// Unit rows below use no inset.
-						go1.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
-						go1.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
-						go1.GetComponent<UIWidget>().leftAnchor.absolute = 20;
-						go1.GetComponent<UIWidget>().rightAnchor.absolute = -20;
+						goMarchHead.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+						goMarchHead.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+						goMarchHead.GetComponent<UIWidget>().leftAnchor.absolute = 20;
+						goMarchHead.GetComponent<UIWidget>().rightAnchor.absolute = -20;
 						
-						go2.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
-						go2.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
-						go2.GetComponent<UIWidget>().leftAnchor.absolute = 20;
-						go2.GetComponent<UIWidget>().rightAnchor.absolute = -20;
+						goSecondHead.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+						goSecondHead.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+						goSecondHead.GetComponent<UIWidget>().leftAnchor.absolute = 20;
+						goSecondHead.GetComponent<UIWidget>().rightAnchor.absolute = -20;
 						
 						
 						// Index 2 holds the march name. When the before entry lacks it, the after
 						// entry's name is used and the second header keeps its prefab text.
 						if(oldTroopDetail.Length >= 3) {
-							UILabel lblName = Common.FindChildObject(go1, "lblName").GetComponent<UILabel>();
+							UILabel lblName = Common.FindChildObject(goMarchHead, "lblName").GetComponent<UILabel>();
 							
 							if(troopType == 2) {
 								lblName.text = Common.ConvertLocal("2590", new string[] {oldTroopDetail[2].Str});
@@ -229,7 +229,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 								lblName.text = Common.ConvertLocal("2589", new string[] {oldTroopDetail[2].Str});	
 							}
 							
-							UILocalize lblSecondName = Common.FindChildObject(go2, "lblName").GetComponent<UILocalize>();
+							UILocalize lblSecondName = Common.FindChildObject(goSecondHead, "lblName").GetComponent<UILocalize>();
 							if(troopType == 2) {
 								lblSecondName.SetKey("3422");
 							} else {
@@ -263,12 +263,12 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 								}	
 							}
 							
-							UILabel lblCount = Common.FindChildObject(go1, "lblValue").GetComponent<UILabel>();
+							UILabel lblCount = Common.FindChildObject(goMarchHead, "lblValue").GetComponent<UILabel>();
 							
 							lblCount.text = Common.ConvertCommaNumber(sumAfter) + "/" + Common.ConvertCommaNumber(sumBefore);
 							
 						} else if(newTroopDetail.Length >= 3) {
-							UILabel lblName = Common.FindChildObject(go1, "lblName").GetComponent<UILabel>();
+							UILabel lblName = Common.FindChildObject(goMarchHead, "lblName").GetComponent<UILabel>();
 							
 							lblName.text = Common.ConvertLocal("2589", new string[] {newTroopDetail[2].Str});
 							
@@ -300,7 +300,7 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 								}	
 							}
 							
-							UILabel lblCount = Common.FindChildObject(go1, "lblValue").GetComponent<UILabel>();
+							UILabel lblCount = Common.FindChildObject(goMarchHead, "lblValue").GetComponent<UILabel>();
 							lblCount.text = Common.ConvertCommaNumber(sumAfter) + "/" + Common.ConvertCommaNumber(sumBefore);
 							
 						}
@@ -339,25 +339,25 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 						go.GetComponent<UIWidget>().rightAnchor.absolute = 0;
 						
 					
-						GameObject go2 = Instantiate(goItem3);
-						go2.transform.SetParent(newUITable.transform, false);
+						GameObject goLossRow = Instantiate(goItem3);
+						goLossRow.transform.SetParent(newUITable.transform, false);
 						
-						go2.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
-						go2.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
-						go2.GetComponent<UIWidget>().leftAnchor.relative = 0.6f;
-						go2.GetComponent<UIWidget>().rightAnchor.absolute = 0;
+						goLossRow.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+						goLossRow.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+						goLossRow.GetComponent<UIWidget>().leftAnchor.relative = 0.6f;
+						goLossRow.GetComponent<UIWidget>().rightAnchor.absolute = 0;
 						
 						// Divisor for 0–255 color components, so 127 gives mid grey.
-						float temp3 = 255;
+						float colorMax = 255;
 						
 						// troopType 2 shows only the loss, before minus after, and hides the
 						// wounded column.
 						if(troopType == 2) {
-							Common.FindChildObject(go2, "lblTitle").GetComponent<UILabel>().text = Localization.Get("3423");
-							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(troop1[1].Int - troop2[1].Int);
+							Common.FindChildObject(goLossRow, "lblTitle").GetComponent<UILabel>().text = Localization.Get("3423");
+							Common.FindChildObject(goLossRow, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(troop1[1].Int - troop2[1].Int);
 							
-							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().color = new Color(127.0f / temp3, 127.0f / temp3, 127.0f / temp3);
-							Common.FindChildObject(go2, "item4").SetActive(false);
+							Common.FindChildObject(goLossRow, "lblName").GetComponent<UILabel>().color = new Color(127.0f / colorMax, 127.0f / colorMax, 127.0f / colorMax);
+							Common.FindChildObject(goLossRow, "item4").SetActive(false);
 						} else {
 							// 기존 트룹 - 리내포 - 부상병
 							long before = troop1[1].Long;
@@ -377,22 +377,22 @@ public class UIPopUpTroopsDetail : UIPopUpRoot {
 							// column.
 							long lost = (before - after - wounded);
 							
-							Common.FindChildObject(go2, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4415");
-							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(lost);
+							Common.FindChildObject(goLossRow, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4415");
+							Common.FindChildObject(goLossRow, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(lost);
 							
-							Common.FindChildObject(go2, "lblName").GetComponent<UILabel>().color = new Color(127.0f / temp3, 127.0f / temp3, 127.0f / temp3);
+							Common.FindChildObject(goLossRow, "lblName").GetComponent<UILabel>().color = new Color(127.0f / colorMax, 127.0f / colorMax, 127.0f / colorMax);
 							
-							GameObject go3 = Common.FindChildObject(go2, "item4");
+							GameObject goWounded = Common.FindChildObject(goLossRow, "item4");
 							
-							go3.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
-							go3.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
-							go3.GetComponent<UIWidget>().leftAnchor.relative = 0.26f;
-							go3.GetComponent<UIWidget>().rightAnchor.relative = 0.637f;
+							goWounded.GetComponent<UIWidget>().leftAnchor.target = gameObject.transform;
+							goWounded.GetComponent<UIWidget>().rightAnchor.target = gameObject.transform;
+							goWounded.GetComponent<UIWidget>().leftAnchor.relative = 0.26f;
+							goWounded.GetComponent<UIWidget>().rightAnchor.relative = 0.637f;
 							
-							Common.FindChildObject(go3, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4416");
-							Common.FindChildObject(go3, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(wounded);
+							Common.FindChildObject(goWounded, "lblTitle").GetComponent<UILabel>().text = Localization.Get("4416");
+							Common.FindChildObject(goWounded, "lblName").GetComponent<UILabel>().text = Common.ConvertCommaNumber(wounded);
 							
-							Common.FindChildObject(go3, "lblName").GetComponent<UILabel>().color = new Color(255.0f / temp3, 0.0f, 0.0f);
+							Common.FindChildObject(goWounded, "lblName").GetComponent<UILabel>().color = new Color(255.0f / colorMax, 0.0f, 0.0f);
 						}
 					}
 				}
