@@ -463,12 +463,12 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
 
 		if (GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_29) != 0)//정확한 병영숫자
 		{
-			JSONObject2 json1 = new JSONObject2();
+			JSONObject2 marchEntry = new JSONObject2();
 
-			json1.Add( marchInfo.mName );
-			json1.Add( marchInfo.mTroops );
+			marchEntry.Add( marchInfo.mName );
+			marchEntry.Add( marchInfo.mTroops );
 
-			json.Add( json1 );
+			json.Add( marchEntry );
 
 			Int64 allianceid = marchInfo.mAllianceID;
 			if( mAllianceAddTroops.ContainsKey(allianceid) == true )
@@ -489,7 +489,7 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
 		}
 		else if (GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_24) != 0)//부대종류별수량
 		{
-			JSONObject2 json0 = new JSONObject2();
+			JSONObject2 troopCounts = new JSONObject2();
 			for( int i = 0 ; i < marchInfo.mTroops.Count ; i++ )
 			{
 				int curTroopID = marchInfo.mTroops[ i ][ 0 ].Int;
@@ -497,32 +497,32 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
 				// both add to key 1200.
 				int baseTroopID = ( curTroopID / 100 ) * 100;
 
-				if( json0.HasField( baseTroopID.ToString() ) == false )
+				if( troopCounts.HasField( baseTroopID.ToString() ) == false )
 				{
-					json0.AddField( baseTroopID.ToString() , 0 );
+					troopCounts.AddField( baseTroopID.ToString() , 0 );
 				}
 
-				json0.SetField( baseTroopID.ToString() , json0[ baseTroopID.ToString() ].Int + marchInfo.mTroops[ i ][ 1 ].Int );
+				troopCounts.SetField( baseTroopID.ToString() , troopCounts[ baseTroopID.ToString() ].Int + marchInfo.mTroops[ i ][ 1 ].Int );
 			}
 
-			JSONObject2 json1 = new JSONObject2();
-			json1.Add( marchInfo.mName );
+			JSONObject2 marchEntry = new JSONObject2();
+			marchEntry.Add( marchInfo.mName );
 
-			JSONObject2 json2 = new JSONObject2();
-			foreach( string strKey in json0.keys )
+			JSONObject2 troopList = new JSONObject2();
+			foreach( string strKey in troopCounts.keys )
 			{
 				CommonData.JobInfo ji = KingdomManager.sInstance.GetJob( int.Parse(strKey) );
 
-				JSONObject2 json3 = new JSONObject2();
-				json3.Add( strKey );
-				json3.Add( json0.GetField( strKey ).Int );
+				JSONObject2 troopEntry = new JSONObject2();
+				troopEntry.Add( strKey );
+				troopEntry.Add( troopCounts.GetField( strKey ).Int );
 
-				json2.Add( json3 );
+				troopList.Add( troopEntry );
 			}
 
-			json1.Add( json2 );
+			marchEntry.Add( troopList );
 
-			json.Add( json1 );
+			json.Add( marchEntry );
 			
 			Int64 allianceid = marchInfo.mAllianceID;
 			if( mAllianceAddTroops.ContainsKey(allianceid) == true )
@@ -543,38 +543,38 @@ public class UIMgrWatchTower : UIMgrBuildingRoot
 		}
         else if (GameData.sGameData.GetBooster(Common.ABILITY_CODE.WT_13) != 0)//병력종류
 		{
-			JSONObject2 json0 = new JSONObject2();
+			JSONObject2 troopCounts = new JSONObject2();
 			for( int i = 0 ; i < marchInfo.mTroops.Count ; i++ )
 			{
 				int curTroopID = marchInfo.mTroops[ i ][ 0 ].Int;
 				int baseTroopID = ( curTroopID / 100 ) * 100;
 				
-				if( json0.HasField( baseTroopID.ToString() ) == false )
+				if( troopCounts.HasField( baseTroopID.ToString() ) == false )
 				{
-					json0.AddField( baseTroopID.ToString() , 0 );
+					troopCounts.AddField( baseTroopID.ToString() , 0 );
 				}
 				
-				json0.SetField( baseTroopID.ToString() , json0[ baseTroopID.ToString() ].Int + marchInfo.mTroops[ i ][ 1 ].Int );
+				troopCounts.SetField( baseTroopID.ToString() , troopCounts[ baseTroopID.ToString() ].Int + marchInfo.mTroops[ i ][ 1 ].Int );
 			}
 			
-			JSONObject2 json1 = new JSONObject2();
-			json1.Add( marchInfo.mName );
+			JSONObject2 marchEntry = new JSONObject2();
+			marchEntry.Add( marchInfo.mName );
 			
-			JSONObject2 json2 = new JSONObject2();
-			foreach( string strKey in json0.keys )
+			JSONObject2 troopList = new JSONObject2();
+			foreach( string strKey in troopCounts.keys )
 			{
 				CommonData.JobInfo ji = KingdomManager.sInstance.GetJob( int.Parse(strKey) );
 				
-				JSONObject2 json3 = new JSONObject2();
-				json3.Add( strKey );
-				json3.Add( json0.GetField( strKey ).Int );
+				JSONObject2 troopEntry = new JSONObject2();
+				troopEntry.Add( strKey );
+				troopEntry.Add( troopCounts.GetField( strKey ).Int );
 				
-				json2.Add( json3 );
+				troopList.Add( troopEntry );
 			}
 			
-			json1.Add( json2 );
+			marchEntry.Add( troopList );
 			
-			json.Add( json1 );
+			json.Add( marchEntry );
 			
 			Int64 allianceid = marchInfo.mAllianceID;
 			if( mAllianceAddTroops.ContainsKey(allianceid) == true )
