@@ -291,7 +291,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 		{
 			rowCount = 0;
 			bool canLearn = false;
-			int num5 = 375;
 			bool rowHasSkill = false;
 			foreach (KeyValuePair<string, Boomlagoon.JSON.JSONValue> current in researchRoot)
 			{
@@ -472,7 +471,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 					{
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[5]);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 2 && rowCount == 3)
 				{
@@ -483,7 +481,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[6]);
 						goConnectorBar.transform.localRotation = new Quaternion(0f, 0f, 180f, 0f);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 3 && rowCount == 2)
 				{
@@ -492,7 +489,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 					{
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[6]);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 2 && rowCount == 4)
 				{
@@ -503,7 +499,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[7]);
 						goConnectorBar.transform.localRotation = new Quaternion(0f, 0f, 180f, 0f);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 4 && rowCount == 2)
 				{
@@ -512,7 +507,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 					{
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[7]);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 3 && rowCount == 3)
 				{
@@ -521,7 +515,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 					{
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[8]);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 3 && rowCount == 4)
 				{
@@ -532,7 +525,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[9]);
 						goConnectorBar.transform.localRotation = new Quaternion(0f, 0f, 180f, 0f);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 4 && rowCount == 3)
 				{
@@ -541,7 +533,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 					{
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[9]);
 					}
-					num5 = 500;
 				}
 				else if (prevRowCount == 4 && rowCount == 4)
 				{
@@ -550,7 +541,6 @@ public class UIMgrAcademy : UIMgrBuildingRoot
 					{
 						goConnectorBar = UnityEngine.Object.Instantiate<GameObject>(this.goBar[10]);
 					}
-					num5 = 500;
 				}
 				if (goConnectorLine != null)
 				{
