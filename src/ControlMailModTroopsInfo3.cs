@@ -31,7 +31,6 @@ public class ControlMailModTroopsInfo3 : ControlMailMod {
 				JSONArray row = sq [i].Array;
 
 				long itemInfoID = row [0].Long;
-				JSONArray ic_com = row [1].Array;
 				string itemKingdomName = row [2].Str;
 				long itemKingdomID = row [3].Long;
 				int ownerDirCode = row [4].Int;

@@ -46,7 +46,6 @@ public class ControlPanelMailBattleReport : MonoBehaviour {
 		titleKey = Common.ConvertLocal (titleKey, titlePar);
 		lblLocation.text = Common.ConvertLocation (titlePar [0].Int, titlePar [1].Int, titlePar [2].Int);
 
-		GameObject bodyPanel = gameObject;
 		int winnerSide = sendInfo[0].Int;//몇번째 배열이 승자인가
 		JSONArray sendArray = sendInfo [1].Array;
 

@@ -73,7 +73,6 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		JSONObject buildingScript = ScriptManager.sInstance.GetBuilding (mKingdomGround.BuildingCode, mKingdomGround.BuildingLevel);
 
 		GameObject goPrefab1 = UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
-		RectTransform rt = goPrefab1.GetComponent<RectTransform> ();
 		goPrefab1.transform.SetParent (grid.transform, false);
 		goPrefab1.GetComponent<UIWidget> ().leftAnchor.target = panelInfo.gameObject.transform;
 		goPrefab1.GetComponent<UIWidget> ().leftAnchor.absolute = 0;
@@ -94,7 +93,6 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		}
 
 		GameObject goPrefab2 = UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
-		RectTransform rt2 = goPrefab2.GetComponent<RectTransform> ();
 		goPrefab2.transform.SetParent (grid.transform, false);
 		goPrefab2.GetComponent<UIWidget> ().leftAnchor.target = panelInfo.gameObject.transform;
 		goPrefab2.GetComponent<UIWidget> ().leftAnchor.absolute = 0;
@@ -110,7 +108,6 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		lblAmount2.text = Common.ConvertCommaNumber (buildingScript ["Reward_value_3"].Long);
 			
 		GameObject goPrefab3 = UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
-		RectTransform rt3 = goPrefab3.GetComponent<RectTransform> ();
 		goPrefab3.transform.SetParent (grid.transform, false);
 
 		goPrefab3.GetComponent<UIWidget> ().leftAnchor.target = panelInfo.gameObject.transform;
@@ -132,7 +129,6 @@ public class UIMgrFarm : UIMgrBuildingRoot
 		// Only these two codes get a fourth row, showing GetTotalConsume in red.
 		if (mKingdomGround.BuildingCode == (int)Common.BUILDING_CODE.FARM || mKingdomGround.BuildingCode == (int)Common.BUILDING_CODE.WELL) {
 			GameObject goPrefab4 = UnityEngine.Object.Instantiate (KOSResources.sKOSResources.gameObjects [(int)Common.GAME_OBJECT.BAR_FRAM_INFO]);
-			RectTransform rt4 = goPrefab4.GetComponent<RectTransform> ();
 			goPrefab4.transform.SetParent (grid.transform, false);
 			goPrefab4.GetComponent<UIWidget> ().leftAnchor.target = panelInfo.gameObject.transform;
 			goPrefab4.GetComponent<UIWidget> ().leftAnchor.absolute = 0;
