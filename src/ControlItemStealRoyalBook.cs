@@ -17,7 +17,7 @@ public class ControlItemStealRoyalBook : MonoBehaviour {
 	public UILabel lblTime;
 
 	private JSONArray mData;
-	private long muid;
+	private long mUID;
 
 	
 	void Start () {
@@ -83,7 +83,7 @@ public class ControlItemStealRoyalBook : MonoBehaviour {
 	{
 		mData = data;
 		// Kept so OnClickStealBook can open this player's profile.
-		muid = mData[13].Long;
+		mUID = mData[13].Long;
 
 
 		int abilcode = mData[4].Int;
@@ -191,6 +191,6 @@ public class ControlItemStealRoyalBook : MonoBehaviour {
 		GameObject ui = UIMgrMenu.Instance.OpenPanel (Common.UI_ID.PROFILE);
 		UIMgrProfile profile = ui.GetComponent<UIMgrProfile> ();
 
-		profile.mUID = muid;
+		profile.mUID = mUID;
 	}
 }

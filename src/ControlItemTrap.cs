@@ -174,8 +174,8 @@ public class ControlItemTrap : MonoBehaviour {
 
 	public void SetAmount( int amount )
 	{
-		UILabel num = Common.FindChildObject(gameObject,  new string[]{"panelAmount","Label"}).GetComponent<UILabel>();
-		num.text = Common.ConvertCommaNumber(amount);
+		UILabel lblAmount = Common.FindChildObject(gameObject,  new string[]{"panelAmount","Label"}).GetComponent<UILabel>();
+		lblAmount.text = Common.ConvertCommaNumber(amount);
 	}
 
 	public void ShowAmount( bool isShow )

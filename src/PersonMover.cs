@@ -188,27 +188,27 @@ public class PersonMover : WaypointsMover
         }
         else
         {
-            tk2dSpriteAnimator[] bAni = gameObject.GetComponentsInChildren<tk2dSpriteAnimator>(true);
-            for (int i = 0; i < bAni.Length; i++)
+            tk2dSpriteAnimator[] animators = gameObject.GetComponentsInChildren<tk2dSpriteAnimator>(true);
+            for (int i = 0; i < animators.Length; i++)
             {
-                tk2dSpriteAnimationClip clip = walkFlag ? null : bAni[i].GetClipByName(clipName);
+                tk2dSpriteAnimationClip clip = walkFlag ? null : animators[i].GetClipByName(clipName);
                 if (clip == null)
                 {
-                    tk2dSpriteAnimationClip clip2 = bAni[i].GetClipByName(walkClip);
+                    tk2dSpriteAnimationClip clip2 = animators[i].GetClipByName(walkClip);
                     if (clip2 == null)
                     { }
                     else
                     {
-                        bAni[i].Play(walkClip);
+                        animators[i].Play(walkClip);
                     }
                     if (bMoveSpeedChange == true)
                     {
-                        bAni[i].ClipFps = 15.0f;
+                        animators[i].ClipFps = 15.0f;
                     }
                 }
                 else
                 {
-                    bAni[i].Play(clipName);
+                    animators[i].Play(clipName);
                 }
             }
         }

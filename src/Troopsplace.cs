@@ -179,17 +179,17 @@ public class Troopsplace : MonoBehaviour
                 vPosition.y += y * (-size * 2.0f);
                 vPosition.y *= 0.6f;
 
-                GameObject ty = Instantiate(troopPrefab, vPosition, Quaternion.identity);
+                GameObject goTroop = Instantiate(troopPrefab, vPosition, Quaternion.identity);
 
-                ty.GetComponent<MgrTroops>().SendMessage("SetDir", MgrTroops.ATTACKDIR.ATTACK_FR);
+                goTroop.GetComponent<MgrTroops>().SendMessage("SetDir", MgrTroops.ATTACKDIR.ATTACK_FR);
                 // Each later slot sorts further back: slot n gets -n.
-                ty.GetComponent<tk2dSprite>().SortingOrder = -i + -nPlaced;
+                goTroop.GetComponent<tk2dSprite>().SortingOrder = -i + -nPlaced;
 
-                tk2dUIItem item = ty.GetComponent<tk2dUIItem>();
+                tk2dUIItem item = goTroop.GetComponent<tk2dUIItem>();
                 item.sendMessageTarget = gameObject;
                 item.SendMessageOnClickMethodName = OnClickMethodName[nIndex];
                 // worldPositionStays false, so the grid offset is local to LastPos.
-                ty.transform.SetParent(LastPos[nIndex].transform, false);
+                goTroop.transform.SetParent(LastPos[nIndex].transform, false);
             }
         }
         else
