@@ -78,7 +78,7 @@ public class UIMgrVIP : UIMgrRoot {
             if (uitopView)
             {
                 uitopView.OnEnableResetPosition = false;
-                uitopView.disableDragIfFits3 = false;
+                uitopView.disableDragIfFits = false;
             }
 			if (panelVipInfo)
 			{

@@ -481,7 +481,7 @@ public class UIScrollView : MonoBehaviour
 
 	public Movement movement = Movement.Horizontal;
 	public OnDragNotification onDragStarted, onStoppedMoving;
-	public bool OnEnableResetPosition = true, afterOnEnableResetPosition, alwaysResetPosition, disableDragIfFits3;
+	public bool OnEnableResetPosition = true, afterOnEnableResetPosition, alwaysResetPosition, disableDragIfFits;
 
 	public bool isDragging { get { return false; } }
 
